@@ -1,0 +1,17 @@
+using System.Windows.Controls;
+using EvlaZo.Common.Interop;
+using System.Windows;
+using EvlaZo.Extention;
+using System.Windows.Forms;
+
+namespace EvlaZo.Common
+{
+    public enum SM
+    {
+        /// <summary>
+        /// Metric index 92, passed to GetSystemMetrics.
+        /// </summary>
+        CXPADDEDBORDER = 92
+    }
+
+}

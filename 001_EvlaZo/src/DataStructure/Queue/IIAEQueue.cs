@@ -1,0 +1,11 @@
+namespace EvlaZo.DataStructure.Queue
+{
+    public interface IIAEQueue
+    {
+        /// <summary>
+        /// Receives a variable number of untyped arguments; implementers must check them
+        /// themselves.
+        /// </summary>
+        void Update(params object[] parameters);
+    }
+}

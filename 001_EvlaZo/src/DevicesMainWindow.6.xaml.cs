@@ -1,0 +1,370 @@
+using System;
+using System.IO;
+using System.Windows;
+using System.Windows.Controls;
+using OpenCvSharp;
+using System.Collections.Concurrent;
+using EvlaZo.AppCenter.Event;
+using EvlaZo.Common;
+using EvlaZo.Common.GameKit;
+using EvlaZo.Connect.Enum;
+using EvlaZo.Connect.ShowDev;
+using EvlaZo.Device;
+using EvlaZo.Exception;
+using EvlaZo.Exception.Enum;
+using EvlaZo.Game.Common;
+using EvlaZo.GameHotKey.Control;
+using EvlaZo.GameHotKey.Manager;
+using EvlaZo.GameHotKey.Smartkeys;
+using EvlaZo.GameImageRecognit;
+using EvlaZo.Interface;
+using EvlaZo.Log;
+using EvlaZo.ShowSurface;
+using EvlaZo.Tips;
+using EvlaZo.ToolTip;
+using EvlaZo.ViewModel.Public;
+using EvlaZo.ViewModel.Device;
+using EvlaZo.ViewModel.Public.Impl;
+using EvlaZo.Common.Media;
+using EvlaZo.AppCenter;
+using EvlaZo.AppCenter.Web.Msg;
+using EvlaZo.LocalCache;
+using EvlaZo.AppCenter.Web.NoticeMsg;
+using EvlaZo.GameMessageBox;
+using FastOpencvSharp;
+using FastSKD = EvlaZo.Device.FastOpencvSharp;
+using EvlaZo.Main.Windows;
+using EvlaZo.Helper;
+using CefSharp.DevTools.Network;
+using EvlaZo.ShowSurface.WebCSharpToJS;
+using EvlaZo.Windows;
+using EvlaZo.ShowSurface.Scroller;
+using ShowErrTest.ExceptionRecord;
+using EvlaZo.Device.Info;
+using EvlaZo.Enums;
+using EvlaZo.GameHotKey.Util;
+using EvlaZo.GameHotKey.Kbd;
+using EvlaZo.GameHotKey.Multilinearscript;
+using EvlaZo.GameHotKey.Setting;
+using EvlaZo.GameHotKey.Script;
+using EvlaZo.Scripts.LayeredView;
+using EvlaZo.Common.Native;
+using static System.Net.Mime.MediaTypeNames;
+using HandyControl.Controls;
+using static EvlaZo.GameHotKey.Keyboard.GameKeyboardController;
+using EvlaZo.Common.Navigation;
+using EvlaZo.Connect.ReportHotKey;
+using EvlaZo.HotKeys.ReportAndRecords.Assembling;
+using HandyControl.Tools;
+
+namespace EvlaZo
+{
+    /// <summary>
+    /// DevicesMainWindow.xaml 的交互逻辑
+    /// </summary>
+    public partial class DevicesMainWindow : GlowWindow, IDevMainWndProvider, ITGWebUserVipForShowMouseOnMoblie
+    {
+        public static EvlaZo.Http.Client.ProxySettings proxySettings = null;
+
+        public static bool is32Bit = true;
+
+        public void SC_MsgAngleChanged(object parm)
+        {
+            if (parm != null)
+            {
+                // Invoke blocks the calling thread until the UI thread has applied the new angle.
+                Dispatcher.Invoke(() =>
+                {
+                    if (DevViewModel.DevModel == null) return;
+
+                    // The boxed value must be an int; any other type throws inside the dispatcher
+                    // call. Width and height are passed unchanged, so only the orientation is
+                    // refreshed.
+                    int angle = (int)parm;
+                    DevViewModel.DevModel.DevAngle = angle;
+                    this.ResolutionOrAngleChange(ResolutionChangedType.ISUPDOWN,
+                        DevViewModel.DevModel.PicWidth,
+                        DevViewModel.DevModel.PicHeight,
+                        angle);
+                });
+            }
+        }
+
+        public void SC_MsgAudioStart(object parm)
+        {
+            if (!Common.Constants.International)
+            {
+                // Shows the tip only when the software audio state reports off; with no settings
+                // object nothing is shown.
+                if (soundTransmissionSettings != null && !soundTransmissionSettings.GetSoftwarAudioState())
+                    Dispatcher.Invoke(() =>
+                    {
+                        ShowAudioTips();
+                    });
+            }
+        }
+
+        public void SC_MsgAudioStop(object parm)
+        {
+            CloseAudioTransmissionUI();
+        }
+
+        private void _Message_MainWindow_Top_Btn_Click(object sender, RoutedEventArgs e)
+        {
+            try
+            {
+                // The query carries the device id, product id and client version so the message
+                // page can be matched to this install.
+                String urls = AppCenterConstant.tgSysMessage + "?deviceId=" + AppCenterConstant.getDeviceId() + "&productId=" + AppCenterConstant.getProductId() + "&version=" + AppCenterConstant.getTGVersion();
+                // Process.Start with a URL opens the default browser. Any failure is swallowed, so
+                // the click simply does nothing.
+                System.Diagnostics.Process.Start(urls);
+            }
+            catch (System.Exception)
+            { }
+        }
+   
+        public void SC_MsgDeviceConnectSuccess(object parm)
+        {
+            if (DevViewModel.DevModel != null && parm != null)
+            {
+                Dispatcher.Invoke(() =>
+                {
+                    try
+                    {
+                        DevViewModel.DevModel.EncoderType = (string)parm;
+
+                        // Connection duration in the units of GetTimeStamp(1), measured from
+                        // g_time.
+                        DevViewModel.DevModel.ConnectTime =
+                                GetTimeStamp(1) - g_time;
+
+                        DeviceIsConnected(DevViewModel.DevModel);
+
+                        PrintDeviceInfo(DevViewModel.DevModel);
+
+                        if (!Common.Constants.International)
+                            ConnectControlManager.GetTHBStatus();
+
+                        ChangeTabControlPage(_deviceShowTabItem, true);
+
+                        Log.Log.UserInfo(DevViewModel.DevModel.DevSerial, GetType().Name, "", "screen connecting...change tab successed");
+
+                        EvlaZo.Pages.DevViewModel devVM = ConnectMain.ConnectPagesManager.GetDevVM(DevViewModel.DevModel.DevSerial);
+                        if (devVM == null)
+                        {
+                            Log.Log.UserInfo(DevViewModel.DevModel.DevSerial, GetType().Name, "", "Device Model refesh info error...");
+                            // Without a matching page view model the remaining steps, status
+                            // refresh and error clear included, are skipped.
+                            return;
+                        }
+                        devVM.RefreshDevStatus(EvlaZo.Pages.ConncetPages.ConnectPagesEnum.DevConnectStatus.Susscused);
+
+                        // Clears any earlier error display by reporting the None error type with
+                        // an empty message.
+                        MA_MsgConnectError(new object[] { ConnectErrTypeEnum.None, String.Empty });
+
+                        // Passing a boxed bool is not an object array, so SC_MsgConfrimConnect
+                        // ignores it and the confirm panel is left as it was.
+                        SC_MsgConfrimConnect(false);
+                    }
+                    catch (System.Exception e)
+                    {
+                        Log.Log.SystemErr(DevViewModel.DevModel.DevSerial, GetType().Name, "", "Connect err..." + e.Message);
+                    }
+                });
+            }
+        }
+
+
+
+        public void SC_MsgConfrimConnect(object parm)
+        {
+            if (parm != null)
+            {
+                object[] parms = parm as object[];
+                // Needs at least two entries: index 0 is the title resource key and index 1 the
+                // tip resource key.
+                if (parms != null && parms.Length > 1)
+                {
+                    Dispatcher.Invoke(() =>
+                    {
+                        PART_ConfirmConnectPanel.Visibility = Visibility.Visible;
+                        // SetResourceReference binds to a resource key, so the text follows
+                        // language changes instead of being fixed once.
+                        PART_ConfirmConnectTitle.SetResourceReference(TextBlock.TextProperty, parms[0]);
+                        PART_ConfirmConnectTip.SetResourceReference(TextBlock.TextProperty, parms[1]);
+                    });
+                }
+            }
+        }
+
+        public void WC_MsgWifiConnect(object parm)
+        {
+            // Wi-Fi connections always use device index 0. DevModel is not null-checked here.
+            DevViewModel.DevModel.DevIndex = 0;
+            ConnectControlManager.ConnectDev();
+        }
+
+        public void WC_MsgWifiDisConnect(object parm)
+        {
+            // The error display is cleared before the window closes. IsCloseWnd is set before
+            // Close so closing code can treat it as a deliberate close.
+            MA_MsgConnectError(new object[] { ConnectErrTypeEnum.None, String.Empty });
+            Dispatcher.Invoke(() =>
+            {
+                DevViewModel.Loading();
+                IsCloseWnd = true;
+                this.Close();
+            });
+        }
+
+        private void PART_UserGuid_Click(object sender, RoutedEventArgs e)
+        {
+            // Closes the toolbar overflow menu first so it doesn't stay open over the window while
+            // the browser opens.
+            if (_topRightToolBarTray.IsOverflowOpen)
+                _topRightToolBarTray.IsOverflowOpen = false;
+            try
+            {
+                if (Common.Constants.International)
+                {
+                    System.Diagnostics.Process.Start("https://www.vendor.example/en/guide/#g4");
+                }
+                else
+                {
+                    System.Diagnostics.Process.Start("https://www.vendor-cn.example/guide/#g4");
+                }
+            }
+            catch (System.Exception)
+            {
+            }
+        }
+
+
+        public HotKeyFileInfoModel ReadHotKeyFileInfo(string fileName)
+        {
+            if (string.IsNullOrEmpty(fileName))
+            {
+                Log.Log.UserErr(DevViewModel?.DevModel?.DevSerial, GetType().Name, "", "Read hot key file path info fail... file name is [ " + fileName + " ]");
+
+                return null;
+            }
+
+            String fileNameTemp = string.Empty;
+            String fileNamaPathTemp = string.Empty;
+            String fullPathTemp = string.Empty;
+
+            //下载模式
+            if (MobileSettingValue.isOnKeyDownloadMode())
+            {
+                //文件名称
+                fileNameTemp = MobileSettingValue.getUseDownloadKeyFile() + GameHotkeyConstant.HOTKEY_FILE_SUFFIX;
+
+                //文件路径
+                if (GameHotkeyConstant.USE_DOWNLOAD_KEY_FOLDER_USER.Equals(MobileSettingValue.getUseDownloadKeyFolder()))
+                {
+                    fullPathTemp = GameHotKeyManager.Instance.ReadHotKeyFloder(GameHotkeyConstant.KEYS_FLAG.USER, DevViewModel?.DevModel?.DevSerial);
+                } else
+                {
+                    fullPathTemp = GameHotkeyConstant.GAME_DOWNLOAD_HOTKEY_SAVED_FOLDER;
+                }
+                
+                //文件全路径
+                fileNamaPathTemp = fullPathTemp + Path.DirectorySeparatorChar + fileNameTemp;
+            }
+            //如果是云端模式
+            else if (MobileSettingValue.isOnKeyCloudMode())
+            {
+                //文件名称
+                fileNameTemp = GameHotkeyConstant.USER_CLOUD_USE_KEYFILE_NAME_PREFIX
+                    + GameHotkeyConstant.SCRIPT_PRIVATE_ACTIVE
+                    + GameHotkeyConstant.HOTKEY_FILE_SUFFIX;
+
+                fullPathTemp = GameHotKeyManager.Instance.ReadHotKeyFloder(GameHotkeyConstant.KEYS_FLAG.CLOUD, DevViewModel?.DevModel?.DevSerial);
+
+                //文件全路径
+                fileNamaPathTemp = fullPathTemp + Path.DirectorySeparatorChar + fileNameTemp;
+            }
+            else
+            {
+                //文件名称
+                fileNameTemp = fileName + GameHotkeyConstant.HOTKEY_FILE_SUFFIX;
+
+                //文件路径
+                fullPathTemp = GameHotKeyManager.Instance.ReadHotKeyFloder(GameHotkeyConstant.KEYS_FLAG.USER, DevViewModel?.DevModel?.DevSerial);
+
+                //文件全路径
+                fileNamaPathTemp = fullPathTemp + Path.DirectorySeparatorChar + fileNameTemp;
+            }
+
+            //判断文件是否存在
+            if (!Directory.Exists(fullPathTemp))
+            {
+                // Creating the folder before the existence check means a missing folder still ends
+                // in a null return, but the next save into it can proceed.
+                Directory.CreateDirectory(fullPathTemp);
+            }
+
+            // Null here means "no mapping file yet", the same result as an empty fileName, so
+            // callers can't tell the two apart.
+            if (!File.Exists(fileNamaPathTemp))
+            {
+                Log.Log.UserErr(DevViewModel?.DevModel?.DevSerial, GetType().Name, "", "Read hot key file path info file not exists...");
+
+                return null;
+            }
+
+            // The same shared HotKeyFileInfo instance is filled and returned on every call, so a
+            // caller holding an earlier result sees its fields overwritten. FileName keeps the
+            // requested name even in download or cloud mode, where the file actually read has a
+            // different name.
+            HotKeyFileInfo.FileName = fileName;
+            HotKeyFileInfo.FileFullName = fileNameTemp;
+            HotKeyFileInfo.FilePath = fileNamaPathTemp;
+            HotKeyFileInfo.FileFloder = fullPathTemp;
+
+            return HotKeyFileInfo;
+        }
+
+        public void MacroWaitHandle(ScreenShotHandleMsg state)
+        {
+            // getGameControlMode is called twice; both calls are expected to return the same
+            // controller, which also gets passed along as the message's context.
+            if (getGameControlMode() != null)
+            {
+                // 事件通知
+                getGameControlMode().ScreenInfoHandleTools.ScreenInfoHandleDeviceMsg(state, getGameControlMode());
+            }
+        }
+
+        public void CheckShowMouseOnMoblie()
+        {
+            //传递vip信息
+            ConnectControlManager.CheckMVStatus(0, TGWebUserHandler.Instance.getIsSvip(), AppCenterConstant.appCenterUserVipUrl, ConnectControlManager.ScreenMsgController.PaAssemblingUserState());
+        }
+
+        public bool TryStartCaptureMat()
+        {
+            // Atomically flips _isCapturingMat from 0 to 1 and returns true only for the caller
+            // that made the flip, so two overlapping captures can't both proceed. Every true
+            // result must be paired with EndCaptureMat, or later captures are refused for good.
+            return System.Threading.Interlocked.CompareExchange(ref _isCapturingMat, 1, 0) == 0;
+        }
+
+        public void EndCaptureMat()
+        {
+            // Exchange rather than a plain write so the reset is seen by any thread racing in
+            // TryStartCaptureMat.
+            System.Threading.Interlocked.Exchange(ref _isCapturingMat, 0);
+        }
+    }
+
+    public class HotKeyFileInfoModel
+    {
+        public string FileName { get; set; }
+        public string FileFullName { get; set; }
+        public string FilePath { get; set; }
+        public string FileFloder { get; set; }
+    }
+}

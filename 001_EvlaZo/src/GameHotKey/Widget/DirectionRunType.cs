@@ -1,0 +1,12 @@
+namespace EvlaZo.GameHotKey.Widget
+{
+    /// <summary>
+    /// Whether the direction control runs or walks.
+    /// </summary>
+    public enum DirectionRunType
+    {
+        NONE,
+        RUN,
+        WALK
+    }
+}

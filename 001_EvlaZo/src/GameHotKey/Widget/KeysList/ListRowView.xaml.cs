@@ -1,0 +1,36 @@
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Input;
+
+namespace EvlaZo.GameHotKey.Widget.KeysList
+{
+    public partial class ListRowView : UserControl, IEvent.IListRowViewHandle
+    {
+        public ListRowView()
+        {
+            InitializeComponent();
+
+            ((KeyListViewModel.ListRowViewModel)this.DataContext).ListRowViewHandle = this;
+        }
+
+        private void Grid_PreviewMouseDown(object sender, MouseButtonEventArgs e)
+        {
+            // Right-button presses are marked handled before they reach child controls.
+            if (e.RightButton == MouseButtonState.Pressed)
+            {
+                e.Handled = true;
+            }
+        }
+
+        public void TextSelectAll()
+        {
+            EditTextBox.Focus();
+            EditTextBox.SelectAll();
+        }
+
+        public void UpdataText()
+        {
+           ((KeyListViewModel.ListRowViewModel)this.DataContext).EditNameStr = EditTextBox.Text;
+        }
+    }
+}

@@ -1,0 +1,970 @@
+using ICSharpCode.AvalonEdit.Document;
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Text.RegularExpressions;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Markup;
+using EvlaZo.Common;
+using EvlaZo.Common.Game;
+using EvlaZo.Common.Script.Model;
+using EvlaZo.Device.ViewModel;
+using EvlaZo.GameHotKey.Macro;
+using EvlaZo.GameHotKey.Widget;
+using EvlaZo.View.PopupView;
+using EvlaZo.Windows;
+
+namespace EvlaZo
+{
+	public partial class GameHotKeyDragDlg : Window, IComponentConnector, IStyleConnector
+	{
+		/// <summary>
+		/// Returns true only if resource\ocr under the current working directory holds at least one
+		/// .traineddata file. The path depends on the working directory, not on the executable's
+		/// location. The folder is created if it is missing. Every false result, except one caused
+		/// by an exception, also shows the download tip popup.
+		/// </summary>
+		private bool CheckOcrTraineddata()
+		{
+			try
+			{
+				string path = Directory.GetCurrentDirectory() + "\\resource\\ocr\\";
+				if (!Directory.Exists(path))
+					Directory.CreateDirectory(path);
+				string[] array = Directory.GetFiles(path);
+				if (array == null)
+				{
+					new PopupTipWindow(this, new OcrDownloadTipView()) { PopupStyle = EvlaZo.BaseWindow.Popup.PopupWindowStyle.Warning }.Show();
+					return false;
+				}
+				if (array.Length == 0)
+				{
+					new PopupTipWindow(this, new OcrDownloadTipView()) { PopupStyle = EvlaZo.BaseWindow.Popup.PopupWindowStyle.Warning }.Show();
+					return false;
+				}
+				string text = string.Empty;
+				// The names are joined with '+', for example "eng+chi_sim". Only whether the
+				// result is empty is used here. The extension match is case-sensitive.
+				foreach (string path2 in array)
+				{
+					FileInfo fileInfo = new FileInfo(path2);
+					if (fileInfo.Extension == ".traineddata")
+					{
+						if (!string.IsNullOrEmpty(text))
+							text += "+";
+						text += Path.GetFileNameWithoutExtension(fileInfo.Name);
+					}
+				}
+				if (string.IsNullOrEmpty(text))
+				{
+					new PopupTipWindow(this, new OcrDownloadTipView()) { PopupStyle = EvlaZo.BaseWindow.Popup.PopupWindowStyle.Warning }.Show();
+					return false;
+				}
+				return true;
+			}
+			catch (Exception)
+			{
+				// Any I/O failure, such as the folder being denied, reports false without showing
+				// the popup.
+				return false;
+			}
+		}
+
+		/// <summary>
+		/// Inserts cmd into the editor at the caret's line. Any selection is deleted first, so the
+		/// caret offsets read below refer to the text after that removal.
+		/// </summary>
+		public void setShowMacroValue(string cmd)
+		{
+			bool flag = !string.IsNullOrEmpty(macroAvalonEdit.SelectedText);
+			if (flag)
+			{
+				macroAvalonEdit.Text = macroAvalonEdit.Text.Remove(macroAvalonEdit.SelectionStart, macroAvalonEdit.SelectionLength);
+			}
+			int caretOffset = macroAvalonEdit.CaretOffset;
+			int lineNumber = macroAvalonEdit.Document.GetLineByOffset(caretOffset).LineNumber;
+			int offset = macroAvalonEdit.Document.GetLineByOffset(caretOffset).Offset;
+			int endOffset = macroAvalonEdit.Document.GetLineByOffset(caretOffset).EndOffset;
+			int length = endOffset - offset;
+			string text = macroAvalonEdit.Document.GetText(offset, length);
+			// A line that is blank or whitespace-only receives cmd in place. A line with text
+			// receives cmd on a new line after it.
+			bool flag2 = string.IsNullOrEmpty(text.Trim());
+			if (flag2)
+			{
+				bool flag3 = text.Contains(MacroConstant.MACRO_COMMAND_LINE_BREAK);
+				if (flag3)
+				{
+					string text2 = macroAvalonEdit.Text;
+					macroAvalonEdit.Text = text2.Insert(offset, cmd);
+					// After insertion the caret goes to the end of the following line, which
+					// assumes cmd itself ends with a line break.
+					macroAvalonEdit.SelectionStart = macroAvalonEdit.Document.GetLineByNumber(lineNumber + 1).EndOffset;
+					macroAvalonEdit.Focus();
+				}
+				else
+				{
+					string text3 = cmd;
+					string text2 = macroAvalonEdit.Text;
+					macroAvalonEdit.Text = text2.Insert(endOffset, text3);
+					macroAvalonEdit.SelectionStart = macroAvalonEdit.Document.GetLineByNumber(lineNumber).EndOffset;
+					macroAvalonEdit.Focus();
+				}
+			}
+			else
+			{
+				// A break is prepended so the new command does not join the existing text on the
+				// caret's line. It is left off only when the whole document is empty, so the first
+				// command does not start with a blank line.
+				string text4 = MacroConstant.MACRO_COMMAND_LINE_BREAK + cmd;
+				bool flag4 = lineNumber == macroAvalonEdit.LineCount;
+				if (flag4)
+				{
+					bool flag5 = string.IsNullOrEmpty(macroAvalonEdit.Text);
+					if (flag5)
+					{
+						text4 = cmd;
+					}
+				}
+				string text2 = macroAvalonEdit.Text;
+				macroAvalonEdit.Text = text2.Insert(endOffset, text4);
+				macroAvalonEdit.SelectionStart = macroAvalonEdit.Document.GetLineByNumber(lineNumber + 1).EndOffset;
+				macroAvalonEdit.Focus();
+			}
+		}
+
+		private void updateInputFieldValues(int x, int y)
+		{
+			bool flag = c_click_X.Text != null;
+			if (flag)
+			{
+				c_click_X.Text = x.ToString();
+			}
+			bool flag2 = c_click_Y.Text != null;
+			if (flag2)
+			{
+				c_click_Y.Text = y.ToString();
+			}
+			bool flag3 = c_PressDown_X.Text != null;
+			if (flag3)
+			{
+				c_PressDown_X.Text = x.ToString();
+			}
+			bool flag4 = c_PressDown_Y.Text != null;
+			if (flag4)
+			{
+				c_PressDown_Y.Text = y.ToString();
+			}
+			bool flag5 = c_longpress_X.Text != null;
+			if (flag5)
+			{
+				c_longpress_X.Text = x.ToString();
+			}
+			bool flag6 = c_longpress_X.Text != null;
+			if (flag6)
+			{
+				c_longpress_Y.Text = y.ToString();
+			}
+		}
+
+		private void UpDataSlideLineStartPoint(int x, int y)
+		{
+			bool flag = c_slide_start_X.Text != null;
+			if (flag)
+			{
+				c_slide_start_X.Text = x.ToString();
+			}
+			bool flag2 = c_slide_start_Y.Text != null;
+			if (flag2)
+			{
+				c_slide_start_Y.Text = y.ToString();
+			}
+		}
+
+		private void UpDataSlideLineEndPoint(int x, int y)
+		{
+			bool flag = c_slide_end_X.Text != null;
+			if (flag)
+			{
+				c_slide_end_X.Text = x.ToString();
+			}
+			bool flag2 = c_slide_end_Y.Text != null;
+			if (flag2)
+			{
+				c_slide_end_Y.Text = y.ToString();
+			}
+		}
+
+		/// <summary>
+		/// When any coordinate box gains focus, the marker is moved to the point those boxes
+		/// describe. The marker moves only when both boxes of the pair, or all four boxes for a
+		/// slide, hold text.
+		/// </summary>
+		private void MacroTextBoxShowPointDragIocn_GotFocus(object sender, RoutedEventArgs e)
+		{
+			bool flag = !(sender is TextBox);
+			if (!flag)
+			{
+				TextBox textBox = sender as TextBox;
+				bool flag2 = textBox.Name.Equals("c_click_X") || textBox.Name.Equals("c_click_Y");
+				if (flag2)
+				{
+					bool flag3 = c_click_X.Text != string.Empty && "" != c_click_X.Text && c_click_Y.Text != string.Empty && "" != c_click_Y.Text;
+					if (flag3)
+					{
+						int x = switchMobileToPanel(m_resolutionWidth, StringHelper.ConvertToInt(c_click_X.Text), m_panelRealWidth);
+						int y = switchMobileToPanel(m_resolutionHeight, StringHelper.ConvertToInt(c_click_Y.Text), m_panelRealHeight);
+						this.setShowIconLocation(x, y);
+					}
+				}
+				else
+				{
+					bool flag4 = textBox.Name.Equals("c_PressDown_X") || textBox.Name.Equals("c_PressDown_Y");
+					if (flag4)
+					{
+						bool flag5 = c_PressDown_X.Text != string.Empty && "" != c_PressDown_X.Text && c_PressDown_Y.Text != string.Empty && "" != c_PressDown_Y.Text;
+						if (flag5)
+						{
+							int startx = switchMobileToPanel(m_resolutionWidth, StringHelper.ConvertToInt(c_PressDown_X.Text), m_panelRealWidth);
+							int starty = switchMobileToPanel(m_resolutionHeight, StringHelper.ConvertToInt(c_PressDown_Y.Text), m_panelRealHeight);
+							this.setShowIconLocation(startx, starty);
+						}
+					}
+					else
+					{
+						bool flag6 = textBox.Name.Equals("c_longpress_X") || textBox.Name.Equals("c_longpress_Y");
+						if (flag6)
+						{
+							bool flag7 = c_longpress_X.Text != string.Empty && "" != c_longpress_X.Text && c_longpress_Y.Text != string.Empty && "" != c_longpress_Y.Text;
+							if (flag7)
+							{
+								int x = switchMobileToPanel(m_resolutionWidth, StringHelper.ConvertToInt(c_longpress_X.Text), m_panelRealWidth);
+								int y = switchMobileToPanel(m_resolutionHeight, StringHelper.ConvertToInt(c_longpress_Y.Text), m_panelRealHeight);
+								this.setShowIconLocation(x, y);
+							}
+						}
+						else
+						{
+							bool flag8 = textBox.Name.Equals("c_slide_start_X") || textBox.Name.Equals("c_slide_start_Y") || textBox.Name.Equals("c_slide_end_X") || textBox.Name.Equals("c_slide_end_Y");
+							if (flag8)
+							{
+								bool flag9 = c_slide_start_X.Text != string.Empty && "" != c_slide_start_X.Text && c_slide_start_Y.Text != string.Empty && "" != c_slide_start_Y.Text && c_slide_end_X.Text != string.Empty && "" != c_slide_end_X.Text && c_slide_end_Y.Text != string.Empty && "" != c_slide_end_Y.Text;
+								if (flag9)
+								{
+									int startX = StringHelper.ConvertToInt(c_slide_start_X.Text);
+									int startY = StringHelper.ConvertToInt(c_slide_start_Y.Text);
+									int endX = StringHelper.ConvertToInt(c_slide_end_X.Text);
+									int endY = StringHelper.ConvertToInt(c_slide_end_Y.Text);
+									this.SetSlideLineHnadleUILocation(startX, startY, endX, endY);
+								}
+							}
+						}
+					}
+				}
+			}
+		}
+
+		/// <summary>
+		/// Maps a panel coordinate to a phone coordinate: resolution * val / panelRealSize.
+		/// Example: 1080 * 270 / 540 = 540. decimal.Round with no mode uses banker's rounding, so
+		/// an exact .5 goes to the even integer (2.5 gives 2). A panelRealSize of zero throws
+		/// DivideByZeroException.
+		/// </summary>
+		public int switchPanelToMobile(int resolution, int val, int panelRealSize)
+		{
+			decimal value = Convert.ToDecimal(resolution);
+			decimal value2 = Convert.ToDecimal(val);
+			decimal value3 = Convert.ToDecimal(panelRealSize);
+			decimal num = decimal.Round(value * value2, 2);
+			return (int)decimal.Round(num / value3);
+		}
+
+		/// <summary>
+		/// The inverse of switchPanelToMobile: val * panelRealSize / resolution. Example: 540 * 540
+		/// / 1080 = 270. The same banker's rounding applies, and a resolution of zero throws.
+		/// </summary>
+		public int switchMobileToPanel(int resolution, int val, int panelRealSize)
+		{
+			decimal value = Convert.ToDecimal(resolution);
+			decimal value2 = Convert.ToDecimal(val);
+			decimal value3 = Convert.ToDecimal(panelRealSize);
+			decimal num = decimal.Round(value2 * value3, 2);
+			return (int)decimal.Round(num / value);
+		}
+
+		/// <summary>
+		/// The ratio is rounded to two decimals before it multiplies the value, so the error grows
+		/// with val. Example: resolution 1000 and saved 300 give 3.33, so 300 maps to 999, not
+		/// 1000.
+		/// </summary>
+		public int switchCurrentResolutionPoint(int resolution, int resolutionSaved, int val)
+		{
+			decimal value = Convert.ToDecimal(resolution);
+			decimal value2 = Convert.ToDecimal(resolutionSaved);
+			decimal value3 = Convert.ToDecimal(val);
+			decimal num = decimal.Round(value / value2, 2);
+			return (int)decimal.Round(num * value3);
+		}
+
+		/// <summary>
+		/// Updates the input boxes after a drag. The editor line is rewritten only when the caller
+		/// asks for it. Otherwise the single-point selection is dropped, so the next drag does not
+		/// rewrite a line the user has left.
+		/// </summary>
+		public void setPointClickValue(int x, int y, bool isNeedModiyRowPoint)
+		{
+			if (isNeedModiyRowPoint)
+			{
+				this.changeRowPoint(x, y);
+			}
+			else
+			{
+				isSelectedSinglePointRow = false;
+			}
+			this.updateInputFieldValues(x, y);
+		}
+
+		/// <summary>
+		/// The editor row is updated before the input boxes, and each call keeps both in phone
+		/// coordinates.
+		/// </summary>
+		public void setSlideLineStartPointValue(int startx, int starty)
+		{
+			changeRowSlideLineStartPoint(startx, starty);
+			this.UpDataSlideLineStartPoint(startx, starty);
+		}
+
+		public void setSlideLineEndPointValue(int endx, int endy)
+		{
+			changeRowSlideLineEndPoint(endx, endy);
+			this.UpDataSlideLineEndPoint(endx, endy);
+		}
+
+		/// <summary>
+		/// Writes a new rectangle into arguments 3 to 6 of the find-image command on the caret's
+		/// line. The first three arguments keep their values. The rebuilt line ends with a line
+		/// break, and the caret is moved back to the start of that line.
+		/// </summary>
+		public void MacroEditForSelectRowChangeRect(int x, int y, int w, int h)
+		{
+			try
+			{
+				bool flag = isSelectedRowForFindImage;
+				if (flag)
+				{
+					int offset = macroAvalonEdit.Document.GetLineByOffset(macroAvalonEdit.CaretOffset).Offset;
+					int length = macroAvalonEdit.Document.GetLineByOffset(macroAvalonEdit.CaretOffset).EndOffset - offset;
+					string text = macroAvalonEdit.Document.GetText(offset, length);
+					bool flag2 = !string.IsNullOrEmpty(text);
+					if (flag2)
+					{
+						Match match = MacroConstant.checkValidCmd(text);
+						bool flag3 = match != null;
+						if (flag3)
+						{
+							string text2 = match.Groups[2].ToString();
+							if (text2 != null)
+							{
+								text2 = text2.Trim();
+							}
+							string[] array = ((text2 == null) ? new string[0] : text2.Split(MacroConstant.MACRO_COMMAND_SEPARATOR_SPACE.ToCharArray()));
+							bool flag4 = array.Length > 1;
+							if (flag4)
+							{
+								array[3] = x.ToString();
+								array[4] = y.ToString();
+								array[5] = w.ToString();
+								array[6] = h.ToString();
+								string text3 = match.Groups[1].ToString();
+								foreach (string str in array)
+								{
+									// Every argument is prefixed by the separator, so the rebuilt
+									// line has the form "Name a b c ...".
+									text3 = text3 + MacroConstant.MACRO_COMMAND_SEPARATOR_SPACE + str;
+								}
+								text3 += MacroConstant.MACRO_COMMAND_LINE_BREAK;
+								int offset2 = macroAvalonEdit.Document.GetLineByOffset(macroAvalonEdit.CaretOffset).Offset;
+								int endOffset = macroAvalonEdit.Document.GetLineByOffset(macroAvalonEdit.CaretOffset).EndOffset;
+								string s = macroAvalonEdit.Document.GetText(offset2, endOffset - offset2);
+								string text4 = macroAvalonEdit.Text.Substring(0, offset2);
+								string value = macroAvalonEdit.Text.Substring(endOffset);
+								string text5 = text4 + text3 + value;
+								macroAvalonEdit.Text = text5;
+								macroAvalonEdit.SelectionStart = offset2;
+							}
+						}
+					}
+				}
+			}
+			catch (Exception ex)
+			{
+				Log.SystemWarning(this.DevicesMainWindow?.DevViewModel?.DevModel?.DevSerial, base.GetType().Name, "", "Macro Edit Panle Select Row Change Rect Err " + ex.Message);
+			}
+		}
+
+		/// <summary>
+		/// Parses the selected editor line and moves the panel markers to match it. The slide
+		/// handles and the point flag are hidden first, so only the marker for the current command
+		/// type is shown again.
+		/// </summary>
+		private void MacroEditForSelectRowToSetRect(string store)
+		{
+			try
+			{
+				Match match = MacroConstant.checkValidCmd(store);
+				bool flag = match == null;
+				if (flag)
+				{
+					Log.UserWarning(this.DevicesMainWindow?.DevViewModel?.DevModel?.DevSerial, base.GetType().Name, "", "User select macro edit row command can not matcher...");
+				}
+				else
+				{
+					line.Visibility = Visibility.Collapsed;
+					startDrag.Visibility = Visibility.Collapsed;
+					endDrag.Visibility = Visibility.Collapsed;
+					c_MacroLocationRedFlag.Visibility = Visibility.Collapsed;
+					string text = match.Groups[1].ToString();
+					bool flag2 = text != string.Empty && "" != text;
+					if (flag2)
+					{
+						bool flag3 = text.Equals("点击") || text.Equals("Click", StringComparison.InvariantCultureIgnoreCase) || text.Equals("进入射击模式") || text.Equals("EnterShotMode", StringComparison.InvariantCultureIgnoreCase) || text.Equals("长按") || text.Equals("LongPress", StringComparison.InvariantCultureIgnoreCase) || text.Equals("按住") || text.Equals("PressDown", StringComparison.InvariantCultureIgnoreCase);
+						if (flag3)
+						{
+							string text2 = match.Groups[2].ToString();
+							if (text2 != null)
+							{
+								text2 = text2.Trim();
+							}
+							string[] array = ((text2 == null) ? new string[0] : text2.Split(MacroConstant.MACRO_COMMAND_SEPARATOR_SPACE.ToCharArray()));
+							bool flag4 = array.Length > 1;
+							if (flag4)
+							{
+								int x = 0;
+								int y = 0;
+								bool flag5 = array[0].Trim() != string.Empty;
+								if (flag5)
+								{
+									x = StringHelper.ConvertToInt(array[0].Trim());
+								}
+								bool flag6 = array[1].Trim() != string.Empty;
+								if (flag6)
+								{
+									y = StringHelper.ConvertToInt(array[1].Trim());
+								}
+								isSelectedSinglePointRow = true;
+								// Stored values are phone pixels and must be scaled to panel
+								// pixels before the icon is placed.
+								x = switchMobileToPanel(m_resolutionWidth, x, m_panelRealWidth);
+								y = switchMobileToPanel(m_resolutionHeight, y, m_panelRealHeight);
+								Point point = new Point((double)x, (double)y);
+								this.setShowIconLocation(point);
+							}
+						}
+						else
+						{
+							bool flag7 = text.Equals("滑动") || text.Equals("Slide", StringComparison.InvariantCultureIgnoreCase);
+							if (flag7)
+							{
+								string text3 = match.Groups[2].ToString();
+								if (text3 != null)
+								{
+									text3 = text3.Trim();
+								}
+								string[] array2 = ((text3 == null) ? new string[0] : text3.Split(MacroConstant.MACRO_COMMAND_SEPARATOR_SPACE.ToCharArray()));
+								bool flag8 = array2.Length > 1;
+								if (flag8)
+								{
+									int startX = 0;
+									int startY = 0;
+									int endX = 0;
+									int endY = 0;
+									bool flag9 = array2[0].Trim() != string.Empty;
+									if (flag9)
+									{
+										startX = StringHelper.ConvertToInt(array2[0].Trim());
+									}
+									bool flag10 = array2[1].Trim() != string.Empty;
+									if (flag10)
+									{
+										startY = StringHelper.ConvertToInt(array2[1].Trim());
+									}
+									bool flag11 = array2[2].Trim() != string.Empty;
+									if (flag11)
+									{
+										endX = StringHelper.ConvertToInt(array2[2].Trim());
+									}
+									bool flag12 = array2[3].Trim() != string.Empty;
+									if (flag12)
+									{
+										endY = StringHelper.ConvertToInt(array2[3].Trim());
+									}
+									isSelectedTwoPointRow = true;
+									// Slide values are passed in phone units. The conversion to
+									// panel units is left to SetSlideLineHnadleUILocation, as in
+									// the GotFocus handler.
+									this.UpDataSlideLineStartPoint(startX, startY);
+									this.UpDataSlideLineEndPoint(endX, endY);
+									this.SetSlideLineHnadleUILocation(startX, startY, endX, endY);
+								}
+							}
+							else
+							{
+								// Any other command clears both selection flags, so later drags no
+								// longer edit this line.
+								isSelectedSinglePointRow = false;
+								isSelectedTwoPointRow = false;
+								c_MacroLocationRedFlag.Visibility = Visibility.Hidden;
+							}
+						}
+					}
+				}
+			}
+			catch (Exception ex)
+			{
+				Log.SystemErr(this.DevicesMainWindow?.DevViewModel?.DevModel?.DevSerial, base.GetType().Name, "", "User select macro edit row err..." + ex.Message);
+			}
+		}
+
+		/// <summary>
+		/// Values are read only when a game control mode exists. Otherwise the fields keep their
+		/// previous values, which may still be their defaults.
+		/// </summary>
+		private void initOtherParams()
+		{
+			bool flag = getMainForm().getGameControlMode() != null;
+			if (flag)
+			{
+				m_resolutionWidth = getMainForm().getGameControlMode().MobileWidth;
+				m_resolutionHeight = getMainForm().getGameControlMode().MobileHeight;
+				m_resolutionSavedWidth = getMainForm().getGameControlMode().getStorageFileResolutionW();
+				m_resolutionSavedHeight = getMainForm().getGameControlMode().getStorageFileResolutionH();
+				m_panelSavedWidth = getMainForm().getGameControlMode().getStorageFilePanelW();
+				m_panelSavedHeight = getMainForm().getGameControlMode().getStorageFilePanelH();
+				// The panel's layout Width is used, so these are device-independent units
+				// truncated to int.
+				m_panelRealWidth = (int)this.HotKeySetPanel.Width;
+				m_panelRealHeight = (int)this.HotKeySetPanel.Height;
+			}
+		}
+
+		public void setInitMacroWidget(GameHotKeyGridWidget macroWidget)
+		{
+			m_macroWidget = macroWidget;
+			this.initOtherParams();
+			// A saved dimension of 1 is treated as bad data. The saved resolution is read again,
+			// and the fields are refreshed from it, before any macro points are shown.
+			bool flag = (m_resolutionSavedWidth == 1 || m_resolutionSavedHeight == 1) && getMainForm().getGameControlMode() != null;
+			if (flag)
+			{
+				Log.SystemErr(this.DevicesMainWindow?.DevViewModel?.DevModel?.DevSerial, base.GetType().Name, "", "setInitMacroWidget - find the error data. resolutionSavedWidth=" + m_resolutionSavedWidth.ToString() + ", resolutionSavedHeight= " + m_resolutionSavedHeight.ToString());
+				getMainForm().getGameControlMode().rereadSavedResolution();
+				this.initOtherParams();
+				Log.SystemInfo(this.DevicesMainWindow?.DevViewModel?.DevModel?.DevSerial, base.GetType().Name, "", "setInitMacroWidget - reread the data. resolutionSavedWidth= " + m_resolutionSavedWidth.ToString() + ", resolutionSavedHeight=" + m_resolutionSavedHeight.ToString());
+			}
+			// initDatum depends on the resolution and panel fields that initOtherParams just set,
+			// so these two calls must come after it.
+			this.initDatum();
+			this.initMacros();
+		}
+
+		private void initDatum()
+		{
+			try
+			{
+				// The default point is the centre of the panel, converted to phone pixels. Slides
+				// default to a horizontal swipe 200 phone pixels wide centred on that point.
+				int value = this.switchPanelToMobile(m_resolutionWidth, (int)(this.HotKeySetPanel.Width / 2.0), m_panelRealWidth);
+				int value2 = this.switchPanelToMobile(m_resolutionHeight, (int)(this.HotKeySetPanel.Height / 2.0), m_panelRealHeight);
+				bool flag = c_delay_time != null;
+				if (flag)
+				{
+					c_delay_time.Text = GameHotKeyDragDlg.DELAY_DEFVALUE;
+				}
+				bool flag2 = c_loop_time != null;
+				if (flag2)
+				{
+					c_loop_time.Text = GameHotKeyDragDlg.LOOP_DEFVALUE;
+				}
+				bool flag3 = c_click_X != null && c_click_Y != null;
+				if (flag3)
+				{
+					c_click_X.Text = value.ToString();
+					c_click_Y.Text = value2.ToString();
+				}
+				bool flag4 = c_PressDown_X != null && c_PressDown_Y != null;
+				if (flag4)
+				{
+					c_PressDown_X.Text = value.ToString();
+					c_PressDown_Y.Text = value2.ToString();
+				}
+				bool flag5 = c_longpress_X != null && c_longpress_Y != null && c_longpress_time != null;
+				if (flag5)
+				{
+					c_longpress_X.Text = value.ToString();
+					c_longpress_Y.Text = value2.ToString();
+					c_longpress_time.Text = GameHotKeyDragDlg.LONGPRESS_WAIT_DEFVALUE;
+				}
+				bool flag6 = c_slide_start_X != null && c_slide_start_Y != null;
+				if (flag6)
+				{
+					c_slide_start_X.Text = (value - 100).ToString();
+					c_slide_start_Y.Text = value2.ToString();
+				}
+				bool flag7 = c_slide_end_X != null && c_slide_end_Y != null;
+				if (flag7)
+				{
+					c_slide_end_X.Text = (value + 100).ToString();
+					c_slide_end_Y.Text = value2.ToString();
+				}
+			}
+			catch (Exception ex)
+			{
+				Log.SystemErr(this.DevicesMainWindow?.DevViewModel?.DevModel?.DevSerial, base.GetType().Name, "", "show macro edit init data err. " + ex.ToString());
+			}
+		}
+
+		/// <summary>
+		/// Undoes the escaping used in saved macros. The placeholder tokens are turned back into
+		/// semicolons, commas and '=', and the literal sequences \r, \t and \n are turned back into
+		/// control characters. A null or empty saved string leaves the editor empty.
+		/// </summary>
+		private void initMacros()
+		{
+			macroAvalonEdit.Clear();
+			bool flag = MacroWidget != null && !StringHelper.IsNullOrEmpty<string>(MacroWidget.MacroSaveStr);
+			if (flag)
+			{
+				string text = MacroWidget.MacroSaveStr;
+				bool flag2 = text.Contains(MacroConstant.JS_CODE_REPALCE_SEMICOLON_FLAG);
+				if (flag2)
+				{
+					text = text.Replace(MacroConstant.JS_CODE_REPALCE_SEMICOLON_FLAG, MacroConstant.JS_CODE_REPALCE_SEMICOLON_DEFUALT);
+				}
+				bool flag3 = text.Contains(MacroConstant.JS_CODE_REPALCE_COMMA_FLAG);
+				if (flag3)
+				{
+					text = text.Replace(MacroConstant.JS_CODE_REPALCE_COMMA_FLAG, MacroConstant.JS_CODE_REPALCE_COMMA_DEFUALT);
+				}
+				text = text.Replace("\\r", "\r").Replace("\\t", "\t").Replace("\\n", "\n");
+				bool flag4 = text.Contains("&#61#&");
+				if (flag4)
+				{
+					text = text.Replace("&#61#&", "=");
+				}
+				macroAvalonEdit.Text = text;
+			}
+			else
+			{
+				macroAvalonEdit.Text = "";
+			}
+		}
+
+		/// <summary>
+		/// Rewrites every line of a macro for a different phone resolution and returns the joined
+		/// text. Each output line, including the last, ends with MACRO_COMMAND_LINE_BREAK, so the
+		/// result gains one trailing break over the input. Empty or null input returns an empty
+		/// string.
+		/// </summary>
+		private string switchMacroCommandPoint(string input, int storageMobileW, int storageMobileH, int realMobileW, int realMobileH)
+		{
+			string text = string.Empty;
+			bool flag = !string.IsNullOrEmpty(input);
+			if (flag)
+			{
+				// Split takes the break string as a set of single characters, not as one
+				// separator. If the break is made of two characters, each pair yields an empty
+				// entry between them, and that entry is written back out as an extra blank line.
+				string[] array = input.Split(MacroConstant.MACRO_COMMAND_LINE_BREAK.ToCharArray());
+				bool flag2 = array != null && array.Length != 0;
+				if (flag2)
+				{
+					for (int i = 0; i < array.Length; i++)
+					{
+						text = text + this.switchSpecifyTypePoint(array[i], storageMobileW, storageMobileH, realMobileW, realMobileH) + MacroConstant.MACRO_COMMAND_LINE_BREAK;
+					}
+				}
+			}
+			return text;
+		}
+
+		/// <summary>
+		/// Converts the coordinates of one command from the stored phone size to the real phone
+		/// size. Only Click, LongPress, PressDown, Slide and MultiplePointsFC, or their Chinese
+		/// names, are changed. Any other line, or a line that checkValidCmd rejects, comes back as
+		/// it went in.
+		/// </summary>
+		private string switchSpecifyTypePoint(string store, int storageMobileW, int storageMobileH, int realMobileW, int realMobileH)
+		{
+			string a = store;
+			Match match = MacroConstant.checkValidCmd(store);
+			bool flag = match != null;
+			if (flag)
+			{
+				string text = match.Groups[1].ToString();
+				bool flag2 = text.Equals("点击") || text.Equals("Click", StringComparison.InvariantCultureIgnoreCase) || text.Equals("长按") || text.Equals("LongPress", StringComparison.InvariantCultureIgnoreCase) || text.Equals("按住") || text.Equals("PressDown", StringComparison.InvariantCultureIgnoreCase);
+				if (flag2)
+				{
+					string text2 = match.Groups[2].ToString();
+					if (text2 != null)
+					{
+						text2 = text2.Trim();
+					}
+					string[] array = ((text2 == null) ? new string[0] : text2.Split(MacroConstant.MACRO_COMMAND_SEPARATOR_SPACE.ToCharArray()));
+					// Point commands need at least an X and a Y. Any arguments after those two,
+					// such as a duration, are copied through unchanged.
+					bool flag3 = array.Length > 1 && getMainForm().getGameControlMode() != null;
+					if (flag3)
+					{
+						try
+						{
+							int num = 0;
+							int num2 = 0;
+							bool flag4 = array[0].Trim() != string.Empty;
+							if (flag4)
+							{
+								num = StringHelper.ConvertToInt(array[0].Trim());
+								array[0] = getMainForm().getGameControlMode().SwitchToMobileSize(num, realMobileW, storageMobileW).ToString();
+							}
+							bool flag5 = array[1].Trim() != string.Empty;
+							if (flag5)
+							{
+								num2 = StringHelper.ConvertToInt(array[1].Trim());
+								array[1] = getMainForm().getGameControlMode().SwitchToMobileSize(num2, realMobileH, storageMobileH).ToString();
+							}
+							// The command is rebuilt with exactly one separator between tokens, so
+							// any extra spacing in the source line is normalised.
+							a = text + MacroConstant.MACRO_COMMAND_SEPARATOR_SPACE;
+							for (int i = 0; i < array.Length; i++)
+							{
+								bool flag6 = i == array.Length - 1;
+								if (flag6)
+								{
+									a += array[i];
+								}
+								else
+								{
+									a = a + array[i] + MacroConstant.MACRO_COMMAND_SEPARATOR_SPACE;
+								}
+							}
+						}
+						catch (Exception ex)
+						{
+							Log.SystemErr(this.DevicesMainWindow?.DevViewModel?.DevModel?.DevSerial, base.GetType().Name, "", "switch specify type point err.  " + ex.Message);
+						}
+					}
+				}
+				else
+				{
+					bool flag7 = text.Equals("滑动") || text.Equals("Slide", StringComparison.InvariantCultureIgnoreCase);
+					if (flag7)
+					{
+						string text3 = match.Groups[2].ToString();
+						if (text3 != null)
+						{
+							text3 = text3.Trim();
+						}
+						string[] array2 = ((text3 == null) ? new string[0] : text3.Split(MacroConstant.MACRO_COMMAND_SEPARATOR_SPACE.ToCharArray()));
+						bool flag8 = array2.Length > 1 && getMainForm().getGameControlMode() != null;
+						if (flag8)
+						{
+							int num3 = 0;
+							int num4 = 0;
+							bool flag9 = array2[0].Trim() != string.Empty;
+							if (flag9)
+							{
+								num3 = StringHelper.ConvertToInt(array2[0].Trim());
+								array2[0] = getMainForm().getGameControlMode().SwitchToMobileSize(num3, realMobileW, storageMobileW).ToString();
+							}
+							bool flag10 = array2[1].Trim() != string.Empty;
+							if (flag10)
+							{
+								num4 = StringHelper.ConvertToInt(array2[1].Trim());
+								array2[1] = getMainForm().getGameControlMode().SwitchToMobileSize(num4, realMobileH, storageMobileH).ToString();
+							}
+							bool flag11 = array2[2].Trim() != string.Empty;
+							if (flag11)
+							{
+								num3 = StringHelper.ConvertToInt(array2[2].Trim());
+								array2[2] = getMainForm().getGameControlMode().SwitchToMobileSize(num3, realMobileW, storageMobileW).ToString();
+							}
+							bool flag12 = array2[3].Trim() != string.Empty;
+							if (flag12)
+							{
+								num4 = StringHelper.ConvertToInt(array2[3].Trim());
+								array2[3] = getMainForm().getGameControlMode().SwitchToMobileSize(num4, realMobileH, storageMobileH).ToString();
+							}
+							a = text + MacroConstant.MACRO_COMMAND_SEPARATOR_SPACE;
+							for (int i = 0; i < array2.Length; i++)
+							{
+								bool flag13 = i == array2.Length - 1;
+								if (flag13)
+								{
+									a += array2[i];
+								}
+								else
+								{
+									a = a + array2[i] + MacroConstant.MACRO_COMMAND_SEPARATOR_SPACE;
+								}
+							}
+						}
+					}
+					else
+					{
+						bool flag14 = text.Equals("多点找色") || text.Equals("MultiplePointsFC", StringComparison.InvariantCultureIgnoreCase);
+						if (flag14)
+						{
+							string text4 = match.Groups[2].ToString();
+							if (text4 != null)
+							{
+								text4 = text4.Trim();
+							}
+							string[] array3 = ((text4 == null) ? new string[0] : text4.Split(MacroConstant.MACRO_COMMAND_SEPARATOR_SPACE.ToCharArray()));
+							// The second argument is a '+'-joined list of "x:y" offsets. It is
+							// lower-cased before parsing. Entries that do not have exactly one ':'
+							// are dropped from the rebuilt list.
+							string[] array4 = array3[1].Trim().ToLower().Split('+');
+							bool flag15 = array4.Length == 0;
+							if (flag15)
+							{
+								return null;
+							}
+							// Both sizes are scaled so their shorter side becomes 720. This makes
+							// the ratio depend only on aspect ratio, not on pixel density.
+							// Example: stored 1080x2340 becomes 720x1560, and real 1080x1920
+							// becomes 720x1280. The X factor is then 1.0 and the Y factor about
+							// 0.8205, so an offset of 100:200 becomes 100:164.
+							int num5 = storageMobileW;
+							bool flag16 = storageMobileW > storageMobileH;
+							if (flag16)
+							{
+								num5 = storageMobileH;
+							}
+							// Integer division happens after the multiply, so any remainder is
+							// truncated here rather than rounded.
+							storageMobileW = storageMobileW * 720 / num5;
+							storageMobileH = storageMobileH * 720 / num5;
+							int num6 = realMobileW;
+							bool flag17 = realMobileW > realMobileH;
+							if (flag17)
+							{
+								num6 = realMobileH;
+							}
+							realMobileW = realMobileW * 720 / num6;
+							realMobileH = realMobileH * 720 / num6;
+							double num7 = 1.0;
+							double num8 = 1.0;
+							// When both normalised sizes match, for example 720x1280 against
+							// 1440x2560, the factors stay 1.0 and the offsets are kept exactly.
+							bool flag18 = storageMobileW != realMobileW || storageMobileH != realMobileH;
+							if (flag18)
+							{
+								num7 = (double)realMobileW * 1.0 / (double)storageMobileW * 1.0;
+								num8 = (double)realMobileH * 1.0 / (double)storageMobileH * 1.0;
+							}
+							string text5 = string.Empty;
+							for (int i = 0; i < array4.Length; i++)
+							{
+								string[] array5 = array4[i].Trim().Split(':');
+								bool flag19 = array5.Length != 2;
+								if (!flag19)
+								{
+									// The cast to int truncates toward zero. A scaled value of
+									// 164.1 or 164.9 becomes 164.
+									string text6 = ((int)((double)StringHelper.ConvertToInt(array5[0]) * num7)).ToString();
+									string text7 = ((int)((double)StringHelper.ConvertToInt(array5[1]) * num8)).ToString();
+									array4[i] = text6 + ":" + text7;
+									bool flag20 = i == array4.Length - 1;
+									if (flag20)
+									{
+										text5 += array4[i];
+									}
+									else
+									{
+										text5 = text5 + array4[i] + "+";
+									}
+								}
+							}
+							array3[1] = text5;
+							a = text + MacroConstant.MACRO_COMMAND_SEPARATOR_SPACE;
+							for (int i = 0; i < array3.Length; i++)
+							{
+								bool flag21 = i == array3.Length - 1;
+								if (flag21)
+								{
+									a += array3[i];
+								}
+								else
+								{
+									a = a + array3[i] + MacroConstant.MACRO_COMMAND_SEPARATOR_SPACE;
+								}
+							}
+						}
+					}
+				}
+			}
+			return a;
+		}
+
+		public void setPointShowValue(int x, int y)
+		{
+			this.c_ShowLocation.Text = string.Format("X,Y : {0},{1}", x, y);
+		}
+
+		/// <summary>
+		/// Writes x and y over the first two arguments of the point command on the caret's line.
+		/// The rest of the line is kept. Unlike the rectangle update, no line break is appended, so
+		/// the line ending that follows the line is preserved.
+		/// </summary>
+		private void changeRowPoint(int x, int y)
+		{
+			try
+			{
+				bool flag = isSelectedSinglePointRow;
+				if (flag)
+				{
+					int offset = macroAvalonEdit.Document.GetLineByOffset(macroAvalonEdit.CaretOffset).Offset;
+					int length = macroAvalonEdit.Document.GetLineByOffset(macroAvalonEdit.CaretOffset).EndOffset - offset;
+					string text = macroAvalonEdit.Document.GetText(offset, length);
+					bool flag2 = !string.IsNullOrEmpty(text);
+					if (flag2)
+					{
+						Match match = MacroConstant.checkValidCmd(text);
+						bool flag3 = match != null;
+						if (flag3)
+						{
+							string text2 = match.Groups[2].ToString();
+							if (text2 != null)
+							{
+								text2 = text2.Trim();
+							}
+							string[] array = ((text2 == null) ? new string[0] : text2.Split(MacroConstant.MACRO_COMMAND_SEPARATOR_SPACE.ToCharArray()));
+							bool flag4 = array.Length > 1;
+							if (flag4)
+							{
+								array[0] = x.ToString();
+								array[1] = y.ToString();
+								string text3 = match.Groups[1].ToString();
+								foreach (string str in array)
+								{
+									text3 = text3 + MacroConstant.MACRO_COMMAND_SEPARATOR_SPACE + str;
+								}
+								int offset2 = macroAvalonEdit.Document.GetLineByOffset(macroAvalonEdit.CaretOffset).Offset;
+								int endOffset = macroAvalonEdit.Document.GetLineByOffset(macroAvalonEdit.CaretOffset).EndOffset;
+								string text4 = macroAvalonEdit.Text.Substring(0, offset2);
+								string value = macroAvalonEdit.Text.Substring(endOffset);
+								string text5 = text4 + text3 + value;
+								macroAvalonEdit.Text = text5;
+								macroAvalonEdit.SelectionStart = offset2;
+							}
+						}
+					}
+				}
+			}
+			catch (Exception ex)
+			{
+				Log.SystemWarning(this.DevicesMainWindow?.DevViewModel?.DevModel?.DevSerial, base.GetType().Name, "", "Macrt Change Row Point Err " + ex.Message);
+			}
+		}
+	}
+}

@@ -1,0 +1,25 @@
+using System.Windows;
+using System.Windows.Controls;
+
+namespace EvlaZo.View.PopupView.View
+{
+    /// <summary>
+    /// RemindTipForHWRY.xaml 的交互逻辑
+    /// </summary>
+    public partial class RemindTipForHWRY : Border
+    {
+        private RemindMsgListViewModel _listVM;
+        /// <summary>
+        /// The list view model is kept so closing goes through it; when null, closing does nothing.
+        /// </summary>
+        public RemindTipForHWRY(RemindMsgListViewModel listVM)
+        {
+            InitializeComponent();
+            _listVM = listVM; 
+        }
+        private void PART_Close(object sender, RoutedEventArgs e)
+        {
+            _listVM?.CloseTip();
+        }
+    }
+}

@@ -1,0 +1,23 @@
+using System.Windows;
+using System.Windows.Controls;
+using EvlaZo.View.SettingView.Model;
+
+namespace EvlaZo.View.SettingView.View
+{
+    /// <summary>
+    /// OtherSettingsView.xaml 的交互逻辑
+    /// </summary>
+    public partial class OtherSettingsView : UserControl
+    {
+        /// <summary>
+        /// Only loads the XAML; no DataContext is set here.
+        /// </summary>
+        public OtherSettingsView()
+        {
+            InitializeComponent();
+
+        }
+
+       
+    }
+}

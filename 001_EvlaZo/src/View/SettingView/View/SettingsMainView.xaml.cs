@@ -1,0 +1,21 @@
+using System.Windows;
+using System.Windows.Controls;
+using EvlaZo.View.SettingView.Model;
+
+namespace EvlaZo.View.SettingView.View
+{
+    /// <summary>
+    /// SettingsMainView.xaml 的交互逻辑
+    /// </summary>
+    public partial class SettingsMainView : UserControl
+    {
+        /// <summary>
+        /// Only loads the XAML; no DataContext is set here.
+        /// </summary>
+        public SettingsMainView()
+        {
+            InitializeComponent();
+           
+        }
+    }
+}

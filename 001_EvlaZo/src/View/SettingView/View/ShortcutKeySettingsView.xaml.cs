@@ -1,0 +1,21 @@
+using System.Windows;
+using System.Windows.Controls;
+using EvlaZo.View.SettingView.Model;
+
+namespace EvlaZo.View.SettingView.View
+{
+    /// <summary>
+    /// ShortcutKeySettingsView.xaml 的交互逻辑
+    /// </summary>
+    public partial class ShortcutKeySettingsView : UserControl
+    {
+        /// <summary>
+        /// Only loads the XAML; this code-behind sets no DataContext.
+        /// </summary>
+        public ShortcutKeySettingsView()
+        {
+            InitializeComponent();
+
+        }
+    }
+}
