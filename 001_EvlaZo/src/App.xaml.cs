@@ -1,0 +1,20 @@
+using System.Windows;
+using EvlaZo.Main.ExceptionTools;
+
+namespace EvlaZo
+{
+    /// <summary>
+    /// App.xaml 的交互逻辑：the program's start.
+    /// </summary>
+    public partial class App : Application
+    {
+        private void Application_Startup(object sender, StartupEventArgs e)
+        {
+            // Before any window exists, as ExceptionControlFun asks.
+            ExceptionControl.ExceptionControlFun();
+            StartupScreen startupScreen = new StartupScreen();
+            startupScreen.Show();
+            MainWindow = startupScreen;
+        }
+    }
+}
