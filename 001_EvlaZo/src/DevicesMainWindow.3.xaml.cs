@@ -1,6 +1,4 @@
 using HandyControl.Tools;
-using Jint.Parser;
-using Microsoft.Xaml.Behaviors.Layout;
 using Newtonsoft.Json.Linq;
 using OpenCvSharp.WpfExtensions;
 using System;

@@ -35,7 +35,6 @@ using FastOpencvSharp;
 using FastSKD = EvlaZo.Device.FastOpencvSharp;
 using EvlaZo.Main.Windows;
 using EvlaZo.Helper;
-using CefSharp.DevTools.Network;
 using EvlaZo.ShowSurface.WebCSharpToJS;
 using EvlaZo.Windows;
 using EvlaZo.ShowSurface.Scroller;

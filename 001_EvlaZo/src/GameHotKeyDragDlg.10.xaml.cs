@@ -27,7 +27,6 @@ using HandyControl.Controls;
 using static EvlaZo.Common.GameHotkeyConstant;
 using static System.Net.WebRequestMethods;
 using Point = System.Windows.Point;
-using CefSharp.DevTools.HeadlessExperimental;
 using EvlaZo.GameHotKey.Widget.Joystick;
 using EvlaZo.Control.GameHotKey.Widget;
 using EvlaZo.GameHotKey.Widget.ControlService;
@@ -51,8 +50,6 @@ using EvlaZo.User;
 using EvlaZo.GameHotKey.Widget.Script;
 using EvlaZo.GameHotKey.Widget.Action;
 using Microsoft.Win32;
-using CefSharp.Wpf.HwndHost;
-using ICSharpCode.AvalonEdit.Utils;
 using EvlaZo.YunAPITest;
 
 namespace EvlaZo

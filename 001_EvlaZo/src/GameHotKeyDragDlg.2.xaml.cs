@@ -1,4 +1,3 @@
-using CefSharp.DevTools.Debugger;
 using ICSharpCode.AvalonEdit.Document;
 using Microsoft.Win32;
 using Newtonsoft.Json;

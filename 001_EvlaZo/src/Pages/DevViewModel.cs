@@ -32,7 +32,6 @@ using EvlaZo.View.Mirror.Control;
 using EvlaZo.ViewModel;
 using EvlaZo.Websocket;
 using Window = System.Windows.Window;
-using ICSharpCode.AvalonEdit.Utils;
 using Jint.Native.Function;
 using System.Windows.Threading;
 using System.Windows;

@@ -1,4 +1,3 @@
-using ICSharpCode.AvalonEdit.Search;
 using System;
 using System.Linq;
 using System.Windows;

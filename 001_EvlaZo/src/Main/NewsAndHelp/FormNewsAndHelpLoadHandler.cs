@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using CefSharp;
-using CefSharp.Handler;
 using CefSharp.WinForms;
 using EvlaZo.Common;
 

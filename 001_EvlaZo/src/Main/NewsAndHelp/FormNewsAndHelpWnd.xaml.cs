@@ -7,7 +7,6 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Media.Animation;
 using CefSharp;
-using CefSharp.Handler;
 using CefSharp.WinForms;
 using HandyControl.Controls;
 using Newtonsoft.Json;
