@@ -1,4 +1,3 @@
-using EvlaZo.Pages.ConncetPages.HomePages;
 using EvlaZo.ViewModel;
 using EvlaZo.ViewModel.Public;
 using System;

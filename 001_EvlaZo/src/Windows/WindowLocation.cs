@@ -3,22 +3,6 @@ using System.Net.Sockets;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
-using HandyControl.Data;
-using HandyControl.Tools;
-using EvlaZo;
-using EvlaZo.Connect;
-using EvlaZo.Connect.ConnectManager;
-using EvlaZo.DataModels;
-using EvlaZo.GameHotKey;
-using EvlaZo.GameHotKey.Smartkeys;
-using EvlaZo.Helper;
-using EvlaZo.Pages;
-using EvlaZo.Pages.ConncetPages;
-using EvlaZo.Resources;
-using EvlaZo.View;
-using EvlaZo.View.PopupView;
-using EvlaZo.View.SettingView;
-using EvlaZo.Windows;
 
 namespace EvlaZo.Windows
 {
@@ -33,6 +17,16 @@ namespace EvlaZo.Windows
         ShowCancel = 0x02,
         ShowNeverPopup = 0x04,
         ShowClose = 0x08,
+        // The callers name the same sets under several names.
+        ShowBoth = ShowOk | ShowCancel,
+        Both = ShowBoth,
+        OkAndCancel = ShowBoth,
+        ShowOkAndCancel = ShowBoth,
+        OK_CANCEL = ShowBoth,
+        BtnConfirm_BtnCancel = ShowBoth,
+        ShowBothAndNeverPop = ShowBoth | ShowNeverPopup,
+        OnlyBtnConfirm = ShowOk,
+        OnlyOk_2 = ShowOk,
     }
     /// <summary>
     /// Center is first and therefore the default placement.

@@ -1,4 +1,3 @@
-using HandyControl.Controls;
 using System.Windows;
 
 namespace EvlaZo.BaseWindow.Popup

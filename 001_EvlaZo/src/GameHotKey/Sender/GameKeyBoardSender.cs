@@ -1,5 +1,5 @@
 using System;
-using Concurrent;
+using EvlaZo.Concurrent;
 using EvlaZo.GameHotKey.Enum;
 using EvlaZo.GameHotKey.Model;
 using EvlaZo.GameHotKey.Receiver;
