@@ -84,6 +84,8 @@ namespace EvlaZo.Tests.Resources
                 needed.UnionWith(Matches(new[] { xaml }, "\\{(?:Static|Dynamic)Resource\\s+(?:ResourceKey=)?([^{}\\s,]+)\\}").Except(local));
             }
             Assert.Empty(needed.Except(shipped));
+            var pictures = Matches(code, "\"/EvlaZo;component/(Resources/Image/[^\"]+\\.png)\"");
+            Assert.All(pictures, p => Assert.True(File.Exists(Path.Combine(Src, p)), p));
         }
 
         [Fact]
