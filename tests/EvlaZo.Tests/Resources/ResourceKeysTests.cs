@@ -52,8 +52,8 @@ namespace EvlaZo.Tests.Resources
         /// (passed on to SetResourceReference and the like), less the tg.version property.</summary>
         private static HashSet<string> TextKeys()
         {
-            var keys = Matches(Files("*.cs"), "GetLanguageStr\\(\\s*\"([^\"]+)\"");
-            keys.UnionWith(Matches(Files("*.cs"), "(?<!getProperty\\()\"(tg\\.[\\w.\\-]+)\""));
+            var keys = Matches(Files("*.cs"), "GetLanguageStr\\(\\s*\"([^\"]+)\"\\s*[,)]");
+            keys.UnionWith(Matches(Files("*.cs"), "(?<!getProperty\\()\"(tg\\.[\\w.\\-]*[\\w\\-])\""));
             return keys;
         }
 
