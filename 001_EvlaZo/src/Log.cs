@@ -41,25 +41,25 @@ namespace EvlaZo
 
         //用户层
         [DllImport("Log.dll", CharSet = CharSet.Ansi, CallingConvention = CallingConvention.Cdecl)]
-        private static extern int UserInfo(string info);
+        public static extern int UserInfo(string info);
         [DllImport("Log.dll", CharSet = CharSet.Ansi, CallingConvention = CallingConvention.Cdecl)]
-        private static extern int SystemInfo(string info);
+        public static extern int SystemInfo(string info);
         [DllImport("Log.dll", CharSet = CharSet.Ansi, CallingConvention = CallingConvention.Cdecl)]
-        private static extern int UserDebug(string info);
+        public static extern int UserDebug(string info);
         [DllImport("Log.dll", CharSet = CharSet.Ansi, CallingConvention = CallingConvention.Cdecl)]
-        private static extern int SystemDebug(string info);
+        public static extern int SystemDebug(string info);
         [DllImport("Log.dll", CharSet = CharSet.Ansi, CallingConvention = CallingConvention.Cdecl)]
-        private static extern int UserErr(string info);
+        public static extern int UserErr(string info);
         [DllImport("Log.dll", CharSet = CharSet.Ansi, CallingConvention = CallingConvention.Cdecl)]
-        private static extern int SystemErr(string info);
+        public static extern int SystemErr(string info);
         [DllImport("Log.dll", CharSet = CharSet.Ansi, CallingConvention = CallingConvention.Cdecl)]
-        private static extern int UserWarning(string info);
+        public static extern int UserWarning(string info);
         [DllImport("Log.dll", CharSet = CharSet.Ansi, CallingConvention = CallingConvention.Cdecl)]
-        private static extern int SystemWarning(string info);
+        public static extern int SystemWarning(string info);
         [DllImport("Log.dll", CharSet = CharSet.Ansi, CallingConvention = CallingConvention.Cdecl)]
-        private static extern int UserNotice(string info);
+        public static extern int UserNotice(string info);
         [DllImport("Log.dll", CharSet = CharSet.Ansi, CallingConvention = CallingConvention.Cdecl)]
-        private static extern int SystemNotice(string info);
+        public static extern int SystemNotice(string info);
 
         static Log m_pInstance = null;        // Singleton implementation.
         /// <summary>
