@@ -1,14 +1,8 @@
-using Ionic.Zlib;
-using IWshRuntimeLibrary;
-using OpenCvSharp;
-using OpenCvSharp.Extensions;
-using SharpAdbClient.DeviceCommands;
 using System;
 using System.Drawing.Imaging;
 using System.Linq.Expressions;
 using System.Management;
 using System.Net.Sockets;
-using static EvlaZo.Common.ADBHelper;
 
 namespace EvlaZo.Common
 {

@@ -12,7 +12,6 @@ namespace EvlaZo.Common
     using Newtonsoft.Json;
     using Newtonsoft.Json.Linq;
     using EvlaZo.AppCenter;
-    using EvlaZo.AppCenter.Util;
     using EvlaZo.GameHotKey.Update;
     using EvlaZo.Main;
     using EvlaZo.Setting;

@@ -15,21 +15,18 @@ using System.Windows.Input;
 using System.Text;
 using System.Text.RegularExpressions;
 using System.Threading.Tasks;
-using EvlaZo.Gui.Device;
 using EvlaZo.GameHotKey.Control;
 using EvlaZo.GameHotKey.MouseIncremental;
 using EvlaZo.GameHotKey.SmartCastings;
 using EvlaZo.GameHotKey.Smartkeys;
 using EvlaZo.GameHotKey.ViewingAngle;
 using EvlaZo.GameHotKey.Model;
-using EvlaZo.OpenCV;
 using EvlaZo.Setting;
 using EvlaZo.Statistics.Model;
 using EvlaZo.ViewModel;
 using Window = System.Windows.Window;
 using Point = System.Drawing.Point;
 using static EvlaZo.Common.TgDateUtils;
-using EvlaZo.Gui.Remote;
 
 namespace EvlaZo.Common
 {

@@ -1,7 +1,5 @@
 using System.Windows.Controls;
-using EvlaZo.Common.Interop;
 using System.Windows;
-using EvlaZo.Extention;
 using System.Windows.Forms;
 
 namespace EvlaZo.Common

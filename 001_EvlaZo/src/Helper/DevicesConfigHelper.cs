@@ -5,7 +5,6 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using EvlaZo.Common;
-using EvlaZo.Forward;
 using EvlaZo.Properties;
 using EvlaZo.View.SettingView.Model;
 

@@ -6,7 +6,6 @@ using System.Runtime.InteropServices;
 using System.Windows;
 
 using EvlaZo.Common;
-using EvlaZo.MVVM.Model;
 
 namespace EvlaZo.Util
 {
