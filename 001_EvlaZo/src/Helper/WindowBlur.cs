@@ -1,5 +1,3 @@
-using HandyControl.Themes;
-using HandyControl.Tools.Extension;
 using System;
 using System.Windows;
 
