@@ -18,11 +18,13 @@ namespace EvlaZo.Tests.DataStructure
         {
             public readonly List<string> Handled = new List<string>();
             public readonly ManualResetEventSlim Gate = new ManualResetEventSlim(false);
+            public readonly ManualResetEventSlim Started = new ManualResetEventSlim(false);
             public readonly CountdownEvent Done;
             public RecordingQueue(int count) { Done = new CountdownEvent(count); }
             public override bool IsPause => false;
             public override void HandleQueues(Item t)
             {
+                Started.Set();
                 Gate.Wait(5000);
                 lock (Handled) Handled.Add(t.Name);
                 Done.Signal();
@@ -35,7 +37,7 @@ namespace EvlaZo.Tests.DataStructure
             var queue = new RecordingQueue(4);
             queue.Register();
             queue.BaseEnQueue("first");
-            Thread.Sleep(200); // the worker now holds "first" behind the gate
+            Assert.True(queue.Started.Wait(5000)); // the worker now holds "first" behind the gate
             queue.BaseEnQueue("base");
             queue.InsertEnQueue("insert1");
             queue.InsertEnQueue("insert2");
