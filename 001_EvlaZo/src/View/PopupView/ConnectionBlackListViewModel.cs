@@ -6,7 +6,6 @@ using System.Threading.Tasks;
 using System.Windows;
 using EvlaZo.Common;
 using EvlaZo.Helper;
-using EvlaZo.Utils;
 using EvlaZo.View.PopupView.View;
 using EvlaZo.ViewModel;
 using EvlaZo.Windows;

@@ -11,7 +11,6 @@ using System.Windows.Media;
 using EvlaZo.Common;
 using EvlaZo.DeviceManagerInterface;
 using EvlaZo.Helper;
-using EvlaZo.UsbsManageInterface;
 using EvlaZo.Util;
 using EvlaZo.ViewModel;
 using Clipboard = System.Windows.Clipboard;

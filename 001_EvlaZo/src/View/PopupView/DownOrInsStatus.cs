@@ -6,7 +6,6 @@ using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 using System.Windows.Media;
 using EvlaZo.Pages;
-using EvlaZo.View.PopupView.p_MobileManage;
 using DrawingPoint = System.Drawing.Point;
 
 namespace EvlaZo.View.PopupView

@@ -1,4 +1,3 @@
-using DevicesMirrorNamespace;
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
@@ -10,7 +9,6 @@ using EvlaZo.Pages;
 using EvlaZo.Pages.ConncetPages;
 using EvlaZo.View.ConnectManagerView;
 using EvlaZo.View.ConnectManagerView.View;
-using EvlaZo.View.DevUsbFirstConnect.View;
 using EvlaZo.View.PopupView.View;
 using EvlaZo.View.SettingView;
 using EvlaZo.Windows;

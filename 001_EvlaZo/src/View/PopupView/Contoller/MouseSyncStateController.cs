@@ -4,7 +4,6 @@ using EvlaZo.View.PopupView.View;
 using EvlaZo.View.SettingView;
 using EvlaZo.Windows;
 using System.Windows;
-using EvlaZo.Container;
 using System.Windows.Forms;
 using System.Windows.Input;
 

@@ -1,6 +1,5 @@
 using System.Windows;
 using System.Windows.Controls;
-using EvlaZo.Enums;
 using EvlaZo.Helper;
 
 namespace EvlaZo.View.PopupView.View
