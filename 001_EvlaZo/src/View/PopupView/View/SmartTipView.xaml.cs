@@ -259,7 +259,7 @@ namespace EvlaZo.View.PopupView.View
 
                 AddSmartTipToMap(showContent, ShowBottomControl, yesClickSwitchControl, isShowOneTimeControl);
                 //显示按钮
-                _tipBtn.ScaleTo(1, 0.3);
+                _tipBtn.ScaleTo(1, durationSeconds: 0.3);
             }
         }
 
