@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Windows;
 using EvlaZo.Connect;
-using EvlaZo.Connect.Bean;
 using EvlaZo.Connect.Enum;
 using EvlaZo.GameHotKey;
 using EvlaZo.Helper;
@@ -136,7 +135,7 @@ namespace EvlaZo.View.PopupView
                 wnd.OkEventHandler += (sender, e) =>
                 {
                     if (_devicesMainWindow != null)
-                        _devicesMainWindow.MessageHandler.EnqueueTask(new object[] { (int)DevMainMsgQueueTypes.CONNECTING_MSG, (int)DevMainConnectingMsgQueueTypes.WHEN_CONNECTING_DIS_CONNECT,null });
+                        _devicesMainWindow.MessageHandler.EnqueueTask(new object[] { (int)MessageType.WifiConnect, (int)WifiConnectMessageType.BC_WIFI_COMMAND_DISCONNECT, null });
                 };
                 return wnd;
             });
@@ -241,7 +240,7 @@ namespace EvlaZo.View.PopupView
                 wnd.OkEventHandler += (sender, e) =>
                 {
                     if (_devicesMainWindow != null)
-                        _devicesMainWindow.MessageHandler.EnqueueTask(new object[]{(int)DevMainMsgQueueTypes.CONNECTING_MSG,(int)DevMainConnectingMsgQueueTypes.WHEN_CONNECTING_DIS_CONNECT,null});
+                        _devicesMainWindow.MessageHandler.EnqueueTask(new object[] { (int)MessageType.WifiConnect, (int)WifiConnectMessageType.BC_WIFI_COMMAND_DISCONNECT, null });
                 };
                 return wnd;
             });
