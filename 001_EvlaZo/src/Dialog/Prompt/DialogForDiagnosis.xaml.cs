@@ -141,7 +141,7 @@ namespace EvlaZo.Dialog.Prompt
         {
             // When the game hot-key window is visible this dialog stays non-topmost so it does not
             // cover that window; otherwise it is topmost only while a device is connected.
-            if (m_from.getGameHotKeyShowWnd() is DialogGameHotKey && m_from.getGameHotKeyShowWnd().IsVisible)
+            if (m_from.getGameHotKeyShowWnd() is ControlAndKeyShowWindow && m_from.getGameHotKeyShowWnd().IsVisible)
             {
                 this.Topmost = false;
                 Owner = m_from;

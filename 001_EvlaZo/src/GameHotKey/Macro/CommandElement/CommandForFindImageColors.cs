@@ -73,7 +73,7 @@ namespace EvlaZo.GameHotKey.Macro.CommandElement
                     string[] arry = grid.Split('*');
                     if (arry != null && arry.Length == 2)
                     {
-                        return new Point(arry[0].ParseInt(0),arry[1].ParseInt(0));
+                        return new Point(StringHelper.ParseInt(arry[0], 0), StringHelper.ParseInt(arry[1], 0));
                     }
                 }
             }
@@ -96,7 +96,7 @@ namespace EvlaZo.GameHotKey.Macro.CommandElement
                     string[] arry = gridPosition.Split('-');
                     if (arry != null && arry.Length == 2)
                     {
-                        return new Point(arry[0].ParseInt(0),arry[1].ParseInt(0));
+                        return new Point(StringHelper.ParseInt(arry[0], 0), StringHelper.ParseInt(arry[1], 0));
                     }
                 }
             }

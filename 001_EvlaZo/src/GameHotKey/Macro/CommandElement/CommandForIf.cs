@@ -1,0 +1,15 @@
+using System.Collections.Generic;
+using EvlaZo.GameHotKey.Macro.Model;
+
+namespace EvlaZo.GameHotKey.Macro.CommandElement
+{
+    /// <summary>
+    /// 如果: every statement must hold; CmdVariable (a CommandForIfVarMode) says whether the
+    /// statements name globals or local variables / system commands.
+    /// </summary>
+    public class CommandForIf
+    {
+        public List<StatementModel> IfStatements { get; set; } = new List<StatementModel>();
+        public int CmdVariable { get; set; } = -1;
+    }
+}

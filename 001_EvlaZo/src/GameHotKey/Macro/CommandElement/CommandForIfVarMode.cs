@@ -1,0 +1,7 @@
+namespace EvlaZo.GameHotKey.Macro.CommandElement
+{
+    public enum CommandForIfVarMode
+    {
+        AssGlobal, AssVarOrSysCmd
+    }
+}
