@@ -16,17 +16,11 @@ using System.Windows.Input;
 using System.Windows.Shapes;
 using EvlaZo.Common;
 using EvlaZo.GameHotKey;
-using EvlaZo.GameHotKey.Extension;
-using EvlaZo.GameHotKey.Sequence;
 using EvlaZo.GameHotKey.Tools;
 using EvlaZo.GameHotKey.Widget;
 using EvlaZo.GameHotKey.Widget.PublicWidget;
 using EvlaZo.Helper;
-using EvlaZo.Manager;
-using EvlaZo.SocketApi.Tools;
-using EvlaZo.Utils;
 using EvlaZo.View;
-using EvlaZo.View.Proxy;
 using static EvlaZo.Common.GameHotkeyConstant;
 
 namespace EvlaZo

@@ -3,7 +3,6 @@ using EvlaZo.Common;
 using EvlaZo.PublicComponents;
 using System.Windows.Input;
 using System.Windows.Media.Imaging;
-using EvlaZo.Dialog.Progress;
 using System.Windows.Controls;
 using System.Windows;
 

@@ -8,7 +8,6 @@ using EvlaZo.AppCenter;
 using EvlaZo.Common;
 using EvlaZo.GameHotKey.Controller;
 using EvlaZo.Helper;
-using EvlaZo.View.MainView;
 using EvlaZo.View.PopupView.Model;
 using EvlaZo.View.PopupView.View;
 using EvlaZo.ViewModel;

@@ -5,7 +5,6 @@ using System.Windows;
 using System.Windows.Input;
 using EvlaZo.Common;
 using EvlaZo.Helper;
-using EvlaZo.View.Common.Contoller;
 using EvlaZo.View.PopupView.View;
 using EvlaZo.View.SettingView;
 using System.Timers;
@@ -44,7 +43,7 @@ namespace EvlaZo.View.PopupView.Contoller
         public MacroTipController(ControlAndKeyShowWindow showWnd)
         {
             _showWnd = showWnd;
-            _wnd = new Windows.NoFocusWnd() { Width = 350 };
+            _wnd = new Windows.NoFocusWnd(showWnd) { Width = 350 };
             _wnd.AllowsTransparency = true;
             _wndVM = new FloatBtnWndViewModel();
             _wnd.DataContext = _wndVM;
