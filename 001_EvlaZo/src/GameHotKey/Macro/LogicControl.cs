@@ -354,6 +354,9 @@ public class LogicControl:IDisposable
                                         // else-if or else attaches to it.
                                         GloBalLogicLinkMode = GloBalLogicLinkMode.Parent;
                                         GloBalLogicLinkMode.CurlyBraceType = MacroConstant.LogicType.RightCurlyBrace;
+                                        // Lines after the closed block run when its enclosing
+                                        // block runs, or always at top level.
+                                        GloBalResult = GloBalLogicLinkMode.Parent == null || (GloBalLogicLinkMode.Parent.CurResult != null && GloBalLogicLinkMode.Parent.CurResult.Value);
                                     }
                                     else
                                     {
