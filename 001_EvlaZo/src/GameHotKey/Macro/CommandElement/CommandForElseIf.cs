@@ -9,6 +9,6 @@ namespace EvlaZo.GameHotKey.Macro.CommandElement
     public class CommandForElseIf
     {
         public List<StatementModel> IfStatements { get; set; } = new List<StatementModel>();
-        public int CmdVariable { get; set; } = -1;
+        public int CmdVariable { get; set; } = (int)CommandForIfVarMode.Command;
     }
 }
