@@ -89,6 +89,8 @@ namespace EvlaZo.Tests.Macro
             Match m = MacroConstant.checkValidCmd("  LongPress 100 200 500");
             Assert.Equal("LongPress", m.Groups[1].Value);
             Assert.Equal(new[] { "100", "200", "500" }, Regex.Split(m.Groups[2].Value.Trim(), MacroConstant.MACRO_COMMAND_SEPARATOR));
+            Match loop = MacroConstant.checkValidCmd("Loop,3");
+            Assert.Equal(("Loop", "3"), (loop.Groups[1].Value, loop.Groups[2].Value));
             Assert.Equal("}", MacroConstant.checkValidCmd("}").Groups[1].Value);
             Assert.Null(MacroConstant.checkValidCmd("// note"));
             Assert.Null(MacroConstant.checkValidCmd("   "));

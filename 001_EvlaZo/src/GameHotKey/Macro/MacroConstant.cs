@@ -22,9 +22,9 @@ namespace EvlaZo.GameHotKey.Macro
         }
 
         /// <summary>
-        /// 参数分隔符 (a regular expression for Regex.Split)
+        /// 参数分隔符 (a regular expression for Regex.Split): a space, or a comma as in "Loop,3"
         /// </summary>
-        public const string MACRO_COMMAND_SEPARATOR = " ";
+        public const string MACRO_COMMAND_SEPARATOR = "[ ,]";
         /// <summary>
         /// 参数分隔符 (plain text)
         /// </summary>
@@ -63,11 +63,11 @@ namespace EvlaZo.GameHotKey.Macro
         /// </summary>
         public const string SLIDE_LINE_NAME_STR = "SlideLine";
 
-        private static readonly Regex CmdRegex = new Regex(@"^\s*([^\s/]\S*)(?:\s(.*?))?\s*$", RegexOptions.Compiled);
+        private static readonly Regex CmdRegex = new Regex(@"^\s*([^\s,/][^\s,]*)(?:[\s,](.*?))?\s*$", RegexOptions.Compiled);
 
         /// <summary>
-        /// Splits one line into the command (group 1) and its arguments (group 2); null when the
-        /// line is blank or a "//" note.
+        /// Splits one line into the command (group 1) and its arguments (group 2), which follow a
+        /// space or a comma; null when the line is blank or a "//" note.
         /// </summary>
         public static Match checkValidCmd(string line)
         {
