@@ -23,13 +23,8 @@ using System.Windows.Input;
 using System.Windows.Media;
 using System.Windows.Threading;
 using EvlaZo.BaseWindow;
-using EvlaZo.Base.Page;
 using EvlaZo.Common;
 using EvlaZo.ConnectionLogic;
-using EvlaZo.CVImageUtil;
-using EvlaZo.Dialog.DeviceManager.Panel;
-using EvlaZo.DialogToolTip;
-using EvlaZo.Entitys;
 using EvlaZo.Helper;
 using EvlaZo.PublicComponents;
 using EvlaZo.Setting;
@@ -141,7 +136,7 @@ namespace EvlaZo.Dialog.Prompt
         {
             // When the game hot-key window is visible this dialog stays non-topmost so it does not
             // cover that window; otherwise it is topmost only while a device is connected.
-            if (m_from.getGameHotKeyShowWnd() is DialogGameHotKey && m_from.getGameHotKeyShowWnd().IsVisible)
+            if (m_from.getGameHotKeyShowWnd() is ControlAndKeyShowWindow && m_from.getGameHotKeyShowWnd().IsVisible)
             {
                 this.Topmost = false;
                 Owner = m_from;
