@@ -106,6 +106,40 @@ namespace CefSharp
             }
         }
 
+        /// <summary>
+        /// Calls a page script function with the given arguments, each written as a JavaScript
+        /// literal (strings quoted and escaped).
+        /// </summary>
+        public static void ExecuteScriptAsync(this IWebBrowser browser, string methodName, params object[] args)
+        {
+            browser.ExecuteScriptAsync(GetScriptForJavascriptMethodWithArgs(methodName, args));
+        }
+
+        private static string GetScriptForJavascriptMethodWithArgs(string methodName, object[] args)
+        {
+            var parts = new List<string>();
+            foreach (var arg in args ?? new object[0])
+            {
+                if (arg == null)
+                {
+                    parts.Add("null");
+                }
+                else if (arg is string text)
+                {
+                    parts.Add("\"" + text.Replace("\\", "\\\\").Replace("\"", "\\\"").Replace("\r", "\\r").Replace("\n", "\\n") + "\"");
+                }
+                else if (arg is bool flag)
+                {
+                    parts.Add(flag ? "true" : "false");
+                }
+                else
+                {
+                    parts.Add(System.Convert.ToString(arg, System.Globalization.CultureInfo.InvariantCulture));
+                }
+            }
+            return methodName + "(" + string.Join(", ", parts) + ");";
+        }
+
         public static void Reload(this IWebBrowser browser, bool ignoreCache = false)
         {
             browser?.GetBrowser()?.Reload(ignoreCache);

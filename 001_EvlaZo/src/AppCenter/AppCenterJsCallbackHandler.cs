@@ -9,20 +9,16 @@ using System.Text.RegularExpressions;
 using System.Threading;
 using System.Windows;
 using System.Windows.Controls;
-using EvlaZo.AppCenter.Util;
 using EvlaZo.Common;
 using EvlaZo.GameHotKey.CustomCenter;
 using EvlaZo.Helper;
-using EvlaZo.Net;
 using EvlaZo.Pages;
 using EvlaZo.Pages.ConncetPages;
 using EvlaZo.Pages.ConncetPages.ConncetPagesViewModel;
 using EvlaZo.Pages.ConncetPages.ConncetPagesViews;
 using EvlaZo.Properties;
 using EvlaZo.View.PopupView;
-using EvlaZo.Views.BasicControls;
 using EvlaZo.Windows;
-using EvlaZo.WindowsUtils;
 
 namespace EvlaZo.AppCenter
 {

@@ -9,13 +9,10 @@ using Newtonsoft.Json.Linq;
 using EvlaZo.AppCenter;
 using EvlaZo.Common;
 using EvlaZo.Helper;
-using EvlaZo.Net;
 using EvlaZo.Pages.ConncetPages;
 using EvlaZo.Properties;
 using EvlaZo.View.PopupView;
-using EvlaZo.Views.BasicControls;
 using EvlaZo.Windows;
-using EvlaZo.WindowsUtils;
 
 namespace EvlaZo.AppCenter
 {

@@ -11,7 +11,6 @@ using EvlaZo.Common;
 using EvlaZo.Helper;
 using EvlaZo.Pages.ConncetPages;
 using static EvlaZo.Common.Constants;
-using static EvlaZo.Loging.LogCollector;
 
 namespace EvlaZo.AppCenter
 {

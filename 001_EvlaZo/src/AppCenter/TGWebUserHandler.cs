@@ -4,7 +4,6 @@ using System;
 using System.Windows;
 using System.Windows.Threading;
 using EvlaZo.AppCenter.Event;
-using EvlaZo.AppCenter.Util;
 using EvlaZo.Common;
 using EvlaZo.Helper;
 using Timer = System.Timers.Timer;

@@ -217,6 +217,11 @@ namespace EvlaZo.Common
         /// 缓存 appcenter 本地安装的版本信息
         /// </summary>
         public static string TG_APPCENTER_CACHE_PATH = TG_TEMP_PATH + "/config/appcenterdownload";
+        /// <summary>
+        /// Cache of the game launch counts (popular statistics), AES-encrypted JSON.
+        /// </summary>
+        public static string PGPST_CACHE_FILE_PATH = TG_TEMP_PATH + "/config/popularstatistics";
+        public static string PGPST_CACHE_FILE = PGPST_CACHE_FILE_PATH + "/pgpst.dat";
 
         /// <summary>
         /// Static initialisers run in textual order, so fields that depend on earlier path fields

@@ -3,7 +3,6 @@ using EvlaZo.Common;
 using System.Windows;
 using EvlaZo.Main;
 using EvlaZo.Helper;
-using EvlaZo.Customizedpromotion;
 using EvlaZo.BaseWindow;
 
 namespace EvlaZo.Main

@@ -1,7 +1,6 @@
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
-using EvlaZo.Entity;
 
 namespace EvlaZo.AppCenter.Download
 {
@@ -11,7 +10,7 @@ namespace EvlaZo.AppCenter.Download
     public partial class DownloadNoDeviceWnd : BaseWindow.SimpleBaseWindow
     {
         private DevicesMainWindow mainForm;
-        public DownloadNoDeviceWnd(DevicesMainWindow mainForm)
+        public DownloadNoDeviceWnd(DevicesMainWindow mainForm) : base(mainForm)
         {
             this.mainForm = mainForm;
             InitializeComponent();

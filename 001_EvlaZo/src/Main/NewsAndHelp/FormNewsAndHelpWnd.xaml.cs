@@ -16,8 +16,6 @@ using EvlaZo.AppCenter;
 using EvlaZo.BaseWindow;
 using EvlaZo.Common;
 using EvlaZo.Control;
-using EvlaZo.Control.Admin;
-using EvlaZo.Method;
 
 using Window = System.Windows.Window;
 

@@ -3,8 +3,6 @@ using CefSharp.WinForms;
 using EvlaZo.AppCenter;
 using EvlaZo.BaseWindow;
 using EvlaZo.Common;
-using EvlaZo.View.Control.Main;
-using EvlaZo.ViewModel.Main;
 using System;
 using System.Windows;
 using System.Windows.Controls;

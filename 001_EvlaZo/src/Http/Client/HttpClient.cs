@@ -1,0 +1,43 @@
+using System.IO;
+using System.Net;
+using System.Text;
+
+namespace EvlaZo.Http.Client
+{
+    /// <summary>
+    /// Plain HTTP requests to the support servers, optionally through a given proxy. Failures
+    /// (no network, timeout, an error status) are thrown to the caller.
+    /// </summary>
+    public static partial class HttpClient
+    {
+        /// <summary>
+        /// Posts a text body and gives back the answer's body.
+        /// </summary>
+        /// <param name="timeout">milliseconds, for the connection and for reading the answer</param>
+        /// <param name="proxyIP">proxy host, or null/empty for the system proxy</param>
+        /// <param name="proxyPort">proxy port, used with proxyIP</param>
+        public static string postHttpStr(string url, string data, int timeout, string proxyIP, int proxyPort)
+        {
+            HttpWebRequest request = (HttpWebRequest)WebRequest.Create(url);
+            request.Method = "POST";
+            request.ContentType = "application/x-www-form-urlencoded; charset=utf-8";
+            request.Timeout = timeout;
+            request.ReadWriteTimeout = timeout;
+            if (!string.IsNullOrEmpty(proxyIP))
+            {
+                request.Proxy = new WebProxy(proxyIP, proxyPort);
+            }
+            byte[] body = Encoding.UTF8.GetBytes(data ?? "");
+            request.ContentLength = body.Length;
+            using (Stream stream = request.GetRequestStream())
+            {
+                stream.Write(body, 0, body.Length);
+            }
+            using (HttpWebResponse response = (HttpWebResponse)request.GetResponse())
+            using (StreamReader reader = new StreamReader(response.GetResponseStream(), Encoding.UTF8))
+            {
+                return reader.ReadToEnd();
+            }
+        }
+    }
+}
