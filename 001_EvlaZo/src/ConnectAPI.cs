@@ -1655,6 +1655,9 @@ namespace EvlaZo
         public static extern string get_device_id();                    //获取设备id
         [DllImport(SCREENDLL32, CallingConvention = CallingConvention.Cdecl)]
         public static extern int get_key_frame(IntPtr handle);          //获取屏幕关键帧
+        /// <summary>Win32 HANDLE_FLAG_INHERIT: the mask for set_handle_information that stops a child process inheriting the handle.</summary>
+        public const UInt64 HANDLE_FLAG_INHERIT = 0x00000001;
+
         [DllImport(SCREENDLL32, CallingConvention = CallingConvention.Cdecl)]
         public static extern bool set_handle_information(IntPtr hObject, UInt64 dwMask, UInt64 dwFlags);
         [DllImport(SCREENDLL32, CallingConvention = CallingConvention.Cdecl)]

@@ -1,16 +1,14 @@
-using System.Windows;
-using System.Windows.Forms;
-using System.Windows.Interop;
+using EvlaZo.DataStructure.Queue;
 
 namespace EvlaZo.Helper
 {
     /// <summary>
     /// Receives a variable number of untyped arguments; implementers must check the count and the
-    /// types themselves.
+    /// types themselves. It is the item type of the pooled queues (IIAEQueue), so a message model
+    /// can be filled by DynamicMessageReceiveQueue.EnqueueTask.
     /// </summary>
-    public interface IParameterizable
+    public interface IParameterizable : IIAEQueue
     {
-        void Update(params object[] parameters);
     }
 
 }
