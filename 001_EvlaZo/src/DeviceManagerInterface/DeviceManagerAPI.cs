@@ -55,6 +55,14 @@ namespace EvlaZo.DeviceManagerInterface
         [DllImport("DeviceManagerDll.dll", EntryPoint = "DeviceManagerServiceRestart", CallingConvention = CallingConvention.Cdecl)]
         public static extern Int32 DeviceManagerServiceRestart(UInt32 handle, [MarshalAs(UnmanagedType.LPStr)]string _adb_serial);
 
+        /* 按进程名查进程号（无此进程时返回0） */
+        [DllImport("DeviceManagerDll.dll", EntryPoint = "SystemGetProcessIdByName", CallingConvention = CallingConvention.Cdecl)]
+        public static extern Int32 SystemGetProcessIdByName([MarshalAs(UnmanagedType.LPStr)] String _process_name);
+
+        /* 查占用本机端口的进程路径，写入_path（最多_size个字符） */
+        [DllImport("DeviceManagerDll.dll", EntryPoint = "SystemGetProcessPathByPort", CallingConvention = CallingConvention.Cdecl)]
+        public static extern Int32 SystemGetProcessPathByPort(Int32 _port, [MarshalAs(UnmanagedType.LPStr)] StringBuilder _path, Int32 _size);
+
         /* 设置USB设备白名单路径 */
         [DllImport("DeviceManagerDll.dll", EntryPoint = "DeviceManagerSetUSBWhiteListPath", CallingConvention = CallingConvention.Cdecl)]
         public static extern void DeviceManagerSetUSBWhiteListPath(UInt32 DeviceManagerHandle, [MarshalAs(UnmanagedType.LPStr)] String _path);

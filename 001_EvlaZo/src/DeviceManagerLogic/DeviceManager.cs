@@ -7,22 +7,19 @@ using System.Management;
 using HandyControl.Tools.Converter;
 using static EvlaZo.DeviceInterface.DeviceAPI;
 using static EvlaZo.DeviceListInterface.DeviceListAPI;
-using static EvlaZo.DeviceFileSystemInterface.DeviceFileSystemAPI;
 using static EvlaZo.DeviceManagerInterface.DeviceManagerAPI;
 using static EvlaZo.Common.Constants;
 
 using EvlaZo.Main.IniConfig;
-using DeviceManager;
 using EvlaZo.Helper;
 using EvlaZo.DeviceManagerInterface;
 using System.Collections;
 using System.Threading;
-using DeviceManager.Win32;
 using System.Windows;
 
 namespace EvlaZo.DeviceManagerLogic
 {
-    public class DeviceManager
+    public partial class DeviceManager
     {
         public DeviceManagerAPI deviceManagerAPI;
         private DeviceManagerAPI.DeviceManagerCallback deviceManagerCallback;
@@ -508,7 +505,7 @@ namespace EvlaZo.DeviceManagerLogic
 									// seven shorts are copied, so the native array must hold at
 									// least that many. Values above 32767 would appear negative
 									// after widening from short.
-									IntPtr Ports = DeviceGetPorts(lParam);
+									IntPtr Ports = DeviceGetForwardFromPorts(lParam);
 									int num = 7;
 									short[] longArray = new short[num];
 
