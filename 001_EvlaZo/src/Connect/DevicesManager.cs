@@ -13,7 +13,6 @@ using System.Runtime;
 
 using EvlaZo.DeviceManagerLogic;
 using EvlaZo.Helper;
-using EvlaZo.DeviceExtLogic;
 using EvlaZo.Connect;
 using EvlaZo.Connect.Enum;
 using EvlaZo.Pages;

@@ -63,7 +63,7 @@ namespace EvlaZo.Connect.ConnectManager
             try
             {
                 // 停止定时器
-                TimesOutHelper.Stop((wparam < 0 ? ConnectLockRetTypeEnum.Err : ConnectLockRetTypeEnum.Success));
+                TimesOutHelper.Stop((wparam < 0 ? ConnectLockRetTypeEnum.RET_ERROR : ConnectLockRetTypeEnum.RET_SUCCESS));
 
                 // 若验证失败，提示用户
                 if (wparam != 0)
@@ -95,7 +95,7 @@ namespace EvlaZo.Connect.ConnectManager
                 _statusReturned = (int)lparam;
 
                 // 停止定时器
-                TimesOutHelper.Stop((wparam < 0 ? ConnectLockRetTypeEnum.Err : ConnectLockRetTypeEnum.Success));
+                TimesOutHelper.Stop((wparam < 0 ? ConnectLockRetTypeEnum.RET_ERROR : ConnectLockRetTypeEnum.RET_SUCCESS));
                 String mode = "HA1";
                 switch (wparam)
                 {

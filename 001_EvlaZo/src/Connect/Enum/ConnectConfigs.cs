@@ -51,6 +51,11 @@ namespace EvlaZo.Connect.Enum
         WIFI_CAST,//adb 视频流
         USB_SHARE,
         ETH,
-        WIFI_TCPIP//adb 直接wifi
+        WIFI_TCPIP,//adb 直接wifi
+        // Kinds the screen controller still names for its heart beat; nothing here connects them.
+        ADB,
+        APP,
+        Vphone,
+        VphoneAndVpn
     }
 }
