@@ -34,24 +34,25 @@ namespace EvlaZo.Connect
     }
 
     /// <summary>
-    /// Messages under MessageType.MobileAgent. The mouse status (2349) and THB status (2371) are
-    /// the numbers the mobile controller sends; the others follow the head.
+    /// Messages under MessageType.MobileAgent. Where the phone's own message has one, the number
+    /// is that message's (the mobile controller passes 2349 and 2371 on as they came: top app
+    /// 2326, resolution 2309, alias 2339, THC 2386, HDMI mode 2387); the others follow the head.
     /// </summary>
     public enum MobileAgentMessageType
     {
         UQU_CONNECT_ERROR = 2218,
-        UPDATE_TOP_APP = 2219,
-        BC_MOBILE_RESOLUTION = 2220,
-        BC_REFRESH_MOBILE_NAME = 2221,
+        UPDATE_TOP_APP = 2326,
+        BC_MOBILE_RESOLUTION = 2309,
+        BC_REFRESH_MOBILE_NAME = 2339,
         USR_PROJECTION_NOT_VIP = 2222,
-        BC_THC_STATUS = 2223,
+        BC_THC_STATUS = 2386,
         BC_REFRESH_WIFI = 2224,
         USR_TRANSSOUND_FAIL = 2225,
         USR_TRANSSOUND_PERMISSIONS = 2226,
         USR_PROJECTION_PERMISSIONS = 2227,
         USR_TRANSSOUND_LOCK_APP = 2228,
         UPDATE_AUDIO_LEVEL = 2229,
-        BC_MOBILE_HDMI_MODE = 2230,
+        BC_MOBILE_HDMI_MODE = 2387,
         USR_AUDIO_PROJECTION_FLOAT_WIN_FAIL = 2231,
         USR_AUDIO_PROJECTION_REQ_FLOAT_WIN_FAIL = 2232,
         BC_VERSION_ERR = 2233,

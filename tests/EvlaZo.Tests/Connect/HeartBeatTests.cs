@@ -1,0 +1,37 @@
+using System.Threading;
+using EvlaZo.Connect.ConnectManager;
+using Xunit;
+
+namespace EvlaZo.Tests.Connect
+{
+    [Collection("Log")]
+    public class HeartBeatTests
+    {
+        [Fact]
+        public void HeartBeatStopsAfterThreeRequestsWithoutAReply()
+        {
+            LogStandIn.Use();
+            var heartBeat = new HeartBeatController(() => new ConnectAPI(), 50);
+
+            heartBeat.StartSendHeartBeat();
+            Assert.True(heartBeat.IsRunHeartBeat);
+
+            Assert.True(SpinWait.SpinUntil(() => !heartBeat.IsRunHeartBeat, 5000));
+        }
+
+        [Fact]
+        public void RepliesKeepTheHeartBeatRunning()
+        {
+            LogStandIn.Use();
+            var heartBeat = new HeartBeatController(() => new ConnectAPI(), 50);
+            using (var replies = new Timer(_ => heartBeat.SendStatus = true, null, 0, 10))
+            {
+                heartBeat.StartSendHeartBeat();
+                Thread.Sleep(600);
+                Assert.True(heartBeat.IsRunHeartBeat);
+            }
+            heartBeat.Dispose();
+            Assert.False(heartBeat.IsRunHeartBeat);
+        }
+    }
+}
