@@ -6,44 +6,13 @@ using System.Text;
 using System.Timers;
 using EvlaZo.AppCenter;
 using EvlaZo.AppCenter.Util;
-using EvlaZo.Bean;
-using EvlaZo.Bean.Popup;
-using EvlaZo.Bean.PublicPopup;
 using EvlaZo.Common;
 using EvlaZo.Connect.Enum;
-using EvlaZo.Connect.ScreenCastConnect.Event;
-using EvlaZo.DeviceBean.Command;
-using EvlaZo.DevicesManager;
 using EvlaZo.DeviceManagerInterface;
 using EvlaZo.GameHotKey.Smartkeys;
-using EvlaZo.Global;
-using EvlaZo.GUIAnalyzer;
-using EvlaZo.GUIAnalyzer.Bean;
-using EvlaZo.GUIAnalyzer.Common;
-using EvlaZo.GUIAnalyzer.Controls;
-using EvlaZo.GUIAnalyzer.Global;
-using EvlaZo.GUIAnalyzer.Global.Enums;
-using EvlaZo.GUIAnalyzer.Helper;
 using EvlaZo.Helper;
-using EvlaZo.LuaCore.Plugins.API;
-using EvlaZo.Messages;
-using EvlaZo.Models;
 using EvlaZo.Model;
-using EvlaZo.ModelsExt;
-using EvlaZo.Modules.DevicesMgt.Helper;
-using EvlaZo.MoWebProCom.HaOs.Helper;
-using EvlaZo.MoWebProCom.Model;
-using EvlaZo.MoWebProCom.mhServer;
-using EvlaZo.MoWebProCom.Monitor;
-using EvlaZo.MsgDispatcher;
 using EvlaZo.Pages;
-using EvlaZo.RecorderDialog;
-using EvlaZo.RecorderDialog.ViewModel;
-using EvlaZo.RemoteControl;
-using EvlaZo.ScriptEditor;
-using EvlaZo.ScriptEditor.Global;
-using EvlaZo.ScriptEditor.Tabs;
-using EvlaZo.ScriptHelper;
 using EvlaZo.Windows;
 
 namespace EvlaZo.Connect.ConnectManager
@@ -94,7 +63,7 @@ namespace EvlaZo.Connect.ConnectManager
             try
             {
                 // 停止定时器
-                TimesOutHelper.Stop((wparam < 0 ? ConnectLockRetTypeEnum.Err : ConnectLockRetTypeEnum.Success));
+                TimesOutHelper.Stop((wparam < 0 ? ConnectLockRetTypeEnum.RET_ERROR : ConnectLockRetTypeEnum.RET_SUCCESS));
 
                 // 若验证失败，提示用户
                 if (wparam != 0)
@@ -126,7 +95,7 @@ namespace EvlaZo.Connect.ConnectManager
                 _statusReturned = (int)lparam;
 
                 // 停止定时器
-                TimesOutHelper.Stop((wparam < 0 ? ConnectLockRetTypeEnum.Err : ConnectLockRetTypeEnum.Success));
+                TimesOutHelper.Stop((wparam < 0 ? ConnectLockRetTypeEnum.RET_ERROR : ConnectLockRetTypeEnum.RET_SUCCESS));
                 String mode = "HA1";
                 switch (wparam)
                 {
