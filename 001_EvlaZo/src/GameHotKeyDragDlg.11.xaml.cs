@@ -33,7 +33,7 @@ using static EvlaZo.GameHotKey.Widget.GameHotKeyForCustomSlideLine;
 
 namespace EvlaZo
 {
-    public partial class GameHotKeyDragDlg : Window, global::System.Windows.Markup.IComponentConnector, global::System.Windows.Markup.IStyleConnector
+    public partial class GameHotKeyDragDlg : Window
     {
 
         /// <summary>

@@ -17,7 +17,7 @@ using EvlaZo.Windows;
 
 namespace EvlaZo
 {
-	public partial class GameHotKeyDragDlg : Window, IComponentConnector, IStyleConnector
+	public partial class GameHotKeyDragDlg : Window
 	{
 		/// <summary>
 		/// Returns true only if resource\ocr under the current working directory holds at least one
