@@ -18,16 +18,11 @@ using System.Windows.Shapes;
 using System.Windows.Threading;
 using EvlaZo.Common;
 using EvlaZo.GameHotKey;
-using EvlaZo.GameHotKey.Command;
-using EvlaZo.GameHotKey.Helper;
 using EvlaZo.GameHotKey.Model;
-using EvlaZo.GameHotKey.Recorder;
 using EvlaZo.GameHotKey.Widget;
-using EvlaZo.GameHotKey.Widget.Control;
 using EvlaZo.GameHotKey.Widget.KeysList;
 using EvlaZo.GameHotKey.Widget.PublicWidget;
 using EvlaZo.Helper;
-using ZenriDor.Model;
 using static EvlaZo.GameHotKey.Widget.GameHotKeyDragCircle;
 using static EvlaZo.GameHotKey.Widget.GameHotKeyForCustomSlideLine;
 

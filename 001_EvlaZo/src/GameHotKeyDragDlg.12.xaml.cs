@@ -10,7 +10,6 @@ using System.Windows.Controls.Primitives;
 using System.Windows.Input;
 using System.Windows.Threading;
 using EvlaZo.Common;
-using EvlaZo.Common.Event;
 using EvlaZo.GameHotKey;
 using EvlaZo.GameHotKey.Macro;
 using static OpenCvSharp.FileStorage;

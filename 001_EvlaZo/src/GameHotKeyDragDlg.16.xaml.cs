@@ -4,13 +4,10 @@ using OpenCvSharp;
 using System.CodeDom;
 using System.Windows;
 using System.Windows.Controls;
-using EvlaZo.Bridge20;
-using EvlaZo.支持文件;
 using Clipboard = System.Windows.Clipboard;
 using ComboBox = System.Windows.Controls.ComboBox;
 using CheckBox = System.Windows.Controls.CheckBox;
 using TextBox = System.Windows.Controls.TextBox;
-using static EvlaZo.基本应用;
 using Window = System.Windows.Window;
 
 namespace EvlaZo

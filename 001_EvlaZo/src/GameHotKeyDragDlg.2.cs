@@ -6,15 +6,10 @@ using System.Windows.Input;
 using EvlaZo.GameHotKey;
 using EvlaZo.GameHotKey.Macro;
 using EvlaZo.GameHotKey.Widget;
-using EvlaZo.MainForm;
 using EvlaZo.Common;
-using EvlaZo.MsgPanel;
 using EvlaZo.Helper;
-using NoApkSdkFrameData;
 using Newtonsoft.Json;
 using System.Windows.Forms;
-using EvlaZo.Dlg;
-using EvlaZo.JavaCore;
 
 namespace EvlaZo
 {

@@ -20,16 +20,11 @@ using System.Windows.Media.TextFormatting;
 using System.Xml.Linq;
 using EvlaZo.Common;
 using EvlaZo.Control.GameHotKey.Widget;
-using EvlaZo.Control.Private;
-using EvlaZo.Control.Public;
 using EvlaZo.GameHotKey;
 using EvlaZo.GameHotKey.Manager;
 using EvlaZo.GameHotKey.Model;
 using EvlaZo.GameHotKey.Widget;
 using EvlaZo.Helper;
-using EvlaZo.Models.GameHotKeys;
-using EvlaZo.Models.Global;
-using EvlaZo.ViewModel.Global;
 using EvlaZo.ViewModel.Public;
 using static EvlaZo.GameHotKey.Macro.MacroConstant;
 
@@ -54,8 +49,8 @@ namespace EvlaZo
                             && !GameHotkeyConstant.ToolboxType.SMART_CASTING.ToString().Equals(m_DragName)
                             && !GameHotkeyConstant.ToolboxType.MOUSE_INCREMENTAL.ToString().Equals(m_DragName)
                             && !GameHotkeyConstant.SLIDE_ATTACK.Equals(m_DragName)
-                            && !GameHotkeyConstant.ROULETTE_SELECTION.Equals(m_DragName)
-                            && !GameHotkeyConstant.PINCH_ZOOM.Equals(m_DragName)
+                            && !GameHotkeyConstant.GAME_HOTKEY_ROULETTE_SELECTION.Equals(m_DragName)
+                            && !GameHotkeyConstant.GAME_HOTKEY_PINCH_ZOOM.Equals(m_DragName)
                             && !GameHotkeyConstant.ToolboxType.VIEWING_ANGLE.ToString().Equals(m_DragName))
                     {
                         // This runs before the new widget is taken from the cache pool, so the
@@ -212,9 +207,9 @@ namespace EvlaZo
                                 gameHoteyWidget5.DragInitModeSelect();
                             }
                             break;
-                        case GameHotkeyConstant.PINCH_ZOOM:
+                        case GameHotkeyConstant.GAME_HOTKEY_PINCH_ZOOM:
                             // 两指捏合
-                            gameHotKeyWidget = GameHotKeyCachePools.GetFromCachePool<GameHotKeyForPinchZoom>(GameHotkeyConstant.PINCH_ZOOM);
+                            gameHotKeyWidget = GameHotKeyCachePools.GetFromCachePool<GameHotKeyForPinchZoom>(GameHotkeyConstant.GAME_HOTKEY_PINCH_ZOOM);
                             if (gameHotKeyWidget is GameHotKeyForPinchZoom gameHotKeyForPinchZoom)
                             {
                                 if (gameHotKeyWidget.DataContext != null 
@@ -225,9 +220,9 @@ namespace EvlaZo
                                 gameHotKeyForPinchZoom.Height = 100;
                             }
                             break;
-                        case GameHotkeyConstant.ROULETTE_SELECTION:
+                        case GameHotkeyConstant.GAME_HOTKEY_ROULETTE_SELECTION:
                             // 轮盘选择
-                            gameHotKeyWidget = GameHotKeyCachePools.GetFromCachePool<GameHotKeyForRouletteSelection>(GameHotkeyConstant.ROULETTE_SELECTION);
+                            gameHotKeyWidget = GameHotKeyCachePools.GetFromCachePool<GameHotKeyForRouletteSelection>(GameHotkeyConstant.GAME_HOTKEY_ROULETTE_SELECTION);
                             if (gameHotKeyWidget is GameHotKeyForRouletteSelection gameHotKeyForRouletteSelection)
                             {
                                 if (gameHotKeyWidget.DataContext != null

@@ -14,9 +14,6 @@ using System.Windows.Threading;
 using EvlaZo.Common;
 using EvlaZo.GameHotKey;
 using EvlaZo.GameHotKey.Macro;
-using EvlaZo.Reports.ActionRecord;
-using EvlaZo.SDK;
-using EvlaZo.ViewModel.Base;
 using EvlaZo.ViewModel.Public;
 using static System.Net.Mime.MediaTypeNames;
 

@@ -15,35 +15,16 @@ using Newtonsoft.Json.Linq;
 using OpenCvSharp;
 using EvlaZo.Common;
 using EvlaZo.GameHotKey;
-using EvlaZo.GameHotKey.Common;
 using EvlaZo.GameHotKey.Macro;
-using EvlaZo.GameHotKey.Macro.MacroObject;
 using EvlaZo.GameHotKey.Macro.MacroTools;
-using EvlaZo.GameHotKey.Macro.Parse;
 using EvlaZo.GameHotKey.Manager;
 using EvlaZo.GameHotKey.Model;
-using EvlaZo.GameHotKey.Share.PHOVF.core;
-using EvlaZo.GameHotKey.Share.PHOVF.UI;
-using EvlaZo.GameHotKey.Share.PHOVF.UI.Hotkey;
-using EvlaZo.GameHotKey.Share.PHOVF.UI.UI;
-using EvlaZo.GameHotKey.Share.Phovf.Utils.Event;
 using EvlaZo.GameHotKey.Smartkeys;
-using EvlaZo.GameHotKey.SmartKeys;
-using EvlaZo.GameHotKey.SmartKeys.Widget;
 using EvlaZo.GameHotKey.Widget;
-using EvlaZo.GameHotKey.Widget.CustomizeFunctionWidget;
 using EvlaZo.GameHotKey.Widget.PublicWidget;
 using EvlaZo.Helper;
-using EvlaZo.Intetfaces;
-using EvlaZo.JOPMCommunication;
-using EvlaZo.JOPMCommunication.EnumConst;
-using EvlaZo.Manager;
-using EvlaZo.Model.BoneArea;
-using EvlaZo.Model.Macro;
 using EvlaZo.Properties;
-using EvlaZo.ViewModel.HotKeySettingDialog.Manager;
 using EvlaZo.ViewModel.Public;
-using EvlaZo.Windows.AdapterMouseAndCoordinate;
 
 namespace EvlaZo
 {
@@ -171,7 +152,7 @@ namespace EvlaZo
         /// </summary>
         private void InitImageSeekCommboxItemPicName(string path)
         {
-            MainWindow MainWindow = getMainForm();
+            DevicesMainWindow MainWindow = getMainForm();
             // Without a package name or game control mode the folder cannot be resolved, so the
             // boxes keep their old items.
             if (CurrentAppObject.getPackName() == null)
@@ -300,7 +281,7 @@ namespace EvlaZo
         {
             try
             {
-                MainWindow MainWindow = getMainForm();
+                DevicesMainWindow MainWindow = getMainForm();
                 if (MainWindow.getGameControlMode() != null && _imageSeekCutAreaWidget != null)
                 {
                     if (string.IsNullOrEmpty(CurrentAppObject.getPackName()))
@@ -370,7 +351,7 @@ namespace EvlaZo
         {
             try
             {
-                MainWindow MainWindow = getMainForm();
+                DevicesMainWindow MainWindow = getMainForm();
                 if (CurrentAppObject.getPackName() == null)
                 {
                     Log.SystemWarning(this.DevicesMainWindow?.DevViewModel?.DevModel?.DevSerial, this.GetType().Name, "", "Star Open Image Seek Icon File And Select, Package Name = " + CurrentAppObject.getPackName());
@@ -474,7 +455,7 @@ namespace EvlaZo
             {
                 // A layout with no saved resolution takes the phone resolution of the current game
                 // control mode.
-                MainWindow MainWindow = getMainForm();
+                DevicesMainWindow MainWindow = getMainForm();
                 StorageFileMobileWidth = MainWindow.getGameControlMode().MobileWidth;
                 StorageFileMobileHeight = MainWindow.getGameControlMode().MobileHeight;
             }
@@ -503,7 +484,7 @@ namespace EvlaZo
         /// </summary>
         private void initOperation()
         {
-            MainWindow MainWindow = getMainForm();
+            DevicesMainWindow MainWindow = getMainForm();
             if (CurrentAppObject != null && MainWindow.ConnectControlManager != null)
             {
                 string DevSerial = MainWindow.DevViewModel?.DevModel?.DevSerial;

@@ -11,17 +11,10 @@ using System.Windows.Media.TextFormatting;
 using EvlaZo.Common;
 using EvlaZo.Control.GameHotKey;
 using EvlaZo.Control.GameHotKey.Widget;
-using EvlaZo.Control.GameHotKey.Widget.AppendKey;
-using EvlaZo.Control.GameHotKey.Widget.AppendMouse;
-using EvlaZo.Control.GameHotKey.Widget.Sensor;
-using EvlaZo.Control.GameHotKey.Widget.Universal;
 using EvlaZo.GameHotKey.Manager;
-using EvlaZo.GameHotKey.Thread;
 using EvlaZo.GameHotKey.Tools;
 using EvlaZo.GameHotKey.Widget;
-using EvlaZo.GameHotKey.Widget.Universal;
 using EvlaZo.Helper;
-using EvlaZo.ViewModel.Mobile;
 using EvlaZo.ViewModel.Public;
 
 namespace EvlaZo

@@ -21,9 +21,7 @@ using EvlaZo.GameHotKey.Model;
 using System.Reflection.Emit;
 using System.Windows.Interop;
 
-using EvlaZo.HTTP;
 
-using SampleSharpCefFormsControl;
 
 using System.Drawing;
 using Image = System.Drawing.Image;

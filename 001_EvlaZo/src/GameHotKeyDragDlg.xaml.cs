@@ -19,16 +19,14 @@ using System.Windows.Input;
 using System.Windows.Media.Effects;
 using EvlaZo.Common;
 using EvlaZo.GameHotKey;
-using EvlaZo.GameHotKey.IdleEventDataModel;
-using EvlaZo.GameHotKey.Macro.MacroTools;
 using EvlaZo.GameHotKey.Model;
 using EvlaZo.GameHotKey.SmartCastings;
 using EvlaZo.GameHotKey.Widget;
 using EvlaZo.GameHotKey.Widget.KeysList;
 using EvlaZo.Helper;
-using EvlaZo.Mirror.Helper;
 using EvlaZo.ViewModel.Model;
 using EvlaZo.ViewModel.Public;
+using EvlaZo.GameHotKey.Macro.MacroTools;
 using static EvlaZo.GameHotKey.Macro.MacroTools.FindColorAdapting;
 using Point = System.Windows.Point;
 
