@@ -23,7 +23,6 @@ using EvlaZo.GameHotKey.Widget;
 using EvlaZo.GameHotKey.Widget.KeysList;
 using EvlaZo.GameHotKey.Widget.PublicWidget;
 using EvlaZo.Helper;
-using static EvlaZo.GameHotKey.Widget.GameHotKeyDragCircle;
 using static EvlaZo.GameHotKey.Widget.GameHotKeyForCustomSlideLine;
 
 namespace EvlaZo

@@ -27,7 +27,6 @@ using EvlaZo.Helper;
 using EvlaZo.ViewModel.Model;
 using EvlaZo.ViewModel.Public;
 using EvlaZo.GameHotKey.Macro.MacroTools;
-using static EvlaZo.GameHotKey.Macro.MacroTools.FindColorAdapting;
 using Point = System.Windows.Point;
 
 namespace EvlaZo

@@ -83,15 +83,15 @@ namespace EvlaZo.GameHotKey.Widget.WidgetControl
                 {
                     inputWidget.BackGroundColor = EvlaZo.Common.GameHotkeyConstant.GAME_HOT_KEY_SELETE_BY_WHITE_BACKGROUND_COLOR;
                 }
-                else if (this.m_element is Control.GameHotKey.Widget.GameHotKeyForSlideAttack)
+                else if (this.m_element is EvlaZo.Control.GameHotKey.Widget.GameHotKeyForSlideAttack)
                 {
                     inputWidget.BackGroundColor = EvlaZo.Common.GameHotkeyConstant.SLIDE_ATTACK_SELECT_COLOR;
                 }
-                else if (this.m_element is Control.GameHotKey.Widget.GameHotKeyForPinchZoom)
+                else if (this.m_element is EvlaZo.Control.GameHotKey.Widget.GameHotKeyForPinchZoom)
                 {
                     inputWidget.BackGroundColor = EvlaZo.Common.GameHotkeyConstant.GAME_HOT_HEY_PINCH_ZOOM_COLOR;
                 }
-                else if (this.m_element is Control.GameHotKey.Widget.GameHotKeyForRouletteSelection)
+                else if (this.m_element is EvlaZo.Control.GameHotKey.Widget.GameHotKeyForRouletteSelection)
                 {
                     inputWidget.BackGroundColor = EvlaZo.Common.GameHotkeyConstant.GAME_HOT_HEY_ROULETTE_SELECTION_COLOR;
                 }
@@ -978,7 +978,7 @@ namespace EvlaZo.GameHotKey.Widget.WidgetControl
             // through keyInputCheckMixKey, which can also build two-key combinations. The same
             // type list is repeated in setText and InitCheckMixKeyOrSingleKey, so all three must
             // be kept in step.
-            if (this.m_element is GameHotKeyForDirection || this.m_element is GameHotKeyForFourViewSlide || this.m_element is GameHotKeyForTarget || this.m_element is GameHotKeyForViewingAngle || this.m_element is GameHotKeyForRightMouseMove || this.m_element is GameHotKeyForFire || this.m_element is GameHotKeyForViewSlide || this.m_element is GameHotKeyForMouseIncremental || this.m_element is Control.GameHotKey.Widget.GameHotKeyForSlideAttack || this.m_element is Control.GameHotKey.Widget.GameHotKeyForPinchZoom || this.m_element is Control.GameHotKey.Widget.GameHotKeyForRouletteSelection)
+            if (this.m_element is GameHotKeyForDirection || this.m_element is GameHotKeyForFourViewSlide || this.m_element is GameHotKeyForTarget || this.m_element is GameHotKeyForViewingAngle || this.m_element is GameHotKeyForRightMouseMove || this.m_element is GameHotKeyForFire || this.m_element is GameHotKeyForViewSlide || this.m_element is GameHotKeyForMouseIncremental || this.m_element is EvlaZo.Control.GameHotKey.Widget.GameHotKeyForSlideAttack || this.m_element is EvlaZo.Control.GameHotKey.Widget.GameHotKeyForPinchZoom || this.m_element is EvlaZo.Control.GameHotKey.Widget.GameHotKeyForRouletteSelection)
             {
                 this.keyInputCheck(inputWidget, keycode);
             }
@@ -1123,7 +1123,7 @@ namespace EvlaZo.GameHotKey.Widget.WidgetControl
             // is then measured from an empty string, which returns the 55 minimum width.
             if (CommonHelper.GetLanguageStr("tg.game.control.mouse.middle").Equals(text) || CommonHelper.GetLanguageStr("tg.game.control.mouse.right").Equals(text) || CommonHelper.GetLanguageStr("tg.game.control.mouse.left").Equals(text))
             {
-                if (!(this.m_element is GameHotKeyForDirection || this.m_element is GameHotKeyForFourViewSlide || this.m_element is GameHotKeyForTarget || this.m_element is GameHotKeyForViewingAngle || this.m_element is GameHotKeyForRightMouseMove || this.m_element is GameHotKeyForFire || this.m_element is GameHotKeyForViewSlide || this.m_element is GameHotKeyForMouseIncremental || this.m_element is Control.GameHotKey.Widget.GameHotKeyForSlideAttack || this.m_element is Control.GameHotKey.Widget.GameHotKeyForPinchZoom || this.m_element is Control.GameHotKey.Widget.GameHotKeyForRouletteSelection))
+                if (!(this.m_element is GameHotKeyForDirection || this.m_element is GameHotKeyForFourViewSlide || this.m_element is GameHotKeyForTarget || this.m_element is GameHotKeyForViewingAngle || this.m_element is GameHotKeyForRightMouseMove || this.m_element is GameHotKeyForFire || this.m_element is GameHotKeyForViewSlide || this.m_element is GameHotKeyForMouseIncremental || this.m_element is EvlaZo.Control.GameHotKey.Widget.GameHotKeyForSlideAttack || this.m_element is EvlaZo.Control.GameHotKey.Widget.GameHotKeyForPinchZoom || this.m_element is EvlaZo.Control.GameHotKey.Widget.GameHotKeyForRouletteSelection))
                 {
                     double textWidth = MeasureTextWidth(this.m_element, "", inputWidget._input.FontSize, inputWidget._input.FontFamily.ToString());
                     this.ResizeGridWidget(textWidth);
@@ -1133,7 +1133,7 @@ namespace EvlaZo.GameHotKey.Widget.WidgetControl
             {
                 inputWidget.SetInputText(text);
                 m_setDlg.AddHotKeyNameBySync(m_element, text);
-                if (!(this.m_element is GameHotKeyForDirection || this.m_element is GameHotKeyForFourViewSlide || this.m_element is GameHotKeyForTarget || this.m_element is GameHotKeyForViewingAngle || this.m_element is GameHotKeyForRightMouseMove || this.m_element is GameHotKeyForFire || this.m_element is GameHotKeyForViewSlide || this.m_element is GameHotKeyForMouseIncremental || this.m_element is Control.GameHotKey.Widget.GameHotKeyForSlideAttack || this.m_element is Control.GameHotKey.Widget.GameHotKeyForPinchZoom || this.m_element is Control.GameHotKey.Widget.GameHotKeyForRouletteSelection))
+                if (!(this.m_element is GameHotKeyForDirection || this.m_element is GameHotKeyForFourViewSlide || this.m_element is GameHotKeyForTarget || this.m_element is GameHotKeyForViewingAngle || this.m_element is GameHotKeyForRightMouseMove || this.m_element is GameHotKeyForFire || this.m_element is GameHotKeyForViewSlide || this.m_element is GameHotKeyForMouseIncremental || this.m_element is EvlaZo.Control.GameHotKey.Widget.GameHotKeyForSlideAttack || this.m_element is EvlaZo.Control.GameHotKey.Widget.GameHotKeyForPinchZoom || this.m_element is EvlaZo.Control.GameHotKey.Widget.GameHotKeyForRouletteSelection))
                 {
                     double textWidth = MeasureTextWidth(this.element, text, inputWidget._input.FontSize, inputWidget._input.FontFamily.ToString());
                     this.ResizeGridWidget(textWidth);
@@ -1225,7 +1225,7 @@ namespace EvlaZo.GameHotKey.Widget.WidgetControl
             // The single-key types store a key name, which is mapped back to a code here. The
             // combination-capable types store numeric codes, either "code" or "code1+code2", and
             // are parsed below.
-            if (this.m_element is GameHotKeyForDirection || this.m_element is GameHotKeyForFourViewSlide || this.m_element is GameHotKeyForTarget || this.m_element is GameHotKeyForViewingAngle || this.m_element is GameHotKeyForRightMouseMove || this.m_element is GameHotKeyForFire || this.m_element is GameHotKeyForViewSlide || this.m_element is Control.GameHotKey.Widget.GameHotKeyForSlideAttack || this.m_element is Control.GameHotKey.Widget.GameHotKeyForPinchZoom || this.m_element is Control.GameHotKey.Widget.GameHotKeyForRouletteSelection || this.m_element is GameHotKeyForMouseIncremental)
+            if (this.m_element is GameHotKeyForDirection || this.m_element is GameHotKeyForFourViewSlide || this.m_element is GameHotKeyForTarget || this.m_element is GameHotKeyForViewingAngle || this.m_element is GameHotKeyForRightMouseMove || this.m_element is GameHotKeyForFire || this.m_element is GameHotKeyForViewSlide || this.m_element is EvlaZo.Control.GameHotKey.Widget.GameHotKeyForSlideAttack || this.m_element is EvlaZo.Control.GameHotKey.Widget.GameHotKeyForPinchZoom || this.m_element is EvlaZo.Control.GameHotKey.Widget.GameHotKeyForRouletteSelection || this.m_element is GameHotKeyForMouseIncremental)
             {
                 int keyCode = KeyCodeMap.getKeyCode(code);
                 this.keyInputCheck(inputWidget, keyCode);

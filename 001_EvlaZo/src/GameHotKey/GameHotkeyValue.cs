@@ -1,0 +1,6 @@
+namespace EvlaZo.GameHotKey
+{
+    public class GameHotkeyValue : System.IDisposable
+    {
+    }
+}

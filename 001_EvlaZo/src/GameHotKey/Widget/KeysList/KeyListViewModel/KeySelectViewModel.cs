@@ -1,0 +1,6 @@
+namespace EvlaZo.GameHotKey.Widget.KeysList.KeyListViewModel
+{
+    public class KeySelectViewModel
+    {
+    }
+}

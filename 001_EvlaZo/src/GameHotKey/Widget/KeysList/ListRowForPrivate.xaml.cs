@@ -1,0 +1,6 @@
+namespace EvlaZo.GameHotKey.Widget.KeysList
+{
+    public partial class ListRowForPrivate : System.Windows.Controls.UserControl
+    {
+    }
+}
