@@ -367,7 +367,7 @@ namespace EvlaZo.GameHotKey
         private async System.Threading.Tasks.Task LoaclFileReplaceCheck(string srcFileName, string curFileName, GameHotKeyRowViewModel curVm)
         {
             ConnectManagerWindow mWindow = GameHotKeySelectVM.DevMainWnd.ConnectMain;
-            GameHotkeyConstant.KEYS_FLAG KEYS = GameHotkeyConstant.KEYS_FLAG.NORMAL;
+            GameHotkeyConstant.KEYS_FLAG KEYS = GameHotkeyConstant.KEYS_FLAG.USER;
             string keyName;
             // When no device is connected or the serial is empty, keyName is "", and GetKeysPath
             // receives an empty key name. The same three-way selection is repeated in Select and
@@ -605,7 +605,7 @@ namespace EvlaZo.GameHotKey
                     GameHotKeySelectVM.GameHotKeyMainWnd.doStartReset(false, false);
 
                     ConnectManagerWindow mWindow = GameHotKeySelectVM.DevMainWnd.ConnectMain;
-                    GameHotkeyConstant.KEYS_FLAG K1 = GameHotkeyConstant.KEYS_FLAG.NORMAL;
+                    GameHotkeyConstant.KEYS_FLAG K1 = GameHotkeyConstant.KEYS_FLAG.USER;
                     string keyName;
                     if (!GameHotKeySelectVM.DevMainWnd.IsDeviceConnected() ||
                         string.IsNullOrEmpty(GameHotKeySelectVM.DevMainWnd?.DevViewModel?.DevModel?.DevSerial))

@@ -122,7 +122,7 @@ namespace EvlaZo.GameHotKey.CustomCenter
             try
             {
                 string downloadDir = GameHotkeyConstant.GAME_DOWNLOAD_HOTKEY_SAVED_FOLDER;
-                string dirName = GameHotkeyConstant.GetKeysPath(mainForm.ConnectMain, GameHotkeyConstant.KEYS_FLAG.GLOBAL, mainForm.IsDeviceConnected() && !string.IsNullOrEmpty(mainForm?.DevViewModel?.DevModel?.DevSerial) ? (mainForm?.DevViewModel?.DevModel?.DevSerial?.Replace(".", "_").Replace(":", "_")) : ""); //本地用户设置目录
+                string dirName = GameHotkeyConstant.GetKeysPath(mainForm.ConnectMain, GameHotkeyConstant.KEYS_FLAG.USER, mainForm.IsDeviceConnected() && !string.IsNullOrEmpty(mainForm?.DevViewModel?.DevModel?.DevSerial) ? (mainForm?.DevViewModel?.DevModel?.DevSerial?.Replace(".", "_").Replace(":", "_")) : ""); //本地用户设置目录
                 var globalDatum = new List<GamehotkeySetDownloadBean>();
                 DirectoryInfo directory = new DirectoryInfo(downloadDir);
                 string globalDefName = CommonHelper.GetLanguageStr("tg.hotkey.setting.download.global.defname");

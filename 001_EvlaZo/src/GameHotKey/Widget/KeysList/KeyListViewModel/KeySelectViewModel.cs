@@ -1,6 +1,0 @@
-namespace EvlaZo.GameHotKey.Widget.KeysList.KeyListViewModel
-{
-    public class KeySelectViewModel
-    {
-    }
-}

@@ -1,6 +1,0 @@
-namespace EvlaZo.GameHotKey.Widget.KeysList
-{
-    public partial class ListRowForPrivate : System.Windows.Controls.UserControl
-    {
-    }
-}
