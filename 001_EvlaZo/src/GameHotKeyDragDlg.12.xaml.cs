@@ -13,8 +13,6 @@ using EvlaZo.Common;
 using EvlaZo.GameHotKey;
 using EvlaZo.GameHotKey.Macro;
 using static OpenCvSharp.FileStorage;
-using static EvlaZo.Common.GamePlatformOper;
-using static EvlaZo.GameHotKey.GameHotKeyEditHelper;
 using Grid = System.Windows.Controls.Grid;
 using HorizontalAlignment = System.Windows.HorizontalAlignment;
 using Image = System.Windows.Controls.Image;

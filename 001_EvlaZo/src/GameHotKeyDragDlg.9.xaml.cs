@@ -102,7 +102,7 @@ namespace EvlaZo
         /// here. For example, if baseName(1) already exists, the clashing file becomes baseName(2).
         /// A missing folder does nothing.
         /// </summary>
-        public void checkSameFileNameAndModify(string keyFolder, string fileName, string baseName, UserControl row)
+        public void checkSameFileNameAndModify(string keyFolder, string fileName, string baseName, UserControl row = null)
         {
             if(Directory.Exists(keyFolder))
             {

@@ -1,5 +1,4 @@
 using EvlaZo.GameHotKey.Enum;
-using EvlaZo.Pages.ConncetPages.PageObject;
 using EvlaZo.ViewModel;
 using System.Windows;
 

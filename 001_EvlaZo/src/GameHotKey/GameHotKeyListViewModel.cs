@@ -6,7 +6,6 @@ using System.Windows;
 using System.Windows.Input;
 using System.Windows.Media;
 using EvlaZo.Common;
-using EvlaZo.GameHotKey.Common;
 using EvlaZo.GameHotKey.Enum;
 using EvlaZo.GameHotKey.View;
 using EvlaZo.Helper;

@@ -16,11 +16,9 @@ using EvlaZo.GameHotKey.CustomCenter;
 using EvlaZo.GameHotKey.Enum;
 using EvlaZo.GameHotKey.Model;
 using EvlaZo.GameHotKey.View;
-using EvlaZo.Global;
 using EvlaZo.Helper;
 using EvlaZo.Statistics;
 using EvlaZo.Statistics.Model;
-using EvlaZo.Utils;
 using EvlaZo.ViewModel;
 using EvlaZo.Windows;
 

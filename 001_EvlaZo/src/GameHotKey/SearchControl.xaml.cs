@@ -3,7 +3,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using EvlaZo.ViewModel;
-using EvlaZo.Controls;
 
 
 namespace EvlaZo.GameHotKey

@@ -3,7 +3,6 @@ using System.Windows;
 using System.Windows.Controls;
 using EvlaZo.BaseWindow;
 using EvlaZo.Common;
-using EvlaZo.GameHotKey.DragDlg;
 using EvlaZo.Helper;
 
 namespace EvlaZo.GameHotKey.Update

@@ -2,7 +2,6 @@ using System.Windows;
 using System.Windows.Input;
 using EvlaZo.BaseWindow;
 using EvlaZo.Common;
-using EvlaZo.GameHotKey.DragDlg;
 using EvlaZo.Helper;
 
 namespace EvlaZo.GameHotKey.Update

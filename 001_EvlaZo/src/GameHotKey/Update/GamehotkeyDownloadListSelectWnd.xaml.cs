@@ -6,7 +6,6 @@ using System.Windows.Input;
 using EvlaZo.AppCenter;
 using EvlaZo.BaseWindow;
 using EvlaZo.Common;
-using EvlaZo.GameHotKey.DragDlg;
 using EvlaZo.Helper;
 using EvlaZo.ViewModel.Public;
 

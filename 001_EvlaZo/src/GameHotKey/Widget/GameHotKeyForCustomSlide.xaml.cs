@@ -8,7 +8,6 @@ using System.Windows.Media;
 using EvlaZo.Common;
 using EvlaZo.GameHotKey.Widget.PublicWidget;
 using EvlaZo.GameHotKey.Widget.WidgetControl;
-using EvlaZo.Service;
 using EvlaZo.ViewModel;
 using EvlaZo.ViewModel.Public;
 

@@ -3,7 +3,6 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using EvlaZo.Common;
 using EvlaZo.GameHotKey.Widget.PublicWidget;
-using EvlaZo.GameHotKey.Widget.ViewModel;
 using EvlaZo.GameHotKey.Widget.WidgetControl;
 
 namespace EvlaZo.GameHotKey.Widget

@@ -1,4 +1,3 @@
-using EvlaZo.GameHotKey.Extention;
 using System.Windows;
 using System.Windows.Media.Animation;
 using System.Timers;
