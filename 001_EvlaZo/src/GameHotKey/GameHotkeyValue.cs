@@ -33,7 +33,13 @@ namespace EvlaZo.GameHotKey
         {
             this.mainForm = mainForm;
             // A caller may hand in a whole path; the file is always looked up in the keys folder.
-            this.name = Path.GetFileNameWithoutExtension(name ?? string.Empty);
+            // Package names hold dots, so only the mapping suffix is taken off.
+            name = Path.GetFileName(name ?? string.Empty);
+            if (name.EndsWith(GameHotkeyConstant.HOTKEY_FILE_SUFFIX, StringComparison.OrdinalIgnoreCase))
+            {
+                name = name.Substring(0, name.Length - GameHotkeyConstant.HOTKEY_FILE_SUFFIX.Length);
+            }
+            this.name = name;
             this.keyboardFileName = this.name + GameHotkeyConstant.HOTKEY_FILE_SUFFIX;
             this.oper = new PropertyOper(GetKeyFilePath());
         }
@@ -237,9 +243,17 @@ namespace EvlaZo.GameHotKey
             {
                 return Enumerable.Empty<string>();
             }
+            // The package's files are the package name itself, or it followed by "(n)" for a
+            // copy or "_..." for the official, new and in-use marks; "com.a.b" is not "com.a.bc".
             return Directory.GetFiles(folder)
-                .Where(f => f.EndsWith(GameHotkeyConstant.HOTKEY_FILE_SUFFIX, StringComparison.OrdinalIgnoreCase)
-                    && Path.GetFileName(f).StartsWith(name, StringComparison.OrdinalIgnoreCase))
+                .Where(f => f.EndsWith(GameHotkeyConstant.HOTKEY_FILE_SUFFIX, StringComparison.OrdinalIgnoreCase))
+                .Where(f =>
+                {
+                    string fileName = Path.GetFileNameWithoutExtension(f);
+                    return fileName.Equals(name, StringComparison.OrdinalIgnoreCase)
+                        || fileName.StartsWith(name + "(", StringComparison.OrdinalIgnoreCase)
+                        || fileName.StartsWith(name + "_", StringComparison.OrdinalIgnoreCase);
+                })
                 .OrderBy(f => f, StringComparer.OrdinalIgnoreCase);
         }
 
