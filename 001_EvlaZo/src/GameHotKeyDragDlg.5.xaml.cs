@@ -7,9 +7,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Markup;
 using EvlaZo.Common;
-using EvlaZo.Common.Game;
-using EvlaZo.Common.Script.Model;
-using EvlaZo.Device.ViewModel;
 using EvlaZo.GameHotKey.Macro;
 using EvlaZo.GameHotKey.Widget;
 using EvlaZo.View.PopupView;
@@ -17,7 +14,7 @@ using EvlaZo.Windows;
 
 namespace EvlaZo
 {
-	public partial class GameHotKeyDragDlg : Window, IComponentConnector, IStyleConnector
+	public partial class GameHotKeyDragDlg : Window
 	{
 		/// <summary>
 		/// Returns true only if resource\ocr under the current working directory holds at least one

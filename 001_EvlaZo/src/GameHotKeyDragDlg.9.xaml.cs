@@ -21,9 +21,7 @@ using EvlaZo.GameHotKey.Model;
 using System.Reflection.Emit;
 using System.Windows.Interop;
 
-using EvlaZo.HTTP;
 
-using SampleSharpCefFormsControl;
 
 using System.Drawing;
 using Image = System.Drawing.Image;
@@ -104,7 +102,7 @@ namespace EvlaZo
         /// here. For example, if baseName(1) already exists, the clashing file becomes baseName(2).
         /// A missing folder does nothing.
         /// </summary>
-        public void checkSameFileNameAndModify(string keyFolder, string fileName, string baseName, UserControl row)
+        public void checkSameFileNameAndModify(string keyFolder, string fileName, string baseName, UserControl row = null)
         {
             if(Directory.Exists(keyFolder))
             {
