@@ -1,6 +1,5 @@
 using System.Windows.Input;
 using EvlaZo.Common;
-using EvlaZo.DevTools;
 
 namespace EvlaZo.Setting
 {

@@ -287,6 +287,24 @@ namespace EvlaZo.Setting
 
         public static int RECORD_MODE_ONE = 0; //正常录屏
 
+        /// <summary>
+        /// Defaults of a new device's settings; where SettingConstans names the mode, its value is
+        /// taken from there.
+        /// </summary>
+        public const int PROJECTION_OPEN_DEFAULT_ENCODE_MODE = SettingConstans.ENCODE_AVC_MODE;
+        public const int PROJECTION_OPEN_DEFAULT_DECODE_MODE = SettingConstans.DECODE_HWD_MODE;
+        public const int MOBILE_PRIORITY_MODE = SettingConstans.PROJECTION_PRIORITY_FLUENCY;
+        public const int MOBILE_RENDER_MODE = SettingConstans.RENDER_DIRECTX_MODE;
+        public const int MOBILE_MOUSE_NAIVE_MODE = SettingConstans.MOBIE_MOUSE_SHOW_NORMAL;
+        public const int MOBILE_DEFAULT_WINDOW_HEIGHT = 720;
+
+        /// <summary>
+        /// Colour values a non-member is reset to: the unchanged picture, as a new device starts.
+        /// </summary>
+        public const int IOS_DEFAULT_BRIGHTNESS_VALUE = 0;
+        public const int IOS_DEFAULT_SATURATION_VALUE = 0;
+        public const int IOS_DEFAULT_CONTRAST_VALUE = 0;
+
         //读取手机剪切板
         public static int MOBILE_CLIPBOARD_SWITCH_ON = 1;
         public static int MOBILE_CLIPBOARD_SWITCH_OFF = 0;

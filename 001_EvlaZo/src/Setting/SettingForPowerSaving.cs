@@ -3,7 +3,6 @@ using System.Windows;
 using System.Windows.Controls;
 using EvlaZo.AppCenter;
 using EvlaZo.Common;
-using EvlaZo.DevTools;
 using EvlaZo.Helper;
 using EvlaZo.Model;
 using EvlaZo.ViewModel;

@@ -3,7 +3,6 @@ using System.Diagnostics;
 using System.IO;
 using System.Windows.Input;
 using EvlaZo.Common;
-using EvlaZo.DevTools.JsModule;
 using EvlaZo.Helper;
 using System.Windows.Controls;
 using System.Windows.Forms;

@@ -4,7 +4,6 @@ using EvlaZo.Common;
 using EvlaZo.Main.IniConfig;
 using EvlaZo.Setting;
 using EvlaZo.ViewModel;
-using EvlaZo.Views.FloatWindow;
 
 namespace EvlaZo.Settings
 {

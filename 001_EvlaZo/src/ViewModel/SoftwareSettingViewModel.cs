@@ -9,9 +9,8 @@ using System.Windows.Input;
 using System.Windows.Media;
 using EvlaZo.Common;
 using EvlaZo.Helper;
-using EvlaZo.NetModule.FrameSocket;
 using EvlaZo.Resources.Style;
-using EvlaZo.Settings.CastingSettings;
+using static EvlaZo.Settings.CastingSettings;
 using HandyControl.Controls;
 using System.ComponentModel;
 using System.IO;
@@ -583,10 +582,10 @@ namespace EvlaZo.ViewModel
             {
                 foreach (string spItem in seqSpList)
                 {
-                    if (!spItem.IsNullOrEmpty())
+                    if (!string.IsNullOrEmpty(spItem))
                     {
                         var itemSp = spItem.Split(',');
-                        if (itemSp.Length == 2 && !itemSp[0].IsNullOrEmpty() && !itemSp[1].IsNullOrEmpty())
+                        if (itemSp.Length == 2 && !string.IsNullOrEmpty(itemSp[0]) && !string.IsNullOrEmpty(itemSp[1]))
                         {
                             // bool.Parse throws on any text other than True or False, ignoring
                             // case.
@@ -1067,10 +1066,10 @@ namespace EvlaZo.ViewModel
                     {
                         for (int i = 0; i < seqSpList.Count; i++)
                         {
-                            if (!seqSpList[i].IsNullOrEmpty())
+                            if (!string.IsNullOrEmpty(seqSpList[i]))
                             {
                                 var itemSp = seqSpList[i].Split(',');
-                                if (itemSp.Length == 2 && !itemSp[0].IsNullOrEmpty())
+                                if (itemSp.Length == 2 && !string.IsNullOrEmpty(itemSp[0]))
                                 {
                                     RightBarDragDropNormol rightBarDragDropNormol = GetRightBarDragControlNormolByName(itemSp[0]);
                                     UserControl userControl = viewModel.GetRightBarButtonNormolByName(itemSp[0]);

@@ -1,5 +1,5 @@
 using Newtonsoft.Json;
-using EvlaZo.Common.Constants;
+using static EvlaZo.Common.Constants;
 
 namespace EvlaZo.Model.DataSync
 {

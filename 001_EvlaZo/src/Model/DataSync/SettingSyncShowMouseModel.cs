@@ -1,4 +1,4 @@
-using EvlaZo.Common.Constants;
+using static EvlaZo.Common.Constants;
 
 namespace EvlaZo.Model.DataSync
 {

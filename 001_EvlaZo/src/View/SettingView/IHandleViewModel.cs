@@ -8,7 +8,6 @@ using HandyControl.Tools;
 using EvlaZo;
 using EvlaZo.Connect;
 using EvlaZo.Connect.ConnectManager;
-using EvlaZo.DataModels;
 using EvlaZo.GameHotKey;
 using EvlaZo.GameHotKey.Smartkeys;
 using EvlaZo.Helper;

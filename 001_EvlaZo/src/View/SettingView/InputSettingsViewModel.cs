@@ -1,6 +1,5 @@
 using System;
 using System.Windows;
-using EvlaZo.Extend;
 using EvlaZo.Helper;
 using EvlaZo.Pages;
 using EvlaZo.View.SettingView.Model;

@@ -1,7 +1,5 @@
 using System;
 using System.IO;
-using EvlaZo.CommonApi;
-using EvlaZo.Extend;
 using EvlaZo.Helper;
 using EvlaZo.Pages;
 using EvlaZo.View.SettingView.Model;

@@ -10,7 +10,6 @@ using System.Windows.Documents;
 using System.Windows.Input;
 using System.Windows.Media;
 using EvlaZo.Common;
-using EvlaZo.Model.KeyMappingModel;
 using EvlaZo.ViewModel;
 using EvlaZo.View.SettingView.Model;
 using EvlaZo.Pages;

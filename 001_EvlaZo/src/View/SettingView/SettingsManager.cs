@@ -1,8 +1,6 @@
 using System;
 using System.Windows;
 using EvlaZo.Pages;
-using EvlaZo.Contract;
-using EvlaZo.CommonApi;
 using EvlaZo.Helper;
 using EvlaZo.Pages.ConncetPages;
 using EvlaZo.View.SettingView.Model;
@@ -103,7 +101,7 @@ namespace EvlaZo.View.SettingView
             _settingsMainViewModel.SelectedIndex = val;
         }
 
-        public void ChangeRightBarIconStatus(EvlaZo.View.DevicesMainWindow devMainWnd, bool isVisible)
+        public void ChangeRightBarIconStatus(EvlaZo.DevicesMainWindow devMainWnd, bool isVisible)
         {
             _settingsMainViewModel.ChangeRightBarIconStatus(devMainWnd, isVisible);
         }

@@ -8,7 +8,6 @@ using HandyControl.Tools;
 using EvlaZo;
 using EvlaZo.Connect;
 using EvlaZo.Connect.ConnectManager;
-using EvlaZo.DataModels;
 using EvlaZo.GameHotKey;
 using EvlaZo.GameHotKey.Smartkeys;
 using EvlaZo.Helper;
@@ -19,11 +18,9 @@ using EvlaZo.View.ConnectManagerView;
 using EvlaZo.View.PopupView;
 using EvlaZo.Windows;
 using OpenCvSharp;
-using EvlaZo.Pages.MacroHotkeysPages;
 using System.Web.Caching;
 using Newtonsoft.Json.Linq;
 using Newtonsoft.Json;
-using static EvlaZo.View.PopupView.SelectBindToDownloadView;
 
 namespace EvlaZo.View.SettingView
 {

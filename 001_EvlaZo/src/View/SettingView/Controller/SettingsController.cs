@@ -2,20 +2,12 @@ using HandyControl.Tools.Extension;
 using Newtonsoft.Json.Linq;
 using System;
 using EvlaZo.AppCenter;
-using EvlaZo.AppCenter.UserControls;
-using EvlaZo.Assets.Langs;
-using EvlaZo.Assets.Win;
 using EvlaZo.Connect.ConnectManager;
 using EvlaZo.GameHotKey.Smartkeys;
-using EvlaZo.ImagePro;
 using EvlaZo.Interface;
-using EvlaZo.Mapper;
 using EvlaZo.Model;
-using EvlaZo.Network.HttpManager;
 using EvlaZo.Pages;
 using EvlaZo.Setting;
-using EvlaZo.Setting.Utils;
-using EvlaZo.Utils;
 using EvlaZo.View.SettingView.Model;
 
 namespace EvlaZo.View.SettingView.Controller

@@ -1,3 +1,5 @@
+using EvlaZo.Setting;
+
 namespace EvlaZo.View.SettingView.Model
 {
     /// <summary>

@@ -8,10 +8,7 @@ using EvlaZo.AppCenter;
 using EvlaZo.Pages;
 using EvlaZo.View.SettingView.Model;
 using EvlaZo.ViewModel;
-using EvlaZo.Init;
 using EvlaZo.Setting;
-using EvlaZo.View.TranslucentWnd.ARWnd;
-using EvlaZo.View.TranslucentWnd.APointWnd;
 
 namespace EvlaZo.View.SettingView.View
 {
