@@ -120,7 +120,7 @@ namespace EvlaZo.Setting
                 SettingMgr.getInstance().saveMobileBreathScreen(flag,formSetting.MainWindow?.DevViewModel?.DevModel?.DevSerial);
                 formSetting.MainWindow.ConnectControlManager.ChangeMobileSleepControl(flag);
                 Log.SystemInfo("", GetType().Name, "", "hangeMobileBreathScreen - " + flag);
-                ((formSetting.MainWindow as MainWindow).DataContext as DevicesMainWindowViewModel).setScreenBreathState(flag, false);
+                (formSetting.MainWindow.DataContext as DevicesMainWindowViewModel).setScreenBreathState(flag, false);
             }
         }
 

@@ -1054,12 +1054,13 @@ public class ShortcutKeySettingsViewModel : ViewModelBase, IHandleViewModel, IDi
     }
 
     /// <summary>
-    /// Returns true only while shortcuts are banned and the exact text, compared with case and
-    /// spacing, is one of the stored values. While shortcuts are enabled it always returns false.
+    /// Returns true only while shortcuts are in use (not banned, so registered) and the exact
+    /// text, compared with case and spacing, is one of the stored values. While shortcuts are
+    /// banned none is registered, so nothing conflicts.
     /// </summary>
     public bool ShortCutKeyConflictCheck(string key)
     {
-        if (this.IsBanShortCut)
+        if (!this.IsBanShortCut)
         {
             return this.ShortCutKeyValuePairs.Values.Contains(key);
         }
