@@ -1,27 +1,3 @@
-using System.Collections.Concurrent;
-using System.Net.Sockets;
-using System.Windows;
-using System.Windows.Controls;
-using System.Windows.Controls.Primitives;
-using HandyControl.Data;
-using HandyControl.Tools;
-using EvlaZo;
-using EvlaZo.Connect;
-using EvlaZo.Connect.ConnectManager;
-using EvlaZo.GameHotKey;
-using EvlaZo.GameHotKey.Smartkeys;
-using EvlaZo.Helper;
-using EvlaZo.Pages;
-using EvlaZo.Pages.ConncetPages;
-using EvlaZo.Resources;
-using EvlaZo.View.ConnectManagerView;
-using EvlaZo.View.PopupView;
-using EvlaZo.Windows;
-using OpenCvSharp;
-using System.Web.Caching;
-using Newtonsoft.Json.Linq;
-using Newtonsoft.Json;
-
 namespace EvlaZo.View.SettingView
 {
     /// <summary>
