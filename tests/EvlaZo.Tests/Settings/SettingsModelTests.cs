@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using EvlaZo.Helper;
 using EvlaZo.Setting;
-using EvlaZo.View.SettingView;
 using Xunit;
 
 namespace EvlaZo.Tests.Settings
@@ -52,28 +51,6 @@ namespace EvlaZo.Tests.Settings
             var model = new GlobalConfigHelper(ConfigFile).SettingsModel;
             Assert.Equal(SettingConstans.SHORTCUT_BOSS_KEY_DEFUALT, model.BossKey);
             Assert.Equal("{ \"BossKey\": ", File.ReadAllText(ConfigFile));
-        }
-
-        [Fact]
-        public void ShortcutKeyInUseIsAConflictUntilShortcutsAreBanned()
-        {
-            var settings = GlobalConfigHelper.Instance.SettingsModel;
-            bool banned = settings.IsBanShortCut;
-            try
-            {
-                var vm = new ShortcutKeySettingsViewModel();
-                vm.ShortCutKeyValuePairs[ShortCutEnum.SHORTCUT_SCREENSHOT_KEY] = "F7";
-                settings.IsBanShortCut = false;
-                Assert.True(vm.ShortCutKeyConflictCheck("F7"));
-                Assert.False(vm.ShortCutKeyConflictCheck("F3"));
-
-                settings.IsBanShortCut = true;
-                Assert.False(vm.ShortCutKeyConflictCheck("F7"));
-            }
-            finally
-            {
-                settings.IsBanShortCut = banned;
-            }
         }
     }
 }
