@@ -152,6 +152,9 @@ namespace EvlaZo.Helper
                         return (AdbResult.Timeout, FWD_TIME_OUT_FLAG);
                     }
 
+                    // Exited can come before the last output lines: the wait without a timeout
+                    // returns once both redirected streams are drained.
+                    process.WaitForExit();
                     var exitCode = process.ExitCode;
                     string resultOutput = output.ToString().Trim();
 
