@@ -12,7 +12,6 @@ using EvlaZo.AppCenter.Event;
 using EvlaZo.AppCenter.Util;
 using EvlaZo.Common;
 using EvlaZo.Connect;
-using EvlaZo.ConnectionLogic.Connection;
 using EvlaZo.Helper;
 using EvlaZo.Interface;
 using EvlaZo.Main;
@@ -199,14 +198,14 @@ namespace EvlaZo
                 if (flag)
                 {
                     this._SigmaInput.Visibility = Visibility.Visible;
-                    this._SigmaInputBox.Text = "";
-                    this._SigmaInputBox.Focus();
-                    this._SigmaInputBox.CaretIndex = this._SigmaInputBox.Text.Length;
+                    this.PART_SigmaInputBox.Text = "";
+                    this.PART_SigmaInputBox.Focus();
+                    this.PART_SigmaInputBox.CaretIndex = this.PART_SigmaInputBox.Text.Length;
                 }
                 else
                 {
                     this._SigmaInput.Visibility = Visibility.Collapsed;
-                    this._SigmaInputBox.Text = "";
+                    this.PART_SigmaInputBox.Text = "";
                 }
             });
         }

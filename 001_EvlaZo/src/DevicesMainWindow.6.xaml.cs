@@ -6,54 +6,18 @@ using OpenCvSharp;
 using System.Collections.Concurrent;
 using EvlaZo.AppCenter.Event;
 using EvlaZo.Common;
-using EvlaZo.Common.GameKit;
 using EvlaZo.Connect.Enum;
-using EvlaZo.Connect.ShowDev;
-using EvlaZo.Device;
-using EvlaZo.Exception;
-using EvlaZo.Exception.Enum;
-using EvlaZo.Game.Common;
 using EvlaZo.GameHotKey.Control;
 using EvlaZo.GameHotKey.Manager;
 using EvlaZo.GameHotKey.Smartkeys;
-using EvlaZo.GameImageRecognit;
 using EvlaZo.Interface;
-using EvlaZo.Log;
-using EvlaZo.ShowSurface;
-using EvlaZo.Tips;
-using EvlaZo.ToolTip;
 using EvlaZo.ViewModel.Public;
-using EvlaZo.ViewModel.Device;
-using EvlaZo.ViewModel.Public.Impl;
-using EvlaZo.Common.Media;
 using EvlaZo.AppCenter;
-using EvlaZo.AppCenter.Web.Msg;
-using EvlaZo.LocalCache;
-using EvlaZo.AppCenter.Web.NoticeMsg;
-using EvlaZo.GameMessageBox;
-using FastOpencvSharp;
 using FastSKD = EvlaZo.Device.FastOpencvSharp;
-using EvlaZo.Main.Windows;
 using EvlaZo.Helper;
-using EvlaZo.ShowSurface.WebCSharpToJS;
 using EvlaZo.Windows;
-using EvlaZo.ShowSurface.Scroller;
-using ShowErrTest.ExceptionRecord;
-using EvlaZo.Device.Info;
-using EvlaZo.Enums;
-using EvlaZo.GameHotKey.Util;
-using EvlaZo.GameHotKey.Kbd;
-using EvlaZo.GameHotKey.Multilinearscript;
-using EvlaZo.GameHotKey.Setting;
-using EvlaZo.GameHotKey.Script;
-using EvlaZo.Scripts.LayeredView;
-using EvlaZo.Common.Native;
 using static System.Net.Mime.MediaTypeNames;
 using HandyControl.Controls;
-using static EvlaZo.GameHotKey.Keyboard.GameKeyboardController;
-using EvlaZo.Common.Navigation;
-using EvlaZo.Connect.ReportHotKey;
-using EvlaZo.HotKeys.ReportAndRecords.Assembling;
 using HandyControl.Tools;
 
 namespace EvlaZo
@@ -147,12 +111,12 @@ namespace EvlaZo
 
                         ChangeTabControlPage(_deviceShowTabItem, true);
 
-                        Log.Log.UserInfo(DevViewModel.DevModel.DevSerial, GetType().Name, "", "screen connecting...change tab successed");
+                        Log.UserInfo(DevViewModel.DevModel.DevSerial, GetType().Name, "", "screen connecting...change tab successed");
 
                         EvlaZo.Pages.DevViewModel devVM = ConnectMain.ConnectPagesManager.GetDevVM(DevViewModel.DevModel.DevSerial);
                         if (devVM == null)
                         {
-                            Log.Log.UserInfo(DevViewModel.DevModel.DevSerial, GetType().Name, "", "Device Model refesh info error...");
+                            Log.UserInfo(DevViewModel.DevModel.DevSerial, GetType().Name, "", "Device Model refesh info error...");
                             // Without a matching page view model the remaining steps, status
                             // refresh and error clear included, are skipped.
                             return;
@@ -169,7 +133,7 @@ namespace EvlaZo
                     }
                     catch (System.Exception e)
                     {
-                        Log.Log.SystemErr(DevViewModel.DevModel.DevSerial, GetType().Name, "", "Connect err..." + e.Message);
+                        Log.SystemErr(DevViewModel.DevModel.DevSerial, GetType().Name, "", "Connect err..." + e.Message);
                     }
                 });
             }
@@ -245,7 +209,7 @@ namespace EvlaZo
         {
             if (string.IsNullOrEmpty(fileName))
             {
-                Log.Log.UserErr(DevViewModel?.DevModel?.DevSerial, GetType().Name, "", "Read hot key file path info fail... file name is [ " + fileName + " ]");
+                Log.UserErr(DevViewModel?.DevModel?.DevSerial, GetType().Name, "", "Read hot key file path info fail... file name is [ " + fileName + " ]");
 
                 return null;
             }
@@ -309,7 +273,7 @@ namespace EvlaZo
             // callers can't tell the two apart.
             if (!File.Exists(fileNamaPathTemp))
             {
-                Log.Log.UserErr(DevViewModel?.DevModel?.DevSerial, GetType().Name, "", "Read hot key file path info file not exists...");
+                Log.UserErr(DevViewModel?.DevModel?.DevSerial, GetType().Name, "", "Read hot key file path info file not exists...");
 
                 return null;
             }

@@ -5,34 +5,25 @@ using System.Diagnostics;
 using System.IO;
 using System.Threading;
 using static EvlaZo.Common.Constants;
-using static EvlaZo.Helper.LHApiHelper;
 using System.Windows;
 using System.Windows.Controls;
 using HandyControl.Data;
 using System.Windows.Media.Animation;
 using EvlaZo.Common;
 using EvlaZo.GameHotKey.Widget.KeysList;
-using EvlaZo.Widget;
-using EvlaZo.View.PopupView.Window;
 using EvlaZo.View.PopupView.Contoller;
 using EvlaZo.View.SettingView.Controller;
 using EvlaZo.Helper;
 using EvlaZo.PublicComponents;
 using EvlaZo.Interface;
 using System.Threading.Tasks;
-using EvlaZo.Common.Tools;
 using System.Net.NetworkInformation;
-using EvlaZo.View.Mobile.Files.ImgTransfer;
 using System.Windows.Interop;
-using EvlaZo.Action;
 using EvlaZo.DeviceManagerLogic;
 using EvlaZo.Connect;
 using Drawing = System.Drawing;
 using EvlaZo.Connect.ConnectManager;
 using System.Drawing;
-using EvlaZo.DeviceData.Enum;
-using EvlaZo.DeviceData.Bean;
-using EvlaZo.Views.Main;
 using HandyControl.Tools;
 using HandyControl.Tools.Interop;
 using HandyControl.Controls;
@@ -43,24 +34,17 @@ using System.Windows.Markup;
 using System.Windows.Controls.Primitives;
 using System.Windows.Documents;
 using System.Windows.Ink;
-using EvlaZo.View.Dev;
-using EvlaZo.View.Dev.Bean;
 using Image = System.Windows.Controls.Image;
 using EvlaZo.Model;
 using Newtonsoft.Json;
-using EvlaZo.Model.ResilienceTO;
 using EvlaZo.GameHotKey.Enum;
-using EvlaZo.Views.Dialog;
-using EvlaZo.ViewModel.Settings;
 using EvlaZo.View;
-using EvlaZo.Language;
 
 namespace EvlaZo
 {
 	public partial class DevicesMainWindow : GlowWindow, IDevMainWndProvider, EvlaZo.AppCenter.Event.ITGWebUserVipForShowMouseOnMoblie
 	{
 		//顶部tab页签切换时右侧面板的ip地址
-		private string _tempPackageName = string.Empty;
 		private string TabChangeAdressTemp { get; set; } = string.Empty;
 		public bool IsShowHotkeyAutoLoadFlag { get; set; } = false;
 
@@ -69,7 +53,6 @@ namespace EvlaZo
 		public bool WifiPage { get => wifiPage; set => wifiPage = value; }
 		private bool isScreenLocked = false;
 		public bool IsScreenLocked { get => isScreenLocked; set => isScreenLocked = value; }
-		private GameHotKeyDragDlg m_gameHotKeyDragDlg = null;
 		private EvlaZo.GameHotKey.Control.GameControlMode controlMode = null;
 		private EvlaZo.GameHotKey.Lock.GameKeysLock keysLock = null;
 		public EvlaZo.GameHotKey.Lock.GameKeysLock KeysLock { get => keysLock; set => keysLock = value; }
@@ -89,7 +72,6 @@ namespace EvlaZo
 		private int WindowSizeW { get; set; } = 2;
 		private int WindowSizeH { get; set; } = 3;
 		public string ClientSettingPath { get; set; } = EvlaZo.Common.Constants.TG_TEMP_CONFIG_CLIENT_PATH;
-		private string castSettingPath = null;
 		private string GPU = "";
 		private bool IsSupportAVC = true;
 		private bool startSigmaInput = false;
@@ -110,14 +92,8 @@ namespace EvlaZo
 		/// Default ratio value; the width and height fields start as 2 by 3.
 		/// </summary>
 		private double Ratio = 1.8;
-		private bool isMultiSupportCallback = false;
 		public List<Main.NotificationWnd> _notify_dialogs = new List<Main.NotificationWnd>();
 		private TaskFactory taskTransferMobileMananger = null;
-		private string _dstIniPath = null;
-		private bool _showMouseOnMobileFlag = true;
-		private object _resolutionChangeLock = new object();
-		private string _windowCfg = string.Empty;
-		private bool _isPortrait = true;
 
 		private long sendtime = 0;
 		private bool g_debug = false;
@@ -155,24 +131,12 @@ namespace EvlaZo
 		private System.Threading.Timer ChangeSkinTimer = null;
 		private string ShowIcon = "M 6.39816,3.84131L 3.23947,0.682648C 3.13681,0.579987 3.13681,0.414673 3.23947,0.312012L 3.55283,0C 3.65414,-0.102661 3.8208,-0.102661 3.92346,0L 7.50748,3.58398C 7.57813,3.65466 7.58215,3.75198 7.55411,3.84131C 7.58215,3.93066 7.57813,4.02798 7.50748,4.09866L 3.92346,7.68399C 3.8208,7.78531 3.65414,7.78531 3.55283,7.68399L 3.23947,7.37064C 3.13681,7.26797 3.13681,7.10266 3.23947,7.00134L 6.39816,3.84131 Z M 3.15866,3.84131L 0,0.682648C -0.102661,0.579987 -0.102661,0.414673 0,0.312012L 0.313354,0C 0.414673,-0.102661 0.581329,-0.102661 0.68399,0L 4.26797,3.58398C 4.33865,3.65466 4.34265,3.75198 4.31467,3.84131C 4.34265,3.93066 4.33865,4.02798 4.26797,4.09866L 0.68399,7.68399C 0.581329,7.78531 0.414673,7.78531 0.313354,7.68399L 0,7.37064C -0.102661,7.26797 -0.102661,7.10266 0,7.00134L 3.15866,3.84131 Z ";
 		private string HideIcon = "M 1.15594,3.84259L 4.31464,0.68399C 4.4173,0.581299 4.4173,0.415924 4.31464,0.313293L 4.00128,0C 3.89996,-0.10141 3.73331,-0.10141 3.63065,0L 0.0466309,3.58527C -0.0240173,3.65601 -0.0280457,3.75333 0,3.84259C -0.0280457,3.93195 -0.0240173,4.0293 0.0466309,4.09991L 3.63065,7.6853C 3.73331,7.78662 3.89996,7.78662 4.00128,7.6853L 4.31464,7.37198C 4.4173,7.26929 4.4173,7.104 4.31464,7.00128L 1.15594,3.84259 Z M 4.39557,3.84259L 7.55423,0.68399C 7.65689,0.581299 7.65689,0.415924 7.55423,0.313293L 7.24091,0C 7.13956,-0.10141 6.97424,-0.10141 6.87024,0L 3.28625,3.58527C 3.21558,3.65601 3.21158,3.75333 3.23956,3.84259C 3.21158,3.93195 3.21558,4.0293 3.28625,4.09991L 6.87024,7.6853C 6.97424,7.78662 7.13956,7.78662 7.24091,7.6853L 7.55423,7.37198C 7.65689,7.26929 7.65689,7.104 7.55423,7.00128L 4.39557,3.84259 Z ";
-		private bool _isShowAllBar = false;
-		private bool _isShowRightBar = true;
-		private bool _isFullDisplay = false;
-		public bool _isMaxDispaly = false;
-		private bool _isConnectDev = false;
 
 		private ControlAndKeyShowWindow _controlAndKeyShowWindow = null;
 		private HwndSource _hwndSource = null;
-		private double _radio = 1d;
-		private int _barSize = 40;
-		private int _sizeChangeVal = 1;
 		private object _lockObj = new object();
 		public bool IsResizing { get; set; } = false;
-		private Common.MobileSettingValue mbSetting = null;
 		public bool IsCloseWnd { get; set; } = false;
-		private object _sizeChangeLock = new object();
-		private readonly Thickness MirrorMarginDefualt = new Thickness(0, 0, 0, 0);
-		private Thickness MirrorMarginChanging = new Thickness(0, 0, 0, 0);
 
 		public HotKeyFileInfoModel HotKeyFileInfo = new HotKeyFileInfoModel();
 		/// <summary>

@@ -16,33 +16,19 @@ using EvlaZo.AppCenter;
 using EvlaZo.AppCenter.Event;
 using EvlaZo.Common;
 using EvlaZo.Connect;
-using EvlaZo.Connect.ClientScript;
 using EvlaZo.Connect.ConnectManager;
-using EvlaZo.Event;
-using EvlaZo.Event.ChangeResolution;
-using EvlaZo.Event.OperateEvent;
 using EvlaZo.GameHotKey.Handler;
 using EvlaZo.GameHotKey.Lock;
 using EvlaZo.GameHotKey.Model;
-using EvlaZo.GameHotKey.Widget.ImageSeek.Event;
 using EvlaZo.GameHotKey.Widget.KeysList;
 using EvlaZo.Interface;
 using EvlaZo.Main;
 using EvlaZo.Main.Encrypt;
-using EvlaZo.Main.Smart;
 using EvlaZo.Main.Tips;
 using EvlaZo.Pages;
-using EvlaZo.Scrcpy;
-using EvlaZo.Scrcpy.CodecListen.Streamer.Server;
-using EvlaZo.View.OtherView;
-using EvlaZo.ViewModel.ExpandView.Lock;
-using EvlaZo.ViewModel.Screen;
-using EvlaZo.ViewModel.Screen.View;
-using EvlaZo.ViewModel.Screen.ViewModel;
 using Connect = EvlaZo.Connect.Connect;
 using NotifyIcon = HandyControl.Controls.NotifyIcon;
 using EvlaZo.Helper;
-using EvlaZo.Model.Model;
 
 
 
@@ -84,7 +70,6 @@ public partial class DevicesMainWindow : GlowWindow, IDevMainWndProvider, ITGWeb
 
     private string _tempPackageName = null;
     private GameHotKeyDragDlg m_gameHotKeyDragDlg;
-    public GameKeysLock KeysLock { get; set; }
 
 
     public DevViewModel DevViewModel { get; set; }
