@@ -136,13 +136,13 @@ namespace EvlaZo
                 _controlAndKeyShowWindow = new ControlAndKeyShowWindow(this);
                 long ControlAndKeyShowWindow2 = GetTimeStamp();
 
-                controlMode = new GameControlMode(this);
+                controlMode = new EvlaZo.GameHotKey.Control.GameControlMode(this);
                 long GameControlMode = GetTimeStamp();
-                KeysLock = new GameKeysLock(this);
+                KeysLock = new EvlaZo.GameHotKey.Lock.GameKeysLock(this);
                 long GameKeysLock = GetTimeStamp();
                 m_notNetTipDialog = new PublicMessageBoxEx(this);
                 long PublicMessageBoxEx = GetTimeStamp();
-                videoRecorder = new VideoRecorder(this);
+                videoRecorder = new EvlaZo.VideoRecorder(this);
                 long VideoRecorder = GetTimeStamp();
                 Log.UserDebug(DevViewModel.DevModel.DevSerial, this.GetType().Name, "", "ControlAndKeyShowWindow:[" + (ControlAndKeyShowWindow2 - ControlAndKeyShowWindow1) + "ms] GameControlMode:[" + (GameControlMode - ControlAndKeyShowWindow2) + "ms] GameKeysLock:[" + (GameKeysLock - GameControlMode) + "ms] PublicMessageBoxEx:[" + (PublicMessageBoxEx - GameKeysLock) + "ms] VideoRecorder:[" + (VideoRecorder - PublicMessageBoxEx) + "ms] ");
             }

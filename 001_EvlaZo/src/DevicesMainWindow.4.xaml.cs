@@ -31,6 +31,7 @@ using EvlaZo.GameHotKey.Model;
 using EvlaZo.Helper;
 using EvlaZo.Helper.Encrypt;
 using EvlaZo.Interface;
+using EvlaZo.Main;
 using EvlaZo.Main.FileTransfer;
 using EvlaZo.Main.Help;
 using EvlaZo.Main.IniConfig;

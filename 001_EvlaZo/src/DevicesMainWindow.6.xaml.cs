@@ -13,7 +13,8 @@ using EvlaZo.GameHotKey.Smartkeys;
 using EvlaZo.Interface;
 using EvlaZo.ViewModel.Public;
 using EvlaZo.AppCenter;
-using FastSKD = EvlaZo.Device.FastOpencvSharp;
+using EvlaZo.Main.ScreenShot;
+using EvlaZo.Main.FileTransfer;
 using EvlaZo.Helper;
 using EvlaZo.Windows;
 using static System.Net.Mime.MediaTypeNames;
@@ -321,6 +322,247 @@ namespace EvlaZo
             // TryStartCaptureMat.
             System.Threading.Interlocked.Exchange(ref _isCapturingMat, 0);
         }
+
+        #region 消息编号（ScreenMsgController 投递到 MessageHandler）
+        public const int MV_VALUE_CHANGED_EVENT = 0x0500;
+        public const int MV_RESOLUTION_RATIO = 1;
+        public const int MV_ANGLE = 2;
+        public const int MV_RENDER_MODE = 3;
+        public const int MV_DECODE_MODE = 4;
+        public const int MV_SOUND_START = 5;
+        public const int MV_SOUND_END = 6;
+        public const int MV_ROI_RESTART = 7;
+        public const int MV_POPUP_DEV_ERR_TIPS = 8;
+        #endregion
+
+        #region IDevMainWndProvider
+        /// <summary>
+        /// Mouse positions go to the phone only while this is on (see handleDeviceFloatingMouseEvent).
+        /// </summary>
+        public void AsynchronousControlMouseShowOnMobile(bool isShow)
+        {
+            ShowMouseOnMobileFlag = isShow;
+            mousePointerIsSendPoint = isShow;
+            Dispatcher.InvokeAsync(() => DevicesMainWindowVM?.ChangeMouseShowOnMobileBtnColor(isShow));
+        }
+
+        public void ChangeShowFpsUI()
+        {
+            Dispatcher.Invoke(() =>
+            {
+                toolStripMenuItem_FPS.IsChecked = DevViewModel?.MobileSettingsExModel?.MobileSettingsModel?.IsOpenFpsShow == 1;
+            });
+        }
+
+        public void ChangeMobileBreathScreenControlUI(bool isShow)
+        {
+            Dispatcher.Invoke(() => DevicesMainWindowVM?.setScreenBreathState(isShow, false));
+        }
+        #endregion
+
+        /// <summary>
+        /// While aiming locks the mouse the phone's cursor is hidden; it comes back only if the user
+        /// turned it on.
+        /// </summary>
+        private void ControlShowOrHideMouseOnMobile(bool isShow)
+        {
+            mousePointerIsSendPoint = isShow && ShowMouseOnMobileFlag;
+        }
+
+        public void ControlMobileVisible(bool visible)
+        {
+            ControlShowOrHideMouseOnMobile(visible);
+            if (!visible && ShowMouseOnMobileFlag && IsDeviceConnected())
+            {
+                // A position marked "out" takes the cursor off the phone's screen.
+                ConnectControlManager?.SetMouseLocation(true, false, 0, 0);
+            }
+        }
+
+        public void HideMouseAndIME()
+        {
+            Dispatcher.Invoke(() =>
+            {
+                getGameHotKeyShowWnd()?.HideCursor();
+                System.Windows.Input.InputMethod.SetIsInputMethodEnabled(this, false);
+            });
+        }
+
+        public void ShowMouseAndIME()
+        {
+            Dispatcher.Invoke(() =>
+            {
+                getGameHotKeyShowWnd()?.ShowCursor();
+                System.Windows.Input.InputMethod.SetIsInputMethodEnabled(this, true);
+            });
+        }
+
+        /// <summary>
+        /// Called when the window loses focus: keys and buttons still held are let go on the phone.
+        /// </summary>
+        private void Reset(string reason)
+        {
+            getGameControlMode()?.resetMobileClickState(reason);
+        }
+
+        #region 弹出窗口
+        /// <summary>
+        /// After a state change the windows that follow this one are moved to its new place;
+        /// minimized, owned windows go down with it.
+        /// </summary>
+        private void ControlAllPopWnds(WindowState state)
+        {
+            if (state != WindowState.Minimized)
+            {
+                doHandlerForAllPopWndMove();
+            }
+        }
+
+        public void HideAllPopWnds()
+        {
+            foreach (Window wnd in new Window[] { screenStopTip, escTip, needLockAppWnd, highRefreshRateTip, optimizeReferenceWnd,
+                softwareCloseWnd, softwareCloseCurrentWnd, soundTransmissionSettings, soundTransmissionSettingsInternational, m_userHelp,
+                ScreenShotUtil.shotFailed, ScreenShotUtil.forFile, ScreenShotUtil.forClipboard, ScreenShotUtil.forMobile,
+                WindowFileTransferHelper.loadingTip, WindowFileTransferHelper.startTip })
+            {
+                if (wnd != null && wnd.IsVisible) wnd.Hide();
+            }
+            if (getGameHotKeyDragDlg() != null && getGameHotKeyDragDlg().IsVisible) getGameHotKeyDragDlg().Hide();
+        }
+
+        private void ShowTGSoftwareWnd()
+        {
+            SysTray.Visibility = Visibility.Hidden;
+            Show();
+            if (WindowState == WindowState.Minimized) WindowState = WindowState.Normal;
+            Activate();
+        }
+
+        /// <summary>
+        /// The guide is shown once, to a user who has not seen it yet.
+        /// </summary>
+        private void NewUserShowUserHelp()
+        {
+            if (!GlobalSettingValue.getInstance().GetUserHelpGuideShow(GlobalSettingValue.USER_HELP_GUIDE_SHOW_1)) return;
+            GlobalSettingValue.getInstance().SetUserHelpGuideShow(GlobalSettingValue.USER_HELP_GUIDE_SHOW_1, false);
+            Dispatcher.Invoke(ShowUserHelp);
+        }
+
+        public void ShowUserHelp()
+        {
+            if (m_userHelp == null || !m_userHelp.IsLoaded)
+            {
+                m_userHelp = new EvlaZo.Dialog.Prompt.DialogForUserHelp(this);
+            }
+            m_userHelp.ShowDialogForUserHelp();
+        }
+        #endregion
+
+        #region 声音传输
+        public Main.Tips.SoundTransmissionSettings GetSoundTransmissionSettings()
+        {
+            return soundTransmissionSettings;
+        }
+
+        public Main.Tips.SoundTransmissionSettingsInternational GetSoundTransmissionSettingsInternational()
+        {
+            return soundTransmissionSettingsInternational;
+        }
+
+        public bool IsPlaySound()
+        {
+            return PlaySound;
+        }
+
+        /// <summary>
+        /// The right bar's sound button: opens the sound transmission settings of this build.
+        /// </summary>
+        public void Sound()
+        {
+            if (!IsDeviceConnected()) return;
+            Dispatcher.Invoke(() =>
+            {
+                if (Constants.International)
+                {
+                    if (soundTransmissionSettingsInternational == null || !soundTransmissionSettingsInternational.IsLoaded)
+                        soundTransmissionSettingsInternational = new Main.Tips.SoundTransmissionSettingsInternational(this);
+                    soundTransmissionSettingsInternational.ShowWnd();
+                }
+                else
+                {
+                    if (soundTransmissionSettings == null || !soundTransmissionSettings.IsLoaded)
+                        soundTransmissionSettings = new Main.Tips.SoundTransmissionSettings(this);
+                    soundTransmissionSettings.ShowWnd();
+                }
+            });
+        }
+
+        /// <summary>
+        /// Software audio: the computer's sound goes to the phone.
+        /// </summary>
+        public bool OpenInternationalSoundTransmission()
+        {
+            if (!IsDeviceConnected()) return false;
+            PlaySound = true;
+            Dispatcher.Invoke(() => DevicesMainWindowVM?.ChangeSoundIconToPlay());
+            return true;
+        }
+
+        /// <summary>
+        /// THA needs Windows 10 2004 (19041.264) or later and the Bluetooth audio receiver running.
+        /// </summary>
+        public bool OpenTHASoundTransmission()
+        {
+            if (!IsDeviceConnected() || !checkSystemVersion() || !checkBluetoothAudioReceiver()) return false;
+            PlaySound = true;
+            Dispatcher.Invoke(() => DevicesMainWindowVM?.ChangeSoundIconToPlay());
+            return true;
+        }
+
+        public void CloseAudioTransmission()
+        {
+            if (!PlaySound) return;
+            PlaySound = false;
+            SoundModel = -1;
+            Dispatcher.Invoke(() => DevicesMainWindowVM?.ChangeSoundIconToClose());
+        }
+        #endregion
+
+        /// <summary>
+        /// The phone asks for the floating window permission that audio projection needs; a
+        /// refusal stops the transmission.
+        /// </summary>
+        private void PermissionsStateCallBack(int type, bool granted)
+        {
+            Log.UserInfo(DevViewModel?.DevModel?.DevSerial, GetType().Name, "", "Float permission type " + type + " granted: " + granted);
+            if (!granted)
+            {
+                CloseAudioTransmissionUI();
+                CloseAudioTransmission();
+            }
+        }
+
+        public TGWebUserHandler getWebUserHandler()
+        {
+            return TGWebUserHandler.Instance;
+        }
+
+        /// <summary>
+        /// The phone's rotation as a quarter turn: 0 and 2 upright, 1 and 3 on the side.
+        /// </summary>
+        public int getRotateType()
+        {
+            int angle = DevViewModel?.DevModel?.DevAngle ?? 0;
+            return angle > 3 ? (angle / 90) % 4 : angle;
+        }
+    }
+
+    /// <summary>
+    /// What ResolutionOrAngleChange is told: 0 recomputes the ratio and the orientation.
+    /// </summary>
+    public static class ResolutionChangedType
+    {
+        public const int ISUPDOWN = 0;
     }
 
     public class HotKeyFileInfoModel

@@ -245,7 +245,7 @@ namespace EvlaZo
 				// Allows non-client painting on this window through DWM; the value 1 enables the
 				// attribute.
 				int enableInterval = 1;
-				Helper.DWMHelper.DwmSetWindowAttribute(MainHandle, EvlaZo.Helper.DWMHelper.DWMWINDOWATTRIBUTE.DWMWA_ALLOW_NCPAINT, ref enableInterval, sizeof(int));
+				Helper.DWMHelper.DwmSetWindowAttribute(MainHandle, (int)EvlaZo.Helper.DWMWINDOWATTRIBUTE.DWMWA_ALLOW_NCPAINT, ref enableInterval, sizeof(int));
 				SetDragMoveMaxWnd(true);
 				// The hotkey window is shown once so it gets a native handle, which can then be
 				// owned by this window, and is hidden afterwards.

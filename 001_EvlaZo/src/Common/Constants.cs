@@ -301,6 +301,17 @@ namespace EvlaZo.Common
 
         public const string CLIENT_SHOW_FPS = "CLIENT_SHOW_FPS";
 
+        /// <summary>
+        /// How mouse moves reach the aim (the setting SelectMouseSpeedMode; 1 is its default).
+        /// </summary>
+        public enum MOUSE_SPEED_MODE
+        {
+            DEFULT = 1,
+            SIMULATOR = 2,
+            MUTI_SPEED_INC = 3,
+            ORIGINAL = 4,
+        }
+
         public enum MOUSE_SYNC_STATE
         {
             /// <summary>

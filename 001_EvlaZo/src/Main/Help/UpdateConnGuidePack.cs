@@ -370,7 +370,7 @@ namespace EvlaZo.Main.Help
         /// Serializes unpacking across threads: the version check, folder deletion and extraction
         /// below all touch the same help folder, so only one caller may run them at a time.
         /// </summary>
-        public static bool UnzipHelpPackage(bool isEnforce)
+        public static bool UnzipHelpPackage(bool isEnforce = false)
         {
             lock (LOCK_UPDATE)
             {
