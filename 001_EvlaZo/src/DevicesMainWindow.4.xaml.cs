@@ -41,7 +41,6 @@ using EvlaZo.Statistics;
 using EvlaZo.Util;
 using EvlaZo.View.SettingView.Model;
 using EvlaZo.ViewModel;
-using GameKeyEntityList = System.Collections.Concurrent.ConcurrentDictionary<int, EvlaZo.GameHotKey.GameKey.Entity.GameKeyEntity>;
 
 namespace EvlaZo {
     public partial class DevicesMainWindow : GlowWindow, IDevMainWndProvider, ITGWebUserVipForShowMouseOnMoblie {

@@ -11,6 +11,7 @@ using EvlaZo.AppCenter;
 using EvlaZo.AppCenter.Event;
 using EvlaZo.AppCenter.Util;
 using EvlaZo.Common;
+using EvlaZo.Concurrent;
 using EvlaZo.Connect;
 using EvlaZo.Helper;
 using EvlaZo.Interface;

@@ -420,7 +420,7 @@ namespace EvlaZo
 
         public void HideAllPopWnds()
         {
-            foreach (Window wnd in new Window[] { screenStopTip, escTip, needLockAppWnd, highRefreshRateTip, optimizeReferenceWnd,
+            foreach (System.Windows.Window wnd in new System.Windows.Window[] { screenStopTip, escTip, needLockAppWnd, highRefreshRateTip, optimizeReferenceWnd,
                 softwareCloseWnd, softwareCloseCurrentWnd, soundTransmissionSettings, soundTransmissionSettingsInternational, m_userHelp,
                 ScreenShotUtil.shotFailed, ScreenShotUtil.forFile, ScreenShotUtil.forClipboard, ScreenShotUtil.forMobile,
                 WindowFileTransferHelper.loadingTip, WindowFileTransferHelper.startTip })

@@ -26,7 +26,6 @@ using EvlaZo.Main;
 using EvlaZo.Main.Encrypt;
 using EvlaZo.Main.Tips;
 using EvlaZo.Pages;
-using Connect = EvlaZo.Connect.Connect;
 using NotifyIcon = HandyControl.Controls.NotifyIcon;
 using EvlaZo.Helper;
 
