@@ -7,7 +7,6 @@ using EvlaZo.Helper;
 using System.IO;
 using EvlaZo.View.SettingView.Model;
 using Newtonsoft.Json;
-using EvlaZo.Command.ControlSettingUtils;
 using EvlaZo.BaseWindow.BehaviorControl;
 using EvlaZo.Common;
 using EvlaZo.Main.ScreenRecord;

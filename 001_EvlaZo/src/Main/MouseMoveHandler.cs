@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using EvlaZo.DeviceManager;
 
 namespace EvlaZo.Main
 {

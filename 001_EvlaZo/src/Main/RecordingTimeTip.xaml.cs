@@ -1,7 +1,6 @@
 using System;
 using System.Windows.Threading;
 using EvlaZo.BaseWindow;
-using EvlaZo.Resource.Mult;
 using System.Threading.Tasks;
 
 namespace EvlaZo.Main

@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Windows;
 using System.Windows.Input;
-using EvlaZo.GlobalConfig.Device;
 using EvlaZo.BaseWindow;
 
 namespace EvlaZo.Main

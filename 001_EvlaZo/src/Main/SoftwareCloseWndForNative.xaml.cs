@@ -1,6 +1,5 @@
 using System.Windows;
 using System.Windows.Input;
-using EvlaZo.GlobalConfig.Device;
 using EvlaZo.BaseWindow;
 using EvlaZo.Main.IniConfig;
 

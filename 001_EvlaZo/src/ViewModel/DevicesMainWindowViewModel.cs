@@ -9,14 +9,10 @@ using System.Windows.Controls;
 using System.Windows.Threading;
 using EvlaZo.Common;
 using EvlaZo.Helper;
-using EvlaZo.ExternalHelp;
-using EvlaZo.Model.Parse;
-using EvlaZo.Core;
 using EvlaZo.Main;
 using EvlaZo.Model;
 using EvlaZo.Windows;
 using EvlaZo.Main.ScreenShot;
-using EvlaZo.Main.Device;
 using EvlaZo.Resources.Style;
 using System.Drawing;
 using Size = System.Windows.Size;
@@ -30,21 +26,14 @@ using IniConfig = EvlaZo.Main.IniConfig;
 using HandyControl.Controls;
 using EvlaZo.Pages.ConncetPages.ConncetPagesViews;
 using EvlaZo.Pages.ConncetPages.ConncetPagesViewModel;
-using EvlaZo.View.LiveStream.Controller.Webrtc;
 using EvlaZo.View.PopupView;
-using EvlaZo.Resources.Language;
 using Microsoft.Xaml.Behaviors;
 using EvlaZo.ViewModel.Public;
 using EvlaZo.AppCenter;
 using EvlaZo.View.SettingView.Model;
 using static EvlaZo.AppCenter.TGWebUserHandler;
-using EvlaZo.AppCenter.Invitation.Dialogs;
-using EvlaZo.AppCenter.Perference;
 using System.Linq;
 using System;
-using EvlaZo.AppCenter.TG_Dowload;
-using EvlaZo.View.GameHotKeyShow.Controller.MouseSync;
-using EvlaZo.Model.MouseSync;
 
 namespace EvlaZo.ViewModel
 {

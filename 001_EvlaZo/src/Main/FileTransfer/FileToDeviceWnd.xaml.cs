@@ -7,8 +7,6 @@ using System.Windows.Documents;
 using System.Windows.Input;
 using EvlaZo.BaseWindow;
 using EvlaZo.Helper;
-using EvlaZo.Main.Function.Mouse;
-using EvlaZo.Main.Function.Mouse.XInputStructure;
 
 namespace EvlaZo.Main.FileTransfer
 {

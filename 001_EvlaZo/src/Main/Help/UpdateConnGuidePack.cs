@@ -9,9 +9,7 @@ using System.Text;
 using System.Threading.Tasks;
 using EvlaZo.Common;
 using EvlaZo.Http.Client;
-using EvlaZo.InitEnviroment;
 using EvlaZo.Pages.ConncetPages;
-using EvlaZo.QRCoderControler;
 using EvlaZo.Util;
 
 namespace EvlaZo.Main.Help

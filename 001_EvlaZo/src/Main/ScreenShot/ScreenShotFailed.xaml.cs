@@ -4,7 +4,6 @@ using System.Windows;
 using System.Windows.Controls;
 using EvlaZo.BaseWindow;
 using EvlaZo.Common;
-using EvlaZo.WindowHelper;
 using MessageBox = System.Windows.MessageBox;
 using Timer = System.Timers.Timer;
 

@@ -5,7 +5,6 @@ using System.Windows.Controls;
 using EvlaZo.BaseWindow;
 using EvlaZo.Common;
 using EvlaZo.Helper;
-using EvlaZo.WindowHelper;
 using MessageBox = System.Windows.MessageBox;
 using Timer = System.Timers.Timer;
 

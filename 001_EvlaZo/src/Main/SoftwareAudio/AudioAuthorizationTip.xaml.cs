@@ -5,7 +5,6 @@ using System.Windows.Input;
 using System.Windows.Media.Imaging;
 using EvlaZo.BaseWindow;
 using EvlaZo.Common;
-using EvlaZo.WindowHelper;
 
 namespace EvlaZo.Main.SoftwareAudio
 {

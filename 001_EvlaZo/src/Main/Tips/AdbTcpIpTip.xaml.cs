@@ -1,10 +1,6 @@
 using System.Windows;
 using System.Windows.Input;
 using EvlaZo.BaseWindow;
-using EvlaZo.Main.Device;
-using EvlaZo.Main.Function.Keyboard.GameHotKey;
-using EvlaZo.Main.Function.Mouse;
-using EvlaZo.ViewModel.Function.Keyboard;
 
 namespace EvlaZo.Main.Tips
 {

@@ -4,12 +4,9 @@ using System.Windows.Input;
 using System.Windows.Controls;
 using EvlaZo.Main.Help;
 using EvlaZo.Common;
-using EvlaZo.Vo;
-using EvlaZo.Main.ProjectionDataImpl;
 using EvlaZo.Helper;
 using EvlaZo.AppCenter;
 using EvlaZo.ViewModel;
-using EvlaZo.ViewModel.AppCenter;
 
 namespace EvlaZo.Main.Tips
 {

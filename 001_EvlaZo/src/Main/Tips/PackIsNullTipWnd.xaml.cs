@@ -3,12 +3,6 @@ using System.Windows.Input;
 using EvlaZo.BaseWindow;
 using EvlaZo.Common;
 using EvlaZo.Helper;
-using EvlaZo.Main.Device;
-using EvlaZo.Main.Function.Keyboard.GameHotKey;
-using EvlaZo.Main.Function.Mouse;
-using EvlaZo.Main.UserCenter;
-using EvlaZo.Tools;
-using EvlaZo.ViewModel.Function.Keyboard;
 
 namespace EvlaZo.Main.Tips
 {

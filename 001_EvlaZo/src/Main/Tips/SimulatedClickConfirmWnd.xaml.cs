@@ -2,9 +2,7 @@ using System.IO;
 using System.Windows;
 using System.Windows.Input;
 using System.Windows.Controls;
-using EvlaZo.Main.Android;
 using EvlaZo.Common;
-using EvlaZo.Main.ProjectionDataImpl;
 
 namespace EvlaZo.Main.Tips
 {
