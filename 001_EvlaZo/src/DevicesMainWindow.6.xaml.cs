@@ -542,6 +542,83 @@ namespace EvlaZo
             }
         }
 
+        #region 投屏状态
+        private View.SettingView.Model.MobileSettingsModel CurrentMobileSettings => DevViewModel?.MobileSettingsExModel?.MobileSettingsModel;
+
+        public bool IsProjectionJPEG()
+        {
+            return CurrentMobileSettings?.SelectedEncodeMode == Constants.PROJECTION_JPEG;
+        }
+
+        public bool IsScreenEncoderSFC()
+        {
+            return CurrentMobileSettings?.SelectedEncodeMode == Constants.SET_DEV_ENCODER_SFC;
+        }
+
+        public bool IsScreenDecoderSoftware()
+        {
+            return CurrentMobileSettings?.SelectedDecodeMode == Constants.SF_DECODER;
+        }
+
+        public bool IsRenderModeGDI()
+        {
+            return CurrentMobileSettings?.SelectedRenderMode == Constants.RENDER_MODE_GDI;
+        }
+
+        /// <summary>
+        /// Pauses the mirrored screen, or resumes it when paused (the right bar's pause button and
+        /// the pause shortcut).
+        /// </summary>
+        public void Suspend()
+        {
+            if (!IsDeviceConnected()) return;
+            PauseState = !PauseState;
+            ConnectControlManager?.PauseStream();
+            Dispatcher.Invoke(() =>
+            {
+                if (PauseState)
+                {
+                    DevicesMainWindowVM?.ChangeScreenIconToResume();
+                    if (screenStopTip == null || !screenStopTip.IsLoaded) screenStopTip = new Main.ScreenStop.ScreenStopTip(this);
+                    screenStopTip.ShowWnd();
+                }
+                else
+                {
+                    DevicesMainWindowVM?.ChangeScreenIconToStop();
+                    screenStopTip?.CloseWnd();
+                }
+            });
+        }
+
+        public void doSuspendHandler()
+        {
+            Suspend();
+        }
+
+        /// <summary>
+        /// Asks the phone for a permission its floating labels need (1: the floating window).
+        /// </summary>
+        public void PermissionsState(int type)
+        {
+            if (type == 1 && IsDeviceConnected())
+            {
+                ConnectControlManager?.GetFloatWndPermissions();
+            }
+        }
+
+        /// <summary>
+        /// Gives the focus back to the mirrored screen after a tip closes.
+        /// </summary>
+        public void TroubleshootDisplayFocus()
+        {
+            Dispatcher.Invoke(() =>
+            {
+                Activate();
+                _screenAutoGird.Focus();
+            });
+        }
+        #endregion
+
         public TGWebUserHandler getWebUserHandler()
         {
             return TGWebUserHandler.Instance;

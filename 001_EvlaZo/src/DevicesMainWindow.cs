@@ -103,6 +103,10 @@ namespace EvlaZo
 		public SwitchUSBConnectionTips usbAllowTip = null;
 		private VideoRecorder videoRecorder = null;
 		private bool isRestart = false;
+		/// <summary>
+		/// A restart asked for in this window is carried out by the connect window when the program exits.
+		/// </summary>
+		public bool IsRestart { get => isRestart; set { isRestart = value; if (ConnectMain != null) ConnectMain.IsRestart = value; } }
 
 		private string deviceSerial = null;
 		private string saveDeviceSerial = null;

@@ -8,6 +8,8 @@ using System.Linq;
 using System.Text;
 using System.Threading.Tasks;
 using EvlaZo.Common;
+using EvlaZo.InitEnviroment;
+using EvlaZo.QRCoderControler;
 using EvlaZo.Http.Client;
 using EvlaZo.Pages.ConncetPages;
 using EvlaZo.Util;
@@ -779,7 +781,7 @@ namespace EvlaZo.Main.Help
                     Log.UserErr("", typeof(UpdateConnGuidePack).Name, "", "Invalid help package file name in url: " + wholeUrl);
                     return false;
                 }
-                string md5File = FileManager.GetMD5HashFromFile(htmlZipDir + Path.DirectorySeparatorChar + fileName);
+                string md5File = Md5Helper.GetMD5HashFromFile(htmlZipDir + Path.DirectorySeparatorChar + fileName);
                 if (StringHelper.IsNullOrEmpty(md5Server) || StringHelper.IsNullOrEmpty(md5File))
                 {
                     Log.UserErr("", typeof(UpdateConnGuidePack).Name, "", "Download file(" + htmlZipDir + Path.DirectorySeparatorChar + fileName + ") md5 missing: download file md5 " + md5File + ", server file md5 " + md5Server);
