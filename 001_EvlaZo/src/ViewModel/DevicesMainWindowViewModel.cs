@@ -414,12 +414,12 @@ namespace EvlaZo.ViewModel
         /// </summary>
         private void VolMaxCmd(object obj)
         {
-            mainWindow?.ConnectControlManager?.SendKeyEvents(65476, 3);
+            window?.ConnectControlManager?.SendKeyEvents(65476, 3);
         }
 
         private void VolMinCmd(object obj)
         {
-            mainWindow?.ConnectControlManager?.SendKeyEvents(65475, 3);
+            window?.ConnectControlManager?.SendKeyEvents(65475, 3);
         }
 
         /// <summary>

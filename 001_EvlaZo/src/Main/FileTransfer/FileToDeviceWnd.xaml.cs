@@ -183,7 +183,7 @@ namespace EvlaZo.Main.FileTransfer
         private void OkBtn_Click(object sender, RoutedEventArgs e)
         {
             CloseWnd();
-            mainForm.PublishTransferTask<DevicesMainWindow, List<string>, List<string>, bool>(WindowFileTransferHelper.Send_File_To_Device, mainForm, listFiles, listApks, _Install_Apk_Auto);
+            mainForm.PublishTransferTask(WindowFileTransferHelper.Send_File_To_Device, mainForm, listFiles, listApks, _Install_Apk_Auto);
         }
 
         private void HideWnd_Click(object sender, RoutedEventArgs e)

@@ -7,7 +7,6 @@ using System.Windows.Input;
 using EvlaZo.BaseWindow;
 using EvlaZo.Common;
 using EvlaZo.ViewModel;
-using MessageBox = EvlaZo.BaseWindow.MessageBox;
 
 namespace EvlaZo.Main.THA {
     /// <summary>

@@ -29,7 +29,7 @@ namespace EvlaZo.Main.Tips
 		/// 参数构造函数
 		/// </summary>
 		/// <param name="mainWnd"></param>
-		public JumpToKeyCenterTip(DevicesMainWindow mainWnd)
+		public JumpToKeyCenterTip(DevicesMainWindow mainWnd) : base(mainWnd)
 		{
 			this.mainWnd = mainWnd;
 			InitializeComponent();

@@ -19,7 +19,7 @@ namespace EvlaZo.Main.Tips
 		/// 参数构造函数
 		/// </summary>
 		/// <param name="mainForm"></param>
-		public LocalHelpFileInvalidTip(DevicesMainWindow mainForm)
+		public LocalHelpFileInvalidTip(DevicesMainWindow mainForm) : base(mainForm)
 		{
 			this.mainForm = mainForm;
 			this.ShowInTaskbar = false;
