@@ -619,6 +619,21 @@ namespace EvlaZo
         }
         #endregion
 
+        /// <summary>
+        /// The phone's screen went off: the key overlay shows the sleep picture until it is on again.
+        /// </summary>
+        public void CallbackScreenLocked()
+        {
+            IsScreenLocked = true;
+            Dispatcher.Invoke(() => getGameHotKeyShowWnd()?.ShowSleepImage());
+        }
+
+        public void CallbackScreenUnlocked()
+        {
+            IsScreenLocked = false;
+            Dispatcher.Invoke(() => getGameHotKeyShowWnd()?.HideSleepImage());
+        }
+
         public TGWebUserHandler getWebUserHandler()
         {
             return TGWebUserHandler.Instance;
