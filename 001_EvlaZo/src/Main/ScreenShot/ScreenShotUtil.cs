@@ -242,7 +242,7 @@ namespace EvlaZo.Main.ScreenShot
             var task = new SnapshotTask(id, SCREENSHOT_TYPE_FILE, mainFrom, null);
             _tasks[id] = task;
             // task completed in callback
-            mainFrom.ConnectControlManager.SnapShotMobileScreen2File(id, picPath, 1u, jpgQuality, 0, 0, 0, 0);
+            mainFrom.ConnectControlManager.SnapShotMobileScreen2File(id, picPath, (uint)imgType, jpgQuality, 0, 0, 0, 0);
         }
 
         private static void HandleClipboardScreenshot(DevicesMainWindow mainFrom)
