@@ -106,6 +106,20 @@ namespace CefSharp
             }
         }
 
+        /// <summary>Calls a page function by name; each argument is written as a JavaScript literal.</summary>
+        public static void ExecuteScriptAsync(this IWebBrowser browser, string methodName, params object[] args)
+        {
+            string[] literals = new string[args?.Length ?? 0];
+            for (int i = 0; i < literals.Length; i++)
+            {
+                literals[i] = args[i] == null ? "null"
+                    : args[i] is string text ? "'" + text.Replace("\\", "\\\\").Replace("'", "\\'").Replace("\n", "\\n").Replace("\r", "\\r") + "'"
+                    : args[i] is bool flag ? (flag ? "true" : "false")
+                    : System.Convert.ToString(args[i], System.Globalization.CultureInfo.InvariantCulture);
+            }
+            browser.ExecuteScriptAsync(methodName + "(" + string.Join(", ", literals) + ");");
+        }
+
         public static void Reload(this IWebBrowser browser, bool ignoreCache = false)
         {
             browser?.GetBrowser()?.Reload(ignoreCache);
