@@ -634,6 +634,14 @@ namespace EvlaZo
             Dispatcher.Invoke(() => getGameHotKeyShowWnd()?.HideSleepImage());
         }
 
+        /// <summary>
+        /// The connect-help pages, shared by all device windows.
+        /// </summary>
+        public Main.Help.ConnectHelp GetConnectHelp()
+        {
+            return Main.Help.ConnectHelp.Instance;
+        }
+
         public TGWebUserHandler getWebUserHandler()
         {
             return TGWebUserHandler.Instance;
