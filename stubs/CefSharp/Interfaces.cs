@@ -106,38 +106,18 @@ namespace CefSharp
             }
         }
 
-        /// <summary>
-        /// Calls a page script function with the given arguments, each written as a JavaScript
-        /// literal (strings quoted and escaped).
-        /// </summary>
+        /// <summary>Calls a page function by name; each argument is written as a JavaScript literal.</summary>
         public static void ExecuteScriptAsync(this IWebBrowser browser, string methodName, params object[] args)
         {
-            browser.ExecuteScriptAsync(GetScriptForJavascriptMethodWithArgs(methodName, args));
-        }
-
-        private static string GetScriptForJavascriptMethodWithArgs(string methodName, object[] args)
-        {
-            var parts = new List<string>();
-            foreach (var arg in args ?? new object[0])
+            string[] literals = new string[args?.Length ?? 0];
+            for (int i = 0; i < literals.Length; i++)
             {
-                if (arg == null)
-                {
-                    parts.Add("null");
-                }
-                else if (arg is string text)
-                {
-                    parts.Add("\"" + text.Replace("\\", "\\\\").Replace("\"", "\\\"").Replace("\r", "\\r").Replace("\n", "\\n") + "\"");
-                }
-                else if (arg is bool flag)
-                {
-                    parts.Add(flag ? "true" : "false");
-                }
-                else
-                {
-                    parts.Add(System.Convert.ToString(arg, System.Globalization.CultureInfo.InvariantCulture));
-                }
+                literals[i] = args[i] == null ? "null"
+                    : args[i] is string text ? "'" + text.Replace("\\", "\\\\").Replace("'", "\\'").Replace("\n", "\\n").Replace("\r", "\\r") + "'"
+                    : args[i] is bool flag ? (flag ? "true" : "false")
+                    : System.Convert.ToString(args[i], System.Globalization.CultureInfo.InvariantCulture);
             }
-            return methodName + "(" + string.Join(", ", parts) + ");";
+            browser.ExecuteScriptAsync(methodName + "(" + string.Join(", ", literals) + ");");
         }
 
         public static void Reload(this IWebBrowser browser, bool ignoreCache = false)

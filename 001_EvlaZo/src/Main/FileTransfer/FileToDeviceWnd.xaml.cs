@@ -7,8 +7,6 @@ using System.Windows.Documents;
 using System.Windows.Input;
 using EvlaZo.BaseWindow;
 using EvlaZo.Helper;
-using EvlaZo.Main.Function.Mouse;
-using EvlaZo.Main.Function.Mouse.XInputStructure;
 
 namespace EvlaZo.Main.FileTransfer
 {
@@ -185,7 +183,7 @@ namespace EvlaZo.Main.FileTransfer
         private void OkBtn_Click(object sender, RoutedEventArgs e)
         {
             CloseWnd();
-            mainForm.PublishTransferTask<DevicesMainWindow, List<string>, List<string>, bool>(WindowFileTransferHelper.Send_File_To_Device, mainForm, listFiles, listApks, _Install_Apk_Auto);
+            mainForm.PublishTransferTask(WindowFileTransferHelper.Send_File_To_Device, mainForm, listFiles, listApks, _Install_Apk_Auto);
         }
 
         private void HideWnd_Click(object sender, RoutedEventArgs e)

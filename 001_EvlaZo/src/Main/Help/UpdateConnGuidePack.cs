@@ -8,10 +8,10 @@ using System.Linq;
 using System.Text;
 using System.Threading.Tasks;
 using EvlaZo.Common;
-using EvlaZo.Http.Client;
 using EvlaZo.InitEnviroment;
-using EvlaZo.Pages.ConncetPages;
 using EvlaZo.QRCoderControler;
+using EvlaZo.Http.Client;
+using EvlaZo.Pages.ConncetPages;
 using EvlaZo.Util;
 
 namespace EvlaZo.Main.Help
@@ -370,7 +370,7 @@ namespace EvlaZo.Main.Help
         /// Serializes unpacking across threads: the version check, folder deletion and extraction
         /// below all touch the same help folder, so only one caller may run them at a time.
         /// </summary>
-        public static bool UnzipHelpPackage(bool isEnforce)
+        public static bool UnzipHelpPackage(bool isEnforce = false)
         {
             lock (LOCK_UPDATE)
             {
@@ -781,7 +781,7 @@ namespace EvlaZo.Main.Help
                     Log.UserErr("", typeof(UpdateConnGuidePack).Name, "", "Invalid help package file name in url: " + wholeUrl);
                     return false;
                 }
-                string md5File = FileManager.GetMD5HashFromFile(htmlZipDir + Path.DirectorySeparatorChar + fileName);
+                string md5File = Md5Helper.GetMD5HashFromFile(htmlZipDir + Path.DirectorySeparatorChar + fileName);
                 if (StringHelper.IsNullOrEmpty(md5Server) || StringHelper.IsNullOrEmpty(md5File))
                 {
                     Log.UserErr("", typeof(UpdateConnGuidePack).Name, "", "Download file(" + htmlZipDir + Path.DirectorySeparatorChar + fileName + ") md5 missing: download file md5 " + md5File + ", server file md5 " + md5Server);
