@@ -32,6 +32,8 @@ namespace EvlaZo.Common
 {
     public class Constants
     {
+        public const string EMPTY_STRING = "";
+
         /// <summary>
         /// 产品id
         /// </summary>

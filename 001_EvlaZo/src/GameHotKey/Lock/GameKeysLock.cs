@@ -208,7 +208,7 @@ namespace EvlaZo.GameHotKey.Lock
                 // selects the path that GetKeysPath builds for it.
                 string serial = mainForm.IsDeviceConnected() && !string.IsNullOrEmpty(mainForm?.DevViewModel?.DevModel?.DevSerial) ? mainForm?.DevViewModel?.DevModel?.DevSerial : "";
 
-                string systemPath = GameHotkeyConstant.GetKeysPath(connectionManager, GameHotkeyConstant.KEYS_FLAG.SYSTEM, serial);
+                string systemPath = GameHotkeyConstant.GetKeysPath(connectionManager, GameHotkeyConstant.KEYS_FLAG.OFFICIAL, serial);
                 string systemKeysHistoryFilePath = systemPath + Path.DirectorySeparatorChar;
                 if (Directory.Exists(systemKeysHistoryFilePath))
                 {

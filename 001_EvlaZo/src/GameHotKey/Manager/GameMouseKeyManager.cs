@@ -70,8 +70,8 @@ namespace EvlaZo.GameHotKey.Manager
             // The position is stored before the button switch, so PressPoint also updates for
             // middle, right and side buttons.
             this.PressPoint = pos;
-            bool isMouseDown = state == GameMouseStates.MouseDown;
-            GameHotKeyReceiverTypes pressType = state == GameMouseStates.MouseDown ? GameHotKeyReceiverTypes.Pressed : GameHotKeyReceiverTypes.Released;
+            bool isMouseDown = state == GameMouseStates.DOWN;
+            GameHotKeyReceiverTypes pressType = state == GameMouseStates.DOWN ? GameHotKeyReceiverTypes.Pressed : GameHotKeyReceiverTypes.Released;
             switch (e.ChangedButton)
             {
                 case MouseButton.Left:

@@ -1,5 +1,3 @@
-using EvlaZo.Extention;
-
 namespace EvlaZo.GameHotKey.Model
 {
     /// <summary>
