@@ -54,7 +54,7 @@ namespace EvlaZo.GameHotKey.Smartkeys
         private GameControlMode m_controlMode = null;
         private int m_screen_w = 0;
         private int m_screen_h = 0;
-        private Size m_screenHandleSize = Size.Zero;
+        private Size m_screenHandleSize = default(Size);
         private byte[] m_screenPicByte = null;
         private Bitmap m_screenBitmap = null;
         private BitmapData m_screenBitmapData = null;
@@ -371,7 +371,7 @@ namespace EvlaZo.GameHotKey.Smartkeys
                     return Point.Empty;
                 }
                 //根据范围来搜索
-                if (rect != Rect.Empty)
+                if (rect != default(Rect))
                 {
                     // SubMat shares pixel data with the frame, so only the search area is scanned.
                     // The offset is added back to the result below.
@@ -474,7 +474,7 @@ namespace EvlaZo.GameHotKey.Smartkeys
                 // it is the maximum.
                 if (TemplateMatchModes.SqDiff.Equals(matchMethod) || TemplateMatchModes.SqDiffNormed.Equals(matchMethod))
                 {
-                    if (rect != Rect.Empty)
+                    if (rect != default(Rect))
                     {
                         // Adds back the search rectangle origin so the point is relative to the
                         // whole frame.
@@ -489,7 +489,7 @@ namespace EvlaZo.GameHotKey.Smartkeys
                 }
                 else
                 {
-                    if (rect != Rect.Empty)
+                    if (rect != default(Rect))
                     {
                         centerPoint.X = rect.X + maxPoint.X;
                         centerPoint.Y = rect.Y + maxPoint.Y;
@@ -821,7 +821,7 @@ namespace EvlaZo.GameHotKey.Smartkeys
             Marshal.Copy(bmpData.Scan0, rgbValues, 0, Len * 4);
             bmpStep = bmpData.Stride;
             srcbit.UnlockBits(bmpData);
-            Mat src = new Mat(srcbit.Height, srcbit.Width, MatType.CV_8UC3, rgbValues, bmpStep);
+            Mat src = Mat.FromPixelData(srcbit.Height, srcbit.Width, MatType.CV_8UC3, rgbValues, bmpStep);
             src.ConvertTo(src, MatType.CV_8UC3);
             return src;
         }
@@ -927,9 +927,9 @@ namespace EvlaZo.GameHotKey.Smartkeys
                 m_ReSize.Release();
                 m_ReSize = null;
             }
-            if (Size.Zero != m_screenHandleSize)
+            if (default(Size) != m_screenHandleSize)
             {
-                m_screenHandleSize = Size.Zero;
+                m_screenHandleSize = default(Size);
             }
             if (m_screenPicByte != null)
             {
