@@ -174,6 +174,7 @@ namespace EvlaZo.Common
 
         public static string GAME_DOWNLOAD_HOTKEY_SAVED_FOLDER = GAME_HOTKEY_PARENT_FOLDER + Path.DirectorySeparatorChar + "download";
         public static string GAME_SMART_HOTKEY_SAVED_FOLDER = GAME_HOTKEY_PARENT_FOLDER + Path.DirectorySeparatorChar + "smartkey";
+        public static string GAME_SYSTEM_IMAGES_SAVED_FOLDER = GAME_SMART_HOTKEY_SAVED_FOLDER + Path.DirectorySeparatorChar;
 
         public const int GAME_KEY_MODE_AUTO = 1;
         public const int GAME_KEY_MODE_DOWNLOAD = 2;
@@ -626,6 +627,8 @@ namespace EvlaZo.Common
         public static string VIRTUAL_CODE_SMART_POINT = "#smart";
 
         public static string VIRTUAL_CODE_DIRECTION = "#direction";
+
+        public static string VIRTUAL_CODE_DIRECTION_TWO = "#directiontwo";
 
         public static string VIRTUAL_CODE_SLIDE = "#slide";
 

@@ -11,7 +11,7 @@ namespace EvlaZo.Common
     /// "0.75" means the same on every system; the parse methods never throw and give their default
     /// on null, empty or malformed input.
     /// </summary>
-    public class StringHelper
+    public static class StringHelper
     {
         private static readonly Regex UnicodeEscape = new Regex(@"\\u([0-9a-fA-F]{4})");
 
@@ -26,7 +26,7 @@ namespace EvlaZo.Common
         /// <summary>
         /// Whole number in the text (surrounding blanks allowed), else defaultValue.
         /// </summary>
-        public static int ParseInt(object obj, int defaultValue = 0)
+        public static int ParseInt(this object obj, int defaultValue = 0)
         {
             if (obj != null && int.TryParse(obj.ToString().Trim(), NumberStyles.Integer, CultureInfo.InvariantCulture, out int result))
             {
@@ -70,7 +70,7 @@ namespace EvlaZo.Common
         /// <summary>
         /// The number in the value as a float, 0 when there is none (callers treat 0 as unset).
         /// </summary>
-        public static float ObjectToFloat(object obj)
+        public static float ObjectToFloat(this object obj)
         {
             if (obj != null && float.TryParse(obj.ToString().Trim(), NumberStyles.Float, CultureInfo.InvariantCulture, out float result))
             {
@@ -103,7 +103,7 @@ namespace EvlaZo.Common
             return null;
         }
 
-        public static bool EqualsIgnoreCase(string a, string b)
+        public static bool EqualsIgnoreCase(this string a, string b)
         {
             return string.Equals(a, b, StringComparison.OrdinalIgnoreCase);
         }

@@ -1406,6 +1406,7 @@ namespace EvlaZo.GameHotKey.Control
                                 Constants.addDataToTable(getKeyCodeAndPointList(), keyCode, new SmartCastingElement(point, radiusPixFloat, isAut0PressToRelease, isCastControlDirection, isAttackControlDirection, isReverseCast, castStopMoveFlag, movementRangeVal, normalClickFlag, mouseCorrectionVal, mouseCorrectionParameterVal, pointAttackCalibrationFlag, clickPressFlag)
                                 {
                                     SmartMode = smartMode,
+                                    ControlMinRangeVal = controlMinRangeVal,
                                     CenterAttackR = smartCastAttackMaxRadius,
                                     PointSlideFlag = isPointSlip,
                                     IsFastMode = isFastSwitchCasting,

@@ -1,4 +1,3 @@
-using Common;
 using OpenCvSharp;
 using System;
 using System.Drawing;
