@@ -8,13 +8,24 @@ namespace EvlaZo
     /// </summary>
     public partial class App : Application
     {
+        private static StartupScreen startupScreen;
+
         private void Application_Startup(object sender, StartupEventArgs e)
         {
             // Before any window exists, as ExceptionControlFun asks.
             ExceptionControl.ExceptionControlFun();
-            StartupScreen startupScreen = new StartupScreen();
+            startupScreen = new StartupScreen();
             startupScreen.Show();
             MainWindow = startupScreen;
+        }
+
+        /// <summary>
+        /// Closes the splash; the main window calls it once it has loaded.
+        /// </summary>
+        public static void CloseStartupUI()
+        {
+            startupScreen?.Close();
+            startupScreen = null;
         }
     }
 }

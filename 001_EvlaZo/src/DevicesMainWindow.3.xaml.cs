@@ -49,6 +49,7 @@ using HandyControl.Controls;
 using System.Windows.Interop;
 using System.Windows.Media.Animation;
 using HandyControl.Data;
+using DeviceInfo = EvlaZo.DeviceManagerLogic.DeviceManager.DeviceInfo;
 namespace EvlaZo
 {
     /// <summary>

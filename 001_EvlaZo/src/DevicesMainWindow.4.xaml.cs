@@ -22,7 +22,6 @@ using System.Windows.Resources;
 using System.Windows.Threading;
 using EvlaZo.AppCenter;
 using EvlaZo.AppCenter.Event;
-using EvlaZo.AppCenter.Util;
 using EvlaZo.Common;
 using EvlaZo.Connect;
 using EvlaZo.Connect.Enum;

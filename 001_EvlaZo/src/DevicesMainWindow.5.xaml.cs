@@ -9,7 +9,6 @@ using System.Windows.Input;
 using System.Windows.Media;
 using EvlaZo.AppCenter;
 using EvlaZo.AppCenter.Event;
-using EvlaZo.AppCenter.Util;
 using EvlaZo.Common;
 using EvlaZo.Concurrent;
 using EvlaZo.Connect;
@@ -18,6 +17,7 @@ using EvlaZo.Interface;
 using EvlaZo.Main;
 using EvlaZo.Model;
 using EvlaZo.ViewModel.Data;
+using DeviceInfo = EvlaZo.DeviceManagerLogic.DeviceManager.DeviceInfo;
 
 namespace EvlaZo
 {

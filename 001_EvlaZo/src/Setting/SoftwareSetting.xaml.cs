@@ -33,7 +33,6 @@ using Timer = System.Windows.Forms.Timer;
 using EvlaZo.Main.IniConfig;
 using EvlaZo.Main.Tips;
 using EvlaZo.Setting;
-using EvlaZo.AppCenter.Util;
 using EvlaZo.Settings;
 using EvlaZo.Main;
 using EvlaZo.Helper;

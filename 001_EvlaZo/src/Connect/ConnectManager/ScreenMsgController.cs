@@ -5,7 +5,6 @@ using System.Linq;
 using System.Text;
 using System.Timers;
 using EvlaZo.AppCenter;
-using EvlaZo.AppCenter.Util;
 using EvlaZo.Common;
 using EvlaZo.Connect.Enum;
 using EvlaZo.DeviceManagerInterface;

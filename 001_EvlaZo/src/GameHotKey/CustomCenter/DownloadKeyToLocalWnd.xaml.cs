@@ -7,7 +7,6 @@ using System.Threading;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
-using EvlaZo.AppCenter.Util;
 using EvlaZo.BaseWindow;
 using EvlaZo.Common;
 using EvlaZo.GameHotKey.Model;

@@ -11,7 +11,6 @@ using EvlaZo.Common;
 using EvlaZo.BaseWindow;
 using EvlaZo.Helper;
 using EvlaZo.AppCenter;
-using EvlaZo.AppCenter.Util;
 using Newtonsoft.Json.Linq;
 using Newtonsoft.Json;
 using System.Text.RegularExpressions;

@@ -12,6 +12,7 @@ using EvlaZo.ConnectionLogic.Connection;
 using EvlaZo.GameHotKey.Control;
 using Point = System.Drawing.Point;
 using Size = OpenCvSharp.Size;
+using DeviceInfo = EvlaZo.DeviceManagerLogic.DeviceManager.DeviceInfo;
 
 namespace EvlaZo.GameHotKey.Smartkeys
 {
