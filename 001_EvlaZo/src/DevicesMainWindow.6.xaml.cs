@@ -324,15 +324,17 @@ namespace EvlaZo
         }
 
         #region 消息编号（ScreenMsgController 投递到 MessageHandler）
-        public const int MV_VALUE_CHANGED_EVENT = 0x0500;
-        public const int MV_RESOLUTION_RATIO = 1;
-        public const int MV_ANGLE = 2;
-        public const int MV_RENDER_MODE = 3;
-        public const int MV_DECODE_MODE = 4;
-        public const int MV_SOUND_START = 5;
-        public const int MV_SOUND_END = 6;
-        public const int MV_ROI_RESTART = 7;
-        public const int MV_POPUP_DEV_ERR_TIPS = 8;
+        // ScreenMsgController queues (MV_VALUE_CHANGED_EVENT, MV_*, value): the head and messages
+        // MessageHandler routes to the SC_Msg* methods; the error tips go under the mobile head.
+        public const int MV_VALUE_CHANGED_EVENT = (int)EvlaZo.Connect.MessageType.ScreenClient;
+        public const int MV_RESOLUTION_RATIO = (int)EvlaZo.Connect.ScreenClientMessageType.BC_RESOLUTION_CHANGE;
+        public const int MV_ANGLE = (int)EvlaZo.Connect.ScreenClientMessageType.BC_ANGLE_CHANGED;
+        public const int MV_RENDER_MODE = (int)EvlaZo.Connect.ScreenClientMessageType.BC_RENDER_MODE_CHANGED;
+        public const int MV_DECODE_MODE = (int)EvlaZo.Connect.ScreenClientMessageType.USQ_CONNECT_SUCCESS;
+        public const int MV_SOUND_START = (int)EvlaZo.Connect.ScreenClientMessageType.BC_START_SOUND;
+        public const int MV_SOUND_END = (int)EvlaZo.Connect.ScreenClientMessageType.BC_STOP_SOUND;
+        public const int MV_ROI_RESTART = (int)EvlaZo.Connect.ScreenClientMessageType.BC_RESTART_DECODER;
+        public const int MV_POPUP_DEV_ERR_TIPS = (int)EvlaZo.Connect.MobileAgentMessageType.UQU_CONNECT_ERROR;
         #endregion
 
         #region IDevMainWndProvider

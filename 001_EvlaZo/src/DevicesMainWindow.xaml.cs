@@ -126,6 +126,45 @@ public partial class DevicesMainWindow : GlowWindow, IDevMainWndProvider, ITGWeb
 
     public MessageHandler MessageHandler { get; set; }
 
+    /// <summary>
+    /// The confirm prompt for a newly found device; the USB device manager reads its answer.
+    /// </summary>
+    public DeviceConnectConfirmWnd ConnectConfirm = null;
+
+    /// <summary>
+    /// Key list rows ask the window whether this is the international build.
+    /// </summary>
+    public static bool International => Constants.International;
+
+    /// <summary>
+    /// The connection of this window: screen data, picture size and the device's info.
+    /// </summary>
+    public ConnectControlManager getConnectionLogic()
+    {
+        return ConnectControlManager;
+    }
+
+    /// <summary>
+    /// The USB device manager's messages (module, message, serial, two values) go to the window's
+    /// queue as head, message and the first value, which the DM_Msg* methods take.
+    /// </summary>
+    public void SendMessage(int module, int message, object serial, object value1, object value2)
+    {
+        MessageHandler?.EnqueueTask(module, message, value1);
+    }
+
+    /// <summary>
+    /// While a shadow edge is dragged the device panel is hidden and only the dragged edge's bar
+    /// stays shown (this window has a top and a right bar); all true shows them again. Opacity
+    /// keeps the bars' own shown/hidden state and the layout as they are.
+    /// </summary>
+    public void DragShowOrHideUIElements(bool screen, bool top, bool bottom, bool left, bool right)
+    {
+        _deviceShowPanelContainer.Visibility = screen ? Visibility.Visible : Visibility.Collapsed;
+        _TopBarPanel.Opacity = top ? 1 : 0;
+        _rightBarPanel.Opacity = right ? 1 : 0;
+    }
+
 
     private bool _showMouseOnMobileFlag = false;
 

@@ -1341,6 +1341,8 @@ namespace EvlaZo.DeviceManagerLogic
 			public string Ip;
 			public int DevWidth;
 			public int DevHeight;
+			public int PicWidth;
+			public int PicHeight;
 		}
     }
 }

@@ -314,6 +314,52 @@ namespace EvlaZo.Connect.ConnectManager
         public int GooglePurchaseFinishedRequest(string result) => ConnectAPI.ctr_purchase(result);
         #endregion
 
+        #region 画面与设备信息（DevicesMainWindow.getConnectionLogic 的调用方）
+        public int getImageWidth => DevModel?.PicWidth ?? 0;
+
+        public int getImageHeight => DevModel?.PicHeight ?? 0;
+
+        /// <summary>
+        /// Copies the last decoded frame into data; below 0 when the screen client is not running.
+        /// </summary>
+        public int GetScreenData(byte[] data) => ConnectAPI.scr_get_screen_data(data);
+
+        public bool IsConnected() => DevModel?.DevIsConnected ?? false;
+
+        /// <summary>
+        /// The device model's fields as the device manager's DeviceInfo (the window fills the model
+        /// from it field by field).
+        /// </summary>
+        public DeviceManagerLogic.DeviceManager.DeviceInfo deviceInfo
+        {
+            get
+            {
+                var m = DevModel ?? new DevicesModel();
+                return new DeviceManagerLogic.DeviceManager.DeviceInfo
+                {
+                    Serial = m.DevSerial, Vid = m.DevVid, Pid = m.DevPid, Model = m.DevModel,
+                    Manufacturer = m.DevManufacturer, Brand = m.DevBrand, SDKVersion = m.DevSDKVersion,
+                    Properties = m.DevProperties, KernelVersion = m.DevKernelVersion, ProductName = m.DevProductName,
+                    Ip = m.DevIP, DevWidth = m.DevWidth, DevHeight = m.DevHeight, PicWidth = m.PicWidth, PicHeight = m.PicHeight
+                };
+            }
+        }
+
+        /// <summary>
+        /// Screen size queries of ScreenMsgController.
+        /// </summary>
+        public ConnectControlManager PlatformAPI => this;
+
+        /// <summary>
+        /// The phone screen's size as "widthxheight"; null while no device model is bound.
+        /// </summary>
+        public string ImeGetSceenRect()
+        {
+            var m = DevModel;
+            return m == null ? null : m.DevWidth + "x" + m.DevHeight;
+        }
+        #endregion
+
         public void Dispose()
         {
             DisConnect();

@@ -8,7 +8,6 @@ using OpenCvSharp;
 using OpenCvSharp.Extensions;
 using OpenCvSharp.XFeatures2D;
 using EvlaZo.Common;
-using EvlaZo.ConnectionLogic.Connection;
 using EvlaZo.GameHotKey.Control;
 using Point = System.Drawing.Point;
 using Size = OpenCvSharp.Size;
