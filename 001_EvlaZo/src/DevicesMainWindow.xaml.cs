@@ -154,6 +154,24 @@ public partial class DevicesMainWindow : GlowWindow, IDevMainWndProvider, ITGWeb
     }
 
     /// <summary>
+    /// The aim mode's mouse listener: raw mouse moves reach MouseEventManager through the connect
+    /// window while this is its device window, so starting it makes this window that one.
+    /// Stopping leaves it to deactivation.
+    /// </summary>
+    public void ListenMosueEvent(bool listen)
+    {
+        if (listen) ConnectManagerWindow.HANDLE_MAIN_DEV_WINDOWS = this;
+    }
+
+    /// <summary>
+    /// The direction key setting tip (go to the guide, or set automatically).
+    /// </summary>
+    public void ShowDirectionSetTipWnd()
+    {
+        PopupDevWndManager?.ShowDirectionSetWnd(this);
+    }
+
+    /// <summary>
     /// While a shadow edge is dragged the device panel is hidden and only the dragged edge's bar
     /// stays shown (this window has a top and a right bar); all true shows them again. Opacity
     /// keeps the bars' own shown/hidden state and the layout as they are.
