@@ -177,6 +177,76 @@ namespace EvlaZo
             }
         }
 
+        /// <summary>
+        /// The answer of a key list action (upload, rename) told to the user; rows call it from
+        /// their worker threads, so it is shown on the window's own thread. listType names the
+        /// list the row belongs to (1 local, 2 downloaded).
+        /// </summary>
+        public void showTipLabel(string msg, bool isSuccess)
+        {
+            Dispatcher.BeginInvoke(new Action(() => warnTip(msg)));
+        }
+
+        public void tipForNetworkUnavailable(int listType)
+        {
+            showTipLabel(CommonHelper.GetLanguageStr("tg.app.tip.no.network"), false);
+        }
+
+        public void tipForUploadSuccess(int listType)
+        {
+            showTipLabel(CommonHelper.GetLanguageStr("tg.hotkey.setting.all.tip.4"), true);
+        }
+
+        public void tipForUploadFailed(int listType)
+        {
+            showTipLabel(CommonHelper.GetLanguageStr("tg.hotkey.setting.all.tip.5"), false);
+        }
+
+        public void tipForNameRepeat(int listType)
+        {
+            showTipLabel(CommonHelper.GetLanguageStr("tg.hotkey.setting.all.tip.1"), false);
+        }
+
+        public void tipForNameSuccess(int listType)
+        {
+            showTipLabel(CommonHelper.GetLanguageStr("tg.hotkey.setting.all.tip.2"), true);
+        }
+
+        /// <summary>
+        /// A mapping was uploaded: the key list shown in the editor is read again.
+        /// </summary>
+        public void refreshCloudKeys(bool isNeedClear)
+        {
+            Dispatcher.BeginInvoke(new Action(async () =>
+            {
+                if (GameHotKeySelectVM != null)
+                {
+                    await GameHotKeySelectVM.RefreshHotKey();
+                }
+            }));
+        }
+
+        /// <summary>
+        /// "Search the key centre" under the lists, offered once rows are shown.
+        /// </summary>
+        public void ShowKeySearchForAuto(bool isShow)
+        {
+            SearchInKeyCenterText.Visibility = isShow ? Visibility.Visible : Visibility.Collapsed;
+        }
+
+        /// <summary>
+        /// The search box of the cloud list; isAll is true when the list shown is not filtered.
+        /// </summary>
+        public void ShowKeySearchForCloud(bool isAll)
+        {
+            cloudSearchGrid.Visibility = Visibility.Visible;
+        }
+
+        public void HideKeySearchForCloud()
+        {
+            cloudSearchGrid.Visibility = Visibility.Collapsed;
+        }
+
         public void warnLeftTip(string msg)
         {
             // Unlike warnTip, any tip already showing is closed and a new one is created, so the

@@ -10,6 +10,7 @@ using EvlaZo.Common;
 using EvlaZo.GameHotKey.Macro;
 using EvlaZo.GameHotKey.Widget;
 using EvlaZo.View.PopupView;
+using EvlaZo.View.PopupView.View;
 using EvlaZo.Windows;
 
 namespace EvlaZo

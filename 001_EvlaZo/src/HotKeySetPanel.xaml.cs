@@ -3,6 +3,7 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Threading;
+using EvlaZo.Common;
 using EvlaZo.GameHotKey.Widget;
 using EvlaZo.Helper;
 using Point = System.Windows.Point;
@@ -175,6 +176,77 @@ namespace EvlaZo
                 PART_SmartCastSkillRange.Visibility = Visibility.Hidden;
             }
         }
+        /// <summary>
+        /// The casting reach of the left-mouse (MOBA) key in phone pixels, shown round the widget
+        /// while the mouse is over it.
+        /// </summary>
+        public int SmartCastRange { get; set; } = GameHotkeyConstant.SMART_CASTING_RANGE_VAL_SCALE_DEFAULT;
+
+        private int? mouseCorrectionGlobalVal;
+        private int? mobaControlCenterVerticalPointOffset;
+
+        /// <summary>
+        /// The mouse correction speed shared by every left-mouse key of the mapping: the value
+        /// set in this session, else the loaded mapping's, else the default.
+        /// </summary>
+        public int MouseCorrectionGlobalVal
+        {
+            get => mouseCorrectionGlobalVal ?? GetStoredInt(GameHotkeyConstant.GAME_CONTROL_MOBA_MOUSE_CORRECT_PARAMETERS, GameHotkeyConstant.GAME_CONTROL_MOBA_MOUSE_CORRECT_PARAMETERS_DEFAULT);
+            set => mouseCorrectionGlobalVal = value;
+        }
+
+        /// <summary>
+        /// How far below the screen centre (phone pixels) the character stands, the point the
+        /// left-mouse keys cast from.
+        /// </summary>
+        public int MobaControlCenterVerticalPointOffset
+        {
+            get => mobaControlCenterVerticalPointOffset ?? GetStoredInt(GameHotkeyConstant.GAME_CONTROL_MOBA_CENTER_POINT_PARAMETERS, GameHotkeyConstant.GAME_CONTROL_MOBA_CENTER_POINT_PARAMETERS_DEFAULT);
+            set => mobaControlCenterVerticalPointOffset = value;
+        }
+
+        private int GetStoredInt(string key, int defaultVal)
+        {
+            if (StorageFileHotkeys != null && StorageFileHotkeys.ContainsKey(key) && StorageFileHotkeys[key] != null && KeyCodeMap.isValidInteger(StorageFileHotkeys[key]))
+            {
+                return StringHelper.ConvertToInt(StorageFileHotkeys[key].ToString());
+            }
+            return defaultVal;
+        }
+
+        /// <summary>
+        /// Sizes the casting reach circle from SmartCastRange and centres it on the widget.
+        /// </summary>
+        public void setSmartCastRangeLocaton(GameHotKeyGridWidget gw)
+        {
+            if (!HotKeySetPanel.Children.Contains(c_SmartCastRange))
+            {
+                HotKeySetPanel.Children.Add(c_SmartCastRange);
+            }
+            int smallVal = m_resolutionHeight < m_resolutionWidth ? m_resolutionHeight : m_resolutionWidth;
+            int smaller = HotKeySetPanel.Width < HotKeySetPanel.Height ? (int)HotKeySetPanel.Width : (int)HotKeySetPanel.Height;
+            int size = switchMobileToPanel(smallVal, SmartCastRange * 2, smaller);
+            c_SmartCastRange.Width = size;
+            c_SmartCastRange.Height = size;
+            Canvas.SetLeft(c_SmartCastRange, Canvas.GetLeft(gw) + gw.Width / 2 - size / 2.0);
+            Canvas.SetTop(c_SmartCastRange, Canvas.GetTop(gw) + gw.Height / 2 - size / 2.0);
+        }
+
+        /// <summary>
+        /// Marks the point the left-mouse keys cast from: the screen centre moved down by
+        /// MobaControlCenterVerticalPointOffset.
+        /// </summary>
+        public void CenterPointGridShowOrHide(bool isShow)
+        {
+            if (isShow)
+            {
+                int pos_X = switchMobileToPanel(m_resolutionWidth, m_resolutionWidth / 2, (int)HotKeySetPanel.Width);
+                int pos_Y = switchMobileToPanel(m_resolutionHeight, m_resolutionHeight / 2 + MobaControlCenterVerticalPointOffset, (int)HotKeySetPanel.Height);
+                SetPositioningGuidesLoc(pos_X, pos_Y);
+            }
+            SetPositioningGuidesVis(isShow);
+        }
+
         /// <summary>
         /// 方向键，范围显示
         /// </summary>

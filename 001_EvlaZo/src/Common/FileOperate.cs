@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Text;
@@ -61,6 +62,27 @@ namespace EvlaZo.Common
             if (Directory.Exists(path))
             {
                 Directory.Delete(path, true);
+            }
+        }
+
+        /// <summary>
+        /// Deletes the files of the folder whose names start with the package name (ignoring
+        /// case; every file when it is empty), except the names in excludeNames. Subfolders stay.
+        /// </summary>
+        public static void DeleteFolder(string path, string packageName, List<string> excludeNames)
+        {
+            if (!Directory.Exists(path))
+            {
+                return;
+            }
+            foreach (string file in Directory.GetFiles(path))
+            {
+                string name = Path.GetFileName(file);
+                if ((string.IsNullOrEmpty(packageName) || name.StartsWith(packageName, StringComparison.OrdinalIgnoreCase))
+                    && (excludeNames == null || !excludeNames.Exists(n => string.Equals(n, name, StringComparison.OrdinalIgnoreCase))))
+                {
+                    File.Delete(file);
+                }
             }
         }
 

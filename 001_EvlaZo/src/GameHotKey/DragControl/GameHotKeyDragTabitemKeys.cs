@@ -7,7 +7,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Threading;
 using EvlaZo.Common;
-using EvlaZo.Core.Model;
 using EvlaZo.GameHotKey.Control;
 using EvlaZo.GameHotKey.Model;
 using EvlaZo.GameHotKey.Widget.KeysList;

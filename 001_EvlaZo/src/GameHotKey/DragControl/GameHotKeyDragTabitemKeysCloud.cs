@@ -178,7 +178,7 @@ namespace EvlaZo.GameHotKey.DragControl
             // The locally kept copy of the active private scheme is read into
             // defPrivateSelectedBean. Without that file the bean is null, so callers must handle
             // null.
-            String loadKeyFile = GameHotkeyConstant.KEYCENTER_CLOUD_SAVED_FOLDER + Path.DirectorySeparatorChar + getDefPrivateName() + GameHotkeyConstant.HOTKEY_FILE_SUFFIX;
+            String loadKeyFile = GameHotkeyConstant.GAME_CLOUD_HOTKEY_SAVED_FOLDER + Path.DirectorySeparatorChar + getDefPrivateName() + GameHotkeyConstant.HOTKEY_FILE_SUFFIX;
 
             if (File.Exists(loadKeyFile))
             {
@@ -485,7 +485,7 @@ namespace EvlaZo.GameHotKey.DragControl
         {
             try
             {
-                String loadKeyFile = GameHotkeyConstant.KEYCENTER_CLOUD_SAVED_FOLDER + Path.DirectorySeparatorChar + getDefPrivateName() + GameHotkeyConstant.HOTKEY_FILE_SUFFIX;
+                String loadKeyFile = GameHotkeyConstant.GAME_CLOUD_HOTKEY_SAVED_FOLDER + Path.DirectorySeparatorChar + getDefPrivateName() + GameHotkeyConstant.HOTKEY_FILE_SUFFIX;
                 if (File.Exists(loadKeyFile))
                 {
                     FileOperate.FileDel(loadKeyFile);

@@ -88,7 +88,7 @@ namespace EvlaZo.GameHotKey.Widget.KeysList
         /// </summary>
         private void UpdateUI()
         {
-            if (!StringHelper.IsNullOrEmpty(this.KeyImage) && System.IO.File.Exists(GameHotkeyConstant.KEYCENTER_DOWNLOAD_SAVED_FOLDER + System.IO.Path.DirectorySeparatorChar + this.KeyImage))
+            if (!StringHelper.IsNullOrEmpty(this.KeyImage) && System.IO.File.Exists(GameHotkeyConstant.GAME_DOWNLOAD_HOTKEY_SAVED_FOLDER + System.IO.Path.DirectorySeparatorChar + this.KeyImage))
             {
                 Log.UserErr("Key image found. image={" + this.KeyImage + "}");
                 this.viewImage.Visibility = System.Windows.Visibility.Visible;
@@ -388,7 +388,7 @@ namespace EvlaZo.GameHotKey.Widget.KeysList
             }
 
             // 查看官方图片
-            var path = GameHotkeyConstant.KEYCENTER_DOWNLOAD_SAVED_FOLDER + System.IO.Path.DirectorySeparatorChar + this.KeyImage;
+            var path = GameHotkeyConstant.GAME_DOWNLOAD_HOTKEY_SAVED_FOLDER + System.IO.Path.DirectorySeparatorChar + this.KeyImage;
             if (!System.IO.File.Exists(path))
             {
                 Log.UserErr("viewImage - image not found. path=" + path);
@@ -823,7 +823,7 @@ namespace EvlaZo.GameHotKey.Widget.KeysList
             }
 
             // Outside the international build, a bound mobile number is also required.
-            if (!DevicesMainWindow.International)
+            if (!Constants.International)
             {
                 if (StringHelper.IsNullOrEmpty(this.NormalList.DragWnd.getMainForm().getWebUserHandler().Mobile))
                 {
@@ -934,7 +934,7 @@ namespace EvlaZo.GameHotKey.Widget.KeysList
                 // The layout file path is the download folder plus the file name plus the hotkey
                 // suffix. Copy uses the same path.
                 System.Diagnostics.Process.Start(
-                    GameHotkeyConstant.KEYCENTER_DOWNLOAD_SAVED_FOLDER + System.IO.Path.DirectorySeparatorChar + this.fileName + GameHotkeyConstant.HOTKEY_FILE_SUFFIX);
+                    GameHotkeyConstant.GAME_DOWNLOAD_HOTKEY_SAVED_FOLDER + System.IO.Path.DirectorySeparatorChar + this.fileName + GameHotkeyConstant.HOTKEY_FILE_SUFFIX);
             }
             catch (Exception ex)
             {
@@ -947,7 +947,7 @@ namespace EvlaZo.GameHotKey.Widget.KeysList
             try
             {
                 ClipboardHelper.CopyFile(
-                    GameHotkeyConstant.KEYCENTER_DOWNLOAD_SAVED_FOLDER + System.IO.Path.DirectorySeparatorChar + this.fileName + GameHotkeyConstant.HOTKEY_FILE_SUFFIX, false);
+                    GameHotkeyConstant.GAME_DOWNLOAD_HOTKEY_SAVED_FOLDER + System.IO.Path.DirectorySeparatorChar + this.fileName + GameHotkeyConstant.HOTKEY_FILE_SUFFIX, false);
             }
             catch (Exception ex)
             {

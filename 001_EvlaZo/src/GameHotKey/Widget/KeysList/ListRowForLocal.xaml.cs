@@ -809,7 +809,7 @@ namespace EvlaZo.GameHotKey.Widget.KeysList
                 return;
             }
             // Outside the international build, sharing also requires a bound mobile number.
-            if (!DevicesMainWindow.International && StringHelper.IsNullOrEmpty(NormalList.DragWnd.getMainForm().getWebUserHandler().Mobile))
+            if (!Constants.International && StringHelper.IsNullOrEmpty(NormalList.DragWnd.getMainForm().getWebUserHandler().Mobile))
             {
                 ShowNeedBindMobileTip();
                 return;

@@ -28,6 +28,13 @@ namespace EvlaZo.GameHotKey.Widget.KeysList
             EditTextBox.SelectAll();
         }
 
+        /// <summary>
+        /// The list's answers to the row; the row view keeps no state of its own to update.
+        /// </summary>
+        public void CallBackForKeySelectViewModel(object handle, object msg, object wparam, object lparam)
+        {
+        }
+
         public void UpdataText()
         {
            ((KeyListViewModel.ListRowViewModel)this.DataContext).EditNameStr = EditTextBox.Text;
