@@ -179,8 +179,8 @@ namespace EvlaZo
 
         /// <summary>
         /// The answer of a key list action (upload, rename) told to the user; rows call it from
-        /// their worker threads, so it is shown on the window's own thread. listType names the
-        /// list the row belongs to (1 local, 2 downloaded).
+        /// their worker threads, so it is shown on the window's own thread. The tipFor* methods
+        /// below take the list of the row (1 local, 2 downloaded); both lists share this tip.
         /// </summary>
         public void showTipLabel(string msg, bool isSuccess)
         {

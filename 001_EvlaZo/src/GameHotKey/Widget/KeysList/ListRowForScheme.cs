@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Controls;
-using System.Windows.Input;
 using EvlaZo.Common;
 using EvlaZo.GameHotKey.Model;
 using EvlaZo.Helper;
