@@ -1843,6 +1843,11 @@ namespace EvlaZo.Common
             }
         }
 
+        public static void addDataToTable(ConcurrentDictionary<String, GameControlContinuousClickThreadEle> result, String key, GameControlContinuousClickThreadEle val)
+        {
+            result[key] = val;
+        }
+
         public static void addDataToTable(ConcurrentDictionary<String, GameControlJSEngine> result, String key, GameControlJSEngine val)
         {
             if (result.ContainsKey(key))

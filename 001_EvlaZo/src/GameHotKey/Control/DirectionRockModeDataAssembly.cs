@@ -46,6 +46,8 @@ namespace EvlaZo.GameHotKey.Control
         public DirectionPolygonLocation GetSetDirectionPolygonLocationShiftRun { get { return _directionPolygonLocationShiftRun; } set { _directionPolygonLocationShiftRun = value; } }
         public DirectionPolygonLocation GetSetDirectionPolygonLocationShiftWalk { get { return _directionPolygonLocationShiftWalk; } set { _directionPolygonLocationShiftWalk = value; } }
         public ConcurrentDictionary<string, string> GetSetBearingDictionary { get { return _bearingDictionary; } set { _bearingDictionary = value; } }
+        /// <summary>The pad's centre the eight orientations are laid around.</summary>
+        public Point GetSetCenterPoint { get; set; }
 
         public DirectionRockModeDataAssembly(GameControlMode controlMode, GameHotkeyValue gameHotkeyValue)
         {
@@ -296,6 +298,7 @@ namespace EvlaZo.GameHotKey.Control
         /// <param name="orientation"></param>
         private void CalOrientationLocation(Point point, string orientation)
         {
+            GetSetCenterPoint = point;
             int x = 0;
             int y = 0;
             if (GameHotkeyConstant.KEY.UP.ToString().Equals(orientation))

@@ -21,7 +21,6 @@ using EvlaZo.Common;
 using EvlaZo.GameHotKey.Enum;
 using EvlaZo.GameHotKey.Macro;
 using EvlaZo.GameHotKey.Macro.CommandElement;
-using EvlaZo.GameHotKey.Macro.Model;
 using EvlaZo.GameHotKey.Model;
 using EvlaZo.GameHotKey.Smartkeys;
 using EvlaZo.GameHotKey.Tools;

@@ -14,7 +14,6 @@ using EvlaZo.GameHotKey.Tools;
 using EvlaZo.GameHotKey.Enum;
 using EvlaZo.GameHotKey.Smartkeys;
 using EvlaZo.GameHotKey.Smartkeys.SmartWheel;
-using EvlaZo.GameHotKey.Smartkeys.SmartImage;
 using EvlaZo.GameHotKey.Macro;
 using EvlaZo.GameHotKey.Model;
 using Point = System.Drawing.Point;

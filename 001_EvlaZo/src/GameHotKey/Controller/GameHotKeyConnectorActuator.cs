@@ -4,7 +4,6 @@ using System.Drawing;
 using System.Timers;
 using EvlaZo.Common;
 using EvlaZo.GameHotKey.Control;
-using EvlaZo.GameHotKey.Interface;
 
 namespace EvlaZo.GameHotKey.Controller
 {

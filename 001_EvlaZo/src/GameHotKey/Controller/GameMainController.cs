@@ -1,6 +1,5 @@
 using EvlaZo.GameHotKey.Control;
 using EvlaZo.GameHotKey.Receiver;
-using EvlaZo.GameHotKey.SQLite.Model;
 using EvlaZo.Interface;
 
 namespace EvlaZo.GameHotKey.Controller

@@ -57,6 +57,28 @@ namespace EvlaZo.GameHotKey.Receiver
             _relaxTimer?.Stop();
         }
 
+        private const string GAME_MOUSE_LOCK_TIP = "SMART_TIP_FOR_GAME_MOUSE_LOCK";
+
+        /// <summary>The key window tells that the mouse is kept inside the window.</summary>
+        public void ShowGameMouseLockTip()
+        {
+            var wnd = ControlMode?.getMainFrame()?.getGameHotKeyShowWnd();
+            wnd?.Dispatcher.BeginInvoke(new System.Action(() =>
+                wnd.ShowSmartTip("tg.setting.item.shortcut.mouse.lock.in.window.success.tip1", false, GAME_MOUSE_LOCK_TIP)));
+        }
+
+        /// <summary>The mouse is free again: the lock tip goes.</summary>
+        public void ShowGameMouseUnLockTip()
+        {
+            HideGameMouseLockTip();
+        }
+
+        public void HideGameMouseLockTip()
+        {
+            var wnd = ControlMode?.getMainFrame()?.getGameHotKeyShowWnd();
+            wnd?.Dispatcher.BeginInvoke(new System.Action(() => wnd.RemoveSmartTip(GAME_MOUSE_LOCK_TIP)));
+        }
+
         public override void HandleQueues(GameAimModel t)
         {
             MouseSender.StartSend(t);

@@ -13,6 +13,8 @@ namespace EvlaZo.GameHotKey.Widget
     {
         NONE,
         LONG_PRESS,
-        CLICK
+        CLICK,
+        HORO,
+        SLIDE
     }
 }

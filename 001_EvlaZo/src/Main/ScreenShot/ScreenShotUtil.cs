@@ -159,6 +159,10 @@ namespace EvlaZo.Main.ScreenShot
         /// </summary>
         public static void CallbackScreenShot(int id, int size, DevicesMainWindow mainFrom)
         {
+            if (EvlaZo.GameHotKey.Tools.ScreenInfoHandleTools.OnSnapshot(id, size))
+            {
+                return;
+            }
             if (!_tasks.TryRemove(id, out var task))
             {
                 return;

@@ -5,12 +5,10 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using EvlaZo.Common;
-using EvlaZo.Dll;
 using EvlaZo.GameHotKey;
 using EvlaZo.GameHotKey.DragControl;
 using EvlaZo.GameHotKey.Widget;
 using EvlaZo.GameHotKey.Widget.WidgetControl;
-using EvlaZo.Lib;
 
 namespace EvlaZo.Control.GameHotKey.Widget
 {

@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using EvlaZo.GameHotKey.Macro.Model;
+using EvlaZo.GameHotKey.Model;
 
 namespace EvlaZo.GameHotKey.Macro.CommandElement
 {

@@ -1,0 +1,876 @@
+using System;
+using System.Collections.Concurrent;
+using System.Collections.Generic;
+using System.Drawing;
+using System.IO;
+using System.Linq;
+using System.Windows;
+using System.Windows.Input;
+using EvlaZo.Common;
+using EvlaZo.GameHotKey.Controller;
+using EvlaZo.GameHotKey.Enum;
+using EvlaZo.GameHotKey.Model;
+using EvlaZo.GameHotKey.Receiver;
+using EvlaZo.GameHotKey.Sender;
+using EvlaZo.GameHotKey.Smartkeys;
+using EvlaZo.GameHotKey.Tools;
+using EvlaZo.GameHotKey.Widget;
+using EvlaZo.Helper;
+using EvlaZo.Statistics.Model;
+using Newtonsoft.Json;
+using Point = System.Drawing.Point;
+
+namespace EvlaZo.GameHotKey.Control
+{
+    /// <summary>
+    /// The key mapping at play for one device window: it loads the mapping of the app in front,
+    /// holds the finger table and the touches queued per finger, sends them to the phone through
+    /// the window's connection, and hands each key and mouse event to the control that owns it.
+    /// </summary>
+    public partial class GameControlMode : IDisposable
+    {
+        /// <summary>Finger of the aim (mouse view) touch.</summary>
+        private const string VIRTUAL_CODE_AIM = "#aim";
+        /// <summary>Finger of plain mouse clicks on the mirror while keys are on.</summary>
+        private const string VIRTUAL_CODE_MOUSE_LEFT = "#mouseleft";
+
+        private readonly DevicesMainWindow _mainFrame;
+        private readonly GameFingerNumTools _fingerNumTools = new GameFingerNumTools();
+        private readonly ConcurrentDictionary<int, ConcurrentBag<XYPoint>> _sendPoints = new ConcurrentDictionary<int, ConcurrentBag<XYPoint>>();
+        private readonly ConcurrentDictionary<string, ConcurrentBag<XYPoint>> _globalKeyPoints = new ConcurrentDictionary<string, ConcurrentBag<XYPoint>>();
+        private ConcurrentBag<string> _operInput = new ConcurrentBag<string>();
+        private readonly object _sendLock = new object();
+
+        private CurrentAppObject _currentAppObject;
+        private string _packName;
+        private bool _keyEnabled;
+        private GameHotkeyValue _gameHotkeyValue;
+        private ConcurrentDictionary<string, object> _hotkeys = new ConcurrentDictionary<string, object>();
+        private RequestHotkeyMsg _requestHotkeyMsg;
+
+        private int _storageResolutionW;
+        private int _storageResolutionH;
+        private int _storagePanelW;
+        private int _storagePanelH;
+
+        private bool _isOpenAim;
+        private bool _isOperAim;
+        private bool _isOperFire;
+        private int _mouseAimMode;
+        private bool _boundaryPointerBack;
+        private bool _macroEyeMode;
+        private bool _isManualOpenMouseLock;
+        private int _aimX = 1;
+        private int _aimY = 1;
+        private Point _aimPoint = Point.Empty;
+        private Point _firePoint = Point.Empty;
+        private Rectangle _aimAreaRange = Rectangle.Empty;
+        private readonly Random _random = new Random();
+
+        private readonly GameHotKeyHandler _gameHotKeyHandler;
+        private readonly GameControlMacro _controlMacro;
+        private readonly GameMouseLockedOperation _lockedOperation;
+        private readonly GameMouseLockedStaticCheck _lockedStaticCheck;
+        private readonly GameControlMouseRightMove _rightMouseWalk;
+        private readonly GameControlViewingAngle _viewingAngle;
+        private readonly GameControlMouseIncremental _mouseIncremental;
+        private readonly GameControlSmartCasting _smartCasting;
+        private readonly SpecialHandleForGame _specialHandleForGame;
+        private readonly RequestNewVersionHotKey _requestNewVersionHotKey;
+        private readonly GameControlContinuousClick _continuousClick;
+        private readonly GameControlCustomSlide _customSlide;
+        private readonly GameSlideController _slideController;
+        private readonly Game3DSlideController _slide3DController;
+        private readonly GameSlideAttackController _slideAttackController;
+        private readonly GamePinckZoomController _pinchZoomController;
+        private readonly GameFireController _fireController;
+
+        public GamePointReceiver GamePointReceiver { get; private set; }
+        public GameAimReceiver GameAimReceiver { get; private set; }
+        public GameMobaCastReceiver GameMobaCastReceiver { get; private set; }
+        public GameMobaMoveReceiver GameMobaMoveReceiver { get; private set; }
+        public GameDirectionController GameDirectionController { get; private set; }
+        public GameSmartKeyController GameSmartKeyController { get; private set; }
+        public GameConnectorController ConnectorController { get; private set; }
+        public GameControlSmartWheel GSGameControlSmartWheel { get; private set; }
+        public WildernessBrawlCenterPosImageSeek WildernessBrawlCenterPosImageSeekEle { get; private set; }
+        public GameBoundConversion GetBoundConversion { get; private set; }
+        public ScreenInfoHandleTools ScreenInfoHandleTools { get; private set; }
+        public SmartKeyHandleTools SmartKeyHandleTools { get; private set; } = new SmartKeyHandleTools();
+        public DirectionRockModeDataAssembly GetSetDirectionRockModeDataAssembly { get; private set; }
+
+        /// <summary>Per key: the tool types it is bound to, each with its record, and its orientation.</summary>
+        public ConcurrentDictionary<string, ConcurrentDictionary<string, object>> HotKeyInputCache { get; } = new ConcurrentDictionary<string, ConcurrentDictionary<string, object>>();
+        public ConcurrentDictionary<string, Point> Slide3DCacheData { get; } = new ConcurrentDictionary<string, Point>();
+        public GameDirectionData DCNDataModel { get; set; } = new GameDirectionData();
+        public GameHotKeyForTargetDataModel TargetDataModel { get; set; } = new GameHotKeyForTargetDataModel();
+        public SmartCastAdjDataModel GlobalSmartCastAdjDataModel { get; set; } = new SmartCastAdjDataModel();
+
+        public int GetSetOffSetRandom { get; set; }
+        public int GlobalMouseCorrectVal { get; set; }
+        public int GlobalCharterCenterHorOffset { get; set; }
+        public int GlobalCharterCenterVerOffset { get; set; }
+        public int MobaControlCenterVerticalPointOffset { get; set; }
+        public int MobaControlMouseCorrectParOffset { get; set; }
+        public bool IsStartDirectionControlMode { get; set; }
+        public string TempPackageName { get; set; } = string.Empty;
+
+        public int MobileWidth => _mainFrame?.DevViewModel?.DevModel?.DevWidth ?? 0;
+        public int MobileHeight => _mainFrame?.DevViewModel?.DevModel?.DevHeight ?? 0;
+        public int MirrorWidth => _mainFrame?.DevViewModel?.DevModel?.PicWidth ?? 0;
+        public int MirrorHeight => _mainFrame?.DevViewModel?.DevModel?.PicHeight ?? 0;
+
+        public ConcurrentDictionary<string, string> GetSetBearingDictionary
+            => GetSetDirectionRockModeDataAssembly?.GetSetBearingDictionary ?? new ConcurrentDictionary<string, string>();
+
+        public GameControlMode(DevicesMainWindow devicesMainWindow)
+        {
+            _mainFrame = devicesMainWindow;
+            ScreenInfoHandleTools = new ScreenInfoHandleTools(devicesMainWindow);
+            _gameHotkeyValue = new GameHotkeyValue(devicesMainWindow, string.Empty);
+            GetBoundConversion = new GameBoundConversion(this, _gameHotkeyValue);
+            GetSetDirectionRockModeDataAssembly = new DirectionRockModeDataAssembly(this, _gameHotkeyValue);
+            GamePointReceiver = new GamePointReceiver(this);
+            GameAimReceiver = new GameAimReceiver(this);
+            GameMobaCastReceiver = new GameMobaCastReceiver(this);
+            GameMobaMoveReceiver = new GameMobaMoveReceiver(this);
+            GameDirectionController = new GameDirectionController(this);
+            ConnectorController = new GameConnectorController(this);
+            GSGameControlSmartWheel = new GameControlSmartWheel(this);
+            WildernessBrawlCenterPosImageSeekEle = new WildernessBrawlCenterPosImageSeek(this);
+            _gameHotKeyHandler = new GameHotKeyHandler(this);
+            _controlMacro = new GameControlMacro(this);
+            _lockedOperation = new GameMouseLockedOperation(this);
+            _lockedStaticCheck = new GameMouseLockedStaticCheck(this);
+            _rightMouseWalk = new GameControlMouseRightMove(this);
+            _viewingAngle = new GameControlViewingAngle(this);
+            _mouseIncremental = new GameControlMouseIncremental(this);
+            _smartCasting = new GameControlSmartCasting(this);
+            _specialHandleForGame = new SpecialHandleForGame(this);
+            _requestNewVersionHotKey = new RequestNewVersionHotKey(this);
+            _continuousClick = new GameControlContinuousClick(this);
+            _customSlide = new GameControlCustomSlide(this);
+            _slideController = new GameSlideController(this);
+            _slide3DController = new Game3DSlideController(this);
+            _slideAttackController = new GameSlideAttackController(this);
+            _pinchZoomController = new GamePinckZoomController(this);
+            _fireController = new GameFireController(this);
+        }
+
+        #region the window and its parts
+        public DevicesMainWindow getMainFrame() => _mainFrame;
+        public GameHotKeyHandler getGameHotKeyHandler() => _gameHotKeyHandler;
+        public GameControlMacro getControlMacro() => _controlMacro;
+        public GameMouseLockedOperation getLockedOperation() => _lockedOperation;
+        public GameMouseLockedStaticCheck geteLockedStaticCheck() => _lockedStaticCheck;
+        public GameControlMouseRightMove getRightMouseWalk() => _rightMouseWalk;
+        public GameControlViewingAngle getViewingAngle() => _viewingAngle;
+        public GameControlMouseIncremental getMouseIncremental() => _mouseIncremental;
+        public GameControlSmartCasting getSmartCasting() => _smartCasting;
+        public SpecialHandleForGame getSpecialHandleForGame() => _specialHandleForGame;
+        public RequestNewVersionHotKey getRequestNewVersionHotKey() => _requestNewVersionHotKey;
+        public GameHotkeyValue getGameHotkeyValue() => _gameHotkeyValue;
+        #endregion
+
+        #region app and mapping
+        public CurrentAppObject getCurrentAppObject() => _currentAppObject;
+        public string getPackName() => _packName;
+        public void setPackName(string packName) => _packName = packName;
+        public bool getKeyEnabled() => _keyEnabled;
+        public void setKeyEnabled(bool enabled) => _keyEnabled = enabled;
+
+        /// <summary>
+        /// The app in front changed: its mapping is loaded and put in force, and the newest
+        /// version is asked for when the caller wants it.
+        /// </summary>
+        public void setCurrentAppObject(CurrentAppObject appObject, bool isRequestHotkeys)
+        {
+            _currentAppObject = appObject;
+            _packName = appObject?.getPackName();
+            checkAppObject();
+            _keyEnabled = _packName != null;
+            if (isRequestHotkeys && _packName != null)
+            {
+                _requestNewVersionHotKey.doStart();
+            }
+        }
+
+        /// <summary>
+        /// Reads the mapping of the current app again and rebuilds what is in force from it.
+        /// </summary>
+        public void checkAppObject()
+        {
+            _gameHotkeyValue?.Dispose();
+            _gameHotkeyValue = new GameHotkeyValue(_mainFrame, checkWhetherOfficialOrPrivateBeingUsed(_packName));
+            _hotkeys = _gameHotkeyValue.getAllHotkeys() ?? new ConcurrentDictionary<string, object>();
+            rereadSavedResolution();
+            LoadHotkeys(_hotkeys);
+            reloadRequestHotkeyMsg();
+        }
+
+        /// <summary>
+        /// The mapping file in use for a package: the package's own name (a private copy and an
+        /// official one share it; the file found first in the keys folder wins).
+        /// </summary>
+        public string checkWhetherOfficialOrPrivateBeingUsed(string packName)
+        {
+            return StringHelper.IsNullOrEmpty(packName) ? string.Empty : packName;
+        }
+
+        public void rereadSavedResolution()
+        {
+            _storageResolutionW = _storageResolutionH = _storagePanelW = _storagePanelH = 0;
+            ReadSize(GameHotkeyConstant.RESOLUTION, ref _storageResolutionW, ref _storageResolutionH);
+            ReadSize(GameHotkeyConstant.HOTKEY_PANEL_SIZE, ref _storagePanelW, ref _storagePanelH);
+        }
+
+        private void ReadSize(string key, ref int w, ref int h)
+        {
+            if (_hotkeys != null && _hotkeys.TryGetValue(key, out object value) && value != null)
+            {
+                string[] size = value.ToString().Split(',');
+                if (size.Length == 2)
+                {
+                    w = StringHelper.ConvertToInt(size[0]);
+                    h = StringHelper.ConvertToInt(size[1]);
+                }
+            }
+        }
+
+        /// <summary>
+        /// Puts a mapping in force: every record "code,KEY,x,y,left,top,width,height[,data]" of
+        /// every tool becomes the key's input entry and its touch point on the phone.
+        /// </summary>
+        private void LoadHotkeys(ConcurrentDictionary<string, object> hotkeys)
+        {
+            HotKeyInputCache.Clear();
+            _globalKeyPoints.Clear();
+            GetBoundConversion = new GameBoundConversion(this, _gameHotkeyValue);
+            foreach (GameHotkeyConstant.ToolboxType type in System.Enum.GetValues(typeof(GameHotkeyConstant.ToolboxType)))
+            {
+                string tool = type.ToString();
+                if (!hotkeys.TryGetValue(tool, out object value) || StringHelper.IsNullOrEmpty(value))
+                {
+                    continue;
+                }
+                foreach (string record in value.ToString().Split(new[] { ';' }, StringSplitOptions.RemoveEmptyEntries))
+                {
+                    string[] fields = record.Split(',');
+                    if (fields.Length < 4 || StringHelper.IsNullOrEmpty(fields[0]))
+                    {
+                        continue;
+                    }
+                    string keyCode = fields[0].EndsWith(GameHotkeyConstant.SEPARATOR) ? fields[0] : fields[0] + GameHotkeyConstant.SEPARATOR;
+                    var entry = HotKeyInputCache.GetOrAdd(keyCode, k => new ConcurrentDictionary<string, object>());
+                    entry[tool] = record;
+                    entry[GameHotkeyConstant.ORIENTATION_FIELD] = fields[1];
+                    int x = switchMobilePointX(StringHelper.ConvertToInt(fields[2]));
+                    int y = switchMobilePointY(StringHelper.ConvertToInt(fields[3]));
+                    _globalKeyPoints.GetOrAdd(keyCode, k => new ConcurrentBag<XYPoint>()).Add(new XYPoint(0, x, y, GameBoundConversion.DELAY_TIME));
+                    if (type == GameHotkeyConstant.ToolboxType.DIRECTION && fields.Length > 8)
+                    {
+                        DCNDataModel = ParseJson(string.Join(",", fields.Skip(8)), DCNDataModel);
+                    }
+                    if (type == GameHotkeyConstant.ToolboxType.AIM && fields.Length > 8)
+                    {
+                        TargetDataModel = ParseJson(string.Join(",", fields.Skip(8)), TargetDataModel);
+                    }
+                    if (type == GameHotkeyConstant.ToolboxType.FIRE)
+                    {
+                        _firePoint = new Point(x, y);
+                    }
+                    if (type == GameHotkeyConstant.ToolboxType.AIM)
+                    {
+                        _aimPoint = new Point(x, y);
+                        _isOpenAim = true;
+                    }
+                }
+            }
+            if (hotkeys.TryGetValue("GAME_HOT_KEY_SMART_CAST_GLOBAL_PARM_FLAG", out object smartCast) && smartCast != null)
+            {
+                GlobalSmartCastAdjDataModel = ParseJson(smartCast.ToString(), GlobalSmartCastAdjDataModel);
+            }
+            _aimX = Math.Max(1, StringHelper.ConvertToInt(getValueFromObject(GameHotkeyConstant.ToolboxType.AIM_X.ToString(), 1)?.ToString()));
+            _aimY = Math.Max(1, StringHelper.ConvertToInt(getValueFromObject(GameHotkeyConstant.ToolboxType.AIM_Y.ToString(), 1)?.ToString()));
+            GetSetDirectionRockModeDataAssembly = new DirectionRockModeDataAssembly(this, _gameHotkeyValue);
+            if (HotKeyInputCache.Count > 0)
+            {
+                GetSetDirectionRockModeDataAssembly.StartDirectionRockModeDataAssembly(HotKeyInputCache);
+            }
+        }
+
+        private static T ParseJson<T>(string json, T fallback)
+        {
+            try
+            {
+                return JsonConvert.DeserializeObject<T>(json) ?? fallback;
+            }
+            catch (Exception)
+            {
+                return fallback;
+            }
+        }
+
+        /// <summary>
+        /// A value of the mapping in force, or the default when the mapping has none.
+        /// </summary>
+        public object getValueFromObject(string key, object defaultValue)
+        {
+            if (_hotkeys != null && key != null && _hotkeys.TryGetValue(key, out object value) && !StringHelper.IsNullOrEmpty(value))
+            {
+                return value;
+            }
+            return defaultValue;
+        }
+
+        public ConcurrentBag<XYPoint> getGlobalKeyPoints(string keyCode) => _globalKeyPoints.TryGetValue(keyCode, out var bag) ? bag : null;
+        public ConcurrentDictionary<string, ConcurrentBag<XYPoint>> getGlobalKeyPoints() => _globalKeyPoints;
+
+        /// <summary>Where the key touches the phone, or an empty point when it is not mapped.</summary>
+        public Point GetKeyPointByName(string keyCode)
+        {
+            if (keyCode != null && _globalKeyPoints.TryGetValue(keyCode, out var bag) && bag.TryPeek(out XYPoint p))
+            {
+                return new Point(p.X, p.Y);
+            }
+            return Point.Empty;
+        }
+
+        /// <summary>Whether a key code (as sent by the key receiver, "87&") is mapped.</summary>
+        public bool DetectIsConfigHotKey(string keyCode)
+        {
+            return keyCode != null && (HotKeyInputCache.ContainsKey(keyCode) || _globalKeyPoints.ContainsKey(keyCode)
+                || HotKeyInputCache.Keys.Any(k => k.Split('+').Contains(keyCode)));
+        }
+
+        public bool isOnGameMode(int keyCode) => DetectIsConfigHotKey(keyCode + GameHotkeyConstant.SEPARATOR);
+
+        public bool CheckMouseClickMove() => HotKeyInputCache.Values.Any(v => v.ContainsKey(GameHotkeyConstant.ToolboxType.RIGHT_MOUSE_CLICK_MOVE.ToString()));
+
+        public bool isOnGameAimModeHotkey(int keyCode)
+        {
+            string code = keyCode + GameHotkeyConstant.SEPARATOR;
+            return HotKeyInputCache.TryGetValue(code, out var entry) && entry.ContainsKey(GameHotkeyConstant.ToolboxType.AIM.ToString());
+        }
+
+        public string GetPackageNameAndMobileResolution()
+        {
+            if (StringHelper.IsNullOrEmpty(_packName))
+            {
+                return string.Empty;
+            }
+            return _packName + "_" + Math.Max(MobileWidth, MobileHeight) + "x" + Math.Min(MobileWidth, MobileHeight);
+        }
+
+        public string GetCurApkSmartKeyLocalFilePath(string fileName)
+        {
+            return GameHotkeyConstant.GAME_SMART_HOTKEY_SAVED_FOLDER + Path.DirectorySeparatorChar + GetPackageNameAndMobileResolution() + Path.DirectorySeparatorChar + fileName;
+        }
+
+        /// <summary>The statistics message of the mapping in force: its package and version.</summary>
+        public void reloadRequestHotkeyMsg()
+        {
+            _requestHotkeyMsg = new RequestHotkeyMsg(_packName ?? string.Empty, _gameHotkeyValue?.getHotkeyVersion() ?? GameHotkeyValue.INVALID_VERSION);
+            _requestHotkeyMsg.resolution = MobileWidth + "x" + MobileHeight;
+        }
+
+        public RequestHotkeyMsg getCurrentRequestHotkeyMsg()
+        {
+            if (_requestHotkeyMsg == null)
+            {
+                reloadRequestHotkeyMsg();
+            }
+            return _requestHotkeyMsg;
+        }
+
+        public void removeMapApk(string serial)
+        {
+            HotKeyInputCache.Clear();
+            _globalKeyPoints.Clear();
+            _currentAppObject = null;
+        }
+
+        public void startDownSmartKey(bool forceRefresh)
+        {
+            new SmartKeyAndMaterialDownload(this, forceRefresh);
+        }
+
+        public void StartGameSmartKeyController()
+        {
+            if (GameSmartKeyController == null)
+            {
+                GameSmartKeyController = new GameSmartKeyController(this);
+            }
+        }
+        #endregion
+
+        #region resolutions
+        public int getScreenResolutionW() => MobileWidth;
+        public int getScreenResolutionH() => MobileHeight;
+        public int getMobileWidth() => MobileWidth;
+        public int getMobileHight() => MobileHeight;
+        public int getStorageFileResolutionW() => _storageResolutionW > 0 ? _storageResolutionW : MobileWidth;
+        public int getStorageFileResolutionH() => _storageResolutionH > 0 ? _storageResolutionH : MobileHeight;
+        public int getStorageFilePanelW() => _storagePanelW > 0 ? _storagePanelW : MirrorWidth;
+        public int getStorageFilePanelH() => _storagePanelH > 0 ? _storagePanelH : MirrorHeight;
+
+        /// <summary>A length measured on a source of srcSize, on a target of dstSize.</summary>
+        public int SwitchToMobileSize(int val, int srcSize, int dstSize)
+        {
+            return srcSize <= 0 ? val : (int)Math.Round(val * (double)dstSize / srcSize);
+        }
+
+        /// <summary>A saved x (at the saved resolution) on the phone now.</summary>
+        public int switchMobilePointX(int x) => SwitchToMobileSize(x, getStorageFileResolutionW(), MobileWidth);
+
+        public int switchMobilePointY(int y) => SwitchToMobileSize(y, getStorageFileResolutionH(), MobileHeight);
+
+        /// <summary>A radius measured on the saved key panel, in phone pixels.</summary>
+        public int switchCircleToMobileCircle(int circle)
+        {
+            int panel = Math.Min(getStorageFilePanelW(), getStorageFilePanelH());
+            int mobile = Math.Min(MobileWidth, MobileHeight);
+            return panel <= 0 || mobile <= 0 ? circle : SwitchToMobileSize(circle, panel, mobile);
+        }
+
+        /// <summary>
+        /// The mapping's saved resolution must match the phone's orientation; when it doesn't,
+        /// the saved sizes are read again.
+        /// </summary>
+        public void checkValidResolution()
+        {
+            if ((getStorageFileResolutionW() > getStorageFileResolutionH()) != (MobileWidth > MobileHeight))
+            {
+                rereadSavedResolution();
+            }
+        }
+
+        public bool IsOnlyTwoPointDevice()
+        {
+            return _mainFrame?.DevViewModel?.DevModel != null && !_mainFrame.DevViewModel.DevModel.DevSupportMultiTouch;
+        }
+
+        public int CalRandom(int max, int min)
+        {
+            if (max < min)
+            {
+                int t = max; max = min; min = t;
+            }
+            return _random.Next(min, max + 1);
+        }
+        #endregion
+
+        #region finger table and touches
+        public ConcurrentDictionary<int, ConcurrentBag<XYPoint>> getSendPoints() => _sendPoints;
+        public ConcurrentBag<string> getOperInput() => _operInput;
+
+        public void setOperInput(string keyCode)
+        {
+            if (!Constants.ContainKeyInTag(_operInput, keyCode))
+            {
+                _operInput.Add(keyCode);
+            }
+        }
+
+        /// <summary>The finger of a key: its own while it holds one, else the lowest free one.</summary>
+        public int getNewKeyNumber(string keyCode) => _fingerNumTools.GetFingerNum(keyCode) ?? GameHotkeyConstant.FLAG_FOR_NUMBER_MAX;
+
+        public int getExistingKeyNumber(string keyCode) => _fingerNumTools.GetFingerNumByKeyCode(keyCode) ?? -1;
+
+        /// <summary>The key lets its finger go: its queued touches are dropped and the finger is free.</summary>
+        public void removeKeyNumMapsByCode(string keyCode)
+        {
+            int? num = _fingerNumTools.GetFingerNumByKeyCode(keyCode);
+            if (num.HasValue)
+            {
+                _sendPoints.TryRemove(num.Value, out _);
+            }
+            _fingerNumTools.RemoveFingerByKey(keyCode);
+        }
+
+        public int getActionCodeForNoAction() => -1;
+
+        public int getAimHand() => getNewKeyNumber(VIRTUAL_CODE_AIM);
+
+        public ConcurrentBag<XYPoint> deepCopy(ConcurrentBag<XYPoint> points)
+        {
+            return new ConcurrentBag<XYPoint>((points ?? new ConcurrentBag<XYPoint>()).Select(p => new XYPoint(p.EventType, p.X, p.Y, p.Delay)));
+        }
+
+        /// <summary>
+        /// Sends the touches queued on one finger, in the order they were queued; an action code
+        /// of 0 or more goes along with them.
+        /// </summary>
+        public void sendToMobile(int actionCode, int keyNum, string keyCode)
+        {
+            if (!_sendPoints.TryGetValue(keyNum, out var bag))
+            {
+                return;
+            }
+            foreach (XYPoint p in bag.Reverse())
+            {
+                SendTouches(actionCode < 0 ? 0 : actionCode, new[] { keyNum }, new[] { p });
+            }
+        }
+
+        /// <summary>
+        /// Sends every finger's latest queued touch to the phone as one multi-touch event.
+        /// </summary>
+        public void doSendCoordinates()
+        {
+            var nums = new List<int>();
+            var points = new List<XYPoint>();
+            foreach (var kv in _sendPoints.OrderBy(k => k.Key))
+            {
+                if (kv.Value != null && kv.Value.TryPeek(out XYPoint p))
+                {
+                    nums.Add(kv.Key);
+                    points.Add(p);
+                }
+            }
+            if (nums.Count > 0)
+            {
+                SendTouches(0, nums.ToArray(), points.ToArray());
+            }
+        }
+
+        private void SendTouches(int reserved, int[] nums, XYPoint[] points)
+        {
+            var api = _mainFrame?.ConnectControlManager?.ConnectAPI;
+            if (api == null)
+            {
+                return;
+            }
+            lock (_sendLock)
+            {
+                api.ctr_mulit_touch_event(reserved, nums,
+                    points.Select(p => Constants.doHandlerNegativeCoordinates(p.X, MobileWidth)).ToArray(),
+                    points.Select(p => Constants.doHandlerNegativeCoordinates(p.Y, MobileHeight)).ToArray(),
+                    points.Select(p => p.EventType).ToArray());
+            }
+        }
+
+        /// <summary>One touch step of the mouse finger: queued and sent at once.</summary>
+        public void sendMouseEventToMobile(int eventType, int x, int y, int delay)
+        {
+            int num = getNewKeyNumber(VIRTUAL_CODE_MOUSE_LEFT);
+            _sendPoints[num] = new ConcurrentBag<XYPoint> { new XYPoint(eventType, x, y, delay) };
+            doSendCoordinates();
+            if (eventType == 2)
+            {
+                removeKeyNumMapsByCode(VIRTUAL_CODE_MOUSE_LEFT);
+            }
+        }
+
+        public void sendMouseLeftClick(int x, int y, int eventType)
+        {
+            GamePointReceiver.StartReceiver(VIRTUAL_CODE_MOUSE_LEFT, x, y,
+                eventType == 0 ? PointStateTypes.Down : eventType == 2 ? PointStateTypes.Up : PointStateTypes.Move);
+        }
+
+        public void SetMousePointOnShowWnd(int x, int y)
+        {
+            _lockedOperation.setNeedSendMousePoint(true);
+            GameAimReceiver.StartReceiver(GameAimTypes.AIM_MOVE, x, y, GameAimSendTypes.ORIGINAL);
+        }
+
+        /// <summary>Every finger up and every key state reset, e.g. when the app changes.</summary>
+        public void resetMobileClickState(string from)
+        {
+            foreach (var kv in _sendPoints.ToArray())
+            {
+                if (kv.Value != null && kv.Value.TryPeek(out XYPoint p) && p.EventType != 2)
+                {
+                    SendTouches(0, new[] { kv.Key }, new[] { new XYPoint(2, p.X, p.Y, 0) });
+                }
+            }
+            _sendPoints.Clear();
+            _fingerNumTools.Clear();
+            _operInput = new ConcurrentBag<string>();
+            _gameHotKeyHandler.resetKeys();
+            Log.UserInfo("resetMobileClickState from " + from);
+        }
+
+        public void oneKeyRecovery()
+        {
+            resetMobileClickState("oneKeyRecovery");
+            GameDirectionController?.Reset(1);
+        }
+        #endregion
+
+        #region keys
+        /// <summary>
+        /// A mapped key pressed: the control that owns the key takes it; a plain key touches its
+        /// point with its own finger until it is released.
+        /// </summary>
+        public void hotkeyAdd(int index, string keyCode)
+        {
+            if (!_keyEnabled || keyCode == null)
+            {
+                return;
+            }
+            if (GameDirectionController.Press(keyCode) || _slideController.Press(keyCode) || _slide3DController.Press(keyCode)
+                || _slideAttackController.Press(keyCode) || _pinchZoomController.Press(keyCode))
+            {
+                return;
+            }
+            if (Constants.ContainKeyInTag(_operInput, keyCode) || !_globalKeyPoints.TryGetValue(keyCode, out var points))
+            {
+                return;
+            }
+            setOperInput(keyCode);
+            int num = getNewKeyNumber(keyCode);
+            XYPoint p = points.First();
+            int r = GetSetOffSetRandom;
+            _sendPoints[num] = new ConcurrentBag<XYPoint> { new XYPoint(0, p.X + CalRandom(r, -r), p.Y + CalRandom(r, -r), p.Delay) };
+            sendToMobile(getActionCodeForNoAction(), num, keyCode);
+        }
+
+        public void hotkeyRemove(int index, string keyCode)
+        {
+            if (keyCode == null)
+            {
+                return;
+            }
+            if (GameDirectionController.Release(keyCode) || _slideController.Release(keyCode) || _slide3DController.Release(keyCode)
+                || _slideAttackController.Release(keyCode) || _pinchZoomController.Release(keyCode))
+            {
+                return;
+            }
+            releaseKeyCode(keyCode);
+        }
+
+        /// <summary>The key's finger lifts where it last was and is freed.</summary>
+        public void releaseKeyCode(string keyCode)
+        {
+            Constants.RemoveKeyFromBag(_operInput, keyCode);
+            int num = getExistingKeyNumber(keyCode);
+            if (num < 0)
+            {
+                return;
+            }
+            if (_sendPoints.TryGetValue(num, out var bag) && bag.TryPeek(out XYPoint last))
+            {
+                _sendPoints[num] = new ConcurrentBag<XYPoint> { new XYPoint(2, last.X, last.Y, 0) };
+                sendToMobile(getActionCodeForNoAction(), num, keyCode);
+            }
+            removeKeyNumMapsByCode(keyCode);
+        }
+
+        public void sendHotkey(int index)
+        {
+            doSendCoordinates();
+        }
+
+        public void KeyBoardHotKeyHandlerPressed(int keyCode) => hotkeyAdd(-1, keyCode + GameHotkeyConstant.SEPARATOR);
+
+        public void KeyBoardHotKeyHandlerReleased(int keyCode) => hotkeyRemove(-1, keyCode + GameHotkeyConstant.SEPARATOR);
+
+        public bool IsDirectionTraditionalMode() => DCNDataModel.RunType == DirectionRunType.NONE;
+
+        /// <summary>0: shift switches run or walk of the direction pad; 1: the macro chose it.</summary>
+        public int DicRockModeRunWalkSelected() => DCNDataModel.RunType == DirectionRunType.NONE ? 1 : 0;
+
+        public string DicRockModeRunWalkMode()
+        {
+            switch (DCNDataModel.RunType)
+            {
+                case DirectionRunType.RUN: return "DEFRUN";
+                case DirectionRunType.WALK: return "DEFWALK";
+                default: return string.Empty;
+            }
+        }
+
+        public void CheckShiftPressRun(string keyCode) => GameDirectionController.RunHandle(true);
+
+        public void CheckShiftPressWalk(string keyCode) => GameDirectionController.WalkHandle(true);
+
+        public void CheckShiftRelease(string keyCode)
+        {
+            GameDirectionController.RunHandle(false);
+            GameDirectionController.WalkHandle(false);
+        }
+
+        public GameDLRTypes GetWasdDirection(string dirStatus)
+        {
+            if (dirStatus == null) return GameDLRTypes.NONE;
+            if (dirStatus.Contains("LEFT")) return GameDLRTypes.LEFT;
+            if (dirStatus.Contains("RIGHT")) return GameDLRTypes.RIGHT;
+            return GameDLRTypes.NONE;
+        }
+
+        public void macroResetDirectionMode(int delay, bool isOpen)
+        {
+            GameDirectionController.Reset(delay);
+            IsStartDirectionControlMode = isOpen;
+        }
+
+        public void doMacroDirectionSwitch(bool isOpen) => GameDirectionController.Pause(!isOpen, 1);
+
+        public void ReleaseSmartCastingToRePressDirecion() => GameDirectionController.Refresh();
+
+        public void ChangeGameDirectionAndRandomVal()
+        {
+            checkAppObject();
+            GameDirectionController.Refresh();
+        }
+
+        public bool IsOpenDpadAimReset() => TargetDataModel != null && TargetDataModel.IsDynamicMode && IsOpenAim();
+
+        public bool IsOpenSmartFunc() => HotKeyInputCache.Values.Any(v => v.ContainsKey(GameHotkeyConstant.ToolboxType.SMART_CASTING.ToString()));
+
+        public void showUserHelp()
+        {
+            _mainFrame?.ControlShowGameHotKeyDragWindow();
+        }
+
+        public void MoveWnds()
+        {
+            _requestNewVersionHotKey.moveHotkeyDownloadFailedDialog();
+            _requestNewVersionHotKey.moveHotkeySideBuyVipDialog();
+        }
+        #endregion
+
+        #region aim and mouse
+        public bool IsOpenAim() => _isOpenAim;
+        public bool IsOperAim() => _isOperAim;
+        public bool isOperFire() => _isOperFire;
+        public bool IsMacroEyeMode() => _macroEyeMode;
+        public void setMacroEyeMode(bool on) => _macroEyeMode = on;
+        public bool IsManualOpenMouseLock() => _isManualOpenMouseLock;
+        public int getMouseAimMode() => _mouseAimMode;
+        public void setMouseAimMode(int mode) => _mouseAimMode = mode;
+        public bool getBoundaryPointerBack() => _boundaryPointerBack;
+        public void setBoundaryPointerBack(bool back) => _boundaryPointerBack = back;
+        public int getAimX() => _aimX;
+        public int getAimY() => _aimY;
+        public Point getFirePoint() => _firePoint;
+        public Rectangle getAimAreaRangeRectangle() => _aimAreaRange;
+        public long getMouseSpeedVal() => Math.Max(1, (_aimX + _aimY) / 2);
+        public bool IsNeedAimStaticReset() => _mouseAimMode == 99;
+        public bool IsOpenSinglePonitFireAim() => _isOpenAim && !_firePoint.IsEmpty;
+
+        public void setAimPoint(int x, int y) => _aimPoint = new Point(x, y);
+
+        /// <summary>The aim finger goes down (or moves) on the aim point.</summary>
+        public void pressAimPoint(bool isMove)
+        {
+            int num = getAimHand();
+            _sendPoints[num] = new ConcurrentBag<XYPoint> { new XYPoint(isMove ? 1 : 0, _aimPoint.X, _aimPoint.Y, 0) };
+            _isOperAim = true;
+            sendToMobile(getActionCodeForNoAction(), num, VIRTUAL_CODE_AIM);
+        }
+
+        public void releaseAimPoint()
+        {
+            _isOperAim = false;
+            releaseKeyCode(VIRTUAL_CODE_AIM);
+        }
+
+        public void resetAimMode(bool isPress)
+        {
+            releaseAimPoint();
+            if (isPress)
+            {
+                pressAimPoint(false);
+            }
+        }
+
+        /// <summary>The aim key toggles the view mouse: the aim finger goes down or lifts.</summary>
+        public void mouseEventForAim()
+        {
+            if (!_isOpenAim)
+            {
+                return;
+            }
+            if (_isOperAim)
+            {
+                releaseAimPoint();
+                _lockedOperation.setNeedSendMousePoint(false);
+            }
+            else
+            {
+                pressAimPoint(false);
+                _lockedOperation.setNeedSendMousePoint(true);
+            }
+        }
+
+        /// <summary>The aim finger follows the mouse to a phone point.</summary>
+        public void mouseEventForMove(Point point)
+        {
+            if (!_isOperAim)
+            {
+                return;
+            }
+            int num = getAimHand();
+            _sendPoints[num] = new ConcurrentBag<XYPoint> { new XYPoint(1, point.X, point.Y, 0) };
+            sendToMobile(getActionCodeForNoAction(), num, VIRTUAL_CODE_AIM);
+        }
+
+        public void mousePressedEventForFire()
+        {
+            _isOperFire = true;
+            hotkeyAdd(-1, GameHotkeyConstant.CUSTOM_MOUSE_CODE_LEFT + GameHotkeyConstant.SEPARATOR);
+        }
+
+        public void mouseReleasedEventForFire()
+        {
+            _isOperFire = false;
+            hotkeyRemove(-1, GameHotkeyConstant.CUSTOM_MOUSE_CODE_LEFT + GameHotkeyConstant.SEPARATOR);
+        }
+
+        public void mouseLockInWinHandler() => _isManualOpenMouseLock = true;
+
+        public void mouseUnLockInWinHandler() => _isManualOpenMouseLock = false;
+
+        public void mouseUnLockInWin(bool unlock)
+        {
+            if (unlock)
+            {
+                mouseUnLockInWinHandler();
+                GameAimReceiver.StartReceiver(GameAimTypes.AIM_MOUSE_AREA_UNLOCK_LEVEL_1, false);
+            }
+        }
+
+        public void startMouseStaticReset() => _lockedStaticCheck.startCheck();
+
+        public void stopMouseStaticReset() => _lockedStaticCheck.stopCheck();
+
+        /// <summary>A wheel notch on the mirror: a short slide up or down on the phone.</summary>
+        public void WheelUp(MouseWheelEventArgs e, IInputElement relativeTo) => SendWheel(e, relativeTo, -1);
+
+        public void WheelDown(MouseWheelEventArgs e, IInputElement relativeTo) => SendWheel(e, relativeTo, 1);
+
+        private void SendWheel(MouseWheelEventArgs e, IInputElement relativeTo, int direction)
+        {
+            System.Windows.Point pos = e.GetPosition(relativeTo);
+            var element = relativeTo as FrameworkElement;
+            int w = element == null || element.ActualWidth <= 0 ? 1 : (int)element.ActualWidth;
+            int h = element == null || element.ActualHeight <= 0 ? 1 : (int)element.ActualHeight;
+            SendWheelPoint(direction, new Point(SwitchToMobileSize((int)pos.X, w, MobileWidth), SwitchToMobileSize((int)pos.Y, h, MobileHeight)));
+        }
+
+        /// <summary>Slides the wheel finger from the point a tenth of the screen in the direction.</summary>
+        public void SendWheelPoint(int direction, Point p)
+        {
+            int step = Math.Max(1, MobileHeight / 10) * Math.Sign(direction);
+            GamePointReceiver.StartReceiver(GameHotkeyConstant.VIRTUAL_CODE_WHEEL, p.X, p.Y, PointStateTypes.Down);
+            GamePointReceiver.StartReceiver(GameHotkeyConstant.VIRTUAL_CODE_WHEEL, p.X, p.Y + step / 2, PointStateTypes.Move);
+            GamePointReceiver.StartReceiver(GameHotkeyConstant.VIRTUAL_CODE_WHEEL, p.X, p.Y + step, PointStateTypes.Move);
+            GamePointReceiver.StartReceiver(GameHotkeyConstant.VIRTUAL_CODE_WHEEL, PointStateTypes.Release);
+        }
+        #endregion
+
+        public void Dispose()
+        {
+            resetMobileClickState("Dispose");
+            _gameHotKeyHandler.closeTimer();
+            GameDirectionController?.Dispose();
+            ConnectorController?.Dispose();
+            _pinchZoomController.Dispose();
+            _slideAttackController.Dispose();
+            _gameHotkeyValue?.Dispose();
+            _fingerNumTools.Dispose();
+        }
+    }
+}
