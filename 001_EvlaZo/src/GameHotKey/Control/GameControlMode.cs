@@ -93,6 +93,7 @@ namespace EvlaZo.GameHotKey.Control
         public GameSmartKeyController GameSmartKeyController { get; private set; }
         public GameConnectorController ConnectorController { get; private set; }
         public GameControlSmartWheel GSGameControlSmartWheel { get; private set; }
+        public GameRouletteSelectionReceiver GameRouletteSelectionReceiver { get; private set; }
         public WildernessBrawlCenterPosImageSeek WildernessBrawlCenterPosImageSeekEle { get; private set; }
         public GameBoundConversion GetBoundConversion { get; private set; }
         public ScreenInfoHandleTools ScreenInfoHandleTools { get; private set; }
@@ -135,6 +136,7 @@ namespace EvlaZo.GameHotKey.Control
             GameMobaCastReceiver = new GameMobaCastReceiver(this);
             GameMobaMoveReceiver = new GameMobaMoveReceiver(this);
             GameDirectionController = new GameDirectionController(this);
+            GameRouletteSelectionReceiver = new GameRouletteSelectionReceiver(this);
             ConnectorController = new GameConnectorController(this);
             GSGameControlSmartWheel = new GameControlSmartWheel(this);
             WildernessBrawlCenterPosImageSeekEle = new WildernessBrawlCenterPosImageSeek(this);
@@ -290,6 +292,12 @@ namespace EvlaZo.GameHotKey.Control
             {
                 GlobalSmartCastAdjDataModel = ParseJson(smartCast.ToString(), GlobalSmartCastAdjDataModel);
             }
+            GlobalMouseCorrectVal = FlagInt("GAME_CONTROL_MOBA_MOUSE_CORRECT_PARAMETERS", GlobalMouseCorrectVal);
+            GlobalCharterCenterVerOffset = FlagInt("GAME_CONTROL_MOBA_CENTER_POINT_PARAMETERS", GlobalCharterCenterVerOffset);
+            GlobalCharterCenterHorOffset = FlagInt("GAME_CONTROL_MOBA_CENTER_POINT_PARAMETERS_LR", GlobalCharterCenterHorOffset);
+            _slideAttackController.Init(Unpack(GameHotkeyConstant.SLIDE_ATTACK));
+            _pinchZoomController.Init(Unpack(GameHotkeyConstant.GAME_HOTKEY_PINCH_ZOOM));
+            GameRouletteSelectionReceiver.Init(Unpack("ROULETTE_SELECTION"));
             _aimX = Math.Max(1, StringHelper.ConvertToInt(getValueFromObject(GameHotkeyConstant.ToolboxType.AIM_X.ToString(), 1)?.ToString()));
             _aimY = Math.Max(1, StringHelper.ConvertToInt(getValueFromObject(GameHotkeyConstant.ToolboxType.AIM_Y.ToString(), 1)?.ToString()));
             GetSetDirectionRockModeDataAssembly = new DirectionRockModeDataAssembly(this, _gameHotkeyValue);
@@ -297,6 +305,18 @@ namespace EvlaZo.GameHotKey.Control
             {
                 GetSetDirectionRockModeDataAssembly.StartDirectionRockModeDataAssembly(HotKeyInputCache);
             }
+        }
+
+        private int FlagInt(string key, int defaultValue) => StringHelper.ParseInt(getValueFromObject(key, defaultValue)?.ToString(), defaultValue);
+
+        private bool FlagBool(string key, bool defaultValue) => StringHelper.ParseBool(getValueFromObject(key, defaultValue)?.ToString(), defaultValue);
+
+        /// <summary>A block the editor saves as JSON, compressed and Base64-coded; null when absent.</summary>
+        private string Unpack(string key)
+        {
+            object value = getValueFromObject(key, null);
+            byte[] data = value == null ? null : HotKeyDataCompressTools.SafeFromBase64String(value.ToString());
+            return data == null ? null : HotKeyDataCompressTools.DecompressString(data);
         }
 
         private static T ParseJson<T>(string json, T fallback)
@@ -609,7 +629,7 @@ namespace EvlaZo.GameHotKey.Control
             {
                 return;
             }
-            if (GameDirectionController.Press(keyCode) || _slideController.Press(keyCode) || _slide3DController.Press(keyCode)
+            if (GameRouletteSelectionReceiver.Press(keyCode) || GameDirectionController.Press(keyCode) || _slideController.Press(keyCode) || _slide3DController.Press(keyCode)
                 || _slideAttackController.Press(keyCode) || _pinchZoomController.Press(keyCode))
             {
                 return;
@@ -632,7 +652,7 @@ namespace EvlaZo.GameHotKey.Control
             {
                 return;
             }
-            if (GameDirectionController.Release(keyCode) || _slideController.Release(keyCode) || _slide3DController.Release(keyCode)
+            if (GameRouletteSelectionReceiver.Release(keyCode) || GameDirectionController.Release(keyCode) || _slideController.Release(keyCode) || _slide3DController.Release(keyCode)
                 || _slideAttackController.Release(keyCode) || _pinchZoomController.Release(keyCode))
             {
                 return;
@@ -666,20 +686,14 @@ namespace EvlaZo.GameHotKey.Control
 
         public void KeyBoardHotKeyHandlerReleased(int keyCode) => hotkeyRemove(-1, keyCode + GameHotkeyConstant.SEPARATOR);
 
-        public bool IsDirectionTraditionalMode() => DCNDataModel.RunType == DirectionRunType.NONE;
+        /// <summary>The editor saves DIRECTION_MODE as "not the rock (wheel) mode".</summary>
+        public bool IsDirectionTraditionalMode() => FlagBool("DIRECTION_MODE", true);
 
-        /// <summary>0: shift switches run or walk of the direction pad; 1: the macro chose it.</summary>
-        public int DicRockModeRunWalkSelected() => DCNDataModel.RunType == DirectionRunType.NONE ? 1 : 0;
+        /// <summary>The run/walk tab chosen on the direction pad (0: bound to shift).</summary>
+        public int DicRockModeRunWalkSelected() => FlagInt("DIRECTION_ROCK_MODE_WLAK_RUN_SELECTED", 0);
 
-        public string DicRockModeRunWalkMode()
-        {
-            switch (DCNDataModel.RunType)
-            {
-                case DirectionRunType.RUN: return "DEFRUN";
-                case DirectionRunType.WALK: return "DEFWALK";
-                default: return string.Empty;
-            }
-        }
+        /// <summary>What shift does on the direction pad: "DEFRUN" or "DEFWALK".</summary>
+        public string DicRockModeRunWalkMode() => getValueFromObject("DIRECTION_ROCK_MODE_WLAK_RUN_MODE", string.Empty)?.ToString();
 
         public void CheckShiftPressRun(string keyCode) => GameDirectionController.RunHandle(true);
 
@@ -715,7 +729,7 @@ namespace EvlaZo.GameHotKey.Control
             GameDirectionController.Refresh();
         }
 
-        public bool IsOpenDpadAimReset() => TargetDataModel != null && TargetDataModel.IsDynamicMode && IsOpenAim();
+        public bool IsOpenDpadAimReset() => IsOpenAim() && FlagBool("MOUSEAIM_DPAD_RESET", false);
 
         public bool IsOpenSmartFunc() => HotKeyInputCache.Values.Any(v => v.ContainsKey(GameHotkeyConstant.ToolboxType.SMART_CASTING.ToString()));
 
@@ -747,8 +761,8 @@ namespace EvlaZo.GameHotKey.Control
         public Point getFirePoint() => _firePoint;
         public Rectangle getAimAreaRangeRectangle() => _aimAreaRange;
         public long getMouseSpeedVal() => Math.Max(1, (_aimX + _aimY) / 2);
-        public bool IsNeedAimStaticReset() => _mouseAimMode == 99;
-        public bool IsOpenSinglePonitFireAim() => _isOpenAim && !_firePoint.IsEmpty;
+        public bool IsNeedAimStaticReset() => FlagBool("AIM_STATIC_RESETAIM", false);
+        public bool IsOpenSinglePonitFireAim() => _isOpenAim && FlagBool("SINGLE_POINT_FIREAIM", false);
 
         public void setAimPoint(int x, int y) => _aimPoint = new Point(x, y);
 
