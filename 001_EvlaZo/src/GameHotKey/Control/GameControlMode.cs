@@ -861,11 +861,14 @@ namespace EvlaZo.GameHotKey.Control
             var element = relativeTo as FrameworkElement;
             int w = element == null || element.ActualWidth <= 0 ? 1 : (int)element.ActualWidth;
             int h = element == null || element.ActualHeight <= 0 ? 1 : (int)element.ActualHeight;
-            SendWheelPoint(direction, new Point(SwitchToMobileSize((int)pos.X, w, MobileWidth), SwitchToMobileSize((int)pos.Y, h, MobileHeight)));
+            SendWheelPoint(direction, new XYPoint(0, SwitchToMobileSize((int)pos.X, w, MobileWidth), SwitchToMobileSize((int)pos.Y, h, MobileHeight), 0));
         }
 
-        /// <summary>Slides the wheel finger from the point a tenth of the screen in the direction.</summary>
-        public void SendWheelPoint(int direction, Point p)
+        /// <summary>
+        /// Slides the wheel finger from the point (phone pixels) a tenth of the screen up (direction
+        /// below 0) or down; the mouse sync of other devices hands on the same.
+        /// </summary>
+        public void SendWheelPoint(int direction, XYPoint p)
         {
             int step = Math.Max(1, MobileHeight / 10) * Math.Sign(direction);
             GamePointReceiver.StartReceiver(GameHotkeyConstant.VIRTUAL_CODE_WHEEL, p.X, p.Y, PointStateTypes.Down);
