@@ -247,6 +247,8 @@ namespace EvlaZo.GameHotKey.Control
         {
             HotKeyInputCache.Clear();
             _globalKeyPoints.Clear();
+            _firePoint = _aimPoint = Point.Empty;
+            _isOpenAim = false;
             GetBoundConversion = new GameBoundConversion(this, _gameHotkeyValue);
             foreach (GameHotkeyConstant.ToolboxType type in System.Enum.GetValues(typeof(GameHotkeyConstant.ToolboxType)))
             {
@@ -295,6 +297,16 @@ namespace EvlaZo.GameHotKey.Control
             GlobalMouseCorrectVal = FlagInt("GAME_CONTROL_MOBA_MOUSE_CORRECT_PARAMETERS", GlobalMouseCorrectVal);
             GlobalCharterCenterVerOffset = FlagInt("GAME_CONTROL_MOBA_CENTER_POINT_PARAMETERS", GlobalCharterCenterVerOffset);
             GlobalCharterCenterHorOffset = FlagInt("GAME_CONTROL_MOBA_CENTER_POINT_PARAMETERS_LR", GlobalCharterCenterHorOffset);
+            _controlMacro.MarcoStr = Raw(GameHotkeyConstant.ToolboxType.MACRO)?.ToString();
+            _controlMacro.Init();
+            _continuousClick.parseContinuousClick(Raw(GameHotkeyConstant.ToolboxType.CONTINUOUS_CLICK));
+            _customSlide.CustomSlideAssemblyKeyCodeAndList(Raw(GameHotkeyConstant.ToolboxType.CUSTOM_SLIDE));
+            _smartCasting.parseSmartCasting(Raw(GameHotkeyConstant.ToolboxType.SMART_CASTING));
+            _smartCasting.parseCancelSmartCasting(Raw(GameHotkeyConstant.ToolboxType.CANCEL_SMART_CASTING));
+            _rightMouseWalk.parseMouseClickMoveObj(Raw(GameHotkeyConstant.ToolboxType.RIGHT_MOUSE_CLICK_MOVE));
+            _viewingAngle.Init(Raw(GameHotkeyConstant.ToolboxType.VIEWING_ANGLE));
+            _mouseIncremental.Init(Raw(GameHotkeyConstant.ToolboxType.MOUSE_INCREMENTAL));
+            _fireController.Init(_firePoint);
             _slideAttackController.Init(Unpack(GameHotkeyConstant.SLIDE_ATTACK));
             _pinchZoomController.Init(Unpack(GameHotkeyConstant.GAME_HOTKEY_PINCH_ZOOM));
             GameRouletteSelectionReceiver.Init(Unpack("ROULETTE_SELECTION"));
@@ -306,6 +318,8 @@ namespace EvlaZo.GameHotKey.Control
                 GetSetDirectionRockModeDataAssembly.StartDirectionRockModeDataAssembly(HotKeyInputCache);
             }
         }
+
+        private object Raw(GameHotkeyConstant.ToolboxType type) => getValueFromObject(type.ToString(), null);
 
         private int FlagInt(string key, int defaultValue) => StringHelper.ParseInt(getValueFromObject(key, defaultValue)?.ToString(), defaultValue);
 
@@ -630,11 +644,17 @@ namespace EvlaZo.GameHotKey.Control
                 return;
             }
             if (GameRouletteSelectionReceiver.Press(keyCode) || GameDirectionController.Press(keyCode) || _slideController.Press(keyCode) || _slide3DController.Press(keyCode)
-                || _slideAttackController.Press(keyCode) || _pinchZoomController.Press(keyCode))
+                || _slideAttackController.Press(keyCode) || _pinchZoomController.Press(keyCode) || _fireController.Press(keyCode)
+                || _continuousClick.PressContinuousClick(keyCode) || _customSlide.StartAndCheckCustomSlide(keyCode) || _controlMacro.sendMacroPressKey(keyCode)
+                || _mouseIncremental.PressToStartMouseIncrementalControl(keyCode) || _viewingAngle.PressKey(keyCode)
+                || _smartCasting.pressSmartCasting(keyCode) || _smartCasting.CancelSmartCastingPress(keyCode)
+                || _rightMouseWalk.pressMouseClickMove(keyCode) || ConnectorController.Press(keyCode))
             {
                 return;
             }
-            if (Constants.ContainKeyInTag(_operInput, keyCode) || !_globalKeyPoints.TryGetValue(keyCode, out var points))
+            // What no control took is a plain key: it touches its point while it is held.
+            if (Constants.ContainKeyInTag(_operInput, keyCode) || !_globalKeyPoints.TryGetValue(keyCode, out var points)
+                || !HotKeyInputCache.TryGetValue(keyCode, out var entry) || !entry.ContainsKey(GameHotkeyConstant.ToolboxType.DEFAULT.ToString()))
             {
                 return;
             }
@@ -653,7 +673,11 @@ namespace EvlaZo.GameHotKey.Control
                 return;
             }
             if (GameRouletteSelectionReceiver.Release(keyCode) || GameDirectionController.Release(keyCode) || _slideController.Release(keyCode) || _slide3DController.Release(keyCode)
-                || _slideAttackController.Release(keyCode) || _pinchZoomController.Release(keyCode))
+                || _slideAttackController.Release(keyCode) || _pinchZoomController.Release(keyCode) || _fireController.Release(keyCode)
+                || _continuousClick.ReleaseContinuousClick(keyCode) || _customSlide.StopAndCheckCustomSlide(keyCode) || _controlMacro.sendMacroReleaseKey(keyCode)
+                || _mouseIncremental.ReleaseToEndMouseIncrementalControl(keyCode) || _viewingAngle.ReleaseKey(keyCode)
+                || _smartCasting.releaseSmartCasting(keyCode) || _smartCasting.CancelSmartCastingRelease(keyCode)
+                || _rightMouseWalk.releaseMouseClickMove(keyCode) || ConnectorController.Release(keyCode))
             {
                 return;
             }
