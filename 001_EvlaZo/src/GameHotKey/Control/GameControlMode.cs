@@ -191,6 +191,8 @@ namespace EvlaZo.GameHotKey.Control
             _packName = appObject?.getPackName();
             checkAppObject();
             _keyEnabled = _packName != null;
+            // The handler's timer hands the held mouse and keyboard keys on while the mapping runs.
+            _gameHotKeyHandler.init();
             if (isRequestHotkeys && _packName != null)
             {
                 _requestNewVersionHotKey.doStart();
@@ -211,12 +213,12 @@ namespace EvlaZo.GameHotKey.Control
         }
 
         /// <summary>
-        /// The mapping file in use for a package: the package's own name (a private copy and an
-        /// official one share it; the file found first in the keys folder wins).
+        /// The name of the mapping file in use for a package: the package name with the suffix of
+        /// the mapping in use (an official mapping taken over is saved under the same name).
         /// </summary>
         public string checkWhetherOfficialOrPrivateBeingUsed(string packName)
         {
-            return StringHelper.IsNullOrEmpty(packName) ? string.Empty : packName;
+            return StringHelper.IsNullOrEmpty(packName) ? string.Empty : packName + GameHotkeyConstant.SCRIPT_CURRENT_USE_SUFFIX;
         }
 
         public void rereadSavedResolution()
