@@ -40,6 +40,8 @@ namespace EvlaZo.GameHotKey.Control
         private readonly ConcurrentDictionary<string, ConcurrentBag<XYPoint>> _globalKeyPoints = new ConcurrentDictionary<string, ConcurrentBag<XYPoint>>();
         private ConcurrentBag<string> _operInput = new ConcurrentBag<string>();
         private readonly object _sendLock = new object();
+        /// <summary>The touch each finger last sent, so a held finger goes on as a move and a lifted one drops out.</summary>
+        private readonly ConcurrentDictionary<int, XYPoint> _lastSent = new ConcurrentDictionary<int, XYPoint>();
 
         private CurrentAppObject _currentAppObject;
         private string _packName;
@@ -520,6 +522,7 @@ namespace EvlaZo.GameHotKey.Control
             if (num.HasValue)
             {
                 _sendPoints.TryRemove(num.Value, out _);
+                _lastSent.TryRemove(num.Value, out _);
             }
             _fingerNumTools.RemoveFingerByKey(keyCode);
         }
@@ -550,7 +553,8 @@ namespace EvlaZo.GameHotKey.Control
         }
 
         /// <summary>
-        /// Sends every finger's latest queued touch to the phone as one multi-touch event.
+        /// Sends every finger's latest queued touch to the phone as one multi-touch event: a touch
+        /// already sent goes again as a move of its finger, a lift already sent not at all.
         /// </summary>
         public void doSendCoordinates()
         {
@@ -560,6 +564,14 @@ namespace EvlaZo.GameHotKey.Control
             {
                 if (kv.Value != null && kv.Value.TryPeek(out XYPoint p))
                 {
+                    if (_lastSent.TryGetValue(kv.Key, out XYPoint sent) && ReferenceEquals(sent, p))
+                    {
+                        if (p.EventType == 2)
+                        {
+                            continue;
+                        }
+                        p = new XYPoint(1, p.X, p.Y, p.Delay);
+                    }
                     nums.Add(kv.Key);
                     points.Add(p);
                 }
@@ -579,6 +591,14 @@ namespace EvlaZo.GameHotKey.Control
             }
             lock (_sendLock)
             {
+                for (int i = 0; i < nums.Length; i++)
+                {
+                    if (_sendPoints.TryGetValue(nums[i], out var bag) && bag.TryPeek(out XYPoint queued)
+                        && queued.X == points[i].X && queued.Y == points[i].Y)
+                    {
+                        _lastSent[nums[i]] = queued;
+                    }
+                }
                 api.ctr_mulit_touch_event(reserved, nums,
                     points.Select(p => Constants.doHandlerNegativeCoordinates(p.X, MobileWidth)).ToArray(),
                     points.Select(p => Constants.doHandlerNegativeCoordinates(p.Y, MobileHeight)).ToArray(),
@@ -621,6 +641,7 @@ namespace EvlaZo.GameHotKey.Control
                 }
             }
             _sendPoints.Clear();
+            _lastSent.Clear();
             _fingerNumTools.Clear();
             _operInput = new ConcurrentBag<string>();
             _gameHotKeyHandler.resetKeys();
