@@ -1,4 +1,5 @@
 using System;
+using EvlaZo.Helper;
 using System.Threading;
 using System.Collections.Generic;
 using System.Drawing;
@@ -564,8 +565,8 @@ namespace EvlaZo.GameHotKey.Control
         private int doHandleCoordinate(int offset, float speed)
         {
                         
-            if (Math.Abs(offset) > 1 && controlMode.getMainFrame().getSettingWin() != null
-                && !controlMode.getMainFrame().getSettingWin().MouseSpeedModeFlag.Equals("ORIGINAL_MODE"))
+            // The mouse speed mode is kept in the settings model (4 = original, as in GameMouseMoveSpeedHelper).
+            if (Math.Abs(offset) > 1 && GlobalConfigHelper.Instance.SettingsModel.SelectMouseSpeedMode != 4)
             {
                 var tempSpeed = coefficient / speed;
 

@@ -24,7 +24,7 @@ namespace EvlaZo.Http.Client
         /// <summary>
         /// The server answers with the newest package: url, online, time, md5 and version.
         /// </summary>
-        public static ConnGuidePackInfo NeedUpdate(string productId, string language, string productVersion, string proxyIP, int proxyPort)
+        internal static ConnGuidePackInfo NeedUpdate(string productId, string language, string productVersion, string proxyIP, int proxyPort)
         {
             string url = (EvlaZo.Common.Constants.International ? HttpClientUrl.URL_UPDATE_HTML_INTERNATIONAL : HttpClientUrl.URL_UPDATE_HTML)
                 + "?productId=" + Uri.EscapeDataString(productId) + "&lang=" + Uri.EscapeDataString(language) + "&version=" + Uri.EscapeDataString(productVersion ?? "");
