@@ -1,4 +1,8 @@
+using System;
 using System.Windows;
+using System.Windows.Threading;
+using EvlaZo.ViewModel;
+using EvlaZo.ViewModel.Data;
 using EvlaZo.Main.ExceptionTools;
 
 namespace EvlaZo
@@ -17,6 +21,17 @@ namespace EvlaZo
             startupScreen = new StartupScreen();
             startupScreen.Show();
             MainWindow = startupScreen;
+            // Built once the splash has drawn; it becomes the main window before the splash
+            // closes, and closes the splash itself when it has loaded.
+            Dispatcher.BeginInvoke(DispatcherPriority.Background, new Action(() =>
+            {
+                GlobalData.Init();
+                InitialLoadModel.SynInsllDatumToTempFloder();
+                InitialLoadModel.handleInternationalState();
+                ConnectManagerWindow connectManagerWindow = new ConnectManagerWindow();
+                MainWindow = connectManagerWindow;
+                connectManagerWindow.Show();
+            }));
         }
 
         /// <summary>

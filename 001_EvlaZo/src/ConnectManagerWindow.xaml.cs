@@ -17,6 +17,7 @@ using System.Windows.Interop;
 using System.Windows.Media;
 using System.Windows.Media.Imaging;
 using EvlaZo.AppCenter;
+using EvlaZo.BackgroundListener;
 using EvlaZo.Common;
 using EvlaZo.Concurrent;
 using EvlaZo.Connect;
@@ -192,6 +193,11 @@ namespace EvlaZo
             ConnectPagesManager = new ConnectPagesManager(this);
             devicesManager = new DevicesManager(Constants.TG_TEMP_CONFIG_CLIENT_PATH, this);
 
+            // The LAN listeners hand devices that announce themselves to this window's managers.
+            BackgroundRunnableListener.Instance.ConnectManagerWindow = this;
+            new Thread(BackgroundRunnableListener.Instance.StartListener) { IsBackground = true }.Start();
+            new Thread(new BackgroundTCPListiener().Start) { IsBackground = true }.Start();
+
             #region Multi - sync operation
 
             // The three sync objects take this window. MouseClickSync, MouseWheelSync,
@@ -203,6 +209,8 @@ namespace EvlaZo
             MouseSyncCall.StartEvt();
             // Multi - sync/ Keyboard keys event
             KeyboardSyncCall.StartEvt();
+            // Multi - sync/ Script event
+            ScriptSyncCall.StartEvt();
             #endregion
 
             #region

@@ -39,7 +39,7 @@ namespace EvlaZo.Common
         /// Like ParseInt, but a decimal text is rounded to the nearest whole number as
         /// Convert.ToInt32 does ("12.6" gives 13); 0 when the text holds no number.
         /// </summary>
-        public static int ConvertToInt(object obj)
+        public static int ConvertToInt(this object obj)
         {
             if (obj == null)
             {

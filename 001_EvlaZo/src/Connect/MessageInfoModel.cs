@@ -1,4 +1,5 @@
 using System;
+using EvlaZo.Connect.Enum;
 using EvlaZo.Helper;
 
 namespace EvlaZo.Connect
@@ -38,6 +39,33 @@ namespace EvlaZo.Connect
                     break;
                 case (int)MessageType.WifiConnect:
                     HandleWifiConnectMsg(task);
+                    break;
+                case (int)MessageType.UpdateDispTaskHandlerType:
+                    HandleUpdateDispTask(task);
+                    break;
+                case (int)MessageType.WifiConnectTaskHandlerType:
+                    if (task.Message == (int)TaskEnum.WifiConnectTask.WifiConnectTask_InitDevices)
+                        MianWindow.WC_MsgWifiConnect(task.Parameter);
+                    break;
+            }
+        }
+
+        /// <summary>
+        /// Tasks a device card queues when it opens this window: the connection icon, the device
+        /// name, then the USB connect.
+        /// </summary>
+        public void HandleUpdateDispTask(MessageInfoModel task)
+        {
+            switch (task.Message)
+            {
+                case (int)TaskEnum.UpdateDispTask.UpdateDispTask_ShowDevIcon:
+                    MianWindow.DM_MsgChangeLeftTitle(task.Parameter);
+                    break;
+                case (int)TaskEnum.UpdateDispTask.UpdateDispTask_UpdateDeviceName:
+                    MianWindow.DM_MsgChangeTab(task.Parameter);
+                    break;
+                case (int)TaskEnum.UpdateDispTask.UpdateDispTask_InitDevices:
+                    MianWindow.DM_MsgConnectDev(task.Parameter);
                     break;
             }
         }

@@ -101,7 +101,7 @@ namespace EvlaZo.View.SettingView
             _settingsMainViewModel.SelectedIndex = val;
         }
 
-        public void ChangeRightBarIconStatus(EvlaZo.DevicesMainWindow devMainWnd, bool isVisible)
+        public void ChangeRightBarIconStatus(EvlaZo.DevicesMainWindow devMainWnd, bool isVisible = true)
         {
             _settingsMainViewModel.ChangeRightBarIconStatus(devMainWnd, isVisible);
         }

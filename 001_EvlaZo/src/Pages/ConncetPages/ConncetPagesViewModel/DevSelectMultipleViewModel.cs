@@ -6,7 +6,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
 using EvlaZo.Common;
-using EvlaZo.Common.Constants;
+using static EvlaZo.Common.Constants;
 using EvlaZo.Connect.Enum;
 using EvlaZo.Pages.ConncetPages.ConncetPagesViews;
 using EvlaZo.ViewModel;

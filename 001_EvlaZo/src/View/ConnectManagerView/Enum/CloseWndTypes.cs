@@ -9,22 +9,17 @@ using HandyControl.Tools;
 using EvlaZo;
 using EvlaZo.Connect;
 using EvlaZo.Connect.ConnectManager;
-using EvlaZo.DataModels;
 using EvlaZo.GameHotKey;
 using EvlaZo.GameHotKey.Smartkeys;
 using EvlaZo.Helper;
 using EvlaZo.Pages;
 using EvlaZo.Pages.ConncetPages;
-using EvlaZo.Pages.MacroHotkeysPages;
 using EvlaZo.Resources;
 using EvlaZo.View;
 using EvlaZo.View.PopupView;
 using EvlaZo.View.SettingView;
 using EvlaZo.Windows;
 using OpenCvSharp;
-using EvlaZo.RecognitionKits;
-using static EvlaZo.View.ConnectManagerView.MobilesView;
-using static EvlaZo.View.PopupView.SelectBindToDownloadView;
 
 namespace EvlaZo.View.ConnectManagerView.Enum
 {

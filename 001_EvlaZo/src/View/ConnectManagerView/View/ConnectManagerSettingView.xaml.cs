@@ -2,20 +2,15 @@ using EvlaZo.Common;
 using EvlaZo.Pages.ConncetPages;
 using EvlaZo.Windows;
 using System.Windows;
-using EvlaZo.Operation;
 using EvlaZo.Helper;
-using EvlaZo.View.Common;
 using System.Windows.Input;
-using EvlaZo.NetWork;
 using System.Windows.Controls;
 using EvlaZo.ViewModel;
 using Cursors = System.Windows.Input.Cursors;
 using Constants = EvlaZo.Common.Constants;
 using HandyControl.Controls;
 using EvlaZo.AppCenter;
-using EvlaZo.View.ConnectManagerView.Config;
 using EvlaZo.View.SettingView;
-using EvlaZo.CaptureAPI;
 using Newtonsoft.Json;
 
 namespace EvlaZo.View.ConnectManagerView.View
