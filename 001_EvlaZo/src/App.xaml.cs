@@ -1,8 +1,6 @@
 using System;
 using System.Windows;
 using System.Windows.Threading;
-using EvlaZo.ViewModel;
-using EvlaZo.ViewModel.Data;
 using EvlaZo.Main.ExceptionTools;
 
 namespace EvlaZo
@@ -21,18 +19,11 @@ namespace EvlaZo
             startupScreen = new StartupScreen();
             startupScreen.Show();
             MainWindow = startupScreen;
-            // Built once the splash has drawn; it becomes the main window before the splash
-            // closes, and closes the splash itself when it has loaded.
-            Dispatcher.BeginInvoke(DispatcherPriority.Background, new Action(() =>
-            {
-                GlobalData.Init();
-                InitialLoadModel.SynInsllDatumToTempFloder();
-                InitialLoadModel.handleInternationalState();
-                ConnectManagerWindow connectManagerWindow = new ConnectManagerWindow();
-                MainWindow = connectManagerWindow;
-                connectManagerWindow.Show();
-            }));
+            // Built once the splash has drawn (App.MainWindow.cs).
+            Dispatcher.BeginInvoke(DispatcherPriority.Background, new Action(() => StartMainWindow()));
         }
+
+        partial void StartMainWindow();
 
         /// <summary>
         /// Closes the splash; the main window calls it once it has loaded.
