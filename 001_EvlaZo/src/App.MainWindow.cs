@@ -1,3 +1,4 @@
+using EvlaZo.Common;
 using EvlaZo.ViewModel;
 using EvlaZo.ViewModel.Data;
 
@@ -13,7 +14,7 @@ namespace EvlaZo
         {
             GlobalData.Init();
             InitialLoadModel.SynInsllDatumToTempFloder();
-            InitialLoadModel.handleInternationalState();
+            Constants.International = !InitialLoadModel.handleInternationalState();
             ConnectManagerWindow connectManagerWindow = new ConnectManagerWindow();
             MainWindow = connectManagerWindow;
             connectManagerWindow.Show();
