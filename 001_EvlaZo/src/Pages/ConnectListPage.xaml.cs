@@ -212,8 +212,9 @@ namespace EvlaZo.Pages
                     };
                     var dataModel = devView.DataContext as DevViewModel;
                     dataModel.DevModel = model;
-                    dataModel.DevName = devName;
+                    // DevName reads and writes the settings model, so that model goes in first.
                     dataModel.MobileSettingsExModel = devicesEx;
+                    dataModel.DevName = devName;
                     dataModel.ConnectManagerWnd = connectManagerWindow;
                     DevListBoxData.Add(devView);
                 });
