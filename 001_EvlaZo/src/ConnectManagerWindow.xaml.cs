@@ -1547,11 +1547,12 @@ namespace EvlaZo
                                   //Avoid blocking the main thread
                                   ThreadPool.QueueUserWorkItem((state) =>
                                   {
-                                      //Get the click position coordinates
-                                      model.p.X = SwitchRealMobilePoint(model.p.X, model.rw, devViewModel.DevMainWnd.getGameControlMode().MobileWidth);
-                                      model.p.Y = SwitchRealMobilePoint(model.p.Y, model.rh, devViewModel.DevMainWnd.getGameControlMode().MobileHeight);
+                                      //Get the click position coordinates (each device scales the sender's point, not the last one's)
+                                      var point = new EvlaZo.GameHotKey.Model.XYPoint(model.p.EventType,
+                                          SwitchRealMobilePoint(model.p.X, model.rw, devViewModel.DevMainWnd.getGameControlMode().MobileWidth),
+                                          SwitchRealMobilePoint(model.p.Y, model.rh, devViewModel.DevMainWnd.getGameControlMode().MobileHeight), model.p.Delay);
                                       //execution
-                                      devViewModel.DevMainWnd.getGameControlMode().SendWheelPoint(model.e, model.p);
+                                      devViewModel.DevMainWnd.getGameControlMode().SendWheelPoint(model.e, point);
                                   });
                               }
                           }));
