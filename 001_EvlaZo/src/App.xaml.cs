@@ -1,4 +1,6 @@
+using System;
 using System.Windows;
+using System.Windows.Threading;
 using EvlaZo.Main.ExceptionTools;
 
 namespace EvlaZo
@@ -17,7 +19,11 @@ namespace EvlaZo
             startupScreen = new StartupScreen();
             startupScreen.Show();
             MainWindow = startupScreen;
+            // Built once the splash has drawn (App.MainWindow.cs).
+            Dispatcher.BeginInvoke(DispatcherPriority.Background, new Action(() => StartMainWindow()));
         }
+
+        partial void StartMainWindow();
 
         /// <summary>
         /// Closes the splash; the main window calls it once it has loaded.
