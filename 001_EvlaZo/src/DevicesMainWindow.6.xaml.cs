@@ -390,11 +390,11 @@ namespace EvlaZo
             });
         }
 
-        public void ShowMouseAndIME()
+        public void ShowMouseAndIME(System.Windows.Input.Cursor cursor = null)
         {
             Dispatcher.Invoke(() =>
             {
-                getGameHotKeyShowWnd()?.ShowCursor();
+                getGameHotKeyShowWnd()?.ShowCursor(cursor);
                 System.Windows.Input.InputMethod.SetIsInputMethodEnabled(this, true);
             });
         }

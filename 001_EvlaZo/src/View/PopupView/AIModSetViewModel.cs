@@ -10,6 +10,7 @@ using EvlaZo.GameHotKey.Controller;
 using EvlaZo.Helper;
 using EvlaZo.View.PopupView.Model;
 using EvlaZo.View.PopupView.View;
+using EvlaZo.View.SettingView.Model;
 using EvlaZo.ViewModel;
 using static EvlaZo.Common.Log;
 
