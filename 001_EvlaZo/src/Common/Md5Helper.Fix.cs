@@ -5,9 +5,16 @@ namespace EvlaZo.Common
     public partial class Md5Helper
     {
         /// <summary>
-        /// The FIPS tip shown when MD5 fails; the main window keeps it placed over itself.
+        /// The FIPS tip shown when MD5 fails; the main window keeps it placed over itself. A nested
+        /// class holds it, so Md5Helper's own fields name no WPF type and its MD5 part loads where
+        /// WPF is absent.
         /// </summary>
-        public static MD5ErrorFixWnd fixWnd;
+        public static MD5ErrorFixWnd fixWnd { get => FixTip.Wnd; set => FixTip.Wnd = value; }
+
+        private static class FixTip
+        {
+            public static MD5ErrorFixWnd Wnd;
+        }
 
         /// <summary>
         /// Checks MD5 and, when the system refuses it, shows the FIPS tip over mainWindow.

@@ -7,6 +7,8 @@ using System.Text;
 using System.Text.RegularExpressions;
 using EvlaZo.Common;
 using EvlaZo.GameHotKey.Model;
+using EvlaZo.GameHotKey.Widget;
+using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 
 namespace EvlaZo.GameHotKey
@@ -325,6 +327,31 @@ namespace EvlaZo.GameHotKey
                 return new System.Drawing.Point(x, y);
             }
             return new System.Drawing.Point(0, 0);
+        }
+
+        /// <summary>
+        /// The direction auto set: the file is read anew, the game's preset becomes the direction
+        /// pad's data, on the UP record where the editor keeps it (the first record when no key is
+        /// UP), and the preset's random threshold the mapping's. False when the mapping has no
+        /// direction key or the file doesn't hold the change afterwards.
+        /// </summary>
+        public bool ChangeDirectionAndRandomParms()
+        {
+            oper.reload();
+            string[] records = (oper[GameHotkeyConstant.DIRECTION]?.ToString() ?? string.Empty).Split(new[] { ';' }, StringSplitOptions.RemoveEmptyEntries);
+            int at = Array.FindIndex(records, r => r.Split(',').Length > 7 && r.Split(',')[1] == GameHotkeyConstant.KEY.UP.ToString());
+            at = at < 0 ? Array.FindIndex(records, r => r.Split(',').Length > 7) : at;
+            if (at < 0)
+            {
+                return false;
+            }
+            GameDirectionData data = GameDirectionData.ForPackage(name, out int randomThreshold);
+            records[at] = string.Join(",", records[at].Split(',').Take(8)) + "," + JsonConvert.SerializeObject(data);
+            string value = string.Join(";", records) + ";";
+            oper.addProperty(GameHotkeyConstant.GAME_CONTROL_RANDOM_THRESHOLD, randomThreshold.ToString());
+            SaveKeyValueToFile(GameHotkeyConstant.DIRECTION, value);
+            oper.reload();
+            return value.Equals(oper[GameHotkeyConstant.DIRECTION]?.ToString());
         }
 
         private string[] FirstRecord(string key)

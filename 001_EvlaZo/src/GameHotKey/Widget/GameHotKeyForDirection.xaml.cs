@@ -537,89 +537,10 @@ namespace EvlaZo.GameHotKey.Widget
         /// </summary>
         private void SetDefualtData() 
         {
-            // Each branch starts from a new model, so fields not listed keep the constructor
-            // defaults. Each branch also sets the dialog's random threshold.
-            if (CheckPacgageName("com.tencent.tmgp.pubgm") ||
-            CheckPacgageName("com.tencent.tmgp.pubgmhd") ||
-            CheckPacgageName("com.tencent.tmgp.pubgmhdce") ||
-            CheckPacgageName("com.tencent.ig") ||
-            CheckPacgageName("com.tencent.igce") ||
-            CheckPacgageName("com.pubg.krmobile"))
-            {
-                _dataModel = new GameDirectionData(); // reset
-                _dataModel.IsSimulateFinger = true;
-                _dataModel.LeftRightDelay = 25;
-                _dataModel.BackDelayTime = 30;
-                _dataModel.RandomPointRange = 30;
-                _dataModel.RandomPressRange = 60;
-                _dataModel.RandomJitterStart = 0;
-                _dataModel.RandomJitterEnd = 20;
-                _dataModel.MoveOffsetRange = 10;
-                _dataModel.IntervalDelay = 2;
-                _dataModel.IntervalTimes = 50;
-                RefreshUIShow();
-                m_setDlg.GAME_CONTROL_RANDOM_THRESHOLD.Value = 25d;
-            }
-            else if (CheckPacgageName("com.tencent.tmgp.codev"))
-            {
-                _dataModel = new GameDirectionData(); // reset
-                _dataModel.IsSimulateFinger = true;
-                _dataModel.IsSimulateDynamic = true;
-                _dataModel.LeftRightDelay = 30;
-                _dataModel.BackDelayTime = 30;
-                _dataModel.RandomPointRange = 30;
-                _dataModel.RandomPressRange = 110;
-                _dataModel.RandomJitterStart = 0;
-                _dataModel.RandomJitterEnd = 20;
-                _dataModel.MoveOffsetRange = 10;
-                _dataModel.IntervalDelay = 3;
-                _dataModel.IntervalTimes = 60;
-                RefreshUIShow();
-                m_setDlg.GAME_CONTROL_RANDOM_THRESHOLD.Value = 30d;
-            }
-            else if (CheckPacgageName("com.tencent.tmgp.dfm") || CheckPacgageName("com.proxima.dfm"))
-            {
-                _dataModel = new GameDirectionData(); // reset
-                _dataModel.IsSimulateFinger = true;
-                _dataModel.IsSimulateDynamic = true;
-                _dataModel.LeftRightDelay = 30;
-                _dataModel.BackDelayTime = 30;
-                _dataModel.RandomPointRange = 30;
-                _dataModel.RandomPressRange = 110;
-                _dataModel.RandomJitterStart = 0;
-                _dataModel.RandomJitterEnd = 20;
-                _dataModel.MoveOffsetRange = 10;
-                _dataModel.IntervalDelay = 2;
-                _dataModel.IntervalTimes = 60;
-                RefreshUIShow();
-                m_setDlg.GAME_CONTROL_RANDOM_THRESHOLD.Value = 30d;
-            }
-            else
-            {
-                _dataModel = new GameDirectionData(); // reset
-                _dataModel.IsSimulateFinger = true;
-                _dataModel.LeftRightDelay = 25;
-                _dataModel.BackDelayTime = 15;
-                _dataModel.RandomPointRange = 30;
-                _dataModel.RandomPressRange = 30;
-                _dataModel.RandomJitterStart = 0;
-                _dataModel.RandomJitterEnd = 20;
-                _dataModel.MoveOffsetRange = 10;
-                _dataModel.IntervalDelay = 2;
-                _dataModel.IntervalTimes = 50;
-                RefreshUIShow();
-                m_setDlg.GAME_CONTROL_RANDOM_THRESHOLD.Value = 20d;
-            }
-        }
-
-        private bool CheckPacgageName(string packageName)
-        {
-            // The package name must match exactly, with case-sensitive ordinal equality.
-            if (m_setDlg.getMainForm().getGameControlMode().getCurrentAppObject().getPackName().Equals(packageName))
-            {
-                return true;
-            }
-            return false;
+            // The package preset replaces the whole model and sets the dialog's random threshold.
+            _dataModel = GameDirectionData.ForPackage(m_setDlg.getMainForm().getGameControlMode().getCurrentAppObject().getPackName(), out int randomThreshold);
+            RefreshUIShow();
+            m_setDlg.GAME_CONTROL_RANDOM_THRESHOLD.Value = randomThreshold;
         }
 
         private void PART_SimulateDynamicSwitch_Click(object sender, RoutedEventArgs e)
