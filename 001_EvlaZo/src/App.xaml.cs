@@ -1,7 +1,10 @@
 using System;
 using System.Windows;
 using System.Windows.Threading;
+using EvlaZo.Common;
 using EvlaZo.Main.ExceptionTools;
+using EvlaZo.ViewModel;
+using EvlaZo.ViewModel.Data;
 
 namespace EvlaZo
 {
@@ -19,11 +22,23 @@ namespace EvlaZo
             startupScreen = new StartupScreen();
             startupScreen.Show();
             MainWindow = startupScreen;
-            // Built once the splash has drawn (App.MainWindow.cs).
-            Dispatcher.BeginInvoke(DispatcherPriority.Background, new Action(() => StartMainWindow()));
+            // Built once the splash has drawn.
+            Dispatcher.BeginInvoke(DispatcherPriority.Background, new Action(StartMainWindow));
         }
 
-        partial void StartMainWindow();
+        /// <summary>
+        /// Loads the settings, then builds the connect window; it becomes the main window before
+        /// the splash closes, and closes the splash itself when it has loaded.
+        /// </summary>
+        private void StartMainWindow()
+        {
+            GlobalData.Init();
+            InitialLoadModel.SynInsllDatumToTempFloder();
+            Constants.International = !InitialLoadModel.handleInternationalState();
+            ConnectManagerWindow connectManagerWindow = new ConnectManagerWindow();
+            MainWindow = connectManagerWindow;
+            connectManagerWindow.Show();
+        }
 
         /// <summary>
         /// Closes the splash; the main window calls it once it has loaded.
