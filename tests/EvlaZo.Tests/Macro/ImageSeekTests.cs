@@ -1,0 +1,65 @@
+using EvlaZo.GameHotKey.Tools;
+using OpenCvSharp;
+using Xunit;
+using Point = System.Drawing.Point;
+
+namespace EvlaZo.Tests.Macro
+{
+    /// <summary>
+    /// The macros' image seek (findimage / findImageByRect) as GameControlMacro calls it: a BGRA
+    /// frame of the phone's screen, a cut image, gray matching with the smart keys' method; the
+    /// place comes back as the centre of the match in frame pixels.
+    /// </summary>
+    public class ImageSeekTests
+    {
+        private const TemplateMatchModes Method = TemplateMatchModes.CCoeffNormed;
+
+        private static Mat Frame()
+        {
+            var frame = new Mat(120, 200, MatType.CV_8UC4);
+            Cv2.SetTheRNG(7);
+            Cv2.Randu(frame, Scalar.All(0), Scalar.All(256));
+            return frame;
+        }
+
+        private static Mat Cut(Mat frame, Rect r)
+        {
+            using (var part = new Mat(frame, r))
+            {
+                return part.CvtColor(ColorConversionCodes.BGRA2BGR);
+            }
+        }
+
+        [Fact]
+        public void ImageCutFromTheFrameIsFoundAtItsCentre()
+        {
+            using (Mat frame = Frame())
+            using (Mat target = Cut(frame, new Rect(130, 70, 20, 16)))
+            {
+                string info = null;
+                Point pos = new SmartKeyHandleTools().StartImageSeek(frame, target, default(Rect), true, 8, 0.9, Method, false, ref info, "btn");
+                Assert.Equal(new Point(140, 78), pos);
+                Assert.Equal("btn sim=1.000", info);
+            }
+        }
+
+        [Fact]
+        public void AreaBoundsTheSeekAndScoreUnderSimIsNotFound()
+        {
+            var tools = new SmartKeyHandleTools();
+            string info = null;
+            using (Mat frame = Frame())
+            using (Mat target = Cut(frame, new Rect(130, 70, 20, 16)))
+            using (Mat other = new Mat(16, 20, MatType.CV_8UC3))
+            {
+                // Inside an area the place is still given in frame pixels.
+                Assert.Equal(new Point(140, 78), tools.StartImageSeek(frame, target, new Rect(100, 50, 80, 60), true, 8, 0.9, Method, false, ref info));
+                // An area that leaves the image out does not find it.
+                Assert.Equal(Point.Empty, tools.StartImageSeek(frame, target, new Rect(0, 0, 120, 120), true, 8, 0.9, Method, false, ref info));
+                // Noise that is not in the frame scores under the similarity asked for.
+                Cv2.Randu(other, Scalar.All(0), Scalar.All(256));
+                Assert.Equal(Point.Empty, tools.StartImageSeek(frame, other, default(Rect), true, 8, 0.9, Method, false, ref info));
+            }
+        }
+    }
+}
