@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+using EvlaZo.GameHotKey.SmartCastings;
 using EvlaZo.GameHotKey.Tools;
 using OpenCvSharp;
 using Xunit;
@@ -8,7 +10,8 @@ namespace EvlaZo.Tests.Macro
     /// <summary>
     /// The macros' image seek (findimage / findImageByRect) as GameControlMacro calls it: a BGRA
     /// frame of the phone's screen, a cut image, gray matching with the smart keys' method; the
-    /// place comes back as the centre of the match in frame pixels.
+    /// place comes back as the centre of the match in frame pixels. Then the colour seek of
+    /// findcolor(color, "x:y+x:y"): each listed point and the two pixels 2 and 3 to its left.
     /// </summary>
     public class ImageSeekTests
     {
@@ -59,6 +62,26 @@ namespace EvlaZo.Tests.Macro
                 // Noise that is not in the frame scores under the similarity asked for.
                 Cv2.Randu(other, Scalar.All(0), Scalar.All(256));
                 Assert.Equal(Point.Empty, tools.StartImageSeek(frame, other, default(Rect), true, 8, 0.9, Method, false, ref info));
+            }
+        }
+    
+        [Fact]
+        public void ColourAtEveryListedPointIsFoundAtTheFirst()
+        {
+            var points = new List<Point> { new Point(50, 40), new Point(48, 40), new Point(47, 40), new Point(90, 70), new Point(88, 70), new Point(87, 70) };
+            var colour = new ColorARGB { A = 255, R = 200, G = 60, B = 30 };
+            using (var frame = new Mat(120, 200, MatType.CV_8UC3, Scalar.All(0)))
+            {
+                foreach (Point p in points)
+                {
+                    frame.Set(p.Y, p.X, new Vec3b(30, 60, 200));
+                }
+                // A point off by less than the offset (30) still matches.
+                frame.Set(70, 87, new Vec3b(30, 60, 225));
+                var tools = new SmartKeyHandleTools();
+                Assert.Equal(new Point(50, 40), tools.StartMultiplePointsFindColor(frame, colour, points, 30));
+                frame.Set(70, 88, new Vec3b(30, 60, 240));
+                Assert.Equal(Point.Empty, tools.StartMultiplePointsFindColor(frame, colour, points, 30));
             }
         }
     }
