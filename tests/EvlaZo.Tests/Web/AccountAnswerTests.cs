@@ -1,12 +1,13 @@
 using EvlaZo.AppCenter;
 using EvlaZo.Common;
+using EvlaZo.Control.Main.BuyVipNotice;
 using Xunit;
 
 namespace EvlaZo.Tests.Web
 {
     /// <summary>
     /// The account answer that the app center page hands to TGWebUserHandler (its "getVipInfoHidden#..."
-    /// call), and the membership check the program asks of it.
+    /// call), and the membership checks the program asks of it.
     /// </summary>
     [Collection("Log")]
     public class AccountAnswerTests
@@ -19,6 +20,13 @@ namespace EvlaZo.Tests.Web
             Assert.False(user.checkUserVipState());
             Assert.False(user.isVipCheck(1));
             Assert.False(user.isVipCheck(2));
+        }
+
+        [Fact]
+        public void PurchaseNoticeDoesNotPopBeforeItsPageWasFetched()
+        {
+            BuyVipNoticeHandler notice = new BuyVipNoticeHandler();
+            Assert.False(notice.CanPopUp());
         }
 
         [Fact]
