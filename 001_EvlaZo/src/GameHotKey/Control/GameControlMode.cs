@@ -301,6 +301,7 @@ namespace EvlaZo.GameHotKey.Control
             GlobalMouseCorrectVal = FlagInt("GAME_CONTROL_MOBA_MOUSE_CORRECT_PARAMETERS", GlobalMouseCorrectVal);
             GlobalCharterCenterVerOffset = FlagInt("GAME_CONTROL_MOBA_CENTER_POINT_PARAMETERS", GlobalCharterCenterVerOffset);
             GlobalCharterCenterHorOffset = FlagInt("GAME_CONTROL_MOBA_CENTER_POINT_PARAMETERS_LR", GlobalCharterCenterHorOffset);
+            GetSetOffSetRandom = FlagInt(GameHotkeyConstant.GAME_CONTROL_RANDOM_THRESHOLD, GetSetOffSetRandom);
             _controlMacro.MarcoStr = Raw(GameHotkeyConstant.ToolboxType.MACRO)?.ToString();
             _controlMacro.Init();
             _continuousClick.parseContinuousClick(Raw(GameHotkeyConstant.ToolboxType.CONTINUOUS_CLICK));
@@ -770,9 +771,14 @@ namespace EvlaZo.GameHotKey.Control
 
         public void ReleaseSmartCastingToRePressDirecion() => GameDirectionController.Refresh();
 
+        /// <summary>
+        /// The direction auto set: the game's preset and random threshold go in force here, before
+        /// GameHotkeyValue.ChangeDirectionAndRandomParms writes them into the mapping.
+        /// </summary>
         public void ChangeGameDirectionAndRandomVal()
         {
-            checkAppObject();
+            DCNDataModel = GameDirectionData.ForPackage(_packName, out int randomThreshold);
+            GetSetOffSetRandom = randomThreshold;
             GameDirectionController.Refresh();
         }
 
