@@ -8,8 +8,8 @@ namespace EvlaZo.Common
 {
     /// <summary>
     /// Posts a JSON text to the program's web services and gives back the answer's body. The
-    /// system proxy applies. On any failure (no network, timeout, an error status) the answer is an
-    /// empty string, which the callers treat as "no data".
+    /// system proxy applies. On any failure (no network, timeout, an error status) the answer is
+    /// null, which the callers that retry take as a failed request.
     /// </summary>
     public class HttpHelper
     {
@@ -37,7 +37,7 @@ namespace EvlaZo.Common
             }
             catch (Exception)
             {
-                return "";
+                return null;
             }
         }
 

@@ -49,9 +49,9 @@ namespace EvlaZo.Tests.Common
         }
 
         [Fact]
-        public void HttpPostToNoServerGivesEmpty()
+        public void HttpPostToNoServerGivesNullSoCallersRetry()
         {
-            Assert.Equal("", HttpHelper.HttpPost("http://127.0.0.1:" + FreePort() + "/", "{}", 2000));
+            Assert.Null(HttpHelper.HttpPost("http://127.0.0.1:" + FreePort() + "/", "{}", 2000));
         }
 
         [Fact]
