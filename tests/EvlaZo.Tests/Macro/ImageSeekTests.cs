@@ -1,4 +1,6 @@
 using System.Collections.Generic;
+using System.Drawing.Imaging;
+using EvlaZo.GameHotKey.Control;
 using EvlaZo.GameHotKey.SmartCastings;
 using EvlaZo.GameHotKey.Tools;
 using OpenCvSharp;
@@ -65,6 +67,30 @@ namespace EvlaZo.Tests.Macro
             }
         }
     
+        [Fact]
+        public void CutImageBecomesAMatRowByRowInBgrOrder()
+        {
+            // The macro's cut image reaches the seek through GameControlMacro.ToMat: 101 pixels of
+            // 24 bpp fill 303 bytes of a 304-byte GDI+ row, so a flat copy would shift row 1.
+            var rgb = new System.Drawing.Bitmap(101, 2, PixelFormat.Format24bppRgb);
+            rgb.SetPixel(100, 1, System.Drawing.Color.FromArgb(10, 20, 30));
+            using (Mat mat = GameControlMacro.ToMat(rgb))
+            {
+                Assert.Equal(MatType.CV_8UC3, mat.Type());
+                Assert.Equal(new Vec3b(30, 20, 10), mat.At<Vec3b>(1, 100));
+            }
+            // Another pixel format is redrawn as 32 bpp ARGB: four channels, opaque.
+            using (var other = new System.Drawing.Bitmap(3, 2, PixelFormat.Format32bppRgb))
+            {
+                other.SetPixel(2, 1, System.Drawing.Color.FromArgb(40, 50, 60));
+                using (Mat mat = GameControlMacro.ToMat(other))
+                {
+                    Assert.Equal(MatType.CV_8UC4, mat.Type());
+                    Assert.Equal(new Vec4b(60, 50, 40, 255), mat.At<Vec4b>(1, 2));
+                }
+            }
+        }
+
         [Fact]
         public void ColourAtEveryListedPointIsFoundAtTheFirst()
         {
