@@ -1320,10 +1320,11 @@ namespace EvlaZo.GameHotKey.Macro
         public void setglobalmap(object key, object val)
         {
             // Unlike most calls, this works without a bound key code, so values can be shared with
-            // macros not tied to a key.
+            // macros not tied to a key. The key is stored in its string form, the form
+            // getglobalmap reads it by.
             if (_controlMacro != null)
             {
-                _controlMacro.SetJSEngineGlobalDictByKeyCode(key, val);
+                _controlMacro.SetJSEngineGlobalDictByKeyCode(key.ToString(), val);
             }
         }
 
