@@ -76,6 +76,40 @@ namespace EvlaZo.Tests.Common
         }
 
         [Fact]
+        public void ScriptEncryptedInTheEncryptWindowIsReadByTheScriptLoader()
+        {
+            // EncryptDecryptWnd encrypts with its ENCRYPT_DECRYPT_PWD and reports each file's
+            // progress by its list index; the macro engine reads scripts with Decrypt(path, out).
+            FileOperate.WriteFile(P("m.js"), "var c = 3;");
+            long last = 0, total = 0;
+            object sender = null;
+            int result = FileEncryptTools.Encrypt(P("m.js"), P("m2.js"), "<ENCRYPT_DECRYPT_PASSWORD>",
+                (s, e) => { sender = s; last = e.Current; total = e.Total; }, 4, true);
+            Assert.Equal(1, result);
+            Assert.Equal(4, sender);
+            Assert.Equal(total, last);
+
+            FileEncryptTools.Decrypt(P("m2.js"), out MemoryStream content);
+            Assert.Equal("var c = 3;", System.Text.Encoding.UTF8.GetString(content.ToArray()));
+        }
+
+        [Fact]
+        public void MissingPlainAndBrokenFilesAreRefused()
+        {
+            Assert.Equal(-1, FileEncryptTools.Encrypt(P("none.js"), P("none.js" + FileEncryptTools.FileExt), "pw", null, 0, true));
+            FileOperate.WriteFile(P("plain.js"), "var d = 4;");
+            Assert.Equal(-3, FileEncryptTools.Decrypt(P("plain.js"), P("out.js"), "pw", null, 0, true));
+            Assert.False(File.Exists(P("out.js")));
+
+            // An encrypted script cut inside its header is not run as plain text: the loader's read throws.
+            Assert.Equal(1, FileEncryptTools.Encrypt(P("plain.js"), P("cut.js"), "<ENCRYPT_DECRYPT_PASSWORD>", null, 0, true));
+            byte[] data = File.ReadAllBytes(P("cut.js"));
+            Array.Resize(ref data, 20);
+            File.WriteAllBytes(P("cut.js"), data);
+            Assert.Throws<System.Security.Cryptography.CryptographicException>(() => FileEncryptTools.Decrypt(P("cut.js"), out MemoryStream _));
+        }
+
+        [Fact]
         public void PlainScriptIsReadAsItIs()
         {
             FileOperate.WriteFile(P("plain.js"), "var b = 2;");
