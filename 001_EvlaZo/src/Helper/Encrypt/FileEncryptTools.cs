@@ -22,10 +22,10 @@ namespace EvlaZo.Helper.Encrypt
 
     /// <summary>
     /// Password encryption of files (scripts and keys shared between users). An encrypted file is
-    /// MAGIC, a 16-byte salt, a 16-byte IV and the AES-256-CBC cipher text of the content; the key
-    /// comes from the password and the salt by PBKDF2. Results: 1 done, -1 no source file, -2 the
-    /// destination exists and may not be replaced, -3 not an encrypted file or a wrong password,
-    /// -4 a read or write error.
+    /// MAGIC, a 16-byte salt, a 16-byte IV, a 16-byte password check and the AES-256-CBC cipher text
+    /// of the content; the key and the check come from the password and the salt by PBKDF2. Results:
+    /// 1 done, -1 no source file, -2 the destination exists and may not be replaced, -3 not an
+    /// encrypted file or a wrong password, -4 a read or write error.
     /// </summary>
     public class FileEncryptTools
     {
@@ -61,10 +61,13 @@ namespace EvlaZo.Helper.Encrypt
                     output.Write(MAGIC, 0, MAGIC.Length);
                     output.Write(salt, 0, salt.Length);
                     output.Write(iv, 0, iv.Length);
-                    using (Aes aes = CreateAes(password, salt, iv))
-                    using (CryptoStream crypto = new CryptoStream(output, aes.CreateEncryptor(), CryptoStreamMode.Write))
+                    using (Aes aes = CreateAes(password, salt, iv, out byte[] check))
                     {
-                        Copy(input, crypto, progress, sender);
+                        output.Write(check, 0, check.Length);
+                        using (CryptoStream crypto = new CryptoStream(output, aes.CreateEncryptor(), CryptoStreamMode.Write))
+                        {
+                            Copy(input, crypto, progress, sender);
+                        }
                     }
                 }
                 return 1;
@@ -139,7 +142,7 @@ namespace EvlaZo.Helper.Encrypt
 
         private static int Decrypt(Stream input, Stream output, string password, EventHandler<ProgressEventArgs> progress, object sender)
         {
-            byte[] head = new byte[MAGIC.Length + 32];
+            byte[] head = new byte[MAGIC.Length + 48];
             if (input.Read(head, 0, head.Length) != head.Length || !HasMagic(head))
             {
                 return -3;
@@ -150,11 +153,21 @@ namespace EvlaZo.Helper.Encrypt
             Array.Copy(head, MAGIC.Length + 16, iv, 0, 16);
             try
             {
-                using (Aes aes = CreateAes(password, salt, iv))
-                using (CryptoStream crypto = new CryptoStream(output, aes.CreateDecryptor(), CryptoStreamMode.Write))
+                using (Aes aes = CreateAes(password, salt, iv, out byte[] check))
                 {
-                    Copy(input, crypto, progress, sender);
-                    crypto.FlushFinalBlock();
+                    // Padding alone lets about one wrong password in 256 through: the check refuses it.
+                    for (int i = 0; i < check.Length; i++)
+                    {
+                        if (head[MAGIC.Length + 32 + i] != check[i])
+                        {
+                            return -3;
+                        }
+                    }
+                    using (CryptoStream crypto = new CryptoStream(output, aes.CreateDecryptor(), CryptoStreamMode.Write))
+                    {
+                        Copy(input, crypto, progress, sender);
+                        crypto.FlushFinalBlock();
+                    }
                 }
                 return 1;
             }
@@ -180,7 +193,7 @@ namespace EvlaZo.Helper.Encrypt
             return true;
         }
 
-        private static Aes CreateAes(string password, byte[] salt, byte[] iv)
+        private static Aes CreateAes(string password, byte[] salt, byte[] iv, out byte[] check)
         {
             Aes aes = Aes.Create();
             aes.Mode = CipherMode.CBC;
@@ -188,6 +201,7 @@ namespace EvlaZo.Helper.Encrypt
             using (Rfc2898DeriveBytes derive = new Rfc2898DeriveBytes(password ?? "", salt, 10000))
             {
                 aes.Key = derive.GetBytes(32);
+                check = derive.GetBytes(16);
             }
             aes.IV = iv;
             return aes;
