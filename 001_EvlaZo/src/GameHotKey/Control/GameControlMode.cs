@@ -308,6 +308,15 @@ namespace EvlaZo.GameHotKey.Control
             _customSlide.CustomSlideAssemblyKeyCodeAndList(Raw(GameHotkeyConstant.ToolboxType.CUSTOM_SLIDE));
             _smartCasting.parseSmartCasting(Raw(GameHotkeyConstant.ToolboxType.SMART_CASTING));
             _smartCasting.parseCancelSmartCasting(Raw(GameHotkeyConstant.ToolboxType.CANCEL_SMART_CASTING));
+            // The editor saves the smart casts as one packed JSON block: the cast sender takes it.
+            GameMobaCastReceiver.StartReceiver(GameMobaCastTypes.MOBA_CAST_CLEAR);
+            GameMobaCastReceiver.StartReceiver(GameMobaCastTypes.MOBA_CANCEL_CAST_CLEAR);
+            string smartCasts = Unpack(GameHotkeyConstant.SMART_CASTING);
+            if (smartCasts != null)
+            {
+                GameMobaCastReceiver.StartReceiver(GameMobaCastTypes.MOBA_CAST_INIT, smartCasts);
+                GameMobaCastReceiver.StartReceiver(GameMobaCastTypes.MOBA_CANCEL_CAST_INIT, Raw(GameHotkeyConstant.ToolboxType.CANCEL_SMART_CASTING)?.ToString());
+            }
             _rightMouseWalk.parseMouseClickMoveObj(Raw(GameHotkeyConstant.ToolboxType.RIGHT_MOUSE_CLICK_MOVE));
             _viewingAngle.Init(Raw(GameHotkeyConstant.ToolboxType.VIEWING_ANGLE));
             _mouseIncremental.Init(Raw(GameHotkeyConstant.ToolboxType.MOUSE_INCREMENTAL));
@@ -671,7 +680,7 @@ namespace EvlaZo.GameHotKey.Control
                 || _slideAttackController.Press(keyCode) || _pinchZoomController.Press(keyCode) || _fireController.Press(keyCode)
                 || _continuousClick.PressContinuousClick(keyCode) || _customSlide.StartAndCheckCustomSlide(keyCode) || _controlMacro.sendMacroPressKey(keyCode)
                 || _mouseIncremental.PressToStartMouseIncrementalControl(keyCode) || _viewingAngle.PressKey(keyCode)
-                || _smartCasting.pressSmartCasting(keyCode) || _smartCasting.CancelSmartCastingPress(keyCode)
+                || _smartCasting.pressSmartCasting(keyCode) || _smartCasting.CancelSmartCastingPress(keyCode) || MobaCastPress(keyCode)
                 || _rightMouseWalk.pressMouseClickMove(keyCode) || ConnectorController.Press(keyCode))
             {
                 return;
@@ -700,12 +709,47 @@ namespace EvlaZo.GameHotKey.Control
                 || _slideAttackController.Release(keyCode) || _pinchZoomController.Release(keyCode) || _fireController.Release(keyCode)
                 || _continuousClick.ReleaseContinuousClick(keyCode) || _customSlide.StopAndCheckCustomSlide(keyCode) || _controlMacro.sendMacroReleaseKey(keyCode)
                 || _mouseIncremental.ReleaseToEndMouseIncrementalControl(keyCode) || _viewingAngle.ReleaseKey(keyCode)
-                || _smartCasting.releaseSmartCasting(keyCode) || _smartCasting.CancelSmartCastingRelease(keyCode)
+                || _smartCasting.releaseSmartCasting(keyCode) || _smartCasting.CancelSmartCastingRelease(keyCode) || MobaCastRelease(keyCode)
                 || _rightMouseWalk.releaseMouseClickMove(keyCode) || ConnectorController.Release(keyCode))
             {
                 return;
             }
             releaseKeyCode(keyCode);
+        }
+
+        /// <summary>
+        /// A key of the packed smart casts (or their cancel key) goes to the cast sender, once per
+        /// hold and for members only, as the other smart casts.
+        /// </summary>
+        private bool MobaCastPress(string keyCode)
+        {
+            var sender = GameMobaCastReceiver.MobaCastSender;
+            bool cast = sender.DataCacheMap.TryGetValue(keyCode, out GameMobaCastData data);
+            if ((!cast && keyCode != sender.DataCacheCancel.KeyCode) || !_mainFrame.getWebUserHandler().isVipOne())
+            {
+                return false;
+            }
+            if (!Constants.ContainKeyInTag(_operInput, keyCode))
+            {
+                setOperInput(keyCode);
+                GameMobaCastReceiver.StartReceiver(cast ? GameMobaCastTypes.MOBA_CAST_PRESS : GameMobaCastTypes.MOBA_CANCEL_CAST, data);
+            }
+            return true;
+        }
+
+        private bool MobaCastRelease(string keyCode)
+        {
+            var sender = GameMobaCastReceiver.MobaCastSender;
+            if (!sender.DataCacheMap.ContainsKey(keyCode) && keyCode != sender.DataCacheCancel.KeyCode)
+            {
+                return false;
+            }
+            Constants.RemoveKeyFromBag(_operInput, keyCode);
+            if (sender.DataCacheMap.ContainsKey(keyCode))
+            {
+                GameMobaCastReceiver.StartReceiver(GameMobaCastTypes.MOBA_CAST_RELEASE, keyCode);
+            }
+            return true;
         }
 
         /// <summary>The key's finger lifts where it last was and is freed.</summary>
