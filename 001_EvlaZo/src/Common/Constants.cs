@@ -476,10 +476,10 @@ namespace EvlaZo.Common
         /// 测试与部署环境、日志级别
         /// </summary>
         public static int TEST_LEVEL;
-        public static int TEST_ENV;
-        public static int TEST_ENV_2;
-        public static int DEPLOY_ENV;
-        public static int DEFAULT_TEST_LEVEL;
+        public static int TEST_ENV = 1;
+        public static int TEST_ENV_2 = 2;
+        public static int DEPLOY_ENV = 0;
+        public static int DEFAULT_TEST_LEVEL = DEPLOY_ENV;
         public static int LOG_LEVEL_DEFAULT;
         public static int LOG_LEVEL;
 
