@@ -286,9 +286,13 @@ namespace EvlaZo.View.SettingView
         {
             get => new RelayCommand(new Action<object>(this.ExecuteWindowArrangeOffsetCommand));
         }
+        public RelayCommand WindowArrangeSpaceCommand
+        {
+            get => new RelayCommand(obj => SaveInGlobalFile("WindowArrangeSpaceMode", WindowArrangeSpaceMode));
+        }
 
         /// <summary>
-        /// The offset, grid, start-location and height-mode handlers below only persist the value
+        /// The offset, spacing, grid, start-location and height-mode handlers only persist the value
         /// that the binding has already written.
         /// </summary>
         private void ExecuteWindowArrangeOffsetCommand(object obj)

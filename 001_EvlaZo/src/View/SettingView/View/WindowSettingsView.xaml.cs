@@ -17,5 +17,17 @@ namespace EvlaZo.View.SettingView.View
             InitializeComponent();
 
         }
+
+        /// <summary>
+        /// A ComboBox has no command of its own: a chosen direction (already written to
+        /// DirectionCombboxItem by the binding) is saved as the arrange dock through the view model.
+        /// </summary>
+        private void Direction_SelectionChanged(object sender, SelectionChangedEventArgs e)
+        {
+            if (e.AddedItems.Count > 0)
+            {
+                (DataContext as WindowSettingsViewModel)?.DirectionModeCommand.Execute(null);
+            }
+        }
     }
 }
