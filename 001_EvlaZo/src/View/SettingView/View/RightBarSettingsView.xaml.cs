@@ -27,5 +27,19 @@ namespace EvlaZo.View.SettingView.View
             this.DataContext = new RightBarSettingsViewModel(this);
         }
 
+        /// <summary>
+        /// The list's mouse moves and drops go, with their event args, to the view model's
+        /// commands, which start a row drag and move the dropped row.
+        /// </summary>
+        private void PART_ListBox_MouseMove(object sender, System.Windows.Input.MouseEventArgs e)
+        {
+            (this.DataContext as RightBarSettingsViewModel)?.ListBoxMouseMoveCommand.Execute(e);
+        }
+
+        private void PART_ListBox_Drop(object sender, DragEventArgs e)
+        {
+            (this.DataContext as RightBarSettingsViewModel)?.ListBoxDropCommand.Execute(e);
+        }
+
     }
 }
