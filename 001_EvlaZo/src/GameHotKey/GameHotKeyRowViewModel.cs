@@ -688,9 +688,8 @@ namespace EvlaZo.GameHotKey
                 isVip = TGWebUserHandler.Instance.isVipCheck((int)GameHotKeyRowModel.isVip);
 
             }
-            // The field is written directly, so no change notification is raised here. The value
-            // is read by bindings that are created after Init runs.
-            _vipIconVis = isVip ? Visibility.Visible : Visibility.Collapsed;
+            // The row view binds before Init runs, so this goes through the notifying property.
+            VipIconVis = isVip ? Visibility.Visible : Visibility.Collapsed;
             //Add mapping information to the hash table
             Constants.addDataToTable(GameHotKeyRowModel.HotKey, "SCRIPT_V", isVip.ToString().ToLower());
             Constants.addDataToTable(GameHotKeyRowModel.HotKey, "ID", GameHotKeyRowModel.id);

@@ -6,7 +6,7 @@ namespace EvlaZo.GameHotKey.View
     public partial class GameHotKeyListLoadingView : UserControl
     {
         /// <summary>
-        /// The XAML declares no child elements, so this control shows nothing.
+        /// Shows the loading text while a key mapping list loads.
         /// </summary>
         public GameHotKeyListLoadingView()
         {

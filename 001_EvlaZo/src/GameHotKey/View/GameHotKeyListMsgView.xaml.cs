@@ -13,7 +13,8 @@ namespace EvlaZo.GameHotKey.View
     public partial class GameHotKeyListMsgView : UserControl
     {
         /// <summary>
-        /// Only loads its XAML, which has no child elements, so the control shows nothing.
+        /// The XAML gives the view its GameHotKeyListMsgViewModel, which the select view model reads
+        /// back: the message text and, for an empty list, the add and jump buttons.
         /// </summary>
         public GameHotKeyListMsgView()
         {

@@ -1,5 +1,6 @@
 using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Input;
 
 namespace EvlaZo.GameHotKey.View
 {
@@ -24,6 +25,26 @@ namespace EvlaZo.GameHotKey.View
                 //光标定位到文字最后
                 PART_RenameTb.CaretIndex = PART_RenameTb.Text.Length;
             }
+        }
+
+        /// <summary>
+        /// These pass the name's and the rename box's events on to the row view model's commands,
+        /// with the event data. Losing focus saves only while the box is still open.
+        /// </summary>
+        private void HotKeyName_MouseLeftButtonDown(object sender, MouseButtonEventArgs e)
+        {
+            (DataContext as GameHotKeyRowViewModel).DoubleClickHotKeyNameCommand.Execute(e);
+        }
+
+        private void PART_RenameTb_KeyDown(object sender, KeyEventArgs e)
+        {
+            (DataContext as GameHotKeyRowViewModel).KeyDownHandleCommand.Execute(e);
+        }
+
+        private void PART_RenameTb_LostFocus(object sender, RoutedEventArgs e)
+        {
+            if (PART_RenameTb.IsVisible)
+                (DataContext as GameHotKeyRowViewModel).SaveEditNameCommand.Execute(e);
         }
     }
 }

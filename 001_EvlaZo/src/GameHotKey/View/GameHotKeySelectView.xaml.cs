@@ -1,3 +1,4 @@
+using System.Windows;
 using System.Windows.Controls;
 
 namespace EvlaZo.GameHotKey.View
@@ -8,11 +9,19 @@ namespace EvlaZo.GameHotKey.View
     public partial class GameHotKeySelectView : UserControl
     {
         /// <summary>
-        /// This view only loads its XAML and holds no logic.
+        /// The XAML gives the view its GameHotKeySelectViewModel, which the key editor reads back.
         /// </summary>
         public GameHotKeySelectView()
         {
             InitializeComponent();
+        }
+
+        /// <summary>
+        /// Files dropped on the pane go to the view model's GridDropCommand with the drop data.
+        /// </summary>
+        private void Grid_Drop(object sender, DragEventArgs e)
+        {
+            (DataContext as GameHotKeySelectViewModel).GridDropCommand.Execute(e);
         }
     }
 }
