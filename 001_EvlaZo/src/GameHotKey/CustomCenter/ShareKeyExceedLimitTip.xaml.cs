@@ -54,8 +54,7 @@ namespace EvlaZo.GameHotKey.CustomCenter
         }
 
         /// <summary>
-        /// No CheckBox in this window's XAML raises these handlers; they write the same setting as
-        /// the success tip.
+        /// The never-notify CheckBox writes the same setting as the success tip.
         /// </summary>
         private void NeverNotify_Checked(object sender, RoutedEventArgs e)
         {
