@@ -302,6 +302,7 @@ namespace EvlaZo.View.ConnectManagerView
         /// </summary>
         public RelayCommand LanguageChangedCommand { get => new RelayCommand(ExecuteLanguageChangedCommand); }
         public RelayCommand CloseWndModeChangedCommand { get => new RelayCommand(ExecuteCloseWndModeChangedCommand); }
+        public RelayCommand AdbSelectedCommand { get => new RelayCommand(ExecuteAdbSelectedCommand); }
         public RelayCommand OpenAgentModeCommand { get => new RelayCommand(ExecuteOpenAgentModeCommand); }
         public RelayCommand SaveAgentCommand { get => new RelayCommand(ExecuteSaveAgentCommand); }
         public AsyncRelayCommand ImportCommand { get => new AsyncRelayCommand(ExecuteImportCommandAsync); }
