@@ -16,6 +16,7 @@ using EvlaZo.GameHotKey.Smartkeys;
 using EvlaZo.GameHotKey.Tools;
 using EvlaZo.GameHotKey.Widget;
 using EvlaZo.Helper;
+using EvlaZo.Model.DataSync;
 using EvlaZo.Statistics.Model;
 using Newtonsoft.Json;
 using Point = System.Drawing.Point;
@@ -613,6 +614,40 @@ namespace EvlaZo.GameHotKey.Control
                     points.Select(p => Constants.doHandlerNegativeCoordinates(p.X, MobileWidth)).ToArray(),
                     points.Select(p => Constants.doHandlerNegativeCoordinates(p.Y, MobileHeight)).ToArray(),
                     points.Select(p => p.EventType).ToArray());
+            }
+            SyncTouches(nums, points);
+        }
+
+        /// <summary>
+        /// While this device's card has sync on, the touches of its own keys and mouse go to the
+        /// other synced devices (ConnectManagerWindow.KeyboardSync) as (finger, x, y, state), with
+        /// the states that side reads: 2 down, 0 move, 1 up. Touches another device sent here
+        /// (keys "id$Multiple") are not sent back.
+        /// </summary>
+        private void SyncTouches(int[] nums, XYPoint[] points)
+        {
+            var call = _mainFrame?.ConnectMain?.KeyboardSyncCall;
+            if (call == null || _mainFrame.DevViewModel?.DevSyncIsOpen != true)
+            {
+                return;
+            }
+            var model = new KeyboardSyncModel(MobileWidth, MobileHeight) { MainControlWnd = _mainFrame };
+            int length = 0;
+            for (int i = 0; i < nums.Length && length + 4 <= model.SendPosList.Length; i++)
+            {
+                if (_fingerNumTools.GetKeyCodeByFingerNum(nums[i])?.EndsWith("$Multiple") == true)
+                {
+                    continue;
+                }
+                model.SendPosList[length++] = nums[i];
+                model.SendPosList[length++] = points[i].X;
+                model.SendPosList[length++] = points[i].Y;
+                model.SendPosList[length++] = points[i].EventType == 0 ? 2 : points[i].EventType == 1 ? 0 : 1;
+            }
+            if (length > 0)
+            {
+                model.SendPosListLength = length;
+                call.EnqueueTask(model);
             }
         }
 
