@@ -116,6 +116,15 @@ namespace EvlaZo.Common
                 }
             }
 
+            // TEST_SERVER (user environment, e.g. http://127.0.0.1:8098) points the test levels at
+            // a server of the developer's own instead of the fixed test addresses.
+            string testServer = Environment.GetEnvironmentVariable("TEST_SERVER", EnvironmentVariableTarget.User);
+            if ((testLevel == Constants.TEST_ENV || testLevel == Constants.TEST_ENV_2) && !string.IsNullOrEmpty(testServer))
+            {
+                tgWebUrl = testServer;
+                tgServerUrl = testServer;
+            }
+
             // appCenterUrlParam starts with "?", so every later parameter is appended with "&".
             // The boolean is lower-cased to give "true" or "false" rather than "True" or "False".
             appCenterBaseUrl = tgWebUrl + "/CenterIndex" + appCenterUrlParam + "&language=" + LanguageUtil.getCurrentLanguage() + "&international=" + Constants.International.ToString().ToLower();

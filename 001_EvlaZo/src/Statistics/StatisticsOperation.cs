@@ -313,6 +313,12 @@ namespace EvlaZo.Statistics
                     postUrl = "http://global.stats-host.example:8022/api.ReportUnistallFeedBack";
                 }
             }
+            // TEST_SERVER points the test levels at a server of the developer's own, as in updateUrl.
+            string testServer = Environment.GetEnvironmentVariable("TEST_SERVER");
+            if ((testLevel == Constants.TEST_ENV || testLevel == Constants.TEST_ENV_2) && !string.IsNullOrEmpty(testServer))
+            {
+                postUrl = testServer + "/api.ReportUnistallFeedBack";
+            }
             try
             {
                 // Unlike sendTGUninstall, this post is not gated on COLLECT_INFORMATION.
