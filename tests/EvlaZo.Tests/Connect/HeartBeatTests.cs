@@ -11,12 +11,17 @@ namespace EvlaZo.Tests.Connect
         public void HeartBeatStopsAfterThreeRequestsWithoutAReply()
         {
             LogStandIn.Use();
-            var heartBeat = new HeartBeatController(() => new ConnectAPI(), 50);
+            int lost = 0;
+            var heartBeat = new HeartBeatController(() => new ConnectAPI(), 50, () => Interlocked.Increment(ref lost));
 
             heartBeat.StartSendHeartBeat();
             Assert.True(heartBeat.IsRunHeartBeat);
 
             Assert.True(SpinWait.SpinUntil(() => !heartBeat.IsRunHeartBeat, 5000));
+            // The device window's heart-beat popup is shown once.
+            Assert.True(SpinWait.SpinUntil(() => lost == 1, 5000));
+            Thread.Sleep(200);
+            Assert.Equal(1, lost);
         }
 
         [Fact]

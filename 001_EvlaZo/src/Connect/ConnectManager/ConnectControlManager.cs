@@ -52,7 +52,7 @@ namespace EvlaZo.Connect.ConnectManager
             TimesOutHelper = new TimesOutHelper();
             MobileMsgController = new MobileMsgController(this);
             ScreenMsgController = new ScreenMsgController(this);
-            HeartBeatController = new HeartBeatController(() => ConnectAPI);
+            HeartBeatController = new HeartBeatController(() => ConnectAPI, lost: () => PopupDevWndManager?.ShowHeartBeatWnd());
         }
 
         #region 连接

@@ -6,8 +6,8 @@ namespace EvlaZo.Connect.ConnectManager
     /// <summary>
     /// Keeps a network connection alive: every interval it asks the phone for a heart beat
     /// (ctr_heartbeat_request); the reply (message 2404) sets SendStatus. After MaxMissed
-    /// intervals without a reply it stops and clears IsRunHeartBeat, which lets the control
-    /// disconnect message restart the service and reconnect.
+    /// intervals without a reply it stops, clears IsRunHeartBeat (which lets the control
+    /// disconnect message restart the service and reconnect) and calls the lost action.
     /// </summary>
     public class HeartBeatController : IDisposable
     {
@@ -15,6 +15,7 @@ namespace EvlaZo.Connect.ConnectManager
 
         private readonly Func<ConnectAPI> _api;
         private readonly int _intervalMs;
+        private readonly Action _lost;
         private readonly object _lock = new object();
         private Timer _timer;
         private int _missed;
@@ -26,10 +27,11 @@ namespace EvlaZo.Connect.ConnectManager
         /// </summary>
         public volatile bool SendStatus;
 
-        public HeartBeatController(Func<ConnectAPI> api, int intervalMs = 3000)
+        public HeartBeatController(Func<ConnectAPI> api, int intervalMs = 3000, Action lost = null)
         {
             _api = api;
             _intervalMs = intervalMs;
+            _lost = lost;
         }
 
         public void StartSendHeartBeat()
@@ -56,6 +58,7 @@ namespace EvlaZo.Connect.ConnectManager
 
         private void Beat(object state)
         {
+            bool lost = false;
             lock (_lock)
             {
                 if (!IsRunHeartBeat) return;
@@ -66,11 +69,12 @@ namespace EvlaZo.Connect.ConnectManager
                     IsRunHeartBeat = false;
                     _timer?.Dispose();
                     _timer = null;
-                    return;
+                    lost = true;
                 }
-                SendStatus = false;
+                else SendStatus = false;
             }
-            _api()?.ctr_heartbeat_request();
+            if (lost) _lost?.Invoke();
+            else _api()?.ctr_heartbeat_request();
         }
 
         public void Dispose()
