@@ -2,6 +2,7 @@ using System;
 using System.Runtime.InteropServices;
 using System.Text;
 using EvlaZo.Connect.Enum;
+using Newtonsoft.Json.Linq;
 
 namespace EvlaZo.Connect.ConnectManager
 {
@@ -294,7 +295,7 @@ namespace EvlaZo.Connect.ConnectManager
                 string info = ReadString(lparam);
                 if (info != null)
                 {
-                    ToWindow(MobileAgentMessageType.BC_MOBILE_HDMI_MODE, info);
+                    ToWindow(MobileAgentMessageType.BC_MOBILE_HDMI_MODE, JObject.Parse(info));
                 }
             }
             catch (Exception e) { LogErr("Apk hdmi mode", e); }
@@ -320,7 +321,10 @@ namespace EvlaZo.Connect.ConnectManager
             {
                 if (wparam != 0)
                 {
-                    ToWindow(MobileAgentMessageType.USR_AUDIO_PROJECTION_REQ_FLOAT_WIN_FAIL, (int)wparam);
+                    // The window reads {permission target, granted}; the float window is the one
+                    // permission this program asks for (GetFloatWndPermissions).
+                    ToWindow(MobileAgentMessageType.USR_AUDIO_PROJECTION_REQ_FLOAT_WIN_FAIL,
+                        new object[] { ConnectControlManager.PERMISSION_FLOAT_WINDOW, false });
                 }
             }
             catch (Exception e) { LogErr("Apk request permission", e); }
