@@ -7,8 +7,8 @@ namespace EvlaZo.Helper
 {
     /// <summary>
     /// The log of the macro scripts, kept apart from the program's log in
-    /// Constants.TG_LOG_PATH/Constants.JS_LOG_NAME. Lines of a priority above the level set (the
-    /// Log.LOG_* numbers) are left out.
+    /// Constants.TG_LOG_PATH + Constants.JS_LOG_NAME, where the settings' log buttons open it.
+    /// Lines of a priority above the level set (the Log.LOG_* numbers) are left out.
     /// </summary>
     public static class LogMacro
     {
@@ -40,7 +40,7 @@ namespace EvlaZo.Helper
                 lock (_lock)
                 {
                     Directory.CreateDirectory(Constants.TG_LOG_PATH);
-                    File.AppendAllText(Path.Combine(Constants.TG_LOG_PATH, Constants.JS_LOG_NAME), line, Encoding.UTF8);
+                    File.AppendAllText(Constants.TG_LOG_PATH + Constants.JS_LOG_NAME, line, Encoding.UTF8);
                 }
             }
             catch (Exception)
