@@ -92,7 +92,7 @@ namespace EvlaZo.View.SettingView.Model
         /// <summary>
         /// 软解渲染模式 选中项
         /// </summary>
-        public int SelectedRenderMode = SettingConstant.MOBILE_RENDER_MODE;
+        public int SelectedRenderMode { get; set; } = SettingConstant.MOBILE_RENDER_MODE;
 
         /// <summary>
         /// 亮度 选中项
