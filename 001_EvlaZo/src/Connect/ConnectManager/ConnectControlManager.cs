@@ -200,7 +200,7 @@ namespace EvlaZo.Connect.ConnectManager
         public int SwitchNativeMotionQualityMode()
         {
             var s = Settings;
-            return s == null ? (int)ErrorCodes.DESTROY_ERROR : ConnectAPI.ctr_set_fps(s.SelectFps);
+            return s == null ? (int)ErrorCodes.DESTROY_ERROR : ConnectAPI.ctr_set_gop(s.SelectedMotionQualityMode);
         }
 
         public int ChangeScreenSettings(int decoder, int renderer, int fps, int showInfo)
