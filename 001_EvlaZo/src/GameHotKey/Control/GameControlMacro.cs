@@ -432,6 +432,8 @@ namespace EvlaZo.GameHotKey.Control
                         {
                             Log.UserErr(string.Empty, GetType().Name, "", string.Format("use hold press or key command number is {0}", this._pressDownFlag));
                         }
+                        // The smart keys stored above get their image seeks once the parse is done.
+                        startMacroSmartImageSeek();
                     }
                 }
             });
