@@ -625,6 +625,9 @@ namespace EvlaZo.GameHotKey.Control
                 {
                     cmd = cmd.Replace(MacroConstant.JS_CODE_REPALCE_COMMA_FLAG, MacroConstant.JS_CODE_REPALCE_COMMA_DEFUALT);
                 }
+                // The editor saves the script's breaks and tabs as the two-character escapes, which
+                // the engine refuses outside a string; they are turned back as the editor reloads them.
+                cmd = cmd.Replace("\\r", "\r").Replace("\\t", "\t").Replace("\\n", "\n");
                 Constants.addDataToTable(this.JSEngineDict, keyCode, new GameControlJSEngine(this, cmd, keyCode, keyPos));
             }
             else
