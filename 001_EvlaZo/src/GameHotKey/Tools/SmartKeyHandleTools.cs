@@ -10,7 +10,8 @@ namespace EvlaZo.GameHotKey.Tools
     /// <summary>
     /// What the smart keys and the macros look for on a frame of the phone's screen: an image
     /// (template match), a colour at a point, a colour with its neighbour points, a colour in an
-    /// area. Found places are given in frame pixels; Point.Empty means not found.
+    /// area. Found places are given in frame pixels; Point.Empty means not found. No OCR engine
+    /// is served here: StartTesseractOcr is a plain stand-in that reads no text.
     /// </summary>
     public class SmartKeyHandleTools
     {
