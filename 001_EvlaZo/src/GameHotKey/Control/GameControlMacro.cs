@@ -432,6 +432,8 @@ namespace EvlaZo.GameHotKey.Control
                         {
                             Log.UserErr(string.Empty, GetType().Name, "", string.Format("use hold press or key command number is {0}", this._pressDownFlag));
                         }
+                        // The smart keys stored above get their image seeks once the parse is done.
+                        startMacroSmartImageSeek();
                     }
                 }
             });
@@ -623,6 +625,9 @@ namespace EvlaZo.GameHotKey.Control
                 {
                     cmd = cmd.Replace(MacroConstant.JS_CODE_REPALCE_COMMA_FLAG, MacroConstant.JS_CODE_REPALCE_COMMA_DEFUALT);
                 }
+                // The editor saves the script's breaks and tabs as the two-character escapes, which
+                // the engine refuses outside a string; they are turned back as the editor reloads them.
+                cmd = cmd.Replace("\\r", "\r").Replace("\\t", "\t").Replace("\\n", "\n");
                 Constants.addDataToTable(this.JSEngineDict, keyCode, new GameControlJSEngine(this, cmd, keyCode, keyPos));
             }
             else
