@@ -87,6 +87,7 @@ namespace EvlaZo.GameHotKey.Control
         private readonly GameSlideAttackController _slideAttackController;
         private readonly GamePinckZoomController _pinchZoomController;
         private readonly GameFireController _fireController;
+        private readonly GameAimController _aimController;
 
         public GamePointReceiver GamePointReceiver { get; private set; }
         public GameAimReceiver GameAimReceiver { get; private set; }
@@ -160,6 +161,7 @@ namespace EvlaZo.GameHotKey.Control
             _slideAttackController = new GameSlideAttackController(this);
             _pinchZoomController = new GamePinckZoomController(this);
             _fireController = new GameFireController(this);
+            _aimController = new GameAimController(this);
         }
 
         #region the window and its parts
@@ -254,6 +256,8 @@ namespace EvlaZo.GameHotKey.Control
             _globalKeyPoints.Clear();
             _firePoint = _aimPoint = Point.Empty;
             _isOpenAim = false;
+            string aimKeyCode = null;
+            Point aimSaved = Point.Empty;
             GetBoundConversion = new GameBoundConversion(this, _gameHotkeyValue);
             foreach (GameHotkeyConstant.ToolboxType type in System.Enum.GetValues(typeof(GameHotkeyConstant.ToolboxType)))
             {
@@ -292,6 +296,8 @@ namespace EvlaZo.GameHotKey.Control
                     {
                         _aimPoint = new Point(x, y);
                         _isOpenAim = true;
+                        aimKeyCode = keyCode;
+                        aimSaved = new Point(StringHelper.ConvertToInt(fields[2]), StringHelper.ConvertToInt(fields[3]));
                     }
                 }
             }
@@ -327,6 +333,9 @@ namespace EvlaZo.GameHotKey.Control
             GameRouletteSelectionReceiver.Init(Unpack("ROULETTE_SELECTION"));
             _aimX = Math.Max(1, StringHelper.ConvertToInt(getValueFromObject(GameHotkeyConstant.ToolboxType.AIM_X.ToString(), 1)?.ToString()));
             _aimY = Math.Max(1, StringHelper.ConvertToInt(getValueFromObject(GameHotkeyConstant.ToolboxType.AIM_Y.ToString(), 1)?.ToString()));
+            // The aim key switches the mouse lock; the aim sender starts from the saved aim point.
+            _aimController.Init(aimKeyCode);
+            GameAimReceiver.StartReceiver(_isOpenAim ? GameAimTypes.AIM_INIT : GameAimTypes.AIM_CLEAR_ALL, aimSaved.X, aimSaved.Y, false);
             GetSetDirectionRockModeDataAssembly = new DirectionRockModeDataAssembly(this, _gameHotkeyValue);
             if (HotKeyInputCache.Count > 0)
             {
@@ -711,7 +720,7 @@ namespace EvlaZo.GameHotKey.Control
             {
                 return;
             }
-            if (GameRouletteSelectionReceiver.Press(keyCode) || GameDirectionController.Press(keyCode) || _slideController.Press(keyCode) || _slide3DController.Press(keyCode)
+            if (_aimController.Press(keyCode) || GameRouletteSelectionReceiver.Press(keyCode) || GameDirectionController.Press(keyCode) || _slideController.Press(keyCode) || _slide3DController.Press(keyCode)
                 || _slideAttackController.Press(keyCode) || _pinchZoomController.Press(keyCode) || _fireController.Press(keyCode)
                 || _continuousClick.PressContinuousClick(keyCode) || _customSlide.StartAndCheckCustomSlide(keyCode) || _controlMacro.sendMacroPressKey(keyCode)
                 || _mouseIncremental.PressToStartMouseIncrementalControl(keyCode) || _viewingAngle.PressKey(keyCode)
@@ -740,7 +749,7 @@ namespace EvlaZo.GameHotKey.Control
             {
                 return;
             }
-            if (GameRouletteSelectionReceiver.Release(keyCode) || GameDirectionController.Release(keyCode) || _slideController.Release(keyCode) || _slide3DController.Release(keyCode)
+            if (_aimController.Release(keyCode) || GameRouletteSelectionReceiver.Release(keyCode) || GameDirectionController.Release(keyCode) || _slideController.Release(keyCode) || _slide3DController.Release(keyCode)
                 || _slideAttackController.Release(keyCode) || _pinchZoomController.Release(keyCode) || _fireController.Release(keyCode)
                 || _continuousClick.ReleaseContinuousClick(keyCode) || _customSlide.StopAndCheckCustomSlide(keyCode) || _controlMacro.sendMacroReleaseKey(keyCode)
                 || _mouseIncremental.ReleaseToEndMouseIncrementalControl(keyCode) || _viewingAngle.ReleaseKey(keyCode)
