@@ -168,6 +168,9 @@ public partial class DevicesMainWindow : GlowWindow, IDevMainWndProvider, ITGWeb
     /// </summary>
     public void ShowDirectionSetTipWnd()
     {
+        // The tip's "no longer tip" box saves the package (fixed form) and the time under this flag.
+        string flag = getGameControlMode()?.getValueFromObject(GameHotkeyConstant.GAME_HOT_KEY_RANDOM_SET_TIP_FLAG, null)?.ToString();
+        if (flag != null && flag.Split(',')[0] == EvlaZo.Helper.GlobalConfigHelper.Instance.ToFixed20String(getGameControlMode().getPackName())) return;
         PopupDevWndManager?.ShowDirectionSetWnd(this);
     }
 

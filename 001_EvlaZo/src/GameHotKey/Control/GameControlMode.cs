@@ -341,6 +341,11 @@ namespace EvlaZo.GameHotKey.Control
             {
                 GetSetDirectionRockModeDataAssembly.StartDirectionRockModeDataAssembly(HotKeyInputCache);
             }
+            // The direction pad takes its radii and ranges from the mapping just loaded.
+            if (HotKeyInputCache.Values.Any(v => v.ContainsKey(GameHotkeyConstant.ToolboxType.DIRECTION.ToString())))
+            {
+                GameDirectionController.Refresh();
+            }
         }
 
         private object Raw(GameHotkeyConstant.ToolboxType type) => getValueFromObject(type.ToString(), null);
@@ -857,7 +862,7 @@ namespace EvlaZo.GameHotKey.Control
 
         public void doMacroDirectionSwitch(bool isOpen) => GameDirectionController.Pause(!isOpen, 1);
 
-        public void ReleaseSmartCastingToRePressDirecion() => GameDirectionController.Refresh();
+        public void ReleaseSmartCastingToRePressDirecion() => GameDirectionController.Move();
 
         /// <summary>
         /// The direction auto set: the game's preset and random threshold go in force here, before
