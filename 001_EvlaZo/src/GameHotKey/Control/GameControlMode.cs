@@ -333,6 +333,10 @@ namespace EvlaZo.GameHotKey.Control
             GameRouletteSelectionReceiver.Init(Unpack("ROULETTE_SELECTION"));
             _aimX = Math.Max(1, StringHelper.ConvertToInt(getValueFromObject(GameHotkeyConstant.ToolboxType.AIM_X.ToString(), 1)?.ToString()));
             _aimY = Math.Max(1, StringHelper.ConvertToInt(getValueFromObject(GameHotkeyConstant.ToolboxType.AIM_Y.ToString(), 1)?.ToString()));
+            // The aim's area, saved by the editor as "x,y,width,height" at the saved resolution.
+            string[] area = getValueFromObject(GameHotkeyConstant.AREARANGE, string.Empty).ToString().Split(',');
+            _aimAreaRange = area.Length < 4 ? Rectangle.Empty : new Rectangle(switchMobilePointX(StringHelper.ConvertToInt(area[0])), switchMobilePointY(StringHelper.ConvertToInt(area[1])),
+                switchMobilePointX(StringHelper.ConvertToInt(area[2])), switchMobilePointY(StringHelper.ConvertToInt(area[3])));
             // The aim key switches the mouse lock; the aim sender starts from the saved aim point.
             _aimController.Init(aimKeyCode);
             GameAimReceiver.StartReceiver(_isOpenAim ? GameAimTypes.AIM_INIT : GameAimTypes.AIM_CLEAR_ALL, aimSaved.X, aimSaved.Y, false);
