@@ -328,8 +328,9 @@ namespace EvlaZo.GameHotKey.Control
             _viewingAngle.Init(Raw(GameHotkeyConstant.ToolboxType.VIEWING_ANGLE));
             _mouseIncremental.Init(Raw(GameHotkeyConstant.ToolboxType.MOUSE_INCREMENTAL));
             _fireController.Init(_firePoint);
-            _slideAttackController.Init(Unpack(GameHotkeyConstant.SLIDE_ATTACK));
-            _pinchZoomController.Init(Unpack(GameHotkeyConstant.GAME_HOTKEY_PINCH_ZOOM));
+            // A mapping without the block hands on an empty text (no keys), as JSON can't be read from null.
+            _slideAttackController.Init(Unpack(GameHotkeyConstant.SLIDE_ATTACK) ?? string.Empty);
+            _pinchZoomController.Init(Unpack(GameHotkeyConstant.GAME_HOTKEY_PINCH_ZOOM) ?? string.Empty);
             GameRouletteSelectionReceiver.Init(Unpack("ROULETTE_SELECTION"));
             _aimX = Math.Max(1, StringHelper.ConvertToInt(getValueFromObject(GameHotkeyConstant.ToolboxType.AIM_X.ToString(), 1)?.ToString()));
             _aimY = Math.Max(1, StringHelper.ConvertToInt(getValueFromObject(GameHotkeyConstant.ToolboxType.AIM_Y.ToString(), 1)?.ToString()));
