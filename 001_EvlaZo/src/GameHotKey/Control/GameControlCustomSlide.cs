@@ -369,8 +369,7 @@ namespace EvlaZo.GameHotKey.Control
                 //清空原来数据
                 CustomSlideClearThreadEle();
 				//获取源数据
-				if (obj == null && obj.ToString()
-					!=string.Empty && obj.ToString().Trim()!="")
+				if (obj == null || obj.ToString().Trim() == "")
 				{
 					Log.SystemErr("", GetType().Name, "",
 								 "Custom Slide Assembly KeyCode And List Fail.." +
