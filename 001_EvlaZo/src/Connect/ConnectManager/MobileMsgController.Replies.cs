@@ -103,12 +103,15 @@ namespace EvlaZo.Connect.ConnectManager
         }
         #endregion
 
-        #region msg #2357 上传文件进度
+        #region msg #2357 上传文件回调
         private void TmDevFileUpLoad(uint wparam, ulong lparam)
         {
             try
             {
                 LogInfo(string.Format("MA file upload {0}: {1}", wparam, lparam));
+                // As the cancel reply: wparam the upload id, lparam the phone's code (0 success);
+                // the transfer waiting for this file goes on.
+                Main.FileTransfer.WindowFileTransferHelper.LockNotify((int)lparam == 0, ((int)lparam).ToString(), "", false);
             }
             catch (Exception e) { LogErr("MA file upload", e); }
         }
@@ -178,6 +181,7 @@ namespace EvlaZo.Connect.ConnectManager
             try
             {
                 LogInfo(string.Format("Apk install apk result is {0}", (int)wparam));
+                Main.FileTransfer.WindowFileTransferHelper.LockNotify((int)wparam == 0, ((int)wparam).ToString(), "", true);
             }
             catch (Exception e) { LogErr("Apk install apk", e); }
         }
