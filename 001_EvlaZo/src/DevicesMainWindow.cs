@@ -251,12 +251,7 @@ namespace EvlaZo
 				int enableInterval = 1;
 				Helper.DWMHelper.DwmSetWindowAttribute(MainHandle, (int)EvlaZo.Helper.DWMWINDOWATTRIBUTE.DWMWA_ALLOW_NCPAINT, ref enableInterval, sizeof(int));
 				SetDragMoveMaxWnd(true);
-				// The hotkey window is shown once so it gets a native handle, which can then be
-				// owned by this window, and is hidden afterwards.
 				new FullScreenDialog(this).Hide();
-				getGameHotKeyShowWnd().Show();
-				Common.Win32Api.ChangeOwner(getGameHotKeyShowWnd().Handle, MainHandle);
-				getGameHotKeyShowWnd().Visibility = Visibility.Hidden;
 			}
 		}
 
@@ -545,6 +540,11 @@ namespace EvlaZo
 		{
 			DelInvalidBrowserCache(EvlaZo.Common.Constants.TG_APPCENTER_CACHE_PATH);
 			InitializeEvlaZo();
+			// The hotkey window, made by InitializeEvlaZo, is shown once so it gets a native handle,
+			// which can then be owned by this window, and is hidden afterwards.
+			getGameHotKeyShowWnd().Show();
+			Common.Win32Api.ChangeOwner(getGameHotKeyShowWnd().Handle, MainHandle);
+			getGameHotKeyShowWnd().Visibility = Visibility.Hidden;
 			//垃圾回收
 			Common.SysCleaner.StartGC("main win init");
 			this.Activate();
