@@ -575,7 +575,7 @@ namespace EvlaZo
         {
             if (!IsDeviceConnected()) return;
             PauseState = !PauseState;
-            ConnectControlManager?.PauseStream();
+            ConnectControlManager?.ConnectAPI.scr_suspend_screen_client(PauseState ? 1 : 0);
             Dispatcher.Invoke(() =>
             {
                 if (PauseState)
