@@ -186,8 +186,6 @@ namespace EvlaZo
 			MessageHandler = new EvlaZo.Connect.MessageHandler(this);
 			new EvlaZo.BaseWindow.DragMoveControl.DragMoveWindow(this, _TopBarPanel);
 			new EvlaZo.BaseWindow.DragMoveControl.DragMoveWindow(this, _rightBarPanel);
-			DevicesMainWindowVM = new EvlaZo.ViewModel.DevicesMainWindowViewModel(this);
-			DataContext = DevicesMainWindowVM;
 			ConnectMain = connectMain;
 			// The HwndSource is stored once the native window exists, because it is not available
 			// during construction.
@@ -209,6 +207,10 @@ namespace EvlaZo
 			// Init reads ConnectMain.SettingsManager, so connectMain has to be assigned before
 			// this call.
 			Init(devViewModel);
+			// The right bar reads this device's settings (MobileSettingValue, kept once made), so the view
+			// model is made after Init has set DevViewModel.
+			DevicesMainWindowVM = new EvlaZo.ViewModel.DevicesMainWindowViewModel(this);
+			DataContext = DevicesMainWindowVM;
 			EvlaZo.AppCenter.TGWebUserHandler.Instance.setVipForShowMouse(this);
 		}
 
