@@ -186,8 +186,6 @@ namespace EvlaZo
 			MessageHandler = new EvlaZo.Connect.MessageHandler(this);
 			new EvlaZo.BaseWindow.DragMoveControl.DragMoveWindow(this, _TopBarPanel);
 			new EvlaZo.BaseWindow.DragMoveControl.DragMoveWindow(this, _rightBarPanel);
-			DevicesMainWindowVM = new EvlaZo.ViewModel.DevicesMainWindowViewModel(this);
-			DataContext = DevicesMainWindowVM;
 			ConnectMain = connectMain;
 			// The HwndSource is stored once the native window exists, because it is not available
 			// during construction.
@@ -209,6 +207,10 @@ namespace EvlaZo
 			// Init reads ConnectMain.SettingsManager, so connectMain has to be assigned before
 			// this call.
 			Init(devViewModel);
+			// The right bar reads this device's settings (MobileSettingValue, kept once made), so the view
+			// model is made after Init has set DevViewModel.
+			DevicesMainWindowVM = new EvlaZo.ViewModel.DevicesMainWindowViewModel(this);
+			DataContext = DevicesMainWindowVM;
 			EvlaZo.AppCenter.TGWebUserHandler.Instance.setVipForShowMouse(this);
 		}
 
@@ -251,12 +253,7 @@ namespace EvlaZo
 				int enableInterval = 1;
 				Helper.DWMHelper.DwmSetWindowAttribute(MainHandle, (int)EvlaZo.Helper.DWMWINDOWATTRIBUTE.DWMWA_ALLOW_NCPAINT, ref enableInterval, sizeof(int));
 				SetDragMoveMaxWnd(true);
-				// The hotkey window is shown once so it gets a native handle, which can then be
-				// owned by this window, and is hidden afterwards.
 				new FullScreenDialog(this).Hide();
-				getGameHotKeyShowWnd().Show();
-				Common.Win32Api.ChangeOwner(getGameHotKeyShowWnd().Handle, MainHandle);
-				getGameHotKeyShowWnd().Visibility = Visibility.Hidden;
 			}
 		}
 
@@ -545,6 +542,11 @@ namespace EvlaZo
 		{
 			DelInvalidBrowserCache(EvlaZo.Common.Constants.TG_APPCENTER_CACHE_PATH);
 			InitializeEvlaZo();
+			// The hotkey window, made by InitializeEvlaZo, is shown once so it gets a native handle,
+			// which can then be owned by this window, and is hidden afterwards.
+			getGameHotKeyShowWnd().Show();
+			Common.Win32Api.ChangeOwner(getGameHotKeyShowWnd().Handle, MainHandle);
+			getGameHotKeyShowWnd().Visibility = Visibility.Hidden;
 			//垃圾回收
 			Common.SysCleaner.StartGC("main win init");
 			this.Activate();
