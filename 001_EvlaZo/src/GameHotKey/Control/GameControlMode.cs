@@ -279,7 +279,7 @@ namespace EvlaZo.GameHotKey.Control
                     entry[GameHotkeyConstant.ORIENTATION_FIELD] = fields[1];
                     int x = switchMobilePointX(StringHelper.ConvertToInt(fields[2]));
                     int y = switchMobilePointY(StringHelper.ConvertToInt(fields[3]));
-                    _globalKeyPoints.GetOrAdd(keyCode, k => new ConcurrentBag<XYPoint>()).Add(new XYPoint(0, x, y, GameBoundConversion.DELAY_TIME));
+                    _globalKeyPoints.GetOrAdd(keyCode, k => new ConcurrentBag<XYPoint>()).Add(new XYPoint(2, x, y, GameBoundConversion.DELAY_TIME));
                     if (type == GameHotkeyConstant.ToolboxType.DIRECTION && fields.Length > 8)
                     {
                         DCNDataModel = ParseJson(string.Join(",", fields.Skip(8)), DCNDataModel);
@@ -482,23 +482,24 @@ namespace EvlaZo.GameHotKey.Control
         public int getStorageFilePanelW() => _storagePanelW > 0 ? _storagePanelW : MirrorWidth;
         public int getStorageFilePanelH() => _storagePanelH > 0 ? _storagePanelH : MirrorHeight;
 
-        /// <summary>A length measured on a source of srcSize, on a target of dstSize.</summary>
-        public int SwitchToMobileSize(int val, int srcSize, int dstSize)
+        /// <summary>A length measured on a source of srcSize, on a target of dstSize (the target comes
+        /// first, as the editor and the macros pass them).</summary>
+        public int SwitchToMobileSize(int val, int dstSize, int srcSize)
         {
             return srcSize <= 0 ? val : (int)Math.Round(val * (double)dstSize / srcSize);
         }
 
         /// <summary>A saved x (at the saved resolution) on the phone now.</summary>
-        public int switchMobilePointX(int x) => SwitchToMobileSize(x, getStorageFileResolutionW(), MobileWidth);
+        public int switchMobilePointX(int x) => SwitchToMobileSize(x, MobileWidth, getStorageFileResolutionW());
 
-        public int switchMobilePointY(int y) => SwitchToMobileSize(y, getStorageFileResolutionH(), MobileHeight);
+        public int switchMobilePointY(int y) => SwitchToMobileSize(y, MobileHeight, getStorageFileResolutionH());
 
         /// <summary>A radius measured on the saved key panel, in phone pixels.</summary>
         public int switchCircleToMobileCircle(int circle)
         {
             int panel = Math.Min(getStorageFilePanelW(), getStorageFilePanelH());
             int mobile = Math.Min(MobileWidth, MobileHeight);
-            return panel <= 0 || mobile <= 0 ? circle : SwitchToMobileSize(circle, panel, mobile);
+            return panel <= 0 || mobile <= 0 ? circle : SwitchToMobileSize(circle, mobile, panel);
         }
 
         /// <summary>
@@ -596,11 +597,11 @@ namespace EvlaZo.GameHotKey.Control
                 {
                     if (_lastSent.TryGetValue(kv.Key, out XYPoint sent) && ReferenceEquals(sent, p))
                     {
-                        if (p.EventType == 2)
+                        if (p.EventType == 1)
                         {
                             continue;
                         }
-                        p = new XYPoint(1, p.X, p.Y, p.Delay);
+                        p = new XYPoint(0, p.X, p.Y, p.Delay);
                     }
                     nums.Add(kv.Key);
                     points.Add(p);
@@ -629,10 +630,18 @@ namespace EvlaZo.GameHotKey.Control
                         _lastSent[nums[i]] = queued;
                     }
                 }
-                api.ctr_mulit_touch_event(reserved, nums,
-                    points.Select(p => Constants.doHandlerNegativeCoordinates(p.X, MobileWidth)).ToArray(),
-                    points.Select(p => Constants.doHandlerNegativeCoordinates(p.Y, MobileHeight)).ToArray(),
-                    points.Select(p => p.EventType).ToArray());
+                // (finger, x, y, state) per touch and the count of numbers: the layout of the phone's
+                // multi-touch array, which ConnectManagerWindow.KeyboardSync reads back too (the
+                // fixed ten-finger event struct can't take fewer fingers).
+                int[] touches = new int[nums.Length * 4];
+                for (int i = 0; i < nums.Length; i++)
+                {
+                    touches[i * 4] = nums[i];
+                    touches[i * 4 + 1] = Constants.doHandlerNegativeCoordinates(points[i].X, MobileWidth);
+                    touches[i * 4 + 2] = Constants.doHandlerNegativeCoordinates(points[i].Y, MobileHeight);
+                    touches[i * 4 + 3] = points[i].EventType;
+                }
+                api.ctr_mulit_touch_array(reserved, touches, touches.Length);
             }
             SyncTouches(nums, points);
         }
@@ -661,7 +670,7 @@ namespace EvlaZo.GameHotKey.Control
                 model.SendPosList[length++] = nums[i];
                 model.SendPosList[length++] = points[i].X;
                 model.SendPosList[length++] = points[i].Y;
-                model.SendPosList[length++] = points[i].EventType == 0 ? 2 : points[i].EventType == 1 ? 0 : 1;
+                model.SendPosList[length++] = points[i].EventType;
             }
             if (length > 0)
             {
@@ -676,7 +685,7 @@ namespace EvlaZo.GameHotKey.Control
             int num = getNewKeyNumber(VIRTUAL_CODE_MOUSE_LEFT);
             _sendPoints[num] = new ConcurrentBag<XYPoint> { new XYPoint(eventType, x, y, delay) };
             doSendCoordinates();
-            if (eventType == 2)
+            if (eventType == 1)
             {
                 removeKeyNumMapsByCode(VIRTUAL_CODE_MOUSE_LEFT);
             }
@@ -685,7 +694,7 @@ namespace EvlaZo.GameHotKey.Control
         public void sendMouseLeftClick(int x, int y, int eventType)
         {
             GamePointReceiver.StartReceiver(VIRTUAL_CODE_MOUSE_LEFT, x, y,
-                eventType == 0 ? PointStateTypes.Down : eventType == 2 ? PointStateTypes.Up : PointStateTypes.Move);
+                eventType == 2 ? PointStateTypes.Down : eventType == 1 ? PointStateTypes.Up : PointStateTypes.Move);
         }
 
         public void SetMousePointOnShowWnd(int x, int y)
@@ -699,9 +708,9 @@ namespace EvlaZo.GameHotKey.Control
         {
             foreach (var kv in _sendPoints.ToArray())
             {
-                if (kv.Value != null && kv.Value.TryPeek(out XYPoint p) && p.EventType != 2)
+                if (kv.Value != null && kv.Value.TryPeek(out XYPoint p) && p.EventType != 1)
                 {
-                    SendTouches(0, new[] { kv.Key }, new[] { new XYPoint(2, p.X, p.Y, 0) });
+                    SendTouches(0, new[] { kv.Key }, new[] { new XYPoint(1, p.X, p.Y, 0) });
                 }
             }
             _sendPoints.Clear();
@@ -749,7 +758,7 @@ namespace EvlaZo.GameHotKey.Control
             int num = getNewKeyNumber(keyCode);
             XYPoint p = points.First();
             int r = GetSetOffSetRandom;
-            _sendPoints[num] = new ConcurrentBag<XYPoint> { new XYPoint(0, p.X + CalRandom(r, -r), p.Y + CalRandom(r, -r), p.Delay) };
+            _sendPoints[num] = new ConcurrentBag<XYPoint> { new XYPoint(2, p.X + CalRandom(r, -r), p.Y + CalRandom(r, -r), p.Delay) };
             sendToMobile(getActionCodeForNoAction(), num, keyCode);
         }
 
@@ -817,7 +826,7 @@ namespace EvlaZo.GameHotKey.Control
             }
             if (_sendPoints.TryGetValue(num, out var bag) && bag.TryPeek(out XYPoint last))
             {
-                _sendPoints[num] = new ConcurrentBag<XYPoint> { new XYPoint(2, last.X, last.Y, 0) };
+                _sendPoints[num] = new ConcurrentBag<XYPoint> { new XYPoint(1, last.X, last.Y, 0) };
                 sendToMobile(getActionCodeForNoAction(), num, keyCode);
             }
             removeKeyNumMapsByCode(keyCode);
@@ -921,7 +930,7 @@ namespace EvlaZo.GameHotKey.Control
         public void pressAimPoint(bool isMove)
         {
             int num = getAimHand();
-            _sendPoints[num] = new ConcurrentBag<XYPoint> { new XYPoint(isMove ? 1 : 0, _aimPoint.X, _aimPoint.Y, 0) };
+            _sendPoints[num] = new ConcurrentBag<XYPoint> { new XYPoint(isMove ? 0 : 2, _aimPoint.X, _aimPoint.Y, 0) };
             _isOperAim = true;
             sendToMobile(getActionCodeForNoAction(), num, VIRTUAL_CODE_AIM);
         }
@@ -968,7 +977,7 @@ namespace EvlaZo.GameHotKey.Control
                 return;
             }
             int num = getAimHand();
-            _sendPoints[num] = new ConcurrentBag<XYPoint> { new XYPoint(1, point.X, point.Y, 0) };
+            _sendPoints[num] = new ConcurrentBag<XYPoint> { new XYPoint(0, point.X, point.Y, 0) };
             sendToMobile(getActionCodeForNoAction(), num, VIRTUAL_CODE_AIM);
         }
 
@@ -1012,7 +1021,7 @@ namespace EvlaZo.GameHotKey.Control
             var element = relativeTo as FrameworkElement;
             int w = element == null || element.ActualWidth <= 0 ? 1 : (int)element.ActualWidth;
             int h = element == null || element.ActualHeight <= 0 ? 1 : (int)element.ActualHeight;
-            SendWheelPoint(direction, new XYPoint(0, SwitchToMobileSize((int)pos.X, w, MobileWidth), SwitchToMobileSize((int)pos.Y, h, MobileHeight), 0));
+            SendWheelPoint(direction, new XYPoint(2, SwitchToMobileSize((int)pos.X, MobileWidth, w), SwitchToMobileSize((int)pos.Y, MobileHeight, h), 0));
         }
 
         /// <summary>

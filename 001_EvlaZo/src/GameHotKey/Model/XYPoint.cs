@@ -3,7 +3,7 @@ using System;
 namespace EvlaZo.GameHotKey.Model
 {
     /// <summary>
-    /// One touch step sent to the phone: the event (0 down, 1 move, 2 up), the point and the delay
+    /// One touch step sent to the phone: the event (2 down, 0 move, 1 up), the point and the delay
     /// in ms before the next step.
     /// </summary>
     [Serializable]

@@ -52,10 +52,10 @@ namespace EvlaZo.GameHotKey.Receiver
                 switch (state)
                 {
                     case PointStateTypes.Down:
-                        eventType = 0;
+                        eventType = 2;
                         break;
                     case PointStateTypes.Move:
-                        eventType = _downPoints.ContainsKey(keyCode) ? 1 : 0;
+                        eventType = _downPoints.ContainsKey(keyCode) ? 0 : 2;
                         break;
                     case PointStateTypes.Up:
                     case PointStateTypes.Release:
@@ -63,19 +63,19 @@ namespace EvlaZo.GameHotKey.Receiver
                         {
                             return;
                         }
-                        eventType = 2;
+                        eventType = 1;
                         break;
                     default:
                         return;
                 }
-                if (eventType != 2)
+                if (eventType != 1)
                 {
                     _downPoints[keyCode] = new Point(x, y);
                 }
                 var bag = new ConcurrentBag<XYPoint> { new XYPoint(eventType, x, y, 0) };
                 ControlMode.getSendPoints()[ControlMode.getNewKeyNumber(keyCode)] = bag;
                 ControlMode.doSendCoordinates();
-                if (eventType == 2)
+                if (eventType == 1)
                 {
                     ControlMode.removeKeyNumMapsByCode(keyCode);
                 }
