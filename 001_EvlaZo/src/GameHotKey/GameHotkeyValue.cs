@@ -47,9 +47,20 @@ namespace EvlaZo.GameHotKey
         }
 
         /// <summary>
-        /// The user keys folder of the connected device, or the shared one.
+        /// The user keys folder of the connected device, or the shared one; the downloaded file in
+        /// use stays in the downloaded keys folder it was picked from (as ReadHotKeyFileInfo finds it).
         /// </summary>
         private string GetKeysFolder()
+        {
+            if (mainForm != null && mainForm.MobileSettingValue.isOnKeyDownloadMode() && name.Equals(mainForm.MobileSettingValue.getUseDownloadKeyFile())
+                && !GameHotkeyConstant.USE_DOWNLOAD_KEY_FOLDER_USER.Equals(mainForm.MobileSettingValue.getUseDownloadKeyFolder()))
+            {
+                return GameHotkeyConstant.GAME_DOWNLOAD_HOTKEY_SAVED_FOLDER;
+            }
+            return GetUserKeysFolder();
+        }
+
+        private string GetUserKeysFolder()
         {
             string serial = string.Empty;
             if (mainForm != null && mainForm.IsDeviceConnected())
@@ -177,7 +188,7 @@ namespace EvlaZo.GameHotKey
             {
                 fileName += GameHotkeyConstant.HOTKEY_FILE_SUFFIX;
             }
-            string dir = "download".Equals(folder) ? GameHotkeyConstant.GAME_DOWNLOAD_HOTKEY_SAVED_FOLDER : GetKeysFolder();
+            string dir = "download".Equals(folder) ? GameHotkeyConstant.GAME_DOWNLOAD_HOTKEY_SAVED_FOLDER : GetUserKeysFolder();
             string path = dir + Path.DirectorySeparatorChar + fileName;
             if (File.Exists(path))
             {
