@@ -38,6 +38,27 @@ namespace EvlaZo.Tests.GameHotKey
         }
 
         [Fact]
+        public void LocalFileSavedWithAnEmptyIdStillBecomesARow()
+        {
+            // A mapping saved before any list row was picked holds "ID="; the local list turns
+            // each file into a bean, the bean into JSON and the JSON into the row model.
+            string saved = "ID=\nSCRIPT_DESCRIPTION=Mine\nRESOLUTION=2400,1080\n";
+            var bean = new GamehotkeySetNormalBean("Mine", "", saved, "com.example.game");
+            using (var file = new PropertyOperByData(saved))
+            {
+                bean.id = file["ID"]?.ToString() ?? "0";
+            }
+            JObject row = JObject.FromObject(bean);
+            row["folder"] = "user";
+
+            GameHotKeyRowModel model = JsonConvert.DeserializeObject<GameHotKeyRowModel>(JObject.FromObject(row).ToString());
+
+            Assert.Equal(0, model.id);
+            Assert.Equal("com.example.game", model.fileName);
+            Assert.Equal("user", model.folder);
+        }
+
+        [Fact]
         public void ScriptLinesFollowThePropertyFileRules()
         {
             // Comments and blank lines are skipped, the value is everything after the first '=',

@@ -9,6 +9,10 @@ namespace EvlaZo.GameHotKey.Model
     /// </summary>
     public class GameHotKeyRowModel
     {
+        /// <summary>
+        /// A file saved before any mapping was picked holds an empty ID ("ID="); it reads as 0.
+        /// </summary>
+        [JsonProperty(NullValueHandling = NullValueHandling.Ignore)]
         public int id { get; set; }
 
         public string scriptDescription { get; set; }
