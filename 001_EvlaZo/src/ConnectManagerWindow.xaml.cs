@@ -2757,6 +2757,8 @@ namespace EvlaZo
         // close window
         public new void Close()
         {
+            // Every caller means to exit (the clear-cache restart too), so WndProc lets the close through.
+            IsCloseApp = true;
             Task.Factory.StartNew(async () =>
             {
                 #region Forcibly remove the confirmation window to avoid occupying the shutdown process
