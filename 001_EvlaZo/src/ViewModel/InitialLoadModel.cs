@@ -20,8 +20,10 @@ namespace EvlaZo.ViewModel
             try
             {
                 string tmpResourcePath = Constants.TG_TEMP_PATH + Path.DirectorySeparatorChar + "resource";
-                string app_stting_file = tmpResourcePath + Path.DirectorySeparatorChar + Constants.SETTING_FILE;
-                string inst_setting_file = Constants.APP_RUN_PATH() + "resource" + Path.DirectorySeparatorChar + Constants.SETTING_FILE;
+                // SETTING_FILE is the whole temporary path, which GlobalSettingValue reads; the
+                // installed file sits at the same place under the program's own resource folder.
+                string app_stting_file = Constants.SETTING_FILE;
+                string inst_setting_file = Constants.APP_RUN_PATH() + "resource" + Constants.SETTING_FILE.Substring(Constants.TG_TEMP_RESOURCE_PATH.Length);
                 // An existing temporary copy is never overwritten wholesale, so user changes kept
                 // there survive reinstalls.
                 if (!File.Exists(app_stting_file))
