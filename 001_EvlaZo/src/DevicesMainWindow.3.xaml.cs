@@ -650,7 +650,7 @@ namespace EvlaZo
                     // errors are swallowed, so a failed save leaves the record file as it was.
                     HdmiDevice hdmi = new HdmiDevice(deviceInfo.ToString());
 
-                    using (PropertyOper oper = new PropertyOper(Constants.TG_TEMP_PATH + System.IO.Path.DirectorySeparatorChar + "resource" + System.IO.Path.DirectorySeparatorChar + Constants.PROPERTIES_FILE_HDMI_RECORD))
+                    using (PropertyOper oper = new PropertyOper(Constants.PROPERTIES_FILE_HDMI_RECORD))
                     {
                         string tempString = oper.getProperty("MOBILE_INFO", "[]");
 
@@ -689,7 +689,7 @@ namespace EvlaZo
         {
             try
             {
-                using (PropertyOper oper = new PropertyOper(Constants.TG_TEMP_PATH + System.IO.Path.DirectorySeparatorChar + "resource" + System.IO.Path.DirectorySeparatorChar + Constants.SETTING_FILE))
+                using (PropertyOper oper = new PropertyOper(Constants.SETTING_FILE))
                 {
                     // Recording is on unless the setting holds something other than the exact text
                     // "true"; a missing key defaults to recording.
@@ -702,7 +702,7 @@ namespace EvlaZo
                             case DevicesConnectTypesEnum.WIFI:
                             case DevicesConnectTypesEnum.WIFI_CAST:
                             case DevicesConnectTypesEnum.WIFI_TCPIP:
-                                using (PropertyOper oper1 = new PropertyOper(Constants.TG_TEMP_PATH + System.IO.Path.DirectorySeparatorChar + "resource" + System.IO.Path.DirectorySeparatorChar + Constants.PROPERTIES_FILE_IP_RECORD))
+                                using (PropertyOper oper1 = new PropertyOper(Constants.PROPERTIES_FILE_IP_RECORD))
                                 {
 
                                     string tempString = oper1.getProperty("IPJSON", "[]");

@@ -89,7 +89,7 @@ public class ConnectHelp{
                 {
                     RefreshHDMIBroadcastData();
 
-                    using (PropertyOper properOper = new PropertyOper(Constants.TG_TEMP_PATH + Path.DirectorySeparatorChar + "resource" + Path.DirectorySeparatorChar + Constants.PROPERTIES_FILE_IP_RECORD))
+                    using (PropertyOper properOper = new PropertyOper(Constants.PROPERTIES_FILE_IP_RECORD))
                     {
                         string ipLastJson = properOper.getProperty("IPJSON", "[]");
                         JArray data = JArray.Parse(ipLastJson);
@@ -108,7 +108,7 @@ public class ConnectHelp{
                         }
                     }
 
-                    using (PropertyOper properOper = new PropertyOper(Constants.TG_TEMP_PATH + Path.DirectorySeparatorChar + "resource" + Path.DirectorySeparatorChar + Constants.SETTING_FILE))
+                    using (PropertyOper properOper = new PropertyOper(Constants.SETTING_FILE))
                     {
                         // The stored value is pasted into the script unquoted, so it must be a
                         // JavaScript literal such as true or false; "true" is used when the key is
@@ -136,7 +136,7 @@ public class ConnectHelp{
                         wb.ExecuteScriptAsync("changePcName", device);
                     }
 
-                    using (PropertyOper properOper = new PropertyOper(Constants.TG_TEMP_PATH + Path.DirectorySeparatorChar + "resource" + Path.DirectorySeparatorChar + Constants.PROPERTIES_FILE_IP_RECORD))
+                    using (PropertyOper properOper = new PropertyOper(Constants.PROPERTIES_FILE_IP_RECORD))
                     {
                         string macInfo = properOper.getProperty("MOBILE_INFO", "[]");
                         JArray data = JArray.Parse(macInfo);
@@ -150,7 +150,7 @@ public class ConnectHelp{
                         }
                     }
 
-                    using (PropertyOper properOper = new PropertyOper(Constants.TG_TEMP_PATH + Path.DirectorySeparatorChar + "resource" + Path.DirectorySeparatorChar + Constants.SETTING_FILE))
+                    using (PropertyOper properOper = new PropertyOper(Constants.SETTING_FILE))
                     {
                         wb.ExecuteScriptAsync("setCheckBox(" + properOper.getProperty("SAVE_TCP_CONNECTION_RECORD", "true") + ")");
                     }
@@ -164,7 +164,7 @@ public class ConnectHelp{
             {
                 try
                 {
-                    using (PropertyOper properOper = new PropertyOper(Constants.TG_TEMP_PATH + Path.DirectorySeparatorChar + "resource" + Path.DirectorySeparatorChar + Constants.PROPERTIES_FILE_HDMI_RECORD))
+                    using (PropertyOper properOper = new PropertyOper(Constants.PROPERTIES_FILE_HDMI_RECORD))
                     {
                         string macInfo = properOper.getProperty("MOBILE_INFO", "[]");
                         JArray data = JArray.Parse(macInfo);
@@ -180,7 +180,7 @@ public class ConnectHelp{
 
                     RefreshHDMIBroadcastData();
 
-                    using (PropertyOper properOper = new PropertyOper(Constants.TG_TEMP_PATH + Path.DirectorySeparatorChar + "resource" + Path.DirectorySeparatorChar + Constants.SETTING_FILE))
+                    using (PropertyOper properOper = new PropertyOper(Constants.SETTING_FILE))
                     {
                         wb.ExecuteScriptAsync("setCheckBox(" + properOper.getProperty("SAVE_HDMI_CONNECTION_RECORD", "true") + ")");
                     }
@@ -242,7 +242,7 @@ public class ConnectHelp{
             {
                 // Clearing wipes both the IP history and the device list in the IP record file;
                 // the HDMI record file is cleared separately below.
-                using (PropertyOper properOper = new PropertyOper(Constants.TG_TEMP_PATH + Path.DirectorySeparatorChar + "resource" + Path.DirectorySeparatorChar + Constants.PROPERTIES_FILE_IP_RECORD))
+                using (PropertyOper properOper = new PropertyOper(Constants.PROPERTIES_FILE_IP_RECORD))
                 {
                     properOper.Update("IPJSON", "[]");
                     properOper.Update("MOBILE_INFO", "[]");
@@ -269,7 +269,7 @@ public class ConnectHelp{
             }
             else if (e.Address.EndsWith("1001-hdmi.html#clear"))
             {
-                using (PropertyOper properOper = new PropertyOper(Constants.TG_TEMP_PATH + Path.DirectorySeparatorChar + "resource" + Path.DirectorySeparatorChar + Constants.PROPERTIES_FILE_HDMI_RECORD))
+                using (PropertyOper properOper = new PropertyOper(Constants.PROPERTIES_FILE_HDMI_RECORD))
                 {
                     properOper.Update("MOBILE_INFO", "[]");
                     properOper.Save();
