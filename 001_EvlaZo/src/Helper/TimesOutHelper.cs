@@ -11,6 +11,7 @@ namespace EvlaZo.Helper
     {
         private readonly object _lock = new object();
         private bool _stopped;
+        private bool _waiting;
         private ConnectLockRetTypeEnum _result = ConnectLockRetTypeEnum.RET_TIME_OUT;
 
         /// <summary>
@@ -23,7 +24,9 @@ namespace EvlaZo.Helper
             {
                 if (!_stopped)
                 {
+                    _waiting = true;
                     Monitor.Wait(_lock, timeout * 1000);
+                    _waiting = false;
                 }
                 ConnectLockRetTypeEnum result = _stopped ? _result : ConnectLockRetTypeEnum.RET_TIME_OUT;
                 _stopped = false;
@@ -35,6 +38,13 @@ namespace EvlaZo.Helper
         {
             lock (_lock)
             {
+                // An abort ends a wait under way; with none, it drops what was kept for the next
+                // one, as the install check aborts before it asks.
+                if (result == ConnectLockRetTypeEnum.RET_ABORT && !_waiting)
+                {
+                    _stopped = false;
+                    return;
+                }
                 _stopped = true;
                 _result = result;
                 Monitor.PulseAll(_lock);

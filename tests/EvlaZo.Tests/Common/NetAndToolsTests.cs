@@ -87,6 +87,11 @@ namespace EvlaZo.Tests.Common
             Assert.Equal(ConnectLockRetTypeEnum.RET_TIME_OUT, helper.Start(0));
             Task.Delay(100).ContinueWith(t => helper.Stop(ConnectLockRetTypeEnum.RET_ABORT));
             Assert.Equal(ConnectLockRetTypeEnum.RET_ABORT, helper.Start(5));
+            // The app install check aborts any earlier wait before it asks; its own wait then
+            // ends on the phone's answer.
+            helper.Stop(ConnectLockRetTypeEnum.RET_ABORT);
+            Task.Delay(100).ContinueWith(t => helper.Stop(ConnectLockRetTypeEnum.RET_SUCCESS));
+            Assert.Equal(ConnectLockRetTypeEnum.RET_SUCCESS, helper.Start(5));
         }
     }
 }
