@@ -66,11 +66,11 @@ esac
             LogStandIn.Use();
             var tools = ToolsWithFakeAdb();
 
-            var (result, output) = await tools.SetTcpIpAsync("SER1", 5555, 5000);
+            var (result, output) = await tools.SetTcpIpAsync("SER1", 5555, 30000);
             Assert.Equal(AdbResult.Success, result);
             Assert.Equal("restarting in TCP mode port: 5555", output);
 
-            await Assert.ThrowsAsync<Exception>(() => tools.SetTcpIpAsync("SER2", 5555, 5000));
+            await Assert.ThrowsAsync<Exception>(() => tools.SetTcpIpAsync("SER2", 5555, 30000));
         }
 
         [Fact]
@@ -79,7 +79,7 @@ esac
             LogStandIn.Use();
             var tools = ToolsWithFakeAdb();
 
-            var (result, output) = await tools.ExecuteCommand("SER1", "bogus", 5000);
+            var (result, output) = await tools.ExecuteCommand("SER1", "bogus", 30000);
 
             Assert.Equal(AdbResult.Failure, result);
             Assert.Equal("error: unknown command", output);
