@@ -902,10 +902,11 @@ namespace EvlaZo
                     }
                     if (this.getMainForm().getGameControlMode() != null)
                     {
-                        string floder = GameHotKey.Smartkeys.SmartMatchConstant.SMART_MATCH_FIND_IMAGE_SOURCE + CurrentAppObject.getPackName();
+                        string floder = GameHotKey.Smartkeys.SmartMatchConstant.SMART_MATCH_FIND_IMAGE_SOURCE + this.getMainForm().getGameControlMode().GetPackageNameAndMobileResolution();
                         if (!System.IO.Directory.Exists(floder)) { System.IO.Directory.CreateDirectory(floder); }
                         // The preset's images are copied from resource\key\material\<TAG> into the
-                        // current package's image folder before the preset is loaded.
+                        // current package-and-resolution image folder, where the macros' image seeks
+                        // read them, before the preset is loaded.
                         string path = System.IO.Directory.GetCurrentDirectory() + "\\resource\\key\\material\\" + tp.FileName;
                         if (Directory.Exists(path))
                         {
