@@ -388,8 +388,10 @@ namespace EvlaZo.GameHotKey.Control
 
                     // Entries are separated by ';' and fields by ','. Field 0 is the key, fields 2
                     // and 3 are the key position and field 8 is the command. Entries with fewer
-                    // than 9 fields are skipped without a log. Because of these splits, script
-                    // text reaches ParseCmd with ';' and ',' replaced by tokens.
+                    // than 9 fields are skipped without a log. Because of these splits, the editor
+                    // saves a command's ';' and ',' as tokens, which are turned back once it is cut
+                    // out: line macros and smart keys take arguments after a comma ("Loop,3",
+                    // "SmartKey,img,key") and tips may hold either.
                     string[] arr = this.MarcoStr.Split(';');
                     if (arr.Length > 0)
                     {
@@ -405,7 +407,8 @@ namespace EvlaZo.GameHotKey.Control
                                     string keyCode = temps[0] + GameHotkeyConstant.SEPARATOR;
                                     int x = StringHelper.ParseInt(temps[2], 0);
                                     int y = StringHelper.ParseInt(temps[3], 0);
-                                    string cmd = temps[8];
+                                    string cmd = temps[8].Replace(MacroConstant.JS_CODE_REPALCE_SEMICOLON_FLAG, MacroConstant.JS_CODE_REPALCE_SEMICOLON_DEFUALT)
+                                        .Replace(MacroConstant.JS_CODE_REPALCE_COMMA_FLAG, MacroConstant.JS_CODE_REPALCE_COMMA_DEFUALT);
                                     if (!StringHelper.IsNullOrEmpty(cmd))
                                     {
                                         ParseCmd(cmd, keyCode, new Point(x, y));
