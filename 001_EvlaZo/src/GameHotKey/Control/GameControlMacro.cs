@@ -617,9 +617,8 @@ namespace EvlaZo.GameHotKey.Control
                 StringHelper.Contains(cmd, MacroConstant.JS_CODE_FLAG_1, StringComparison.OrdinalIgnoreCase) ||
                 StringHelper.Contains(cmd, MacroConstant.JS_CODE_FLAG_2, StringComparison.OrdinalIgnoreCase))
             {
-                // Script text arrives with ';' and ',' replaced by tokens because Init splits
-                // MarcoStr on them. Both tokens are turned back here before the engine sees the
-                // code.
+                // Init has already turned the ';' and ',' tokens back; turning them back again
+                // here changes nothing.
                 if (cmd.Contains(MacroConstant.JS_CODE_REPALCE_SEMICOLON_FLAG))
                 {
                     cmd = cmd.Replace(MacroConstant.JS_CODE_REPALCE_SEMICOLON_FLAG, MacroConstant.JS_CODE_REPALCE_SEMICOLON_DEFUALT);

@@ -435,11 +435,21 @@ namespace EvlaZo.GameHotKey.Control
             return GameHotkeyConstant.GAME_SMART_HOTKEY_SAVED_FOLDER + Path.DirectorySeparatorChar + GetPackageNameAndMobileResolution() + Path.DirectorySeparatorChar + fileName;
         }
 
-        /// <summary>The statistics message of the mapping in force: its package and version.</summary>
+        /// <summary>
+        /// The request for the mapping in force: its package in the hashed form the server answers
+        /// with, its version and the phone; null while no app is mapped. The new-version check
+        /// sends the same message.
+        /// </summary>
         public void reloadRequestHotkeyMsg()
         {
-            _requestHotkeyMsg = new RequestHotkeyMsg(_packName ?? string.Empty, _gameHotkeyValue?.getHotkeyVersion() ?? GameHotkeyValue.INVALID_VERSION);
-            _requestHotkeyMsg.resolution = MobileWidth + "x" + MobileHeight;
+            var dev = _mainFrame?.DevViewModel?.DevModel;
+            _requestHotkeyMsg = StringHelper.IsNullOrEmpty(_packName) ? null
+                : new RequestHotkeyMsg(_mainFrame.getAppPackNameHash(), _gameHotkeyValue?.getHotkeyVersion() ?? GameHotkeyValue.INVALID_VERSION)
+                {
+                    resolution = MobileWidth + "x" + MobileHeight, pid = dev?.DevPid, vid = dev?.DevVid, sdkVersion = dev?.DevSDKVersion,
+                    kernelVersion = dev?.DevKernelVersion, brand = dev?.DevBrand, model = dev?.DevModel, manufacturer = dev?.DevManufacturer
+                };
+            _requestNewVersionHotKey.CurrentRequestHotkeyMsg = _requestHotkeyMsg;
         }
 
         public RequestHotkeyMsg getCurrentRequestHotkeyMsg()
@@ -460,7 +470,7 @@ namespace EvlaZo.GameHotKey.Control
 
         public void startDownSmartKey(bool forceRefresh)
         {
-            new SmartKeyAndMaterialDownload(this, forceRefresh);
+            new SmartKeyAndMaterialDownload(this, forceRefresh).doStart();
         }
 
         public void StartGameSmartKeyController()
