@@ -339,10 +339,12 @@ namespace EvlaZo
 
         #region IDevMainWndProvider
         /// <summary>
-        /// Mouse positions go to the phone only while this is on (see handleDeviceFloatingMouseEvent).
+        /// The phone's cursor (its float window) is turned on or off, and mouse positions go to the
+        /// phone only while it is on (see handleDeviceFloatingMouseEvent).
         /// </summary>
         public void AsynchronousControlMouseShowOnMobile(bool isShow)
         {
+            ConnectControlManager?.ChangeMobileMouseShow(isShow);
             ShowMouseOnMobileFlag = isShow;
             mousePointerIsSendPoint = isShow;
             Dispatcher.InvokeAsync(() => DevicesMainWindowVM?.ChangeMouseShowOnMobileBtnColor(isShow));

@@ -237,6 +237,8 @@ namespace EvlaZo.Connect.ConnectManager
 
         public int SetMobileHostName(string name) => ConnectAPI.ctr_get_host_name(name);
 
+        public int ChangeMobileMouseShow(bool isShow) => ConnectAPI.ctr_set_mouse_show(isShow);
+
         public int MobileMouseCalibration(int model) => ConnectAPI.ctr_set_mouse_calibration_model(model);
 
         public int SetMouseLocation(bool isOut, bool drag, int x, int y) => ConnectAPI.ctr_set_mouse_location(isOut, drag, x, y);
