@@ -254,7 +254,7 @@ public class ConnectHelp{
                 toEvent.IndexOf("1001-cast-screen-wifi-ip.html#checkbox") > 0
                 || toEvent.IndexOf("1001-wifi-ip.html#checkbox") > 0
                 || toEvent.IndexOf("1001-wifi.html#checkbox") > 0
-                || toEvent.IndexOf("1001-cast-screen#checkbox") > 0
+                || toEvent.IndexOf("1001-cast-screen.html#checkbox") > 0
                 )
             {
                 wb.ExecuteScriptAsync("getCheckBox();");
