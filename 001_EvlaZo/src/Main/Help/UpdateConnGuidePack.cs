@@ -754,8 +754,8 @@ namespace EvlaZo.Main.Help
             subfolderName = subfolderName.Replace("\\", "/");
             // If the server package has the same name as the folder now in use, it goes to a ".1"
             // sibling folder. This keeps the pages being shown from being deleted and overwritten
-            // while they are open.
-            if (subfolderName.Equals(connHelpSubfolder))
+            // while they are open. connHelpSubfolder holds backslashes (loadMapping above).
+            if (subfolderName.Replace("/", "\\").Equals(connHelpSubfolder))
             {
                 subpackUnzipDir = rootPath + url + ".1" + Path.DirectorySeparatorChar;
                 subfolderName = rootPath + url + ".1" + Path.DirectorySeparatorChar + url + Path.DirectorySeparatorChar;
