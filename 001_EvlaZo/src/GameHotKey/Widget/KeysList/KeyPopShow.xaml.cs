@@ -8,7 +8,7 @@ namespace EvlaZo.GameHotKey.Widget.KeysList
     /// <summary>
     /// The key editor's message box: a title, a text and the buttons the caller picks (ok and
     /// cancel, only ok, or only the close mark). Callers hook their own handlers to okBtn; every
-    /// button also closes the box.
+    /// button also hides the box, which the editor's warnTip shows again.
     /// </summary>
     public partial class KeyPopShow : SimpleBaseWindow
     {
@@ -77,7 +77,7 @@ namespace EvlaZo.GameHotKey.Widget.KeysList
 
         private void CloseBtn_Click(object sender, RoutedEventArgs e)
         {
-            Close();
+            Hide();
         }
 
         private void Grid_MouseLeftButtonDown(object sender, MouseButtonEventArgs e)
