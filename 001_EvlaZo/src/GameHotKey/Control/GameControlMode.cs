@@ -630,6 +630,10 @@ namespace EvlaZo.GameHotKey.Control
             {
                 return;
             }
+            // (finger, x, y, state) per touch and the count of numbers: the layout of the phone's
+            // multi-touch array, which ConnectManagerWindow.KeyboardSync reads back too (the fixed
+            // ten-finger event struct can't take fewer fingers).
+            int[] touches = new int[nums.Length * 4];
             lock (_sendLock)
             {
                 for (int i = 0; i < nums.Length; i++)
@@ -639,13 +643,6 @@ namespace EvlaZo.GameHotKey.Control
                     {
                         _lastSent[nums[i]] = queued;
                     }
-                }
-                // (finger, x, y, state) per touch and the count of numbers: the layout of the phone's
-                // multi-touch array, which ConnectManagerWindow.KeyboardSync reads back too (the
-                // fixed ten-finger event struct can't take fewer fingers).
-                int[] touches = new int[nums.Length * 4];
-                for (int i = 0; i < nums.Length; i++)
-                {
                     touches[i * 4] = nums[i];
                     touches[i * 4 + 1] = Constants.doHandlerNegativeCoordinates(points[i].X, MobileWidth);
                     touches[i * 4 + 2] = Constants.doHandlerNegativeCoordinates(points[i].Y, MobileHeight);
@@ -653,7 +650,7 @@ namespace EvlaZo.GameHotKey.Control
                 }
                 api.ctr_mulit_touch_array(reserved, touches, touches.Length);
             }
-            SyncTouches(nums, points);
+            SyncTouches(touches);
         }
 
         /// <summary>
@@ -662,7 +659,7 @@ namespace EvlaZo.GameHotKey.Control
         /// the states that side reads: 2 down, 0 move, 1 up. Touches another device sent here
         /// (keys "id$Multiple") are not sent back.
         /// </summary>
-        private void SyncTouches(int[] nums, XYPoint[] points)
+        private void SyncTouches(int[] touches)
         {
             var call = _mainFrame?.ConnectMain?.KeyboardSyncCall;
             if (call == null || _mainFrame.DevViewModel?.DevSyncIsOpen != true)
@@ -671,16 +668,14 @@ namespace EvlaZo.GameHotKey.Control
             }
             var model = new KeyboardSyncModel(MobileWidth, MobileHeight) { MainControlWnd = _mainFrame };
             int length = 0;
-            for (int i = 0; i < nums.Length && length + 4 <= model.SendPosList.Length; i++)
+            for (int i = 0; i < touches.Length && length + 4 <= model.SendPosList.Length; i += 4)
             {
-                if (_fingerNumTools.GetKeyCodeByFingerNum(nums[i])?.EndsWith("$Multiple") == true)
+                if (_fingerNumTools.GetKeyCodeByFingerNum(touches[i])?.EndsWith("$Multiple") == true)
                 {
                     continue;
                 }
-                model.SendPosList[length++] = nums[i];
-                model.SendPosList[length++] = points[i].X;
-                model.SendPosList[length++] = points[i].Y;
-                model.SendPosList[length++] = points[i].EventType;
+                Array.Copy(touches, i, model.SendPosList, length, 4);
+                length += 4;
             }
             if (length > 0)
             {
