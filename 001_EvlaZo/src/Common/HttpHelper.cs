@@ -1,7 +1,4 @@
 using System;
-using System.IO;
-using System.Net;
-using System.Text;
 using System.Threading.Tasks;
 
 namespace EvlaZo.Common
@@ -18,22 +15,7 @@ namespace EvlaZo.Common
         {
             try
             {
-                HttpWebRequest request = (HttpWebRequest)WebRequest.Create(url);
-                request.Method = "POST";
-                request.ContentType = "application/json; charset=utf-8";
-                request.Timeout = timeout;
-                request.ReadWriteTimeout = timeout;
-                byte[] body = Encoding.UTF8.GetBytes(param ?? "");
-                request.ContentLength = body.Length;
-                using (Stream stream = request.GetRequestStream())
-                {
-                    stream.Write(body, 0, body.Length);
-                }
-                using (HttpWebResponse response = (HttpWebResponse)request.GetResponse())
-                using (StreamReader reader = new StreamReader(response.GetResponseStream(), Encoding.UTF8))
-                {
-                    return reader.ReadToEnd();
-                }
+                return Http.Client.HttpClient.postBody(url, param, "application/json; charset=utf-8", timeout, null);
             }
             catch (Exception)
             {

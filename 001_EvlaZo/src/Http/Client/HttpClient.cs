@@ -18,14 +18,24 @@ namespace EvlaZo.Http.Client
         /// <param name="proxyPort">proxy port, used with proxyIP</param>
         public static string postHttpStr(string url, string data, int timeout, string proxyIP, int proxyPort)
         {
+            return postBody(url, data, "application/x-www-form-urlencoded; charset=utf-8", timeout,
+                string.IsNullOrEmpty(proxyIP) ? null : new WebProxy(proxyIP, proxyPort));
+        }
+
+        /// <summary>
+        /// Posts a text body of the given content type, through the proxy when one is given (else
+        /// the system proxy), and gives back the answer's body.
+        /// </summary>
+        internal static string postBody(string url, string data, string contentType, int timeout, IWebProxy proxy)
+        {
             HttpWebRequest request = (HttpWebRequest)WebRequest.Create(url);
             request.Method = "POST";
-            request.ContentType = "application/x-www-form-urlencoded; charset=utf-8";
+            request.ContentType = contentType;
             request.Timeout = timeout;
             request.ReadWriteTimeout = timeout;
-            if (!string.IsNullOrEmpty(proxyIP))
+            if (proxy != null)
             {
-                request.Proxy = new WebProxy(proxyIP, proxyPort);
+                request.Proxy = proxy;
             }
             byte[] body = Encoding.UTF8.GetBytes(data ?? "");
             request.ContentLength = body.Length;
