@@ -654,15 +654,16 @@ namespace EvlaZo.GameHotKey.Control
         }
 
         /// <summary>
-        /// While this device's card has sync on, the touches of its own keys and mouse go to the
-        /// other synced devices (ConnectManagerWindow.KeyboardSync) as (finger, x, y, state), with
+        /// While this device's mouse/key sync is started (MouseSync, the picker's on switch), the
+        /// touches of its own keys and mouse go to the devices ticked in the picker
+        /// (ConnectManagerWindow.KeyboardSync) as (finger, x, y, state), with
         /// the states that side reads: 2 down, 0 move, 1 up. Touches another device sent here
         /// (keys "id$Multiple") are not sent back.
         /// </summary>
         private void SyncTouches(int[] touches)
         {
             var call = _mainFrame?.ConnectMain?.KeyboardSyncCall;
-            if (call == null || _mainFrame.DevViewModel?.DevSyncIsOpen != true)
+            if (call == null || _mainFrame.MouseSync != Constants.MOUSE_SYNC_STATE.STARTED)
             {
                 return;
             }
