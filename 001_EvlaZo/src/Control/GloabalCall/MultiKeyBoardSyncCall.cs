@@ -26,11 +26,6 @@ namespace EvlaZo.Control.GloabalCall
         Queue<KeyboardSyncModel> tasks = new Queue<KeyboardSyncModel>();
         readonly object locker = new object();
         EventWaitHandle waitHandle = new AutoResetEvent(false);
-        /// <summary>
-        /// Tells EnqueueTask whether the worker may be blocked on the wait handle and needs a Set
-        /// to wake up.
-        /// </summary>
-        private bool isWorkPointOnWaiting = true;
         private volatile bool canStop = false;
         
         public MultiKeyboardSyncCall(ConnectManagerWindow window)
@@ -99,7 +94,6 @@ namespace EvlaZo.Control.GloabalCall
                         "###Stop keyboardsync thread - start.");
                     canStop = true;
 
-                    isWorkPointOnWaiting = true;
                     new Action(() =>
                     {
                         while (workerThread != null && workerThread.ThreadState != ThreadState.Stopped)
@@ -167,7 +161,6 @@ namespace EvlaZo.Control.GloabalCall
 
                 if (task != null)
                 {
-                    isWorkPointOnWaiting = false;
                     // A failure on one task is swallowed so the loop keeps draining the queue.
                     try
                     {                   
@@ -181,7 +174,6 @@ namespace EvlaZo.Control.GloabalCall
                 }
                 else
                 {
-                    isWorkPointOnWaiting = true;
                     // AutoResetEvent: a single Set releases exactly one wait, and a Set issued
                     // before the wait is kept, so an enqueue that races this line is not lost.
                     waitHandle.WaitOne();
@@ -190,7 +182,9 @@ namespace EvlaZo.Control.GloabalCall
         }
 
         /// <summary>
-        /// Null is accepted and acts as the stop signal for the worker.
+        /// Null is accepted and acts as the stop signal for the worker. Every task sets the wait
+        /// handle, so one queued while the worker goes from an empty queue to its wait is not left
+        /// waiting for the next.
         /// </summary>
         public void EnqueueTask(KeyboardSyncModel task)
         {
@@ -198,11 +192,7 @@ namespace EvlaZo.Control.GloabalCall
             {
                 tasks.Enqueue(task);
             }
-
-            if (isWorkPointOnWaiting)
-            {
-                waitHandle.Set();
-            }
+            waitHandle.Set();
         }
 
         private void DistributeTasks(KeyboardSyncModel task)
