@@ -296,14 +296,19 @@ namespace EvlaZo.BackgroundListener
                         }
                         if (StringHelper.EqualsIgnoreCase(jsonStr, BackgroundRunnableListener.EXIT_APP_MSG))
                         {
-                            foreach (var deviceMainWindow in this.ConnectManagerWindow.devicesManager.DeviceCache.Keys)
+                            // A copy of the keys: each closed window leaves DeviceCache while the loop runs.
+                            foreach (var deviceMainWindow in this.ConnectManagerWindow.devicesManager.DeviceCache.Keys.ToList())
                             {
-                                if (deviceMainWindow.IsActive)
+                                // The window is read and closed on its own dispatcher, not this listener's thread.
+                                deviceMainWindow.Dispatcher.Invoke(() =>
                                 {
-                                    deviceMainWindow.DevViewModel.Loading();
-                                    deviceMainWindow.IsCloseWnd = true;
-                                    deviceMainWindow.Close();
-                                }
+                                    if (deviceMainWindow.IsActive)
+                                    {
+                                        deviceMainWindow.DevViewModel.Loading();
+                                        deviceMainWindow.IsCloseWnd = true;
+                                        deviceMainWindow.Close();
+                                    }
+                                });
                             }
                             continue;
                         }
