@@ -369,13 +369,12 @@ namespace EvlaZo.GameHotKey
             GameHotkeyConstant.KEYS_FLAG KEYS = GameHotkeyConstant.KEYS_FLAG.USER;
             string keyName;
             // When no device is connected or the serial is empty, keyName is "", and GetKeysPath
-            // receives an empty key name. The same three-way selection is repeated in Select and
-            // in both branches of LoadHotKeyOnUI.
+            // receives an empty key name; otherwise it is the serial with '.' and ':' replaced by
+            // '_', as GameHotkeyValue names the folder. The same selection is repeated in Select
+            // and in both branches of LoadHotKeyOnUI.
             if (!GameHotKeySelectVM.DevMainWnd.IsDeviceConnected() ||
                 string.IsNullOrEmpty(GameHotKeySelectVM.DevMainWnd?.DevViewModel?.DevModel?.DevSerial))
                 keyName = "";
-            else if(GameHotKeySelectVM.DevMainWnd?.DevViewModel?.DevModel?.DevSerial is not null)
-                keyName = GameHotKeySelectVM.DevMainWnd?.DevViewModel?.DevModel?.DevSerial;
             else
                 keyName = GameHotKeySelectVM.DevMainWnd?.DevViewModel?.DevModel?.DevSerial.Replace(".", "_").Replace(":", "_");
             string folder = GameHotkeyConstant.GetKeysPath(mWindow, KEYS, keyName);
@@ -547,8 +546,6 @@ namespace EvlaZo.GameHotKey
             if (!GameHotKeySelectVM.DevMainWnd.IsDeviceConnected() ||
                 string.IsNullOrEmpty(GameHotKeySelectVM.DevMainWnd?.DevViewModel?.DevModel?.DevSerial))
                 keyName = "";
-            else if(GameHotKeySelectVM.DevMainWnd?.DevViewModel?.DevModel?.DevSerial is not null)
-                keyName = GameHotKeySelectVM.DevMainWnd?.DevViewModel?.DevModel?.DevSerial;
             else
                 keyName = GameHotKeySelectVM.DevMainWnd?.DevViewModel?.DevModel?.DevSerial.Replace(".", "_").Replace(":", "_");
             string keysPath = GameHotkeyConstant.GetKeysPath(mWindow, KEYS, keyName);
@@ -609,18 +606,18 @@ namespace EvlaZo.GameHotKey
                     if (!GameHotKeySelectVM.DevMainWnd.IsDeviceConnected() ||
                         string.IsNullOrEmpty(GameHotKeySelectVM.DevMainWnd?.DevViewModel?.DevModel?.DevSerial))
                         keyName = "";
-                    else if(GameHotKeySelectVM.DevMainWnd?.DevViewModel?.DevModel?.DevSerial is not null)
-                        keyName = GameHotKeySelectVM.DevMainWnd?.DevViewModel?.DevModel?.DevSerial;
                     else
                         keyName = GameHotKeySelectVM.DevMainWnd?.DevViewModel?.DevModel?.DevSerial.Replace(".", "_").Replace(":", "_");
                     string keysPath = GameHotkeyConstant.GetKeysPath(mWindow, K1, keyName);
-                    // The official slot file in the NORMAL folder is deleted before
+                    // The official slot file in the user folder is deleted before
                     // doHandlerForSave, so the save writes a fresh file for the selected official
-                    // layout.
+                    // layout. As in toolForSaveAll, a members-only layout is saved (and so put in
+                    // force) only for a member; otherwise the slot keeps the earlier pick.
                     string officialFile = keysPath + System.IO.Path.DirectorySeparatorChar + GameHotKeySelectVM.SelectOfficialName + GameHotkeyConstant.HOTKEY_FILE_SUFFIX;
-                    if (System.IO.File.Exists(officialFile)) System.IO.File.Delete(officialFile);
+                    bool canSave = !GameHotKeySelectVM.GameHotKeyMainWnd.VipUse || AppCenterConstant.checkIsVip(GameHotKeySelectVM.GameHotKeyMainWnd);
+                    if (canSave && System.IO.File.Exists(officialFile)) System.IO.File.Delete(officialFile);
 
-                    GameHotKeySelectVM.GameHotKeyMainWnd.doHandlerForSave(false, false);
+                    if (canSave) GameHotKeySelectVM.GameHotKeyMainWnd.doHandlerForSave(false, false);
 
                     // The new-layout red dot is cleared the first time a flagged official row is
                     // opened, and the official copy is saved once at that moment.
@@ -697,22 +694,21 @@ namespace EvlaZo.GameHotKey
                     GameHotKeySelectVM.GameHotKeyMainWnd.doStartReset(false, false);
 
                     ConnectManagerWindow mWindow1 = GameHotKeySelectVM.DevMainWnd.ConnectMain;
-                    // Cloud layouts go to the USER folder, unlike official ones, which go to
-                    // NORMAL. The stale file there is deleted before the save.
+                    // Cloud layouts go to the USER folder, as official ones do. The stale file
+                    // there is deleted before the save; both keep toolForSaveAll's member check.
                     GameHotkeyConstant.KEYS_FLAG K2 = GameHotkeyConstant.KEYS_FLAG.USER;
                     string keyName1;
                     if (!GameHotKeySelectVM.DevMainWnd.IsDeviceConnected() ||
                         string.IsNullOrEmpty(GameHotKeySelectVM.DevMainWnd?.DevViewModel?.DevModel?.DevSerial))
                         keyName1 = "";
-                    else if(GameHotKeySelectVM.DevMainWnd?.DevViewModel?.DevModel?.DevSerial is not null)
-                        keyName1 = GameHotKeySelectVM.DevMainWnd?.DevViewModel?.DevModel?.DevSerial;
                     else
                         keyName1 = GameHotKeySelectVM.DevMainWnd?.DevViewModel?.DevModel?.DevSerial.Replace(".", "_").Replace(":", "_");
                     string keysPath2 = GameHotkeyConstant.GetKeysPath(mWindow1, K2, keyName1);
                     string cloudFile = keysPath2 + System.IO.Path.DirectorySeparatorChar + GameHotKeySelectVM.SelectCloudName + GameHotkeyConstant.HOTKEY_FILE_SUFFIX;
-                    if (System.IO.File.Exists(cloudFile)) System.IO.File.Delete(cloudFile);
+                    bool canSaveCloud = !GameHotKeySelectVM.GameHotKeyMainWnd.VipUse || AppCenterConstant.checkIsVip(GameHotKeySelectVM.GameHotKeyMainWnd);
+                    if (canSaveCloud && System.IO.File.Exists(cloudFile)) System.IO.File.Delete(cloudFile);
 
-                    GameHotKeySelectVM.GameHotKeyMainWnd.doHandlerForSave(false, false);
+                    if (canSaveCloud) GameHotKeySelectVM.GameHotKeyMainWnd.doHandlerForSave(false, false);
                     break;
             }
         }

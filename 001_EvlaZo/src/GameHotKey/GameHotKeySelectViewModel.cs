@@ -239,7 +239,7 @@ namespace EvlaZo.GameHotKey
                     // that already holds rows is not fetched again.
                     await LoadCollectionAndHandleMsg(HotKeyTypes.Official, !(_officalCollection.Count > 0));
                     if (isSelected)
-                        await GameHotKeyListVM.Select(GameHotkeyConstant.KEYS_FLAG.OFFICIAL, SelectOfficialName);
+                        await GameHotKeyListVM.Select(GameHotkeyConstant.KEYS_FLAG.USER, SelectOfficialName);
                     break;
                 case HotKeyTypes.Local:
                 default:
@@ -270,7 +270,7 @@ namespace EvlaZo.GameHotKey
                     DevMainWnd.MobileSettingValue.saveGameKeyMode(3);
                     await LoadCollectionAndHandleMsg(HotKeyTypes.Cloud, !(_cloudCollection.Count > 0));
                     if (isSelected)
-                        await GameHotKeyListVM.Select(GameHotkeyConstant.KEYS_FLAG.CLOUD, SelectCloudName);
+                        await GameHotKeyListVM.Select(GameHotkeyConstant.KEYS_FLAG.USER, SelectCloudName);
                     break;
             }
             // Runs after every branch has finished loading, whatever the load result was. This
@@ -417,7 +417,7 @@ namespace EvlaZo.GameHotKey
                                 // In auto mode, every dropped file gets the same package-based
                                 // name. Renaming on a name clash is done inside doHotkeysCopy
                                 // through checkSameFileNameAndModify.
-                                doHotkeysCopy(path, GameHotkeyConstant.GetKeysPath(DevMainWnd.ConnectMain, GameHotkeyConstant.KEYS_FLAG.USER, (DevMainWnd.IsDeviceConnected() && !string.IsNullOrEmpty("")) ? DevMainWnd?.DevViewModel?.DevModel?.DevSerial : ""), DevMainWnd.getGameHotKeyDragDlg().CurrentAppObject.getPackName());
+                                doHotkeysCopy(path, GameHotkeyConstant.GetKeysPath(DevMainWnd.ConnectMain, GameHotkeyConstant.KEYS_FLAG.USER, (DevMainWnd.IsDeviceConnected() && !string.IsNullOrEmpty(DevMainWnd?.DevViewModel?.DevModel?.DevSerial)) ? DevMainWnd?.DevViewModel?.DevModel?.DevSerial.Replace(".", "_").Replace(":", "_") : ""), DevMainWnd.getGameHotKeyDragDlg().CurrentAppObject.getPackName());
                             }
                         }
                     }
@@ -1068,7 +1068,7 @@ namespace EvlaZo.GameHotKey
             {
                 List<string> excludeNames = new List<string>();
                 excludeNames.Add(SelectCloudName + GameHotkeyConstant.HOTKEY_FILE_SUFFIX);
-                FileOperate.DeleteFolder(GameHotkeyConstant.GetKeysPath(DevMainWnd.ConnectMain, GameHotkeyConstant.KEYS_FLAG.USER, (DevMainWnd.IsDeviceConnected() && !string.IsNullOrEmpty(DevMainWnd?.DevViewModel?.DevModel?.DevSerial)) ? (null != DevMainWnd?.DevViewModel?.DevModel?.DevSerial ? DevMainWnd?.DevViewModel?.DevModel?.DevSerial : DevMainWnd?.DevViewModel?.DevModel?.DevSerial.Replace(".", "_").Replace(":", "_")) : ""), PackageName, excludeNames);
+                FileOperate.DeleteFolder(GameHotkeyConstant.GetKeysPath(DevMainWnd.ConnectMain, GameHotkeyConstant.KEYS_FLAG.USER, (DevMainWnd.IsDeviceConnected() && !string.IsNullOrEmpty(DevMainWnd?.DevViewModel?.DevModel?.DevSerial)) ? DevMainWnd?.DevViewModel?.DevModel?.DevSerial.Replace(".", "_").Replace(":", "_") : ""), PackageName, excludeNames);
                 // Files are deleted before the rows are removed. If deletion throws, the rows stay
                 // in place.
                 GameHotKeyListVM.RemoveAllView();
@@ -1119,7 +1119,7 @@ namespace EvlaZo.GameHotKey
 
                 List<string> excludeNames = new List<string>();
                 excludeNames.Add(SelectCloudName + GameHotkeyConstant.HOTKEY_FILE_SUFFIX);
-                FileOperate.DeleteFolder(GameHotkeyConstant.GetKeysPath(DevMainWnd.ConnectMain, GameHotkeyConstant.KEYS_FLAG.USER, (DevMainWnd.IsDeviceConnected() && !string.IsNullOrEmpty(DevMainWnd?.DevViewModel?.DevModel?.DevSerial)) ? (null != DevMainWnd?.DevViewModel?.DevModel?.DevSerial ? DevMainWnd?.DevViewModel?.DevModel?.DevSerial : DevMainWnd?.DevViewModel?.DevModel?.DevSerial.Replace(".", "_").Replace(":", "_")) : ""), PackageName, excludeNames);
+                FileOperate.DeleteFolder(GameHotkeyConstant.GetKeysPath(DevMainWnd.ConnectMain, GameHotkeyConstant.KEYS_FLAG.USER, (DevMainWnd.IsDeviceConnected() && !string.IsNullOrEmpty(DevMainWnd?.DevViewModel?.DevModel?.DevSerial)) ? DevMainWnd?.DevViewModel?.DevModel?.DevSerial.Replace(".", "_").Replace(":", "_") : ""), PackageName, excludeNames);
                 GameHotKeyListVM.RemoveAllView();
             }
             else
@@ -1543,8 +1543,8 @@ namespace EvlaZo.GameHotKey
                                             // The clash check runs before each write. Each
                                             // imported file is stored under the package name, so
                                             // without it a file would overwrite the previous one.
-                                            GameHotKeyMainWnd.checkSameFileNameAndModify(GameHotkeyConstant.GetKeysPath(DevMainWnd.ConnectMain, GameHotkeyConstant.KEYS_FLAG.USER, (DevMainWnd.IsDeviceConnected() && !string.IsNullOrEmpty(DevMainWnd?.DevViewModel?.DevModel?.DevSerial)) ? (null != DevMainWnd?.DevViewModel?.DevModel?.DevSerial ? DevMainWnd?.DevViewModel?.DevModel?.DevSerial : DevMainWnd?.DevViewModel?.DevModel?.DevSerial.Replace(".", "_").Replace(":", "_")) : ""), PackageName + GameHotkeyConstant.HOTKEY_FILE_SUFFIX, PackageName);
-                                            doHotkeysCopy(path, GameHotkeyConstant.GetKeysPath(DevMainWnd.ConnectMain, GameHotkeyConstant.KEYS_FLAG.USER, (DevMainWnd.IsDeviceConnected() && !string.IsNullOrEmpty(DevMainWnd?.DevViewModel?.DevModel?.DevSerial)) ? (null != DevMainWnd?.DevViewModel?.DevModel?.DevSerial ? DevMainWnd?.DevViewModel?.DevModel?.DevSerial : DevMainWnd?.DevViewModel?.DevModel?.DevSerial.Replace(".", "_").Replace(":", "_")) : ""), PackageName, bts);
+                                            GameHotKeyMainWnd.checkSameFileNameAndModify(GameHotkeyConstant.GetKeysPath(DevMainWnd.ConnectMain, GameHotkeyConstant.KEYS_FLAG.USER, (DevMainWnd.IsDeviceConnected() && !string.IsNullOrEmpty(DevMainWnd?.DevViewModel?.DevModel?.DevSerial)) ? DevMainWnd?.DevViewModel?.DevModel?.DevSerial.Replace(".", "_").Replace(":", "_") : ""), PackageName + GameHotkeyConstant.HOTKEY_FILE_SUFFIX, PackageName);
+                                            doHotkeysCopy(path, GameHotkeyConstant.GetKeysPath(DevMainWnd.ConnectMain, GameHotkeyConstant.KEYS_FLAG.USER, (DevMainWnd.IsDeviceConnected() && !string.IsNullOrEmpty(DevMainWnd?.DevViewModel?.DevModel?.DevSerial)) ? DevMainWnd?.DevViewModel?.DevModel?.DevSerial.Replace(".", "_").Replace(":", "_") : ""), PackageName, bts);
                                         }
                                     }
                                     bts = null;
@@ -1607,7 +1607,7 @@ namespace EvlaZo.GameHotKey
             {
                 case HotKeyTypes.Official:
                     await LoadCollectionAndHandleMsg(HotKeyTypes.Official, true);
-                    await GameHotKeyListVM.Select(GameHotkeyConstant.KEYS_FLAG.OFFICIAL, SelectOfficialName);
+                    await GameHotKeyListVM.Select(GameHotkeyConstant.KEYS_FLAG.USER, SelectOfficialName);
                     break;
                 case HotKeyTypes.Local:
                 default:
@@ -1625,7 +1625,7 @@ namespace EvlaZo.GameHotKey
                     break;
                 case HotKeyTypes.Cloud:
                     await LoadCollectionAndHandleMsg(HotKeyTypes.Cloud, true);
-                    await GameHotKeyListVM.Select(GameHotkeyConstant.KEYS_FLAG.CLOUD, SelectCloudName);
+                    await GameHotKeyListVM.Select(GameHotkeyConstant.KEYS_FLAG.USER, SelectCloudName);
                     break;
             }
         }
@@ -1907,8 +1907,8 @@ namespace EvlaZo.GameHotKey
                             // The bytes are read before doHotkeysCopy, so the name clash check
                             // uses the bytes-given write path.
                             bts = FileHelper.BinaryRead(path);
-                            GameHotKeyMainWnd.checkSameFileNameAndModify(GameHotkeyConstant.GetKeysPath(DevMainWnd.ConnectMain, GameHotkeyConstant.KEYS_FLAG.USER, (DevMainWnd.IsDeviceConnected() && !string.IsNullOrEmpty(DevMainWnd?.DevViewModel?.DevModel?.DevSerial)) ? (null != DevMainWnd?.DevViewModel?.DevModel?.DevSerial ? DevMainWnd?.DevViewModel?.DevModel?.DevSerial : DevMainWnd?.DevViewModel?.DevModel?.DevSerial.Replace(".", "_").Replace(":", "_")) : ""), GameHotKeyMainWnd.CurrentAppObject.getPackName() + GameHotkeyConstant.HOTKEY_FILE_SUFFIX, PackageName);
-                            doHotkeysCopy(path, GameHotkeyConstant.GetKeysPath(DevMainWnd.ConnectMain, GameHotkeyConstant.KEYS_FLAG.USER, (DevMainWnd.IsDeviceConnected() && !string.IsNullOrEmpty(DevMainWnd?.DevViewModel?.DevModel?.DevSerial)) ? (null != DevMainWnd?.DevViewModel?.DevModel?.DevSerial ? DevMainWnd?.DevViewModel?.DevModel?.DevSerial : DevMainWnd?.DevViewModel?.DevModel?.DevSerial.Replace(".", "_").Replace(":", "_")) : ""), PackageName, bts);
+                            GameHotKeyMainWnd.checkSameFileNameAndModify(GameHotkeyConstant.GetKeysPath(DevMainWnd.ConnectMain, GameHotkeyConstant.KEYS_FLAG.USER, (DevMainWnd.IsDeviceConnected() && !string.IsNullOrEmpty(DevMainWnd?.DevViewModel?.DevModel?.DevSerial)) ? DevMainWnd?.DevViewModel?.DevModel?.DevSerial.Replace(".", "_").Replace(":", "_") : ""), GameHotKeyMainWnd.CurrentAppObject.getPackName() + GameHotkeyConstant.HOTKEY_FILE_SUFFIX, PackageName);
+                            doHotkeysCopy(path, GameHotkeyConstant.GetKeysPath(DevMainWnd.ConnectMain, GameHotkeyConstant.KEYS_FLAG.USER, (DevMainWnd.IsDeviceConnected() && !string.IsNullOrEmpty(DevMainWnd?.DevViewModel?.DevModel?.DevSerial)) ? DevMainWnd?.DevViewModel?.DevModel?.DevSerial.Replace(".", "_").Replace(":", "_") : ""), PackageName, bts);
                         }
                         bts = null;
                         await LoadCollectionAndHandleMsg(HotKeyTypes.Local, true, true);
@@ -1953,13 +1953,13 @@ namespace EvlaZo.GameHotKey
                     case HotKeyTypes.Local:
                         if (IsShowCurAppHotKeys)
                         {
-                            path = GameHotkeyConstant.GetKeysPath(DevMainWnd.ConnectMain, GameHotkeyConstant.KEYS_FLAG.USER, (DevMainWnd.IsDeviceConnected() && !string.IsNullOrEmpty(DevMainWnd?.DevViewModel?.DevModel?.DevSerial)) ? (null != DevMainWnd?.DevViewModel?.DevModel?.DevSerial ? DevMainWnd?.DevViewModel?.DevModel?.DevSerial : DevMainWnd?.DevViewModel?.DevModel?.DevSerial.Replace(".", "_").Replace(":", "_")) : "");
+                            path = GameHotkeyConstant.GetKeysPath(DevMainWnd.ConnectMain, GameHotkeyConstant.KEYS_FLAG.USER, (DevMainWnd.IsDeviceConnected() && !string.IsNullOrEmpty(DevMainWnd?.DevViewModel?.DevModel?.DevSerial)) ? DevMainWnd?.DevViewModel?.DevModel?.DevSerial.Replace(".", "_").Replace(":", "_") : "");
                         }
                         else
                         {
                             if (GameHotkeyConstant.USE_DOWNLOAD_KEY_FOLDER_USER.Equals(viewModel.GameHotKeyRowModel.folder))
                             {
-                                path = GameHotkeyConstant.GetKeysPath(DevMainWnd.ConnectMain, GameHotkeyConstant.KEYS_FLAG.USER, (DevMainWnd.IsDeviceConnected() && !string.IsNullOrEmpty(DevMainWnd?.DevViewModel?.DevModel?.DevSerial)) ? (null != DevMainWnd?.DevViewModel?.DevModel?.DevSerial ? DevMainWnd?.DevViewModel?.DevModel?.DevSerial : DevMainWnd?.DevViewModel?.DevModel?.DevSerial.Replace(".", "_").Replace(":", "_")) : "");
+                                path = GameHotkeyConstant.GetKeysPath(DevMainWnd.ConnectMain, GameHotkeyConstant.KEYS_FLAG.USER, (DevMainWnd.IsDeviceConnected() && !string.IsNullOrEmpty(DevMainWnd?.DevViewModel?.DevModel?.DevSerial)) ? DevMainWnd?.DevViewModel?.DevModel?.DevSerial.Replace(".", "_").Replace(":", "_") : "");
                             }
                             else
                             {
@@ -2015,13 +2015,13 @@ namespace EvlaZo.GameHotKey
                         case HotKeyTypes.Local:
                             if (IsShowCurAppHotKeys)
                             {
-                                path = GameHotkeyConstant.GetKeysPath(DevMainWnd.ConnectMain, GameHotkeyConstant.KEYS_FLAG.USER, (DevMainWnd.IsDeviceConnected() && !string.IsNullOrEmpty(DevMainWnd?.DevViewModel?.DevModel?.DevSerial)) ? (null != DevMainWnd?.DevViewModel?.DevModel?.DevSerial ? DevMainWnd?.DevViewModel?.DevModel?.DevSerial : DevMainWnd?.DevViewModel?.DevModel?.DevSerial.Replace(".", "_").Replace(":", "_")) : "");
+                                path = GameHotkeyConstant.GetKeysPath(DevMainWnd.ConnectMain, GameHotkeyConstant.KEYS_FLAG.USER, (DevMainWnd.IsDeviceConnected() && !string.IsNullOrEmpty(DevMainWnd?.DevViewModel?.DevModel?.DevSerial)) ? DevMainWnd?.DevViewModel?.DevModel?.DevSerial.Replace(".", "_").Replace(":", "_") : "");
                             }
                             else
                             {
                                 if (GameHotkeyConstant.USE_DOWNLOAD_KEY_FOLDER_USER.Equals(viewModel.GameHotKeyRowModel.folder))
                                 {
-                                    path = GameHotkeyConstant.GetKeysPath(DevMainWnd.ConnectMain, GameHotkeyConstant.KEYS_FLAG.USER, (DevMainWnd.IsDeviceConnected() && !string.IsNullOrEmpty(DevMainWnd?.DevViewModel?.DevModel?.DevSerial)) ? (null != DevMainWnd?.DevViewModel?.DevModel?.DevSerial ? DevMainWnd?.DevViewModel?.DevModel?.DevSerial : DevMainWnd?.DevViewModel?.DevModel?.DevSerial.Replace(".", "_").Replace(":", "_")) : "");
+                                    path = GameHotkeyConstant.GetKeysPath(DevMainWnd.ConnectMain, GameHotkeyConstant.KEYS_FLAG.USER, (DevMainWnd.IsDeviceConnected() && !string.IsNullOrEmpty(DevMainWnd?.DevViewModel?.DevModel?.DevSerial)) ? DevMainWnd?.DevViewModel?.DevModel?.DevSerial.Replace(".", "_").Replace(":", "_") : "");
                                 }
                                 else
                                 {
