@@ -17,7 +17,7 @@ namespace EvlaZo.GameHotKey
     /// One key mapping file of the user keys folder ("KEY=value" lines, see PropertyOper): what the
     /// editor saves and loads, what the lists read, and what the running mapping asks for its
     /// circles and points. name is the file name without its suffix; for the mapping in use that is
-    /// the package name.
+    /// the one GameControlMode.checkWhetherOfficialOrPrivateBeingUsed names for the package.
     /// </summary>
     public class GameHotkeyValue : IDisposable
     {
@@ -356,7 +356,7 @@ namespace EvlaZo.GameHotKey
             {
                 return false;
             }
-            GameDirectionData data = GameDirectionData.ForPackage(name, out int randomThreshold);
+            GameDirectionData data = GameDirectionData.ForPackage(mainForm?.getGameControlMode()?.getPackName() ?? name, out int randomThreshold);
             records[at] = string.Join(",", records[at].Split(',').Take(8)) + "," + JsonConvert.SerializeObject(data);
             string value = string.Join(";", records) + ";";
             oper.addProperty(GameHotkeyConstant.GAME_CONTROL_RANDOM_THRESHOLD, randomThreshold.ToString());

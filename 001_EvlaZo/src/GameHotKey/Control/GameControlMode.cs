@@ -218,12 +218,30 @@ namespace EvlaZo.GameHotKey.Control
         }
 
         /// <summary>
-        /// The name of the mapping file in use for a package: the package name with the suffix of
-        /// the mapping in use (an official mapping taken over is saved under the same name).
+        /// The name of the mapping file in use for a package, by the key mode the editor's tabs
+        /// saved: the downloaded file picked, the cloud or the package's official active file, or
+        /// else the package name with the in-use suffix.
         /// </summary>
         public string checkWhetherOfficialOrPrivateBeingUsed(string packName)
         {
-            return StringHelper.IsNullOrEmpty(packName) ? string.Empty : packName + GameHotkeyConstant.SCRIPT_CURRENT_USE_SUFFIX;
+            MobileSettingValue setting = _mainFrame?.MobileSettingValue;
+            if (StringHelper.IsNullOrEmpty(packName))
+            {
+                return string.Empty;
+            }
+            if (setting != null && setting.isOnKeyDownloadMode())
+            {
+                return setting.getUseDownloadKeyFile();
+            }
+            if (setting != null && setting.isOnKeyCloudMode())
+            {
+                return GameHotkeyConstant.USER_CLOUD_USE_KEYFILE_NAME_PREFIX + GameHotkeyConstant.SCRIPT_PRIVATE_ACTIVE;
+            }
+            if (setting != null && setting.isOnKeyOfficalMode())
+            {
+                return packName + GameHotkeyConstant.SCRIPT_OFFICIAL_ACTIVE;
+            }
+            return packName + GameHotkeyConstant.SCRIPT_CURRENT_USE_SUFFIX;
         }
 
         public void rereadSavedResolution()
