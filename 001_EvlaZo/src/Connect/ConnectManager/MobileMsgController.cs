@@ -184,6 +184,8 @@ namespace EvlaZo.Connect.ConnectManager
                 if (wparam == 0)
                 {
                     ConnectAPI.ctr_get_alias();
+                    // The phone's device info; its reply comes to TmGetDevInfo.
+                    ConnectAPI.get_projection_dev_info();
                     if (DevViewModel != null)
                     {
                         string vidPids = DevViewModel.DevModel.DevVid + ":" + DevViewModel.DevModel.DevPid;

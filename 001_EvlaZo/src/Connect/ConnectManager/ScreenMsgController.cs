@@ -262,6 +262,14 @@ namespace EvlaZo.Connect.ConnectManager
                 int intHeight = (int)lparam;
 
                 int[] arrNums = new int[] { intWidth, intHeight };
+
+                // The picture's size. The phone's device-info reply shows no size in a layout this
+                // source knows, so the phone's size is taken to be the picture's.
+                DevViewModel.DevModel.PicWidth = DevViewModel.DevModel.DevWidth = intWidth;
+                DevViewModel.DevModel.PicHeight = DevViewModel.DevModel.DevHeight = intHeight;
+
+                DevMainWnd.MessageHandler.EnqueueTask(new object[]{DevicesMainWindow.MV_VALUE_CHANGED_EVENT,
+                        DevicesMainWindow.MV_RESOLUTION_RATIO, arrNums});
             }
             catch (Exception ex)
             {
