@@ -403,8 +403,10 @@ namespace EvlaZo
             // PicHeight yields Infinity or NaN, not an exception, since the values are doubles.
             _radio = Convert.ToDouble(devicesModel.PicWidth) / Convert.ToDouble(devicesModel.PicHeight);
             ResolutionOrAngleChange(0, devicesModel.PicWidth, devicesModel.PicHeight, devicesModel.DevAngle);
-            // Any ongoing image seek by the macro is stopped before the screen size changes.
+            // Any ongoing image seek by the macro is stopped before the screen size changes;
+            // the seeks then take frames again at the new size.
             MacroWaitHandle(ScreenShotHandleMsg.SCREEN_SEEK_IMAGE_STOP);
+            MacroWaitHandle(ScreenShotHandleMsg.SCREEN_RESOLUTION_CHANGED);
             Dispatcher.BeginInvoke(new Action(() =>
             {
                     // The sleep image is hidden only when the screen is not locked.
