@@ -1,5 +1,8 @@
+using System;
 using System.Collections.Generic;
 using System.Drawing.Imaging;
+using System.IO;
+using System.Runtime.Serialization;
 using EvlaZo.GameHotKey.Control;
 using EvlaZo.GameHotKey.SmartCastings;
 using EvlaZo.GameHotKey.Tools;
@@ -12,8 +15,9 @@ namespace EvlaZo.Tests.Macro
     /// <summary>
     /// The macros' image seek (findimage / findImageByRect) as GameControlMacro calls it: a BGRA
     /// frame of the phone's screen, a cut image, gray matching with the smart keys' method; the
-    /// place comes back as the centre of the match in frame pixels. Then the colour seek of
-    /// findcolor(color, "x:y+x:y"): each listed point and the two pixels 2 and 3 to its left.
+    /// place comes back as the centre of the match in frame pixels, on the phone's frame brought
+    /// to the seeks' 480 short side. Then the colour seek of findcolor(color, "x:y+x:y"): each
+    /// listed point and the two pixels 2 and 3 to its left.
     /// </summary>
     public class ImageSeekTests
     {
@@ -92,19 +96,58 @@ namespace EvlaZo.Tests.Macro
         }
 
         [Fact]
+        public void ButtonCutAt720IsFoundOnTheFrameAtTheSeeksScale()
+        {
+            // A 2400x1080 phone frame; the key editor cuts the button from a capture with a 720
+            // short side, and the macro loads it shrunk by 480/720 (handleCNPathDecryptImage).
+            string file = Path.Combine(Path.GetTempPath(), "seek" + Guid.NewGuid().ToString("N") + ".png");
+            using (var frame = new Mat(1080, 2400, MatType.CV_8UC3))
+            {
+                Cv2.SetTheRNG(3);
+                Cv2.Randu(frame, Scalar.All(0), Scalar.All(256));
+                Cv2.GaussianBlur(frame, frame, new Size(0, 0), 6);
+                Cv2.Circle(frame, new OpenCvSharp.Point(1800, 700), 90, new Scalar(20, 180, 240), -1);
+                Cv2.Rectangle(frame, new Rect(1760, 660, 80, 30), new Scalar(250, 250, 250), -1);
+                using (Mat capture = frame.Resize(new Size(1600, 720)))
+                using (Mat cut = new Mat(capture, new Rect(1140, 407, 120, 120)))
+                {
+                    Cv2.ImWrite(file, cut);
+                }
+                var macro = (GameControlMacro)FormatterServices.GetUninitializedObject(typeof(GameControlMacro));
+                using (Mat target = macro.handleCNPathDecryptImage(file))
+                using (Mat seekFrame = SmartKeyHandleTools.ToSeekScale(frame.Clone()))
+                {
+                    File.Delete(file);
+                    Assert.Equal(new Size(1066, 480), seekFrame.Size());
+                    string info = null;
+                    Point pos = new SmartKeyHandleTools().StartImageSeek(seekFrame, target, default(Rect), true, 8, 0.8, Method, false, ref info);
+                    // The button's centre (1800, 700) on the phone is (800, 311) on the 1066x480 frame.
+                    Assert.InRange(pos.X, 798, 802);
+                    Assert.InRange(pos.Y, 309, 313);
+                }
+            }
+        }
+
+        [Fact]
         public void ColourAtEveryListedPointIsFoundAtTheFirst()
         {
             var points = new List<Point> { new Point(50, 40), new Point(48, 40), new Point(47, 40), new Point(90, 70), new Point(88, 70), new Point(87, 70) };
             var colour = new ColorARGB { A = 255, R = 200, G = 60, B = 30 };
             using (var frame = new Mat(120, 200, MatType.CV_8UC3, Scalar.All(0)))
             {
+                var tools = new SmartKeyHandleTools();
+                // The same points elsewhere on the frame are no hit: the listed points are checked.
+                foreach (Point p in points)
+                {
+                    frame.Set(p.Y + 20, p.X + 30, new Vec3b(30, 60, 200));
+                }
+                Assert.Equal(Point.Empty, tools.StartMultiplePointsFindColor(frame, colour, points, 30));
                 foreach (Point p in points)
                 {
                     frame.Set(p.Y, p.X, new Vec3b(30, 60, 200));
                 }
                 // A point off by less than the offset (30) still matches.
                 frame.Set(70, 87, new Vec3b(30, 60, 225));
-                var tools = new SmartKeyHandleTools();
                 Assert.Equal(new Point(50, 40), tools.StartMultiplePointsFindColor(frame, colour, points, 30));
                 frame.Set(70, 88, new Vec3b(30, 60, 240));
                 Assert.Equal(Point.Empty, tools.StartMultiplePointsFindColor(frame, colour, points, 30));

@@ -109,7 +109,10 @@ namespace EvlaZo.GameHotKey.Tools
             }
         }
 
-        /// <summary>The phone's screen now, as a BGR image; null when no frame came.</summary>
+        /// <summary>
+        /// The phone's screen now, as a BGR image at the seeks' scale (a 480 short side, see
+        /// SmartKeyHandleTools.ToSeekScale); null when no frame came.
+        /// </summary>
         public Mat ScreenDataSwitchToMat()
         {
             byte[] data = Snapshot();
@@ -123,19 +126,26 @@ namespace EvlaZo.GameHotKey.Tools
                 mat.Dispose();
                 return null;
             }
+            mat = SmartKeyHandleTools.ToSeekScale(mat);
             ScreenW = mat.Width;
             ScreenH = mat.Height;
             return mat;
         }
 
+        /// <summary>
+        /// The phone's screen now in the mirror picture's size, in which the AI controller lays its
+        /// grid and maps its hits; null when no frame came. ScreenW/ScreenH stay the seeks' frame
+        /// size, which their hits are mapped from.
+        /// </summary>
         public SKBitmap ScreenDataSwitchToSKBitmap()
         {
             byte[] data = Snapshot();
             SKBitmap bmp = data == null ? null : SKBitmap.Decode(data);
-            if (bmp != null)
+            if (bmp != null && MirrorW > 0 && MirrorH > 0 && (bmp.Width != MirrorW || bmp.Height != MirrorH))
             {
-                ScreenW = bmp.Width;
-                ScreenH = bmp.Height;
+                SKBitmap mirror = bmp.Resize(bmp.Info.WithSize(MirrorW, MirrorH), new SKSamplingOptions(SKFilterMode.Linear));
+                bmp.Dispose();
+                bmp = mirror;
             }
             return bmp;
         }

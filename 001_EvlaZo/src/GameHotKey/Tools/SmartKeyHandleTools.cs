@@ -9,12 +9,14 @@ namespace EvlaZo.GameHotKey.Tools
 {
     /// <summary>
     /// What the smart keys and the macros look for on a frame of the phone's screen: an image
-    /// (template match), a colour at a point, a colour with its neighbour points, a colour in an
+    /// (template match), a colour at a point, a colour at all of listed points, a colour in an
     /// area. Found places are given in frame pixels; Point.Empty means not found. No OCR engine
     /// is served here: StartTesseractOcr is a plain stand-in that reads no text.
     /// </summary>
     public class SmartKeyHandleTools
     {
+        /// <summary>The short side of the frames the seeks compare on.</summary>
+        public const int SEEK_SHORT_SIDE = 480;
         private int _generation;
 
         /// <summary>
@@ -90,6 +92,24 @@ namespace EvlaZo.GameHotKey.Tools
             return bgr;
         }
 
+        /// <summary>
+        /// A frame of the phone's screen at the seeks' scale: a 480 short side, the aspect kept.
+        /// The macros' images are cut from a capture with a 720 short side and shrunk by 480/720,
+        /// and the colour points are laid on a 480 short side. The frame given is disposed when a
+        /// new one is made.
+        /// </summary>
+        public static Mat ToSeekScale(Mat frame)
+        {
+            int shortSide = Math.Min(frame.Width, frame.Height);
+            if (shortSide <= 0 || shortSide == SEEK_SHORT_SIDE)
+            {
+                return frame;
+            }
+            Mat scaled = frame.Resize(new Size(frame.Width * SEEK_SHORT_SIDE / shortSide, frame.Height * SEEK_SHORT_SIDE / shortSide), 0, 0, InterpolationFlags.Area);
+            frame.Dispose();
+            return scaled;
+        }
+
         /// <summary>The colour of the frame at a point, or null outside it.</summary>
         public ColorARGB GetPointARGB(Mat src, int x, int y)
         {
@@ -117,9 +137,8 @@ namespace EvlaZo.GameHotKey.Tools
         }
 
         /// <summary>
-        /// The first point of the frame with the colour whose neighbour points (offsets from it,
-        /// each with the colour as its own: the offsets are points of the list after the first)
-        /// are found too; the list's first point is the place searched from.
+        /// The list's first point when the frame has the colour at every listed point (frame
+        /// pixels); Point.Empty when one of them differs.
         /// </summary>
         public Point StartMultiplePointsFindColor(Mat src, ColorARGB color, List<Point> points, int offset)
         {
@@ -127,28 +146,14 @@ namespace EvlaZo.GameHotKey.Tools
             {
                 return Point.Empty;
             }
-            int generation = _generation;
-            Point first = points[0];
-            for (int y = 0; y < src.Height && generation == _generation; y++)
+            foreach (Point p in points)
             {
-                for (int x = 0; x < src.Width; x++)
+                if (!Near(GetPointARGB(src, p.X, p.Y), color, offset))
                 {
-                    if (!Near(GetPointARGB(src, x, y), color, offset))
-                    {
-                        continue;
-                    }
-                    bool all = true;
-                    for (int i = 1; i < points.Count && all; i++)
-                    {
-                        all = Near(GetPointARGB(src, x + points[i].X - first.X, y + points[i].Y - first.Y), color, offset);
-                    }
-                    if (all)
-                    {
-                        return new Point(x, y);
-                    }
+                    return Point.Empty;
                 }
             }
-            return Point.Empty;
+            return points[0];
         }
 
         /// <summary>The first point inside the area with the colour, within the offset.</summary>
