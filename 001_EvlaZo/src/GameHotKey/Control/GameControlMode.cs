@@ -162,6 +162,7 @@ namespace EvlaZo.GameHotKey.Control
             _pinchZoomController = new GamePinckZoomController(this);
             _fireController = new GameFireController(this);
             _aimController = new GameAimController(this);
+            StartGameSmartKeyController();
         }
 
         #region the window and its parts
@@ -473,12 +474,12 @@ namespace EvlaZo.GameHotKey.Control
             new SmartKeyAndMaterialDownload(this, forceRefresh).doStart();
         }
 
+        /// <summary>(Re)creates the AI controller on the speed setting's processor (GPU or CPU).</summary>
         public void StartGameSmartKeyController()
         {
-            if (GameSmartKeyController == null)
-            {
-                GameSmartKeyController = new GameSmartKeyController(this);
-            }
+            var old = GameSmartKeyController;
+            GameSmartKeyController = new GameSmartKeyController(this, GlobalConfigHelper.Instance.SettingsModel.SmartKeySpeedMode == EvlaZo.Setting.SettingConstans.SMART_KEY_SPEED_MODE_GPU);
+            old?.Dispose();
         }
         #endregion
 
@@ -1053,6 +1054,7 @@ namespace EvlaZo.GameHotKey.Control
             _slideAttackController.Dispose();
             _gameHotkeyValue?.Dispose();
             _fingerNumTools.Dispose();
+            GameSmartKeyController?.Dispose();
         }
     }
 }
