@@ -887,8 +887,8 @@ namespace EvlaZo
         /// <summary>
         /// Full-screen is borderless plus maximised, with the top bar collapsed to zero height and
         /// the right bar hidden. Leaving it restores the 40-unit top bar and the user's bar choice,
-        /// and returns to maximised if IsMaxDispaly was set. Nothing happens while all bars are
-        /// forced visible.
+        /// and returns to maximised if IsMaxDispaly was set. Nothing happens while the bars are
+        /// hidden (IsShowAllBar true).
         /// </summary>
         public void ChangeWindowFullDisplay(bool isFull)
         {

@@ -279,7 +279,7 @@ public partial class DevicesMainWindow : GlowWindow, IDevMainWndProvider, ITGWeb
     }
 
     //top and right bar display
-    private bool _isShowAllBar = true;
+    private bool _isShowAllBar = false;
 
     public bool IsShowAllBar
     {
