@@ -296,6 +296,8 @@ namespace EvlaZo {
                 ConnectControlManager?.DisConnect();
                 ConnectControlManager?.Dispose();
                 ConnectMain.RemoveDevices(this);
+                // A restart closes the connect window, whose exit relaunches the program.
+                if (IsRestart) ConnectMain.Close();
                 // The pages view model is refreshed after the device is removed, so it shows the
                 // disconnected status.
                 EvlaZo.Pages.DevViewModel vm = ConnectMain.ConnectPagesManager.GetDevVM(DevViewModel.DevModel.DevSerial);

@@ -104,7 +104,7 @@ namespace EvlaZo
 		private VideoRecorder videoRecorder = null;
 		private bool isRestart = false;
 		/// <summary>
-		/// A restart asked for in this window is carried out by the connect window when the program exits.
+		/// A restart asked for in this window is carried out by the connect window, which this window's exit closes.
 		/// </summary>
 		public bool IsRestart { get => isRestart; set { isRestart = value; if (ConnectMain != null) ConnectMain.IsRestart = value; } }
 
