@@ -638,6 +638,12 @@ namespace EvlaZo
             ShowEncryptDecryptWnd();
         }
 
+        private void toolStripMenuItem_FPS_Click(object sender, RoutedEventArgs e)
+        {
+            // Turns the fps display over as the settings window's switch does (model, device file, screen settings, this tick).
+            new EvlaZo.Settings.ClientSettings(this, null).ShowFps(DevViewModel?.MobileSettingsExModel?.MobileSettingsModel?.IsOpenFpsShow == 1 ? 0 : 1);
+        }
+
         private void ClearImageSeekInfo_Click(object sender, RoutedEventArgs e)
         {
             ImageSeekInfo.Text = "";
