@@ -502,11 +502,17 @@ namespace EvlaZo
         }
 
         /// <summary>
-        /// Software audio: the computer's sound goes to the phone.
+        /// Software audio (SoundModel 1): the phone's sound comes through the audio client and plays here.
         /// </summary>
         public bool OpenInternationalSoundTransmission()
         {
             if (!IsDeviceConnected()) return false;
+            SoundModel = 1;
+            if (ConnectControlManager == null || ConnectControlManager.StartAudioClient(SoundModel) < 0)
+            {
+                SoundModel = -1;
+                return false;
+            }
             PlaySound = true;
             Dispatcher.Invoke(() => DevicesMainWindowVM?.ChangeSoundIconToPlay());
             return true;
@@ -528,6 +534,7 @@ namespace EvlaZo
             if (!PlaySound) return;
             PlaySound = false;
             SoundModel = -1;
+            ConnectControlManager?.StopAudioClient();
             Dispatcher.Invoke(() => DevicesMainWindowVM?.ChangeSoundIconToClose());
         }
         #endregion

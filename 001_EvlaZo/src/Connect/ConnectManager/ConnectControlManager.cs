@@ -300,6 +300,32 @@ namespace EvlaZo.Connect.ConnectManager
         public int StopStream() => ConnectAPI.scr_close_push_stream();
         #endregion
 
+        #region 声音传输
+        /// <summary>
+        /// Registers the audio client on the screen's messages (audio start and over), starts it at
+        /// the phone's audio port with the given model and plays it; recording and live stream take
+        /// its handle from then on. A failed stage logs the client out again.
+        /// </summary>
+        public int StartAudioClient(int model)
+        {
+            WifiInfoModel info = ConnectInfo();
+            if (info == null || string.IsNullOrEmpty(info.IpAddress)) return (int)ErrorCodes.CONNECT_ERROR;
+            if (ConnectAPI.scr_register_audio_client(ScreenMsgController.ScreenCallback) < 0) return (int)ErrorCodes.DESTROY_ERROR;
+            if (ConnectAPI.scr_start_audio_client(info.IpAddress, info.ApkAudioPort, model) < 0 || ConnectAPI.scr_play_audio_client(true) < 0)
+            {
+                StopAudioClient();
+                return (int)ErrorCodes.DESTROY_ERROR;
+            }
+            return (int)ErrorCodes.NONE_ERROR;
+        }
+
+        public void StopAudioClient()
+        {
+            ConnectAPI.scr_stop_audio_client();
+            ConnectAPI.scr_logout_audio_client();
+        }
+        #endregion
+
         #region Google 计费
         /// <summary>
         /// Billing runs over its own control connection to the phone's APK port.
