@@ -90,7 +90,9 @@ namespace EvlaZo.View.SettingView
             //1.设备检测是否有TC,没有提供安装界面,有则继续
             InputSetCbVis = Visibility.Collapsed;
             InputSetLoadVis = Visibility.Visible;
-            bool? ret = await DevViewModel.DevMainWnd.ConnectControlManager.MobileMsgController.CheckTCAPPIsInstall("com.valbetec.tcg", 5);
+            // A card whose phone is not connected has no window to ask: the choice is saved and the
+            // window applies it (ReloadSettings) when the phone connects.
+            bool? ret = DevViewModel?.DevMainWnd == null ? true : await DevViewModel.DevMainWnd.ConnectControlManager.MobileMsgController.CheckTCAPPIsInstall("com.valbetec.tcg", 5);
 
             // A null result is treated the same as "not installed". The user is shown the install
             // window and the setting is forced off.

@@ -781,9 +781,7 @@ namespace EvlaZo.View.SettingView
             else
             {
                 DevViewModel?.DevMainWnd?.SettingsController.ChangeFPS();
-
-                // Unlike the other calls here, this line has no null check on DevMainWnd.
-                DevViewModel.DevMainWnd.RemindMsgController.CheckFPSSetting();
+                DevViewModel?.DevMainWnd?.RemindMsgController.CheckFPSSetting();
 
                 SaveInDeviceFile(nameof(SelectFps), SelectFps);
             }

@@ -183,7 +183,8 @@ public class MouseSettingsViewModel : ViewModel.ViewModelBase, IHandleViewModel
         }
 
         // 再检查当前手机是否安装了指定APP
-        var rt = await DevViewModel.DevMainWnd.ConnectControlManager.MobileMsgController.CheckTCAPPIsInstall("com.valbetec.tcg", 5);
+        // With no window yet (phone not connected) the choice is saved for the window to apply.
+        var rt = DevViewModel?.DevMainWnd == null ? true : await DevViewModel.DevMainWnd.ConnectControlManager.MobileMsgController.CheckTCAPPIsInstall("com.valbetec.tcg", 5);
         if (rt == null || rt == false)
         {
             DevViewModel.DevMainWnd.PopupDevWndManager.ShowNeedInsAppWnd(DevViewModel.DevMainWnd.SettingsManager.SettingsWnd);
