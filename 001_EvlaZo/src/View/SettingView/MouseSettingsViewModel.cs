@@ -254,6 +254,14 @@ public class MouseSettingsViewModel : ViewModel.ViewModelBase, IHandleViewModel
     /// </summary>
     private void ExecuteMouseStyleCommand(object obj)
     {
+        // Non-members have only the default (9) and crystal-purple (1) cursors: any other pick shows
+        // the buy tip and goes back to the one in use, unsaved.
+        if (SelectMouseCurStyle != 1 && SelectMouseCurStyle != 9 && !AppCenter.TGWebUserHandler.Instance.isVipOne())
+        {
+            PopupView.PopupWndManager.Instance.ShowBuyVipTip(DevViewModel?.ConnectManagerWnd?.SettingsManager.SettingsWnd);
+            SelectMouseCurStyle = _shownMouseStyle;
+            return;
+        }
         // The style is applied first, so the cursor changes at once. The save does not depend on
         // it.
         InitMouseStyle();
@@ -305,6 +313,8 @@ public class MouseSettingsViewModel : ViewModel.ViewModelBase, IHandleViewModel
     #endregion
     #region 内部功能方法
 
+    private int _shownMouseStyle = 9;
+
     /// <summary>
     /// 对鼠标样式进行设置
     /// </summary>
@@ -312,8 +322,13 @@ public class MouseSettingsViewModel : ViewModel.ViewModelBase, IHandleViewModel
     {
         // Values 1 to 8 pick a cursor pair. Both 9 and any unknown value, such as 0 or an
         // out-of-range saved number, fall back to the default pair, so the two constants are
-        // always set as a matched pair.
-        switch (SelectMouseCurStyle)
+        // always set as a matched pair. A non-member's saved paid style shows as the default but
+        // stays saved for when the membership returns.
+        int style = SelectMouseCurStyle;
+        if (style != 1 && !AppCenter.TGWebUserHandler.Instance.isVipOne())
+            style = 9;
+        _shownMouseStyle = style;
+        switch (style)
         {
             case 1:
                 Common.Constants.CURSOR_STYLE = Common.Constants.CURSOR_STYLE_CRYSTAL_PURPLE;
