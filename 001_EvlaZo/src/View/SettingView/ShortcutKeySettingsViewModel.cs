@@ -526,8 +526,8 @@ public class ShortcutKeySettingsViewModel : ViewModelBase, IHandleViewModel, IDi
     }
 
     /// <summary>
-    /// Restores the fixed default key text for the actions listed here and persists none of it
-    /// through SaveInGlobalFile.
+    /// Restores the fixed default key text for the actions listed here and saves them, as the
+    /// page's other commands save their keys.
     /// </summary>
     private void ExecuteShortcutKeyDefualtCommand(object obj)
     {
@@ -545,6 +545,8 @@ public class ShortcutKeySettingsViewModel : ViewModelBase, IHandleViewModel, IDi
         this.ScreenRecordKey = "F8";
         this.ScreenFullKey = "F9";
         this.ScreenExitFullKey = "F10";
+        // The setters above write the settings model, which Save writes whole.
+        GlobalConfigHelper.Instance.Save();
 
         // InitShortCutKeyValuePairs uses TryAdd, which leaves existing entries alone, so the map
         // must be emptied first or the old keys would stay and the defaults would be ignored.
