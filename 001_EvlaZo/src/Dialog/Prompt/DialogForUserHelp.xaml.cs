@@ -50,7 +50,16 @@ namespace EvlaZo.Dialog.Prompt {
             }
         }
 
+        /// <summary>
+        /// The six guide pictures DialogForPUBGUserHelp shows, the English ones with an "-en" suffix.
+        /// </summary>
         public void InitUserHelpImagePage() {
+            string suffix = LanguageUtil.isChinese() ? "" : "-en";
+            this.m_UseHelpImageMap = new LinkedHashMap<int, System.Windows.Media.Imaging.BitmapImage>();
+            for (int i = 1; i <= 6; i++) {
+                this.m_UseHelpImageMap.Add(i, new System.Windows.Media.Imaging.BitmapImage(new Uri("/EvlaZo;component/Resources/Image/TG-game-guide-0" + i + suffix + ".png", UriKind.Relative)));
+            }
+            this._Grid_ImageBrush.Source = this.m_UseHelpImageMap[1];
         }
 
         /// <summary>
