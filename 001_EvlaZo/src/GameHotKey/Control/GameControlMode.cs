@@ -248,7 +248,8 @@ namespace EvlaZo.GameHotKey.Control
 
         /// <summary>
         /// Puts a mapping in force: every record "code,KEY,x,y,left,top,width,height[,data]" of
-        /// every tool becomes the key's input entry and its touch point on the phone.
+        /// every tool becomes the key's input entry and its touch points on the phone (the fire
+        /// record, keyless, gives the fire point).
         /// </summary>
         private void LoadHotkeys(ConcurrentDictionary<string, object> hotkeys)
         {
@@ -273,12 +274,20 @@ namespace EvlaZo.GameHotKey.Control
                     {
                         continue;
                     }
+                    if (type == GameHotkeyConstant.ToolboxType.FIRE)
+                    {
+                        // The editor saves the fire point keyless, "x,y,left,top,width,height": the left click fires it.
+                        _firePoint = new Point(switchMobilePointX(StringHelper.ConvertToInt(fields[0])), switchMobilePointY(StringHelper.ConvertToInt(fields[1])));
+                        continue;
+                    }
                     string keyCode = fields[0].EndsWith(GameHotkeyConstant.SEPARATOR) ? fields[0] : fields[0] + GameHotkeyConstant.SEPARATOR;
                     var entry = HotKeyInputCache.GetOrAdd(keyCode, k => new ConcurrentDictionary<string, object>());
-                    entry[tool] = record;
-                    entry[GameHotkeyConstant.ORIENTATION_FIELD] = fields[1];
                     int x = switchMobilePointX(StringHelper.ConvertToInt(fields[2]));
                     int y = switchMobilePointY(StringHelper.ConvertToInt(fields[3]));
+                    // The touch builder (GameBoundConversion.hotkeysInitPoint) reads the key's point under the
+                    // tool's name: a direction point as saved (it scales it itself), the others on the phone.
+                    entry[tool] = type == GameHotkeyConstant.ToolboxType.DIRECTION ? new Point(StringHelper.ConvertToInt(fields[2]), StringHelper.ConvertToInt(fields[3])) : new Point(x, y);
+                    entry[GameHotkeyConstant.ORIENTATION_FIELD] = fields[1];
                     _globalKeyPoints.GetOrAdd(keyCode, k => new ConcurrentBag<XYPoint>()).Add(new XYPoint(2, x, y, GameBoundConversion.DELAY_TIME));
                     if (type == GameHotkeyConstant.ToolboxType.DIRECTION && fields.Length > 8)
                     {
@@ -288,10 +297,6 @@ namespace EvlaZo.GameHotKey.Control
                     {
                         TargetDataModel = ParseJson(string.Join(",", fields.Skip(8)), TargetDataModel);
                     }
-                    if (type == GameHotkeyConstant.ToolboxType.FIRE)
-                    {
-                        _firePoint = new Point(x, y);
-                    }
                     if (type == GameHotkeyConstant.ToolboxType.AIM)
                     {
                         _aimPoint = new Point(x, y);
@@ -300,6 +305,11 @@ namespace EvlaZo.GameHotKey.Control
                         aimSaved = new Point(StringHelper.ConvertToInt(fields[2]), StringHelper.ConvertToInt(fields[3]));
                     }
                 }
+            }
+            // Taps, the direction pad's moves and centre, the slides and their diagonals replace the keys' single points.
+            foreach (var built in GetBoundConversion.hotkeysInitPoint(HotKeyInputCache).Where(kv => !kv.Value.IsEmpty))
+            {
+                _globalKeyPoints[built.Key] = built.Value;
             }
             if (hotkeys.TryGetValue("GAME_HOT_KEY_SMART_CAST_GLOBAL_PARM_FLAG", out object smartCast) && smartCast != null)
             {
