@@ -414,11 +414,15 @@ namespace EvlaZo.GameHotKey.Control
             return Point.Empty;
         }
 
-        /// <summary>Whether a key code (as sent by the key receiver, "87&") is mapped.</summary>
+        /// <summary>Whether a key code (as sent by the key receiver, "87&") is mapped: alone, in a saved
+        /// combination ("17 + 87&"), in a packed block, or as the left click while a fire point is set.</summary>
         public bool DetectIsConfigHotKey(string keyCode)
         {
             return keyCode != null && (HotKeyInputCache.ContainsKey(keyCode) || _globalKeyPoints.ContainsKey(keyCode)
-                || HotKeyInputCache.Keys.Any(k => k.Split('+').Contains(keyCode)));
+                || HotKeyInputCache.Keys.Any(k => k.Split('+').Any(part => part.Trim().TrimEnd(GameHotkeyConstant.SEPARATOR_CHAR) + GameHotkeyConstant.SEPARATOR == keyCode))
+                || _pinchZoomController.HasKey(keyCode) || _slideAttackController.HasKey(keyCode) || GameRouletteSelectionReceiver.HasKey(keyCode)
+                || GameMobaCastReceiver.MobaCastSender.DataCacheMap?.ContainsKey(keyCode) == true
+                || (_firePoint != Point.Empty && keyCode == GameHotkeyConstant.CUSTOM_MOUSE_CODE_LEFT + GameHotkeyConstant.SEPARATOR));
         }
 
         public bool isOnGameMode(int keyCode) => DetectIsConfigHotKey(keyCode + GameHotkeyConstant.SEPARATOR);

@@ -101,6 +101,14 @@ namespace EvlaZo.GameHotKey.Controller
         }
 
         /// <summary>
+        /// 是否为双指缩放按键
+        /// </summary>
+        public bool HasKey(string keyCode)
+        {
+            return _dataCache != null && _dataCache.ContainsKey(keyCode);
+        }
+
+        /// <summary>
         /// 按下
         /// </summary>
         /// <param name="keyCode"></param>

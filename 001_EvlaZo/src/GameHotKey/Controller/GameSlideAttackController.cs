@@ -97,6 +97,14 @@ namespace EvlaZo.GameHotKey.Controller
         }
 
         /// <summary>
+        /// 是否为滑动攻击按键
+        /// </summary>
+        public bool HasKey(string keyCode)
+        {
+            return _dataCache != null && _dataCache.ContainsKey(keyCode);
+        }
+
+        /// <summary>
         /// 按下
         /// </summary>
         /// <param name="keyCode"></param>

@@ -46,6 +46,15 @@ namespace EvlaZo.GameHotKey.Receiver
             }
         }
 
+        /// <summary>Whether a roulette of the mapping is bound to the key.</summary>
+        public bool HasKey(string keyCode)
+        {
+            lock (_lock)
+            {
+                return _models.Any(m => m.HotKey + GameHotkeyConstant.SEPARATOR == keyCode);
+            }
+        }
+
         public bool Press(string keyCode)
         {
             lock (_lock)

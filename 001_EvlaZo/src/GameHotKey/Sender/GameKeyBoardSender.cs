@@ -43,6 +43,16 @@ namespace EvlaZo.GameHotKey.Sender
                 {
                     GameControl.hotkeyAdd(-1, keyCode);
                 }
+                // The second key of a saved combination ("17 + 87&", first key held) fires the combination too.
+                foreach (string held in _sendKeyList)
+                {
+                    string combination = held.TrimEnd('&') + " + " + keyCode;
+                    if (held != keyCode && !held.Contains("+") && GameControl.DetectIsConfigHotKey(combination) && !_sendKeyList.Contains(combination))
+                    {
+                        _sendKeyList.Add(combination);
+                        GameControl.hotkeyAdd(-1, combination);
+                    }
+                }
             }
         }
         
@@ -57,6 +67,15 @@ namespace EvlaZo.GameHotKey.Sender
                     || keyCode.Equals("77&"))
                 {
                     GameControl.hotkeyRemove(-1, keyCode);
+                }
+                // Either key of a fired combination going up releases it.
+                foreach (string combination in _sendKeyList)
+                {
+                    if (combination.StartsWith(keyCode.TrimEnd('&') + " + ") || combination.EndsWith(" + " + keyCode))
+                    {
+                        _sendKeyList.Remove(combination);
+                        GameControl.hotkeyRemove(-1, combination);
+                    }
                 }
             }
         }
