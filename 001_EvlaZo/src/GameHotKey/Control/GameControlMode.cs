@@ -267,7 +267,8 @@ namespace EvlaZo.GameHotKey.Control
 
         /// <summary>
         /// Puts a mapping in force: every record "code,KEY,x,y,left,top,width,height[,data]" of
-        /// every tool becomes the key's input entry and its touch point on the phone.
+        /// every tool becomes the key's input entry and its touch points on the phone (the fire
+        /// record, keyless, gives the fire point).
         /// </summary>
         private void LoadHotkeys(ConcurrentDictionary<string, object> hotkeys)
         {
@@ -292,12 +293,20 @@ namespace EvlaZo.GameHotKey.Control
                     {
                         continue;
                     }
+                    if (type == GameHotkeyConstant.ToolboxType.FIRE)
+                    {
+                        // The editor saves the fire point keyless, "x,y,left,top,width,height": the left click fires it.
+                        _firePoint = new Point(switchMobilePointX(StringHelper.ConvertToInt(fields[0])), switchMobilePointY(StringHelper.ConvertToInt(fields[1])));
+                        continue;
+                    }
                     string keyCode = fields[0].EndsWith(GameHotkeyConstant.SEPARATOR) ? fields[0] : fields[0] + GameHotkeyConstant.SEPARATOR;
                     var entry = HotKeyInputCache.GetOrAdd(keyCode, k => new ConcurrentDictionary<string, object>());
-                    entry[tool] = record;
-                    entry[GameHotkeyConstant.ORIENTATION_FIELD] = fields[1];
                     int x = switchMobilePointX(StringHelper.ConvertToInt(fields[2]));
                     int y = switchMobilePointY(StringHelper.ConvertToInt(fields[3]));
+                    // The touch builder (GameBoundConversion.hotkeysInitPoint) reads the key's point under the
+                    // tool's name: a direction point as saved (it scales it itself), the others on the phone.
+                    entry[tool] = type == GameHotkeyConstant.ToolboxType.DIRECTION ? new Point(StringHelper.ConvertToInt(fields[2]), StringHelper.ConvertToInt(fields[3])) : new Point(x, y);
+                    entry[GameHotkeyConstant.ORIENTATION_FIELD] = fields[1];
                     _globalKeyPoints.GetOrAdd(keyCode, k => new ConcurrentBag<XYPoint>()).Add(new XYPoint(2, x, y, GameBoundConversion.DELAY_TIME));
                     if (type == GameHotkeyConstant.ToolboxType.DIRECTION && fields.Length > 8)
                     {
@@ -307,10 +316,6 @@ namespace EvlaZo.GameHotKey.Control
                     {
                         TargetDataModel = ParseJson(string.Join(",", fields.Skip(8)), TargetDataModel);
                     }
-                    if (type == GameHotkeyConstant.ToolboxType.FIRE)
-                    {
-                        _firePoint = new Point(x, y);
-                    }
                     if (type == GameHotkeyConstant.ToolboxType.AIM)
                     {
                         _aimPoint = new Point(x, y);
@@ -319,6 +324,11 @@ namespace EvlaZo.GameHotKey.Control
                         aimSaved = new Point(StringHelper.ConvertToInt(fields[2]), StringHelper.ConvertToInt(fields[3]));
                     }
                 }
+            }
+            // Taps, the direction pad's moves and centre, the slides and their diagonals replace the keys' single points.
+            foreach (var built in GetBoundConversion.hotkeysInitPoint(HotKeyInputCache).Where(kv => !kv.Value.IsEmpty))
+            {
+                _globalKeyPoints[built.Key] = built.Value;
             }
             if (hotkeys.TryGetValue("GAME_HOT_KEY_SMART_CAST_GLOBAL_PARM_FLAG", out object smartCast) && smartCast != null)
             {
@@ -423,11 +433,15 @@ namespace EvlaZo.GameHotKey.Control
             return Point.Empty;
         }
 
-        /// <summary>Whether a key code (as sent by the key receiver, "87&") is mapped.</summary>
+        /// <summary>Whether a key code (as sent by the key receiver, "87&") is mapped: alone, in a saved
+        /// combination ("17 + 87&"), in a packed block, or as the left click while a fire point is set.</summary>
         public bool DetectIsConfigHotKey(string keyCode)
         {
             return keyCode != null && (HotKeyInputCache.ContainsKey(keyCode) || _globalKeyPoints.ContainsKey(keyCode)
-                || HotKeyInputCache.Keys.Any(k => k.Split('+').Contains(keyCode)));
+                || HotKeyInputCache.Keys.Any(k => k.Split('+').Any(part => part.Trim().TrimEnd(GameHotkeyConstant.SEPARATOR_CHAR) + GameHotkeyConstant.SEPARATOR == keyCode))
+                || _pinchZoomController.HasKey(keyCode) || _slideAttackController.HasKey(keyCode) || GameRouletteSelectionReceiver.HasKey(keyCode)
+                || GameMobaCastReceiver.MobaCastSender.DataCacheMap?.ContainsKey(keyCode) == true
+                || (_firePoint != Point.Empty && keyCode == GameHotkeyConstant.CUSTOM_MOUSE_CODE_LEFT + GameHotkeyConstant.SEPARATOR));
         }
 
         public bool isOnGameMode(int keyCode) => DetectIsConfigHotKey(keyCode + GameHotkeyConstant.SEPARATOR);
