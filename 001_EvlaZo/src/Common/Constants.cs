@@ -469,8 +469,8 @@ namespace EvlaZo.Common
         /// <summary>
         /// 文件上传默认文件夹
         /// </summary>
-        public static string FILE_UPLOAD_DEFAULT_FLODER_TCGAME;
-        public static string FILE_UPLOAD_DEFAULT_FLODER;
+        public static string FILE_UPLOAD_DEFAULT_FLODER_TCGAME = "EvlaZo";
+        public static string FILE_UPLOAD_DEFAULT_FLODER = "/sdcard";
 
         /// <summary>
         /// 测试与部署环境、日志级别

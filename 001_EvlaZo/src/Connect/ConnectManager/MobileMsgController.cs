@@ -184,6 +184,7 @@ namespace EvlaZo.Connect.ConnectManager
                 if (wparam == 0)
                 {
                     ConnectAPI.ctr_get_alias();
+                    ConnectAPI.ctr_get_file_path();
                     if (DevViewModel != null)
                     {
                         string vidPids = DevViewModel.DevModel.DevVid + ":" + DevViewModel.DevModel.DevPid;

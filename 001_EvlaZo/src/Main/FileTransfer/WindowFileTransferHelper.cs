@@ -331,12 +331,13 @@ namespace EvlaZo.Main.FileTransfer
             string path = Constants.FILE_UPLOAD_DEFAULT_FLODER;
             if (mainForm.IsDeviceConnected())
             {
-                // A custom device file path takes priority over the storage root.
+                // A custom device file path takes priority over the storage root; with neither
+                // known the default folder stays.
                 if (!StringHelper.IsNullOrEmpty(mainForm?.DevViewModel?.DevModel?.DevFilePath))
                 {
                     path = mainForm?.DevViewModel?.DevModel?.DevFilePath;
                 }
-                else
+                else if (!StringHelper.IsNullOrEmpty(mainForm?.DevViewModel?.DevModel?.DevStoragePath))
                 {
                     path = mainForm?.DevViewModel?.DevModel?.DevStoragePath;
                 }
