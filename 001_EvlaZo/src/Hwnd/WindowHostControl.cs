@@ -89,6 +89,9 @@ namespace EvlaZo.Hwnd
             RootGrid.MouseEnter += RootGrid_MouseEnter;
             RootGrid.MouseLeave += RootGrid_MouseLeave;
             RootGrid.Cursor = Constants.CURSOR_STYLE;
+            // The mirror window takes drops itself; they go to the same transfer as the device window's.
+            RootGrid.AllowDrop = !Constants.International;
+            RootGrid.Drop += (s, e) => EvlaZo.Main.FileTransfer.WindowFileTransferHelper.Device_File_Drop(s, e, _devicesMain);
 
             source.RootVisual = RootGrid;
             Handle = source.Handle;
