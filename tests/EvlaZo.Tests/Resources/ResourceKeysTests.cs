@@ -48,11 +48,11 @@ namespace EvlaZo.Tests.Resources
         private static Dictionary<string, HashSet<string>> Dictionaries(string folder) =>
             Directory.GetFiles(Path.Combine(Src, "Resources", folder), "*.xaml").ToDictionary(Path.GetFileName, Keys);
 
-        /// <summary>Keys the code reads as text: GetLanguageStr literals and every "tg.*" literal
-        /// (passed on to SetResourceReference and the like), less the tg.version property.</summary>
+        /// <summary>Keys the code reads as text: GetLanguageStr and ResourceUtils.getString literals and
+        /// every "tg.*" literal (passed on to SetResourceReference and the like), less the tg.version property.</summary>
         private static HashSet<string> TextKeys()
         {
-            var keys = Matches(Files("*.cs"), "GetLanguageStr\\(\\s*\"([^\"]+)\"\\s*[,)]");
+            var keys = Matches(Files("*.cs"), "(?:GetLanguageStr|ResourceUtils\\.getString)\\(\\s*\"([^\"]+)\"\\s*[,)]");
             keys.UnionWith(Matches(Files("*.cs"), "(?<!getProperty\\()\"(tg\\.[\\w.\\-]*[\\w\\-])\""));
             return keys;
         }
