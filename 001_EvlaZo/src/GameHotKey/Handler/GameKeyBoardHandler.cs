@@ -80,16 +80,16 @@ namespace EvlaZo.GameHotKey.Handler
             }
         }
 
-        private void CheckClipboardData(int keyCode)
+        private void CheckClipboardData(int keyCode, int status)
         {
             if(!GlobalConfigHelper.Instance.SettingsModel.IsOpenTransferringFiles)  return;
             
             switch (keyCode)
             {
                 case (int)WinVirtualKey.VK_V:
-                    // Copies files to the device only on Ctrl+V when the clipboard holds a file
-                    // list; international builds log instead.
-                    if (_isCtrlDown && System.Windows.Forms.Clipboard.ContainsFileDropList())
+                    // Copies files to the device only on Ctrl+V (the press, not the release) when the
+                    // clipboard holds a file list; international builds log instead.
+                    if (_isCtrlDown && status == GameHotkeyConstant.NATIVE_KEY_PRESSED && System.Windows.Forms.Clipboard.ContainsFileDropList())
                     {
                         if(!Constants.International)
                         {
@@ -118,7 +118,7 @@ namespace EvlaZo.GameHotKey.Handler
             //映射最终按键值
             CoverterKeyValue(ref keyCode);
             //检查其它业务场景
-            CheckClipboardData(keyCode);
+            CheckClipboardData(keyCode, status);
 
             GameHotKeyReceiver.StartReceiver((status == GameHotkeyConstant.NATIVE_KEY_PRESSED ? GameHotKeyReceiverTypes.Pressed
                 : GameHotKeyReceiverTypes.Released), keyCode);
