@@ -186,6 +186,7 @@ namespace EvlaZo.Connect.ConnectManager
                     ConnectAPI.ctr_get_alias();
                     // The phone's device info; its reply comes to TmGetDevInfo.
                     ConnectAPI.get_projection_dev_info();
+                    ConnectAPI.ctr_get_file_path();
                     if (DevViewModel != null)
                     {
                         string vidPids = DevViewModel.DevModel.DevVid + ":" + DevViewModel.DevModel.DevPid;
