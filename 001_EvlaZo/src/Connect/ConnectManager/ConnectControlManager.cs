@@ -130,13 +130,14 @@ namespace EvlaZo.Connect.ConnectManager
         private void DisConnectClients()
         {
             HeartBeatController.StopSendHeartBeat();
+            StopAudioClient();
             ConnectAPI.scr_stop_screen_client(1);
             ConnectAPI.ctr_project_disconnect();
             ConnectAPI.ctr_stop_connect();
         }
 
         /// <summary>
-        /// Closes the screen, projection and control clients.
+        /// Closes the audio, screen, projection and control clients.
         /// </summary>
         public void DisConnect()
         {
@@ -304,12 +305,14 @@ namespace EvlaZo.Connect.ConnectManager
         /// <summary>
         /// Registers the audio client on the screen's messages (audio start and over), starts it at
         /// the phone's audio port with the given model and plays it; recording and live stream take
-        /// its handle from then on. A failed stage logs the client out again.
+        /// its handle from then on. A running client is stopped first, since registering replaces
+        /// the only handle to it. A failed stage logs the client out again.
         /// </summary>
         public int StartAudioClient(int model)
         {
             WifiInfoModel info = ConnectInfo();
             if (info == null || string.IsNullOrEmpty(info.IpAddress)) return (int)ErrorCodes.CONNECT_ERROR;
+            StopAudioClient();
             if (ConnectAPI.scr_register_audio_client(ScreenMsgController.ScreenCallback) < 0) return (int)ErrorCodes.DESTROY_ERROR;
             if (ConnectAPI.scr_start_audio_client(info.IpAddress, info.ApkAudioPort, model) < 0 || ConnectAPI.scr_play_audio_client(true) < 0)
             {
