@@ -967,7 +967,7 @@ namespace EvlaZo
 
                 if (!mainControlWnd.IsVisible) mainControlWnd.Show();
                 if (mainControlWnd.WindowState == WindowState.Minimized || mainControlWnd.IsMaxDispaly) mainControlWnd.WindowState = WindowState.Normal;
-                if (mainControlWnd.IsFullScreen) mainControlWnd.ChangeWindowFullDisplay(false);
+                if (mainControlWnd.IsFullDisplay) mainControlWnd.ChangeWindowFullDisplay(false);
 
                 // Default step is 45 by 45 per window. With 3 windows and the main one at
                 // (100,100), the others land at (145,145) and (190,190).
@@ -999,7 +999,7 @@ namespace EvlaZo
 
                     if (!wnd.IsVisible) wnd.Show();
                     if (wnd.WindowState == WindowState.Minimized || wnd.IsMaxDispaly) wnd.WindowState = WindowState.Normal;
-                    if (wnd.IsFullScreen) wnd.ChangeWindowFullDisplay(false);
+                    if (wnd.IsFullDisplay) wnd.ChangeWindowFullDisplay(false);
 
                     // Each window is activated as it is placed, so the last one placed ends up in
                     // front.
@@ -1037,7 +1037,7 @@ namespace EvlaZo
 
                 if (!mainControlWnd.IsVisible) mainControlWnd.Show();
                 if (mainControlWnd.WindowState == WindowState.Minimized || mainControlWnd.IsMaxDispaly) mainControlWnd.WindowState = WindowState.Normal;
-                if (mainControlWnd.IsFullScreen) mainControlWnd.ChangeWindowFullDisplay(false);
+                if (mainControlWnd.IsFullDisplay) mainControlWnd.ChangeWindowFullDisplay(false);
 
                 //os Screen area
                 Rectangle rect = System.Windows.Forms.Screen.PrimaryScreen.Bounds;

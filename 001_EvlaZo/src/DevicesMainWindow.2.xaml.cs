@@ -677,7 +677,7 @@ namespace EvlaZo
                 ChangeWindowSizeByScreenSize(ref cx1, ref cy1);
                 if (!IsVisible) Show();
                 if (this.WindowState == WindowState.Minimized || IsMaxDispaly) this.WindowState = WindowState.Normal;
-                if (base.IsFullScreen) ChangeWindowFullDisplay(false);
+                if (IsFullDisplay) ChangeWindowFullDisplay(false);
                 Activate();
                 
                 // Moves the native window to its current position, scaled to pixels, before the
@@ -699,6 +699,9 @@ namespace EvlaZo
 
         }
 
+        // Set once InitWindowSize has had a picture size; until then ResolutionChanged sizes the window.
+        private bool _isSizedByPic;
+
         /// <summary>
         /// Sets the first window size from the device image. Both dimensions must be non-zero. With
         /// no config file it uses a default height of 800. Otherwise it uses the current size when
@@ -714,6 +717,7 @@ namespace EvlaZo
                     Log.UserNotice($"{DevViewModel.DevModel.DevSerial}", GetType().Name, "", $"Pic width or height is 0, width = {pic_w.ToString()} height = {pic_h.ToString()}");
                     return;
                 }
+                _isSizedByPic = true;
 
                 if (!File.Exists(WindowCfg))
                 {

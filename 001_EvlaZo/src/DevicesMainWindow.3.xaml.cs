@@ -403,6 +403,8 @@ namespace EvlaZo
             // PicHeight yields Infinity or NaN, not an exception, since the values are doubles.
             _radio = Convert.ToDouble(devicesModel.PicWidth) / Convert.ToDouble(devicesModel.PicHeight);
             ResolutionOrAngleChange(0, devicesModel.PicWidth, devicesModel.PicHeight, devicesModel.DevAngle);
+            // The picture size may come after the connect message, whose InitWindowSize then had none.
+            if (!_isSizedByPic && IsConnectDev) InitWindowSize(devicesModel.PicWidth, devicesModel.PicHeight);
             // Any ongoing image seek by the macro is stopped before the screen size changes;
             // the seeks then take frames again at the new size.
             MacroWaitHandle(ScreenShotHandleMsg.SCREEN_SEEK_IMAGE_STOP);

@@ -2115,18 +2115,18 @@ namespace EvlaZo.Common
         /// <summary>
         /// 有线投屏安装c/s配置文件报错
         /// </summary>
-        public static string MOBILE_RETURN_FILE_TRANSFER_CODE_FAILED_MSG = ResourceUtils.getString("_s_file_trans_error_desc");//文件已损坏，请下载重试
-        public static string MOBILE_RETURN_FILE_TRANSFER_CODE_FAILED_MSG_1 = ResourceUtils.getString("_s_file_trans_error_info_1");//文件不存在，请检查文件路径
-        public static string MOBILE_RETURN_FILE_TRANSFER_CODE_FAILED_MSG_2 = ResourceUtils.getString("_s_file_trans_error_info_2");
-        public static string MOBILE_RETURN_FILE_TRANSFER_CODE_FAILED_MSG_3 = ResourceUtils.getString("_s_file_trans_error_info_3");
-        public static string MOBILE_RETURN_FILE_TRANSFER_CODE_FAILED_MSG_4 = ResourceUtils.getString("_s_file_trans_error_info_4");
+        public static string MOBILE_RETURN_FILE_TRANSFER_CODE_FAILED_MSG => ResourceUtils.getString("_s_file_trans_error_desc");//文件已损坏，请下载重试
+        public static string MOBILE_RETURN_FILE_TRANSFER_CODE_FAILED_MSG_1 => ResourceUtils.getString("_s_file_trans_error_info_1");//文件不存在，请检查文件路径
+        public static string MOBILE_RETURN_FILE_TRANSFER_CODE_FAILED_MSG_2 => ResourceUtils.getString("_s_file_trans_error_info_2");
+        public static string MOBILE_RETURN_FILE_TRANSFER_CODE_FAILED_MSG_3 => ResourceUtils.getString("_s_file_trans_error_info_3");
+        public static string MOBILE_RETURN_FILE_TRANSFER_CODE_FAILED_MSG_4 => ResourceUtils.getString("_s_file_trans_error_info_4");
 
         /// <summary>
         /// 有线投屏app安装
         /// </summary>
         public const string MOBILE_RETURN_FILE_INSTALL_CODE_SUCCESS = "0";
         public const string MOBILE_RETURN_FILE_INSTALL_CODE_FAILED = "-100002";
-        public static string MOBILE_RETURN_FILE_INSTALL_CODE_FAILED_MSG = ResourceUtils.getString("_s_file_trans_install_failed_desc");//安装失败
+        public static string MOBILE_RETURN_FILE_INSTALL_CODE_FAILED_MSG => ResourceUtils.getString("_s_file_trans_install_failed_desc");//安装失败
 
         public const Int32 PROTOCOL_GET_DEVICE_INFORMATION_REPLY = 1106;
         public const Int32 PROTOCOL_ERROR_REFLECT = -1;
