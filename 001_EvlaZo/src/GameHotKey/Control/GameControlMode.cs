@@ -268,7 +268,7 @@ namespace EvlaZo.GameHotKey.Control
         /// <summary>
         /// Puts a mapping in force: every record "code,KEY,x,y,left,top,width,height[,data]" of
         /// every tool becomes the key's input entry and its touch points on the phone (the fire
-        /// record, keyless, gives the fire point).
+        /// record, keyless, gives the fire point; the crosshair and aim-area records, keyless too, file none).
         /// </summary>
         private void LoadHotkeys(ConcurrentDictionary<string, object> hotkeys)
         {
@@ -297,6 +297,11 @@ namespace EvlaZo.GameHotKey.Control
                     {
                         // The editor saves the fire point keyless, "x,y,left,top,width,height": the left click fires it.
                         _firePoint = new Point(switchMobilePointX(StringHelper.ConvertToInt(fields[0])), switchMobilePointY(StringHelper.ConvertToInt(fields[1])));
+                        continue;
+                    }
+                    if (type == GameHotkeyConstant.ToolboxType.VIRAIM || type == GameHotkeyConstant.ToolboxType.AREARANGE)
+                    {
+                        // The crosshair and the aim's area are keyless too ("x,y,..."): no key takes them.
                         continue;
                     }
                     string keyCode = fields[0].EndsWith(GameHotkeyConstant.SEPARATOR) ? fields[0] : fields[0] + GameHotkeyConstant.SEPARATOR;
@@ -330,6 +335,17 @@ namespace EvlaZo.GameHotKey.Control
             {
                 _globalKeyPoints[built.Key] = built.Value;
             }
+            // The 3D view slide's offset per held key (and pair of keys), a step of the saved sensitivity;
+            // the table is built only for a pad bound on all four sides.
+            Slide3DCacheData.Clear();
+            var slideSides = HotKeyInputCache.Values.Where(v => v.ContainsKey(GameHotkeyConstant.ToolboxType.SLIDE_PERSPECTIVEL.ToString())).Select(v => v[GameHotkeyConstant.ORIENTATION_FIELD]?.ToString()).ToList();
+            if (new[] { GameHotkeyConstant.KEY.UP, GameHotkeyConstant.KEY.DOWN, GameHotkeyConstant.KEY.LEFT, GameHotkeyConstant.KEY.RIGHT }.All(side => slideSides.Contains(side.ToString())))
+            {
+                foreach (var offset in GameControlSlideHander.getInstance().initSlideCenterPoint(HotKeyInputCache, FlagInt(GameHotkeyConstant.SIDE_PERSPECTIVEL_SENSITIVITY, GameHotkeyConstant.SIDE_PERSPECTIVE_DEFAULT)))
+                {
+                    Slide3DCacheData[offset.Key] = offset.Value;
+                }
+            }
             if (hotkeys.TryGetValue("GAME_HOT_KEY_SMART_CAST_GLOBAL_PARM_FLAG", out object smartCast) && smartCast != null)
             {
                 GlobalSmartCastAdjDataModel = ParseJson(smartCast.ToString(), GlobalSmartCastAdjDataModel);
@@ -354,6 +370,13 @@ namespace EvlaZo.GameHotKey.Control
                 GameMobaCastReceiver.StartReceiver(GameMobaCastTypes.MOBA_CANCEL_CAST_INIT, Raw(GameHotkeyConstant.ToolboxType.CANCEL_SMART_CASTING)?.ToString());
             }
             _rightMouseWalk.parseMouseClickMoveObj(Raw(GameHotkeyConstant.ToolboxType.RIGHT_MOUSE_CLICK_MOVE));
+            // The right-click move runs in the move sender, which reads the editor's record (after the centre offsets above).
+            GameMobaMoveReceiver.StartReceiver(GameMobaMoveTypes.MOBA_MOVE_CLEAR);
+            string rightMove = Raw(GameHotkeyConstant.ToolboxType.RIGHT_MOUSE_CLICK_MOVE)?.ToString();
+            if (rightMove != null)
+            {
+                GameMobaMoveReceiver.StartReceiver(GameMobaMoveTypes.MOBA_MOVE_INIT, rightMove);
+            }
             _viewingAngle.Init(Raw(GameHotkeyConstant.ToolboxType.VIEWING_ANGLE));
             _mouseIncremental.Init(Raw(GameHotkeyConstant.ToolboxType.MOUSE_INCREMENTAL));
             _fireController.Init(_firePoint);
@@ -783,7 +806,7 @@ namespace EvlaZo.GameHotKey.Control
                 || _continuousClick.PressContinuousClick(keyCode) || _customSlide.StartAndCheckCustomSlide(keyCode) || _controlMacro.sendMacroPressKey(keyCode)
                 || _mouseIncremental.PressToStartMouseIncrementalControl(keyCode) || _viewingAngle.PressKey(keyCode)
                 || _smartCasting.pressSmartCasting(keyCode) || _smartCasting.CancelSmartCastingPress(keyCode) || MobaCastPress(keyCode)
-                || _rightMouseWalk.pressMouseClickMove(keyCode) || ConnectorController.Press(keyCode))
+                || MobaMovePress(keyCode) || _rightMouseWalk.pressMouseClickMove(keyCode) || ConnectorController.Press(keyCode))
             {
                 return;
             }
@@ -812,7 +835,7 @@ namespace EvlaZo.GameHotKey.Control
                 || _continuousClick.ReleaseContinuousClick(keyCode) || _customSlide.StopAndCheckCustomSlide(keyCode) || _controlMacro.sendMacroReleaseKey(keyCode)
                 || _mouseIncremental.ReleaseToEndMouseIncrementalControl(keyCode) || _viewingAngle.ReleaseKey(keyCode)
                 || _smartCasting.releaseSmartCasting(keyCode) || _smartCasting.CancelSmartCastingRelease(keyCode) || MobaCastRelease(keyCode)
-                || _rightMouseWalk.releaseMouseClickMove(keyCode) || ConnectorController.Release(keyCode))
+                || MobaMoveRelease(keyCode) || _rightMouseWalk.releaseMouseClickMove(keyCode) || ConnectorController.Release(keyCode))
             {
                 return;
             }
@@ -850,6 +873,49 @@ namespace EvlaZo.GameHotKey.Control
             if (sender.DataCacheMap.ContainsKey(keyCode))
             {
                 GameMobaCastReceiver.StartReceiver(GameMobaCastTypes.MOBA_CAST_RELEASE, keyCode);
+            }
+            return true;
+        }
+
+        /// <summary>
+        /// The right-click move's keys go to the move sender, once per hold and for members only, as
+        /// the right-move's keys: the right button holds the move stick, the record's stop key stops it
+        /// while held and its keep key locks it (or unlocks and lifts it).
+        /// </summary>
+        private bool MobaMovePress(string keyCode)
+        {
+            var data = GameMobaMoveReceiver.MobaMoveSender.CacheData;
+            GameMobaMoveTypes? type = keyCode == data.ConfigMobaMoveKeyCode ? GameMobaMoveTypes.MOBA_MOVE_PRESS
+                : keyCode == data.ConfigStopMoveKeyCode ? GameMobaMoveTypes.MOBA_MOVE_STOP
+                : keyCode == data.ConfigLockMoveKeyCode ? GameMobaMoveTypes.MOBA_MOVE_LOCK : (GameMobaMoveTypes?)null;
+            if (type == null || !_mainFrame.getWebUserHandler().isVipOne())
+            {
+                return false;
+            }
+            if (!Constants.ContainKeyInTag(_operInput, keyCode))
+            {
+                setOperInput(keyCode);
+                GameMobaMoveReceiver.StartReceiver(type.Value, true);
+            }
+            return true;
+        }
+
+        private bool MobaMoveRelease(string keyCode)
+        {
+            var data = GameMobaMoveReceiver.MobaMoveSender.CacheData;
+            if (!Constants.ContainKeyInTag(_operInput, keyCode)
+                || (keyCode != data.ConfigMobaMoveKeyCode && keyCode != data.ConfigStopMoveKeyCode && keyCode != data.ConfigLockMoveKeyCode))
+            {
+                return false;
+            }
+            Constants.RemoveKeyFromBag(_operInput, keyCode);
+            if (keyCode == data.ConfigMobaMoveKeyCode)
+            {
+                GameMobaMoveReceiver.StartReceiver(GameMobaMoveTypes.MOBA_MOVE_RELEASE);
+            }
+            else if (keyCode == data.ConfigStopMoveKeyCode)
+            {
+                GameMobaMoveReceiver.StartReceiver(GameMobaMoveTypes.MOBA_MOVE_STOP, false);
             }
             return true;
         }

@@ -115,8 +115,9 @@ namespace EvlaZo.GameHotKey.Controller
                                 // only the direction.
                                 if (_slide3DCache.Length == 0)
                                 {
-                                    sendX = _controlMode.getGameHotkeyValue().getSlidePerspectivePoint().X;
-                                    sendY = _controlMode.getGameHotkeyValue().getSlidePerspectivePoint().Y;
+                                    // The pad's centre is saved at the saved resolution: on this phone it is scaled.
+                                    sendX = _controlMode.switchMobilePointX(_controlMode.getGameHotkeyValue().getSlidePerspectivePoint().X);
+                                    sendY = _controlMode.switchMobilePointY(_controlMode.getGameHotkeyValue().getSlidePerspectivePoint().Y);
                                     _controlMode.GamePointReceiver.StartReceiver(GameHotkeyConstant.VIRTUAL_CODE_SLIDE_PERSPECTIVEL, sendX, sendY, PointStateTypes.Down);
                                 }
                                 // The key order matters: the string used for the lookup is the

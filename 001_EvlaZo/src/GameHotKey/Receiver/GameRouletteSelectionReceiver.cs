@@ -65,8 +65,8 @@ namespace EvlaZo.GameHotKey.Receiver
                     return model != null;
                 }
                 _active = model;
-                _x = _controlMode.switchMobilePointX((int)(model.ViewRect.X + model.ViewRect.Width / 2));
-                _y = _controlMode.switchMobilePointY((int)(model.ViewRect.Y + model.ViewRect.Height / 2));
+                _x = _controlMode.MobileWidth * (model.ViewRect.X + model.ViewRect.Width / 2);
+                _y = _controlMode.MobileHeight * (model.ViewRect.Y + model.ViewRect.Height / 2);
                 _controlMode.GamePointReceiver.StartReceiver(GameHotkeyConstant.VIRTUAL_CODE_ROULETTE_SELECTION, (int)_x, (int)_y, PointStateTypes.Down);
                 return true;
             }
@@ -99,10 +99,10 @@ namespace EvlaZo.GameHotKey.Receiver
                     return;
                 }
                 double rate = _active.Speed / 25.0;
-                int left = _controlMode.switchMobilePointX((int)_active.ViewRect.X);
-                int top = _controlMode.switchMobilePointY((int)_active.ViewRect.Y);
-                int right = _controlMode.switchMobilePointX((int)(_active.ViewRect.X + _active.ViewRect.Width));
-                int bottom = _controlMode.switchMobilePointY((int)(_active.ViewRect.Y + _active.ViewRect.Height));
+                double left = _controlMode.MobileWidth * _active.ViewRect.X;
+                double top = _controlMode.MobileHeight * _active.ViewRect.Y;
+                double right = _controlMode.MobileWidth * (_active.ViewRect.X + _active.ViewRect.Width);
+                double bottom = _controlMode.MobileHeight * (_active.ViewRect.Y + _active.ViewRect.Height);
                 _x = Math.Min(Math.Max(_x + dx * rate, left), right);
                 _y = Math.Min(Math.Max(_y + dy * rate, top), bottom);
                 _controlMode.GamePointReceiver.StartReceiver(GameHotkeyConstant.VIRTUAL_CODE_ROULETTE_SELECTION, (int)_x, (int)_y, PointStateTypes.Move);

@@ -241,7 +241,8 @@ public class GameMobaMoveSender
 					}
 					else
 					{
-						CacheData.ConfigMobaMoveCenterPos = new Point(StringHelper.ParseInt(csmacrosvals[2], 0), StringHelper.ParseInt(csmacrosvals[3], 0));
+						// The stick's centre is saved at the saved resolution: on this phone it is scaled.
+						CacheData.ConfigMobaMoveCenterPos = new Point(ControlMode.switchMobilePointX(StringHelper.ParseInt(csmacrosvals[2], 0)), ControlMode.switchMobilePointY(StringHelper.ParseInt(csmacrosvals[3], 0)));
 
 						if (string.IsNullOrEmpty(csmacrosvals[7]))
 						{
