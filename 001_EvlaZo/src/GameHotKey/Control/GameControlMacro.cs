@@ -3949,17 +3949,18 @@ namespace EvlaZo.GameHotKey.Control
             Rect findRect = commEle.TargetFindRect;
             try
             {
-                #region 计算需要找图的区域
-
-                findRect = CalGridImageSeekRect(commEle.SrcImageGrid, commEle.SrcImageGridPosition);
-
-                #endregion
-
+                // The frame is taken first: it sets the ScreenW/ScreenH the grid is laid on.
                 srcMat = controlMode.ScreenInfoHandleTools.ScreenDataSwitchToMat();
                 if (srcMat == null)
                 {
                     Log.SystemDebug(string.Empty, GetType().Name, "", "start macro image seek the screen mat is null");
                 }
+
+                #region 计算需要找图的区域
+
+                findRect = CalGridImageSeekRect(commEle.SrcImageGrid, commEle.SrcImageGridPosition);
+
+                #endregion
                 int mw = controlMode.MobileWidth;
                 int mh = controlMode.MobileHeight;
                 int sw = controlMode.getStorageFileResolutionW();
@@ -4000,8 +4001,8 @@ namespace EvlaZo.GameHotKey.Control
             bool ret = false;
             try
             {
-                Rect _gridRect = CalGridImageSeekRect(commEle.GirdSize, commEle.GridLoc);
                 Mat srcMat = controlMode.ScreenInfoHandleTools.ScreenDataSwitchToMat();
+                Rect _gridRect = CalGridImageSeekRect(commEle.GirdSize, commEle.GridLoc);
                 if (srcMat == null)
                 {
                     Log.SystemDebug(string.Empty, GetType().Name, "", "Start macro simple image seek err...the screen not found!");

@@ -204,9 +204,10 @@ namespace EvlaZo.GameHotKey.Lock
             {
                 ConnectManagerWindow connectionManager = mainForm.ConnectMain;
 
-                // The serial is used only while a device is connected; otherwise the empty serial
-                // selects the path that GetKeysPath builds for it.
-                string serial = mainForm.IsDeviceConnected() && !string.IsNullOrEmpty(mainForm?.DevViewModel?.DevModel?.DevSerial) ? mainForm?.DevViewModel?.DevModel?.DevSerial : "";
+                // The serial is used only while a device is connected, with '.' and ':' replaced by
+                // '_' as the official folder is written; otherwise the empty serial selects the
+                // path that GetKeysPath builds for it.
+                string serial = mainForm.IsDeviceConnected() && !string.IsNullOrEmpty(mainForm?.DevViewModel?.DevModel?.DevSerial) ? mainForm?.DevViewModel?.DevModel?.DevSerial.Replace(".", "_").Replace(":", "_") : "";
 
                 string systemPath = GameHotkeyConstant.GetKeysPath(connectionManager, GameHotkeyConstant.KEYS_FLAG.OFFICIAL, serial);
                 string systemKeysHistoryFilePath = systemPath + Path.DirectorySeparatorChar;

@@ -1117,9 +1117,25 @@ namespace EvlaZo.GameHotKey.Macro
                         {
                             return Point.Empty;
                         }
-                        // Here the ratio uses the raw sizes, not the 720-normalized ones used in
-                        // the list overload. Results can therefore differ slightly from
-                        // findcolor(color, list) for the same coordinates.
+                        // Mapped as the list overload maps its points: both sizes to a 720 short
+                        // side (the colour picker's capture), the ratios for another aspect, then
+                        // onto the seeks' 480 frame. Example: picked at (1200,466) on a 2400x1080
+                        // layout, the point is checked at (799,310) on a 1600x720 phone's 1066x480
+                        // frame, as on the 2400x1080 phone's.
+                        var lowLevel = mobileW;
+                        if (mobileW > mobileH)
+                        {
+                            lowLevel = mobileH;
+                        }
+                        mobileW = mobileW * 720 / lowLevel;
+                        mobileH = mobileH * 720 / lowLevel;
+                        var paramWlowLevel = winW;
+                        if (winW > winH)
+                        {
+                            paramWlowLevel = winH;
+                        }
+                        winW = winW * 720 / paramWlowLevel;
+                        winH = winH * 720 / paramWlowLevel;
                         double convertW = 1;
                         double convertH = 1;
                         if (mobileW != winW || mobileH != winH)
@@ -1127,25 +1143,20 @@ namespace EvlaZo.GameHotKey.Macro
                             convertW = (winW * 1.0 / mobileW) * 1.0;
                             convertH = (winH * 1.0 / mobileH) * 1.0;
                         }
-                        var paramWlowLevel = mobileW;
-                        if (mobileW > mobileH)
-                        {
-                            paramWlowLevel = mobileH;
-                        }
-                        // Maps the stored layout's short side to 480. Example: stored 2400x1080
-                        // and window 1200x540 give convertvalue 480/1080 ≈ 0.444 and convertW 0.5,
-                        // so x=1200 becomes 1200*0.444*0.5 ≈ 266.
-                        var convertvalue = (480 * 1.0 / paramWlowLevel) * 1.0;
+                        var protoWIdth = winW;
+                        var protoHeight = winH;
+                        winW = winW * 480 / 720;
+                        winH = winH * 480 / 720;
 
                         findCommand = new CommandForFindMultiplePointsColor();
                         findCommand.ColorArgb.A = Convert.ToByte(findColor[0]);
                         findCommand.ColorArgb.R = Convert.ToByte(findColor[1]);
                         findCommand.ColorArgb.G = Convert.ToByte(findColor[2]);
                         findCommand.ColorArgb.B = Convert.ToByte(findColor[3]);
-                        var tmp = point.X * convertvalue;
-                        var tmp1 = point.Y * convertvalue;
-                        tmp = ((tmp * convertW * 1.0) / 1.0) * 1.0;
-                        tmp1 = ((tmp1 * convertH * 1.0) / 1.0) * 1.0;
+                        var tmp = point.X * convertW;
+                        var tmp1 = point.Y * convertH;
+                        tmp = ((tmp * winW * 1.0) / protoWIdth) * 1.0;
+                        tmp1 = ((tmp1 * winH * 1.0) / protoHeight) * 1.0;
                         // Samples a cross: the center plus 2 and 3 pixels in each of the four
                         // directions, nine points in all.
                         findCommand.MultiplePoints.Add(new Point((int)tmp, (int)tmp1));
@@ -1221,6 +1232,22 @@ namespace EvlaZo.GameHotKey.Macro
                         {
                             return Point.Empty;
                         }
+                        // Same mapping as the list and single-point overloads, applied to the
+                        // rectangle's position and its size.
+                        var lowLevel = mobileW;
+                        if (mobileW > mobileH)
+                        {
+                            lowLevel = mobileH;
+                        }
+                        mobileW = mobileW * 720 / lowLevel;
+                        mobileH = mobileH * 720 / lowLevel;
+                        var paramWlowLevel = winW;
+                        if (winW > winH)
+                        {
+                            paramWlowLevel = winH;
+                        }
+                        winW = winW * 720 / paramWlowLevel;
+                        winH = winH * 720 / paramWlowLevel;
                         double convertW = 1;
                         double convertH = 1;
                         if (mobileW != winW || mobileH != winH)
@@ -1228,28 +1255,24 @@ namespace EvlaZo.GameHotKey.Macro
                             convertW = (winW * 1.0 / mobileW) * 1.0;
                             convertH = (winH * 1.0 / mobileH) * 1.0;
                         }
-                        var paramWlowLevel = mobileW;
-                        if (mobileW > mobileH)
-                        {
-                            paramWlowLevel = mobileH;
-                        }
-                        // Same scaling as the single-point overload, applied to the rectangle's
-                        // position and its size.
-                        var convertvalue = (480 * 1.0 / paramWlowLevel) * 1.0;
+                        var protoWIdth = winW;
+                        var protoHeight = winH;
+                        winW = winW * 480 / 720;
+                        winH = winH * 480 / 720;
 
                         findCommand = new CommandForFindMultiplePointsColor();
                         findCommand.ColorArgb.A = Convert.ToByte(findColor[0]);
                         findCommand.ColorArgb.R = Convert.ToByte(findColor[1]);
                         findCommand.ColorArgb.G = Convert.ToByte(findColor[2]);
                         findCommand.ColorArgb.B = Convert.ToByte(findColor[3]);
-                        var tmp = x * convertvalue;
-                        var tmp1 = y * convertvalue;
-                        var tmp2 = w * convertvalue;
-                        var tmp3 = h * convertvalue;
-                        tmp = ((tmp * convertW * 1.0) / 1.0) * 1.0;
-                        tmp1 = ((tmp1 * convertH * 1.0) / 1.0) * 1.0;
-                        tmp2 = ((tmp2 * convertW * 1.0) / 1.0) * 1.0;
-                        tmp3 = ((tmp3 * convertH * 1.0) / 1.0) * 1.0;
+                        var tmp = x * convertW;
+                        var tmp1 = y * convertH;
+                        var tmp2 = w * convertW;
+                        var tmp3 = h * convertH;
+                        tmp = ((tmp * winW * 1.0) / protoWIdth) * 1.0;
+                        tmp1 = ((tmp1 * winH * 1.0) / protoHeight) * 1.0;
+                        tmp2 = ((tmp2 * winW * 1.0) / protoWIdth) * 1.0;
+                        tmp3 = ((tmp3 * winH * 1.0) / protoHeight) * 1.0;
                         findCommand.ColorRect = new Rect((int)tmp, (int)tmp1, (int)tmp2, (int)tmp3);
                         findCommand.ColroOffset = colorOffset;
                         GetCurJSEngine().JSEngineInitDict.TryAdd(tmpKeyName, findCommand);
