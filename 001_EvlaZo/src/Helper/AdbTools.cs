@@ -111,16 +111,16 @@ namespace EvlaZo.Helper
 
                 try
                 {
+                    var tcs = new TaskCompletionSource<bool>();
+                    // 添加事件处理程序来监视进程退出 (before the start, so a quick exit is not missed)
+                    process.EnableRaisingEvents = true;
+                    process.Exited += (sender, args) => tcs.TrySetResult(true);
+
                     process.Start();
                     // Both pipes are read asynchronously, so neither fills up and stalls adb while
                     // it writes.
                     process.BeginOutputReadLine();
                     process.BeginErrorReadLine();
-
-                    var tcs = new TaskCompletionSource<bool>();
-                    // 添加事件处理程序来监视进程退出
-                    process.EnableRaisingEvents = true;
-                    process.Exited += (sender, args) => tcs.SetResult(true);
 
                     var exitedTask = tcs.Task;
                     var delayTask = Task.Delay(timeoutMilliseconds);
