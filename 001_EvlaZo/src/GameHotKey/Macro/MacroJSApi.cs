@@ -946,6 +946,45 @@ namespace EvlaZo.GameHotKey.Macro
         }
 
         /// <summary>
+        /// Maps a colour picker point of the stored layout (mobileW x mobileH) onto the seeks' frame
+        /// of this phone (winW x winH): both sizes go to a 720 short side (the picker's capture);
+        /// when the aspect ratios differ, x and y take separate ratios from the stored layout to the
+        /// window; then the point goes onto a frame with a short side of 480. Example: window
+        /// 1600x720 -> 720-scale 1600x720 -> 1066x480 (integer division). A point (1200,540)
+        /// becomes (1200*1066/1600, 540*480/720) = (799,360).
+        /// </summary>
+        private static (double x, double y) ToColorSeekFrame(double x, double y, int mobileW, int mobileH, int winW, int winH)
+        {
+            var lowLevel = mobileW;
+            if (mobileW > mobileH)
+            {
+                lowLevel = mobileH;
+            }
+            //统一转换成高720的比例
+            mobileW = mobileW * 720 / lowLevel;
+            mobileH = mobileH * 720 / lowLevel;
+            var paramWlowLevel = winW;
+            if (winW > winH)
+            {
+                paramWlowLevel = winH;
+            }
+            winW = winW * 720 / paramWlowLevel;
+            winH = winH * 720 / paramWlowLevel;
+            double convertW = 1;
+            double convertH = 1;
+            if (mobileW != winW || mobileH != winH)
+            {
+                convertW = (winW * 1.0 / mobileW) * 1.0;
+                convertH = (winH * 1.0 / mobileH) * 1.0;
+            }
+            var protoWIdth = winW;
+            var protoHeight = winH;
+            winW = winW * 480 / 720;
+            winH = winH * 480 / 720;
+            return ((x * convertW * winW * 1.0) / protoWIdth, (y * convertH * winH * 1.0) / protoHeight);
+        }
+
+        /// <summary>
         /// 检测指定多坐标点的颜色是否匹配
         /// </summary>
         /// <param name="color">检测颜色色值</param>
@@ -1001,38 +1040,6 @@ namespace EvlaZo.GameHotKey.Macro
                         {
                             return Point.Empty;
                         }
-                        var lowLevel = mobileW;
-                        if (mobileW > mobileH)
-                        {
-                            lowLevel = mobileH;
-                        }
-                        //统一转换成高720的比例
-                        mobileW = mobileW * 720 / lowLevel;
-                        mobileH = mobileH * 720 / lowLevel;
-                        var paramWlowLevel = winW;
-                        if (winW > winH)
-                        {
-                            paramWlowLevel = winH;
-                        }
-                        winW = winW * 720 / paramWlowLevel;
-                        winH = winH * 720 / paramWlowLevel;
-                        double convertW = 1;
-                        double convertH = 1;
-                        // When the aspect ratios differ, the ratios map x and y separately from
-                        // the stored layout to the window.
-                        if (mobileW != winW || mobileH != winH)
-                        {
-                            convertW = (winW * 1.0 / mobileW) * 1.0;
-                            convertH = (winH * 1.0 / mobileH) * 1.0;
-                        }
-                        var protoWIdth = winW;
-                        var protoHeight = winH;
-                        // Points are finally mapped onto a frame with a short side of 480.
-                        // Example: window 1600x720 -> 720-scale 1600x720 -> 1066x480 (integer
-                        // division). A point (1200,540) becomes (1200*1066/1600, 540*480/720) =
-                        // (799,360).
-                        winW = winW * 480 / 720;
-                        winH = winH * 480 / 720;
                         findCommand = new CommandForFindMultiplePointsColor();
                         findCommand.ColorArgb.A = Convert.ToByte(findColor[0]);
                         findCommand.ColorArgb.R = Convert.ToByte(findColor[1]);
@@ -1045,10 +1052,7 @@ namespace EvlaZo.GameHotKey.Macro
                             {
                                 continue;
                             }
-                            var tmp = StringHelper.ConvertToInt(findPoint[0]) * convertW;
-                            var tmp1 = StringHelper.ConvertToInt(findPoint[1]) * convertH;
-                            tmp = ((tmp * winW * 1.0) / protoWIdth) * 1.0;
-                            tmp1 = ((tmp1 * winH * 1.0) / protoHeight) * 1.0;
+                            var (tmp, tmp1) = ToColorSeekFrame(StringHelper.ConvertToInt(findPoint[0]), StringHelper.ConvertToInt(findPoint[1]), mobileW, mobileH, winW, winH);
                             // Each point is also sampled 2 and 3 pixels to its left. This adds
                             // some tolerance to rounding from the scaling above; the list holds
                             // three entries per input pair.
@@ -1117,46 +1121,15 @@ namespace EvlaZo.GameHotKey.Macro
                         {
                             return Point.Empty;
                         }
-                        // Mapped as the list overload maps its points: both sizes to a 720 short
-                        // side (the colour picker's capture), the ratios for another aspect, then
-                        // onto the seeks' 480 frame. Example: picked at (1200,466) on a 2400x1080
-                        // layout, the point is checked at (799,310) on a 1600x720 phone's 1066x480
-                        // frame, as on the 2400x1080 phone's.
-                        var lowLevel = mobileW;
-                        if (mobileW > mobileH)
-                        {
-                            lowLevel = mobileH;
-                        }
-                        mobileW = mobileW * 720 / lowLevel;
-                        mobileH = mobileH * 720 / lowLevel;
-                        var paramWlowLevel = winW;
-                        if (winW > winH)
-                        {
-                            paramWlowLevel = winH;
-                        }
-                        winW = winW * 720 / paramWlowLevel;
-                        winH = winH * 720 / paramWlowLevel;
-                        double convertW = 1;
-                        double convertH = 1;
-                        if (mobileW != winW || mobileH != winH)
-                        {
-                            convertW = (winW * 1.0 / mobileW) * 1.0;
-                            convertH = (winH * 1.0 / mobileH) * 1.0;
-                        }
-                        var protoWIdth = winW;
-                        var protoHeight = winH;
-                        winW = winW * 480 / 720;
-                        winH = winH * 480 / 720;
-
+                        // Mapped as the list overload maps its points. Example: picked at
+                        // (1200,466) on a 2400x1080 layout, the point is checked at (799,310) on a
+                        // 1600x720 phone's 1066x480 frame, as on the 2400x1080 phone's.
                         findCommand = new CommandForFindMultiplePointsColor();
                         findCommand.ColorArgb.A = Convert.ToByte(findColor[0]);
                         findCommand.ColorArgb.R = Convert.ToByte(findColor[1]);
                         findCommand.ColorArgb.G = Convert.ToByte(findColor[2]);
                         findCommand.ColorArgb.B = Convert.ToByte(findColor[3]);
-                        var tmp = point.X * convertW;
-                        var tmp1 = point.Y * convertH;
-                        tmp = ((tmp * winW * 1.0) / protoWIdth) * 1.0;
-                        tmp1 = ((tmp1 * winH * 1.0) / protoHeight) * 1.0;
+                        var (tmp, tmp1) = ToColorSeekFrame(point.X, point.Y, mobileW, mobileH, winW, winH);
                         // Samples a cross: the center plus 2 and 3 pixels in each of the four
                         // directions, nine points in all.
                         findCommand.MultiplePoints.Add(new Point((int)tmp, (int)tmp1));
@@ -1232,47 +1205,15 @@ namespace EvlaZo.GameHotKey.Macro
                         {
                             return Point.Empty;
                         }
-                        // Same mapping as the list and single-point overloads, applied to the
-                        // rectangle's position and its size.
-                        var lowLevel = mobileW;
-                        if (mobileW > mobileH)
-                        {
-                            lowLevel = mobileH;
-                        }
-                        mobileW = mobileW * 720 / lowLevel;
-                        mobileH = mobileH * 720 / lowLevel;
-                        var paramWlowLevel = winW;
-                        if (winW > winH)
-                        {
-                            paramWlowLevel = winH;
-                        }
-                        winW = winW * 720 / paramWlowLevel;
-                        winH = winH * 720 / paramWlowLevel;
-                        double convertW = 1;
-                        double convertH = 1;
-                        if (mobileW != winW || mobileH != winH)
-                        {
-                            convertW = (winW * 1.0 / mobileW) * 1.0;
-                            convertH = (winH * 1.0 / mobileH) * 1.0;
-                        }
-                        var protoWIdth = winW;
-                        var protoHeight = winH;
-                        winW = winW * 480 / 720;
-                        winH = winH * 480 / 720;
-
                         findCommand = new CommandForFindMultiplePointsColor();
                         findCommand.ColorArgb.A = Convert.ToByte(findColor[0]);
                         findCommand.ColorArgb.R = Convert.ToByte(findColor[1]);
                         findCommand.ColorArgb.G = Convert.ToByte(findColor[2]);
                         findCommand.ColorArgb.B = Convert.ToByte(findColor[3]);
-                        var tmp = x * convertW;
-                        var tmp1 = y * convertH;
-                        var tmp2 = w * convertW;
-                        var tmp3 = h * convertH;
-                        tmp = ((tmp * winW * 1.0) / protoWIdth) * 1.0;
-                        tmp1 = ((tmp1 * winH * 1.0) / protoHeight) * 1.0;
-                        tmp2 = ((tmp2 * winW * 1.0) / protoWIdth) * 1.0;
-                        tmp3 = ((tmp3 * winH * 1.0) / protoHeight) * 1.0;
+                        // Same mapping as the list and single-point overloads, applied to the
+                        // rectangle's position and its size.
+                        var (tmp, tmp1) = ToColorSeekFrame(x, y, mobileW, mobileH, winW, winH);
+                        var (tmp2, tmp3) = ToColorSeekFrame(w, h, mobileW, mobileH, winW, winH);
                         findCommand.ColorRect = new Rect((int)tmp, (int)tmp1, (int)tmp2, (int)tmp3);
                         findCommand.ColroOffset = colorOffset;
                         GetCurJSEngine().JSEngineInitDict.TryAdd(tmpKeyName, findCommand);
