@@ -172,6 +172,7 @@ namespace EvlaZo.AppCenter
                                         {
                                             // The order is recorded before the connection check,
                                             // so it is kept even when the device is offline.
+                                            _devMainWnd = item;
                                             CURRENT_ORDER_ID = getOrderIdByResult(resultStr);
                                             CURRENT_ORDER_DATA = resultStr;
 
