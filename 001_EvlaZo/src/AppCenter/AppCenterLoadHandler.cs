@@ -163,17 +163,17 @@ namespace EvlaZo.AppCenter
                 {
                     preResourceLocation = resourceLocation;
                     preTime = currentTime;
-                    AppCenterWebBrowser.Instance.GetWebBrowser().ExecuteScriptAsync("returnDownloadInfo();", resourceLocation, 0);
+                    AppCenterWebBrowser.Instance.GetWebBrowser().ExecuteScriptAsync("returnDownloadInfo", resourceLocation, 0);
                 }
 
             }
             else if (resourceLocation.Contains("#scriptShareDownload"))
             {
-                AppCenterWebBrowser.Instance.GetWebBrowser().ExecuteScriptAsync("returnKeysInfo();", resourceLocation, 0);
+                AppCenterWebBrowser.Instance.GetWebBrowser().ExecuteScriptAsync("returnKeysInfo", resourceLocation, 0);
             }
             else if (resourceLocation.Contains("#new_brower_window"))
             {
-                AppCenterWebBrowser.Instance.GetWebBrowser().ExecuteScriptAsync("returnOrderInfo();", resourceLocation, 0);
+                AppCenterWebBrowser.Instance.GetWebBrowser().ExecuteScriptAsync("returnOrderInfo", resourceLocation, 0);
             }
         }
 
