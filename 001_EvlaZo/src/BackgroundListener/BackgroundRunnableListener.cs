@@ -292,7 +292,7 @@ namespace EvlaZo.BackgroundListener
                         if (!remoteIpIsConnected)
                         {
                             PopupWndManager.Instance.ShowNetWorkIssueWnd(this.ConnectManagerWindow);
-                            return;
+                            continue;
                         }
                         if (StringHelper.EqualsIgnoreCase(jsonStr, BackgroundRunnableListener.EXIT_APP_MSG))
                         {
