@@ -52,6 +52,7 @@ namespace EvlaZo.BackgroundListener {
                                 // A new socket bound to an ephemeral port is created for each
                                 // address, so one failing interface does not stop the others.
                                 UdpClient udpClient = new UdpClient(new IPEndPoint(IPAddress.Any, 0));
+                                udpClient.EnableBroadcast = true;
                                 IPEndPoint iPEndPoint = new IPEndPoint(item, 12025);
                                 byte[] bArr = Encoding.Default.GetBytes("Hello from UDP broadcast");
                                 udpClient.Send(bArr, bArr.Length, iPEndPoint);
