@@ -1075,6 +1075,8 @@ namespace EvlaZo.Common
         private static readonly DateTimeOffset _epoch = new DateTimeOffset(1970, 1, 1, 0, 0, 0, TimeSpan.Zero);
         // 初始化标记
         private static readonly long _offset = Stopwatch.GetTimestamp();
+        // 初始化时的 Unix 毫秒
+        private static readonly long _startMillis = (DateTimeOffset.UtcNow - _epoch).Ticks / TimeSpan.TicksPerMillisecond;
         // 每秒计时器滴答数
         private static readonly double _frequency = (double)TimeSpan.TicksPerSecond / Stopwatch.Frequency;
 
@@ -1094,11 +1096,9 @@ namespace EvlaZo.Common
 
         /// <summary>
         /// Monotonic millisecond clock built from Stopwatch ticks, so wall-clock adjustments cannot
-        /// make it jump backwards. The result is the Unix epoch in milliseconds (0) plus ticks
-        /// elapsed since the class was initialised, so it counts time since startup and is not a
-        /// calendar time. It also mixes units: `_frequency` turns Stopwatch counts into 100 ns
-        /// TimeSpan ticks, and those ticks are added to a millisecond value without dividing by
-        /// 10000.
+        /// make it jump backwards. The result is the Unix time in milliseconds captured when the
+        /// class was initialised plus the milliseconds elapsed since then. `_frequency` turns
+        /// Stopwatch counts into 100 ns TimeSpan ticks, which are converted to milliseconds.
         /// </summary>
         public static long GetCurrentTimeMillis()
         {
@@ -1106,7 +1106,7 @@ namespace EvlaZo.Common
             // Example: with Stopwatch.Frequency = 10,000,000, `_frequency` is 1.0 and one elapsed
             // second adds 10,000,000 here.
             long ticks = (long)(diff * _frequency);
-            return _epoch.ToUnixTimeMilliseconds() + ticks;
+            return _startMillis + ticks / TimeSpan.TicksPerMillisecond;
         }
         #endregion
 
