@@ -150,7 +150,7 @@ namespace EvlaZo.Common
             // arrays among them; at the top level that exception reaches the caller.
             object retval = Activator.CreateInstance(obj.GetType());
             System.Reflection.FieldInfo[] fields = obj.GetType().GetFields(System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic |
-                System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.Instance);
+                System.Reflection.BindingFlags.Instance);
             foreach (System.Reflection.FieldInfo field in fields)
             {
                 // A field whose copy throws is left at its default. A null field value makes the
