@@ -34,6 +34,12 @@ namespace EvlaZo.Common
             list.Add(key);
         }
 
+        public override void Remove(object key)
+        {
+            base.Remove(key);
+            list.Remove(key);
+        }
+
         public void Update(object key, object value)
         {
             // Removing before re-adding moves an updated key to the end of the order, so Save
