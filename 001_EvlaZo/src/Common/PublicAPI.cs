@@ -18,6 +18,7 @@ namespace EvlaZo.Common
             p.StartInfo.RedirectStandardOutput = true;
             p.StartInfo.UseShellExecute = false;
             p.Start();
+            p.BeginErrorReadLine();
             p.StandardInput.WriteLine(command);
             p.StandardInput.AutoFlush = true;
             outPut = p.StandardOutput.ReadToEnd();
