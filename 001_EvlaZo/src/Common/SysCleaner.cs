@@ -29,6 +29,7 @@ namespace EvlaZo.Common
                 p.StartInfo.RedirectStandardError = true;
                 p.StartInfo.CreateNoWindow = true;
                 p.Start();
+                p.BeginErrorReadLine();
                 // ReadToEnd blocks until cmd closes its output; "/c" makes cmd exit once the
                 // command finishes, so this returns the command's whole standard output.
                 return p.StandardOutput.ReadToEnd();
