@@ -423,6 +423,7 @@ namespace EvlaZo.Connect
             string? serial = GetUSBSerial(lParam);
             if (string.IsNullOrEmpty(serial)) {
                 serial = GetADBSerial(lParam);
+                if (serial == null) return null;
                 if (serial.Contains(":") && serial.Contains(".")) {
                     string[] list = serial.Split(':');
                     string ip = list[0];
@@ -958,6 +959,7 @@ namespace EvlaZo.Connect
                 popupWnd.CancelEventHandler += delegate (object? sender, EventArgs e) {
                     isRetry = true;
                 };
+                popupWnd.ShowCenterOfScreen(true);
             }));
 
             return isRetry ? 6 : 7;
