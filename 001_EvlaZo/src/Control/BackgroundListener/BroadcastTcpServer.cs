@@ -68,7 +68,10 @@ namespace EvlaZo.Control.BackgroundListener
 
                     // 每个IP仅允许一个连接
                     if (_clients.ContainsKey(clientKey))
+                    {
+                        client.Close();
                         continue;
+                    }
 
                     _clients[clientKey] = client;
                     
