@@ -34,8 +34,8 @@ namespace EvlaZo.Control.GloabalCall
         }
 
         /// <summary>
-        /// Any live worker is told to stop before a new thread replaces it. The stop finishes
-        /// asynchronously, so for a short time the old and new threads can both exist.
+        /// A live worker is stopped and waited for (at most 2 seconds) before a new thread
+        /// replaces it.
         /// </summary>
         public void StartEvt()
         {
@@ -43,7 +43,13 @@ namespace EvlaZo.Control.GloabalCall
             {
                 if (workerThread != null && workerThread.IsAlive)
                 {
-                    Stophread();
+                    canStop = true;
+                    EnqueueTask(null);
+                    workerThread.Join(2000);
+                }
+                lock (locker)
+                {
+                    tasks.Clear();
                 }
 
                 workerThread = new Thread((param) =>
@@ -94,18 +100,31 @@ namespace EvlaZo.Control.GloabalCall
                         "###Stop keyboardsync thread - start.");
                     canStop = true;
 
+                    Thread stopping = workerThread;
                     new Action(() =>
                     {
-                        while (workerThread != null && workerThread.ThreadState != ThreadState.Stopped)
+                        while (stopping != null && stopping.ThreadState != ThreadState.Stopped)
                         {
                             // A null task is the exit signal. It wakes a worker blocked in WaitOne
-                            // and makes it return when it dequeues the null.
-                            EnqueueTask(null);
-                            // The wait is capped at 2 seconds. workerThread is cleared after it
+                            // and makes it return when it dequeues the null. A worker that
+                            // StartEvt has replaced meanwhile is left alone.
+                            lock (threadLocker)
+                            {
+                                if (workerThread == stopping)
+                                    EnqueueTask(null);
+                            }
+                            // The wait is capped at 2 seconds. stopping is cleared after it
                             // either way, so the loop body runs at most once.
-                            workerThread.Join(2000);
-                            workerThread = null;
-                            tasks.Clear();
+                            stopping.Join(2000);
+                            lock (threadLocker)
+                            {
+                                if (workerThread == stopping)
+                                {
+                                    workerThread = null;
+                                    tasks.Clear();
+                                }
+                            }
+                            stopping = null;
                             Log.SystemInfo("", this.GetType().Name, "",
                                 "###Stop keyboardsync thread - success.");
                         }
