@@ -39,9 +39,15 @@ namespace EvlaZo.Control.GloabalCall
             {
                 if (workerThread != null && workerThread.IsAlive)
                 {
-                    // A worker that is still alive is stopped asynchronously before it is
-                    // replaced.
-                    Stophread();
+                    // A worker that is still alive is stopped and waited for (at most 2 seconds)
+                    // before it is replaced.
+                    canStop = true;
+                    EnqueueTask(null);
+                    workerThread.Join(2000);
+                }
+                lock (locker)
+                {
+                    tasks.Clear();
                 }
 
                 workerThread = new Thread((param) =>
@@ -91,17 +97,29 @@ namespace EvlaZo.Control.GloabalCall
 
                     isWorkPointOnWaiting = true;
 
+                    Thread stopping = workerThread;
                     new Action(() =>
                     {
-                        while (workerThread != null && workerThread.ThreadState != ThreadState.Stopped)
+                        while (stopping != null && stopping.ThreadState != ThreadState.Stopped)
                         {
                             // Queuing null wakes the worker and makes it return.
-                            EnqueueTask(null);
-                            workerThread.Join(2000);
+                            lock (threadLocker)
+                            {
+                                if (workerThread == stopping)
+                                    EnqueueTask(null);
+                            }
+                            stopping.Join(2000);
+                            lock (threadLocker)
+                            {
+                                if (workerThread == stopping)
+                                {
+                                    workerThread = null;
+                                    tasks.Clear();
+                                }
+                            }
                             // Cleared whether or not the Join timed out, so the loop body runs
                             // only once.
-                            workerThread = null;
-                            tasks.Clear();
+                            stopping = null;
                             Log.SystemInfo("", this.GetType().Name, "",
                                 "###Stop mousesync thread - success.");
                         }
@@ -153,6 +171,10 @@ namespace EvlaZo.Control.GloabalCall
                         if (task == null)
                             return;
                     }
+                    else
+                    {
+                        isWorkPointOnWaiting = true;
+                    }
                 }
 
                 if (task != null)
@@ -187,11 +209,11 @@ namespace EvlaZo.Control.GloabalCall
             lock (locker)
             {
                 tasks.Enqueue(task);
-            }
 
-            if (isWorkPointOnWaiting)
-            {
-                waitHandle.Set();
+                if (isWorkPointOnWaiting)
+                {
+                    waitHandle.Set();
+                }
             }
         }
 
