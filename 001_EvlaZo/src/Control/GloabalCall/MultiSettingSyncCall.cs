@@ -38,9 +38,15 @@ namespace EvlaZo.Control.GloabalCall
             {
                 if (workerThread != null && workerThread.IsAlive)
                 {
-                    // Any existing live worker is stopped before the new thread is created. The
-                    // stop completes asynchronously.
-                    Stophread();
+                    // Any existing live worker is stopped and waited for (at most 2 seconds)
+                    // before the new thread is created.
+                    canStop = true;
+                    EnqueueTask(null);
+                    workerThread.Join(2000);
+                }
+                lock (locker)
+                {
+                    tasks.Clear();
                 }
 
                 workerThread = new Thread((param) =>
@@ -90,15 +96,27 @@ namespace EvlaZo.Control.GloabalCall
 
                     isWorkPointOnWaiting = true;
 
+                    Thread stoppingThread = workerThread;
                     new Action(() =>
                     {
-                        while (workerThread != null && workerThread.ThreadState != ThreadState.Stopped)
+                        while (stoppingThread != null && stoppingThread.ThreadState != ThreadState.Stopped)
                         {
                             // A null entry wakes the blocked worker and tells it to return.
-                            EnqueueTask(null);
-                            workerThread.Join(2000);
-                            workerThread = null;
-                            tasks.Clear();
+                            lock (threadLocker)
+                            {
+                                if (workerThread == stoppingThread)
+                                    EnqueueTask(null);
+                            }
+                            stoppingThread.Join(2000);
+                            lock (threadLocker)
+                            {
+                                if (workerThread == stoppingThread)
+                                {
+                                    workerThread = null;
+                                    tasks.Clear();
+                                }
+                            }
+                            stoppingThread = null;
                             Log.SystemInfo("", this.GetType().Name, "",
                                 "###Stop settingsync thread - success.");
                         }
@@ -150,6 +168,10 @@ namespace EvlaZo.Control.GloabalCall
                         if (task == null)
                             return;
                     }
+                    else
+                    {
+                        isWorkPointOnWaiting = true;
+                    }
                 }
 
                 if (task != null)
@@ -183,11 +205,11 @@ namespace EvlaZo.Control.GloabalCall
             lock (locker)
             {
                 tasks.Enqueue(task);
-            }
 
-            if (isWorkPointOnWaiting)
-            {
-                waitHandle.Set();
+                if (isWorkPointOnWaiting)
+                {
+                    waitHandle.Set();
+                }
             }
         }
 
