@@ -273,9 +273,8 @@ namespace EvlaZo.Control.Others.PopularStatistics
             {
                 var data  = JsonConvert.SerializeObject(_dataCache, Formatting.Indented) ;
                 data = AesTool.Encrypt(data, KEY, IV);
-                // OpenOrCreate does not truncate, so a shorter payload leaves old trailing bytes
-                // after it.
-                using (FileStream fileStream = new FileStream(filePath, FileMode.OpenOrCreate, FileAccess.Write))
+                // Create truncates the file, so no old trailing bytes remain after the payload.
+                using (FileStream fileStream = new FileStream(filePath, FileMode.Create, FileAccess.Write))
                 {
                     // 将加密后的数据转换为字节数组
                     byte[] encryptedBytes = System.Text.Encoding.UTF8.GetBytes(data);
