@@ -58,6 +58,7 @@ namespace EvlaZo.DataStructure.Queue
                                 {
                                     t = _baseQue.Dequeue();
                                 }
+                                _waitHandleFlag = EqualityComparer<T>.Default.Equals(t, default(T));
                             }
 
                             // An item equal to default(T) (null, or zero for numbers) counts as
@@ -65,7 +66,14 @@ namespace EvlaZo.DataStructure.Queue
                             if (!EqualityComparer<T>.Default.Equals(t, default(T)))
                             {
                                 _waitHandleFlag = false;
-                                HandleQueues(t);
+                                try
+                                {
+                                    HandleQueues(t);
+                                }
+                                catch (Exception ex) when (!(ex is OperationCanceledException))
+                                {
+                                    // One item's failure does not stop the worker.
+                                }
                             }
                             else
                             {
@@ -104,12 +112,12 @@ namespace EvlaZo.DataStructure.Queue
             lock (_locker)
             {
                 _baseQue.Enqueue(t);
-            }
-            // Signal only when the worker last reported idle. While it is busy, it dequeues again
-            // without waiting.
-            if (_waitHandleFlag)
-            {
-                _waitHandle.Set();
+                // Signal only when the worker last reported idle. While it is busy, it dequeues again
+                // without waiting.
+                if (_waitHandleFlag)
+                {
+                    _waitHandle.Set();
+                }
             }
         }
 
