@@ -66,12 +66,23 @@ namespace EvlaZo.DataStructure.Queue
                                 {
                                     t = _baseQue.Dequeue();
                                 }
+                                else
+                                {
+                                    _waitHandleFlag = true;
+                                }
                             }
                             // An item equal to default(T) counts as "both queues empty".
                             if (!EqualityComparer<T>.Default.Equals(t, default(T)))
                             {
                                 _waitHandleFlag = false;
-                                HandleQueues(t);
+                                try
+                                {
+                                    HandleQueues(t);
+                                }
+                                catch (Exception ex) when (!(ex is OperationCanceledException))
+                                {
+
+                                }
                                 // The handled item goes back to the pool, and the next enqueue may
                                 // reuse and overwrite it. HandleQueues must not keep a reference
                                 // to t after returning.
@@ -117,10 +128,10 @@ namespace EvlaZo.DataStructure.Queue
                 // worker can see it.
                 var t = _iaeQueuePools.GetTargetByPools(parameters);
                 _baseQue.Enqueue(t);
-            }
-            if (_waitHandleFlag)
-            {
-                _waitHandle.Set();
+                if (_waitHandleFlag)
+                {
+                    _waitHandle.Set();
+                }
             }
         }
 
@@ -130,10 +141,10 @@ namespace EvlaZo.DataStructure.Queue
             {
                 var t = _iaeQueuePools.GetTargetByPools(parameters);
                 _insertQue.Enqueue(t);
-            }
-            if (_waitHandleFlag)
-            {
-                _waitHandle.Set();
+                if (_waitHandleFlag)
+                {
+                    _waitHandle.Set();
+                }
             }
         }
 
