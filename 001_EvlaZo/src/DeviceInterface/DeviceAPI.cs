@@ -51,7 +51,12 @@ namespace EvlaZo.DeviceInterface
         public static extern void DeviceSetADBTimeout(uint DeviceHandle, ulong timeout);
 
         [DllImport("DeviceManagerDll.dll", EntryPoint = "DeviceGetADBPath", CallingConvention = CallingConvention.Cdecl)]
-        public static extern string DeviceGetADBPath(uint DeviceHandle);
+        private static extern IntPtr DeviceGetADBPathNative(uint DeviceHandle);
+
+        public static string DeviceGetADBPath(uint DeviceHandle)
+        {
+            return Marshal.PtrToStringAnsi(DeviceGetADBPathNative(DeviceHandle));
+        }
 
         [DllImport("DeviceManagerDll.dll", EntryPoint = "DeviceGetADBTimeout", CallingConvention = CallingConvention.Cdecl)]
         public static extern ulong DeviceGetADBTimeout(uint DeviceHandle);
