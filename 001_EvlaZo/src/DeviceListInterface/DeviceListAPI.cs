@@ -1,5 +1,6 @@
 using System;
 using System.Runtime.InteropServices;
+using System.Text;
 using System.Windows.Forms;
 
 namespace EvlaZo.DeviceListInterface
@@ -63,6 +64,9 @@ namespace EvlaZo.DeviceListInterface
         [DllImport("DeviceManagerDll.dll", EntryPoint = "DeviceListDump", CallingConvention = CallingConvention.Cdecl)]
         public static extern Int32 DeviceListDump(UInt32 handle, String _text, Int32 size);
 
+        [DllImport("DeviceManagerDll.dll", EntryPoint = "DeviceListDump", CallingConvention = CallingConvention.Cdecl)]
+        private static extern Int32 DeviceListDump(UInt32 handle, StringBuilder _text, Int32 size);
+
         /* 将容器中的设备管理器信息输出到日志 */
         [DllImport("DeviceManagerDll.dll", EntryPoint = "DeviceListDumpLog", CallingConvention = CallingConvention.Cdecl)]
         public static extern void DeviceListDumpLog(UInt32 handle);
@@ -112,11 +116,11 @@ namespace EvlaZo.DeviceListInterface
         }
 
         /* 获取容器中的设备管理器信息 */
-        Int32 Dump(String _text, Int32 size)
+        Int32 Dump(StringBuilder _text, Int32 size)
         {
-            // Passes a managed string as the output buffer. Strings are immutable, so text the
-            // native side writes into it is not returned to the caller. The size must not be
-            // larger than the string's length.
+            // The native side writes up to size characters into _text, so it is made to hold
+            // that many first.
+            _text.EnsureCapacity(size);
             return DeviceListDump(DeviceListHandle, _text, size);
         }
 
