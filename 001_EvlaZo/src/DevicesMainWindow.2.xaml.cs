@@ -149,7 +149,7 @@ namespace EvlaZo
                 if (allScreen != null && allScreen.Length > 1)
                 {
                     //为了实现主屏判断，实现屏幕根据占用范围进行排序
-                    System.Drawing.Rectangle windowRectangle = new((int)Left, (int)Top, (int)Width, (int)Height);
+                    System.Drawing.Rectangle windowRectangle = new((int)(Left * dpis.DpiScaleX), (int)(Top * dpis.DpiScaleY), (int)(Width * dpis.DpiScaleX), (int)(Height * dpis.DpiScaleY));
                     // Bubble sort by overlap area, largest first, so allScreen[0] ends up as the
                     // screen holding most of the window. A screen with no overlap scores 0, and
                     // ties keep their order. If the window overlaps no screen at all, allScreen[0]
@@ -681,11 +681,11 @@ namespace EvlaZo
                 Activate();
                 
                 // Moves the native window to its current position, scaled to pixels, before the
-                // WPF size is set. The size arguments pass Width/Height unscaled, and the WPF size
-                // is then multiplied by the DPI scale.
-                Win32Api.MoveWindow(MainHandle,(int)(Left * dpis.DpiScaleX),(int)(Top * dpis.DpiScaleY),(int)Width,(int)Height,false);
-                Width = cx1 * dpis.DpiScaleX;
-                Height = cy1 * dpis.DpiScaleY;
+                // WPF size is set. The size arguments are scaled to pixels too, and the WPF size
+                // is then set in device-independent units.
+                Win32Api.MoveWindow(MainHandle,(int)(Left * dpis.DpiScaleX),(int)(Top * dpis.DpiScaleY),(int)(Width * dpis.DpiScaleX),(int)(Height * dpis.DpiScaleY),false);
+                Width = cx1;
+                Height = cy1;
 
                 WndLocationChangedHandler();
 
