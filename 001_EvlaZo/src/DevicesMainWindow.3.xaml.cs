@@ -280,13 +280,13 @@ namespace EvlaZo
         /// </summary>
         private void ShowAudioTips()
         {
-            // The tip runs on the UI thread, so Thread.Sleep blocks the window for 2.5 seconds
+            // The tip runs on the UI thread; it waits 2.5 seconds without blocking the window
             // while it is shown, then closes it.
-            Dispatcher.BeginInvoke(new Action(() =>
+            Dispatcher.BeginInvoke(new Action(async () =>
             {
                 THAConnectSuccess THAConnectSuccess = new THAConnectSuccess(this);
                 THAConnectSuccess.Show();
-                Thread.Sleep(2500);
+                await Task.Delay(2500);
                 THAConnectSuccess.Close();
             }));
         }
