@@ -227,6 +227,7 @@ namespace EvlaZo
             if (e.Key == Key.Space)
             {
                 sendTextToDevice(" ", 1);
+                e.Handled = true;
             }
             else if (e.Key == Key.Tab)
             {
@@ -607,9 +608,9 @@ namespace EvlaZo
 
         private void Add_New_Device_Wnd_Click(object sender, RoutedEventArgs e)
         {
-            // getGameControlMode() must not be null here. The device list opens only while the
-            // mouse is not locked.
-            if (!getGameControlMode().GameAimReceiver.MouseSender.IsLocked)
+            // getGameControlMode() may be null here, which counts as not locked. The device list
+            // opens only while the mouse is not locked.
+            if (getGameControlMode() == null || !getGameControlMode().GameAimReceiver.MouseSender.IsLocked)
             {
                 ConnectMain.OpenConnectManagerWnd(EvlaZo.Pages.ConncetPages.PageTypes.DevList);
             }
