@@ -129,8 +129,9 @@ namespace EvlaZo
                         MA_MsgConnectError(new object[] { ConnectErrTypeEnum.None, String.Empty });
 
                         // Passing a boxed bool is not an object array, so SC_MsgConfrimConnect
-                        // ignores it and the confirm panel is left as it was.
+                        // ignores it; the confirm panel is hidden directly below.
                         SC_MsgConfrimConnect(false);
+                        PART_ConfirmConnectPanel.Visibility = Visibility.Collapsed;
                     }
                     catch (System.Exception e)
                     {
