@@ -104,8 +104,8 @@ public partial class DevicesMainWindow : GlowWindow, IDevMainWndProvider, ITGWeb
                                 FileOperate.FileCoppy(Constants.TG_TEMP_CONFIG_CAST_PATH, castSettingPath);
                             }
                         }
+                        return castSettingPath;
                     }
-                    return castSettingPath;
                 }
                 else
                 {
@@ -684,7 +684,7 @@ public partial class DevicesMainWindow : GlowWindow, IDevMainWndProvider, ITGWeb
             //同步摁键mask的显示与关闭给手机显示
             ConnectControlManager.ChangeMobileHotKeyDisplay(false);
         }
-        this.getGameControlMode().getControlMacro().MacroClearAndClose();
+        this.getGameControlMode().getControlMacro()?.MacroClearAndClose();
 
         // Maximized, the editor covers the main grid exactly and cannot be dragged.
         if (IsMaxDispaly)
