@@ -634,7 +634,7 @@ namespace EvlaZo.Dialog.Prompt
         }
 
         /// <summary>
-        /// Runs the command inside cmd.exe: the first line sent is the path by itself, then the
+        /// Runs the command inside cmd.exe: the first line sent changes into the path, then the
         /// command; outPut holds everything cmd writes to stdout, including its banner and prompts.
         /// </summary>
         public static void RunCMDCommand(string path, string command, out string outPut)
@@ -650,7 +650,7 @@ namespace EvlaZo.Dialog.Prompt
 
                 process.Start();
 
-                process.StandardInput.WriteLine(path);//输入目录，如果是C#程序，记得目录双斜线
+                process.StandardInput.WriteLine("cd /d \"" + path + "\"");//输入目录，如果是C#程序，记得目录双斜线
                 process.StandardInput.AutoFlush = true;
 
                 process.StandardInput.WriteLine(command);
