@@ -70,7 +70,7 @@ namespace EvlaZo.GameHotKey.Control
       if (!this._handlingOnece)
         return;
       this._handlingOnece = false;
-      // A fresh key number is taken for every hold, and End removes its send entry.
+      // A fresh key number is taken for every hold, and its send entry is removed when the hold ends.
       this._keyCodeHandNum = this._control.getNewKeyNumber(this._keyCode);
       this._eventWaitLock.Set();
     }
@@ -154,6 +154,8 @@ namespace EvlaZo.GameHotKey.Control
                 Thread.Sleep(this._sendXYPoint.Delay);
               }
             }
+            Constants.RemoveKeyFromConcurrentDictionary(this._control.getSendPoints(), this._keyCodeHandNum);
+            this._control.removeKeyNumMapsByCode(this._keyCode);
             // Marks the worker idle again so the next press can signal it.
             this._handlingOnece = true;
           }
