@@ -3223,14 +3223,22 @@ namespace EvlaZo.GameHotKey.Control
             FileStream fs1 = new FileStream(imagePath, FileMode.Open, FileAccess.Read);
             int byteLength = (int)fs1.Length;
             byte[] fileBytes = new byte[byteLength];
-            fs1.Read(fileBytes, 0, byteLength);
-            System.Drawing.Image img = System.Drawing.Image.FromStream(fs1);
-            fs1.Dispose();
-            fs1.Close();
-            fs1 = null;
+            try
+            {
+                fs1.Read(fileBytes, 0, byteLength);
+            }
+            finally
+            {
+                fs1.Dispose();
+                fs1.Close();
+                fs1 = null;
+            }
+            MemoryStream msImage = new MemoryStream(fileBytes);
+            System.Drawing.Image img = System.Drawing.Image.FromStream(msImage);
+            var bitmap = new Bitmap(img);
+            msImage.Dispose();
             System.Array.Clear(fileBytes, 0, byteLength);
             fileBytes = null;
-            var bitmap = new Bitmap(img);
             Mat mat = BitmapSourceConverter.ToMat(BitmapSourceConverter.ToBitmapSource(bitmap));
 
             Size sizeTmp = new Size();
@@ -3253,10 +3261,10 @@ namespace EvlaZo.GameHotKey.Control
             MemoryStream ms1 = null;
             EvlaZo.Helper.Encrypt.FileEncryptTools.Decrypt(imagePath, out ms1);
             System.Drawing.Image img = System.Drawing.Image.FromStream(ms1);
-            ms1.Dispose();
-            ms1.Close();
 
             var bitmap = new Bitmap(img);
+            ms1.Dispose();
+            ms1.Close();
             Mat mat = ToMat(bitmap);
 
             Size sizeTmp = new Size();
@@ -4244,6 +4252,7 @@ namespace EvlaZo.GameHotKey.Control
             }
             else
             {
+                _gridRect = new OpenCvSharp.Rect();
                 OpenCvTools.EmptyRect(_gridRect);
                 return _gridRect;
             }
