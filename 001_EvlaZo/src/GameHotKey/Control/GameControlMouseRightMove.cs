@@ -114,11 +114,14 @@ namespace EvlaZo.GameHotKey.Control
                     {
                         this._stopSendSlidePosThreadFlag = true;
                         this._sendSlidePosThreadWait.Set();
-                        // Join runs while _threadLock is held. The worker must not be blocked on
-                        // that lock at this point, or Join waits forever; the break flag set above
-                        // makes any slide in progress release it.
-                        if (this._sendSlidePosThread.IsAlive)
-                            this._sendSlidePosThread.Join();
+                    }
+                    // Join runs after _threadLock is released, so a worker waiting on that lock can
+                    // finish and then see the stop flag; the break flag set above makes any slide
+                    // in progress end quickly.
+                    if (this._sendSlidePosThread.IsAlive)
+                        this._sendSlidePosThread.Join();
+                    lock (this._threadLock)
+                    {
                         this._sendSlidePosThread = (Thread) null;
                         this._slidePosList.Clear();
                     }
@@ -402,6 +405,7 @@ namespace EvlaZo.GameHotKey.Control
             return;
         this.stopMouseMoveReleaseTimer();
         this._moveReleaseTimer = new System.Timers.Timer();
+        this._moveReleaseTimer.AutoReset = false;
         this._moveReleaseTimer.Enabled = true;
         // The interval comes from the most recent angle calculation, so a longer last drag gives a
         // longer coast. An interval of 0 makes the Timer constructor throw.
@@ -412,14 +416,18 @@ namespace EvlaZo.GameHotKey.Control
 
     private void doSendMouseMoveRelease(object source, ElapsedEventArgs e)
     {
-        // The elapsed handler runs on a thread-pool thread without _threadLock. If keep-walking
+        // The elapsed handler runs on a thread-pool thread and takes _threadLock. If keep-walking
         // was turned off meanwhile, the touch is left down.
         if (!this._keepMovingFlag)
             return;
-        this.sendMouseEventToMobile(new XYPoint(1, this._mouseRightMoveLastestPos.X, this._mouseRightMoveLastestPos.Y, 0));
-        Constants.RemoveKeyFromConcurrentDictionary(this._controlMode.getSendPoints(), this._controlMode.getExistingKeyNumber(GameHotkeyConstant.VIRTUAL_CODE_MOUSE_CLICK_MOVE));
-        this._controlMode.removeKeyNumMapsByCode(GameHotkeyConstant.VIRTUAL_CODE_MOUSE_CLICK_MOVE);
-        this._mouseRightDwonOrUpFlag = false;
+        this._breakSlideFlag = true;
+        lock (this._threadLock)
+        {
+            this.sendMouseEventToMobile(new XYPoint(1, this._mouseRightMoveLastestPos.X, this._mouseRightMoveLastestPos.Y, 0));
+            Constants.RemoveKeyFromConcurrentDictionary(this._controlMode.getSendPoints(), this._controlMode.getExistingKeyNumber(GameHotkeyConstant.VIRTUAL_CODE_MOUSE_CLICK_MOVE));
+            this._controlMode.removeKeyNumMapsByCode(GameHotkeyConstant.VIRTUAL_CODE_MOUSE_CLICK_MOVE);
+            this._mouseRightDwonOrUpFlag = false;
+        }
     }
 
     private void stopMouseMoveReleaseTimer()
@@ -739,7 +747,7 @@ namespace EvlaZo.GameHotKey.Control
                                     // then used as both the sleep before a new press and the
                                     // per-step delay of the slide.
                                     int num2 = 100 - StringHelper.ParseInt(strArray2[9], 0);
-                                    if (num1 <= 100 || num1 >= 1)
+                                    if (num2 <= 100 && num2 >= 0)
                                         this._operationResponseSpeed = num2;
                                 }
                                 if (strArray2.Length >= 11)
