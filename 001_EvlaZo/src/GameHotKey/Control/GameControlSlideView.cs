@@ -48,13 +48,17 @@ namespace EvlaZo.GameHotKey.Control
         {
             //释放操作由用户触发
             this.slideEventType = eventType;
-            // Only event type 2 stores the offset and starts the first-move timer. Types 0 and 1
-            // only record the type, which the timer reads when it fires.
+            // Event type 2 stores the offset and starts the first-move timer; type 1 only starts the
+            // timer. Type 0 only records the type, which the timer reads when it fires.
             if (2 == eventType)
             {
                 //开启定时器奇特监控线程
                 this.slideX = pointOffset.X;//记录第二次偏移量
                 this.slideY = pointOffset.Y;
+                initSendFirstMoveTimer();
+            }
+            else if (1 == eventType)
+            {
                 initSendFirstMoveTimer();
             }
         }
