@@ -795,6 +795,10 @@ namespace EvlaZo.GameHotKey.Control
             {
                 float distance = CalTwoPointsDistance(this.mobileResolutionCenterPoint.X, this.mobileResolutionCenterPoint.Y,
                     resultPoint.X, resultPoint.Y);
+                if (distance == 0)
+                {
+                    return this._castingLatestPos;
+                }
                 double radian = CalTwoPointsRad(this.mobileResolutionCenterPoint.X, this.mobileResolutionCenterPoint.Y,
                     resultPoint.X, resultPoint.Y);
                 float scendMouseMoveRadiusPix = distance * this.radiusPix;
@@ -1265,7 +1269,7 @@ namespace EvlaZo.GameHotKey.Control
                                 }
 
                                 // Auto press to release.
-                                if (!string.IsNullOrEmpty(mid[9]))
+                                if (mid.Length >= 10 && !string.IsNullOrEmpty(mid[9]))
                                 {
                                     isAut0PressToRelease = StringHelper.ParseBool(mid[9], false);
                                 }
@@ -1387,7 +1391,7 @@ namespace EvlaZo.GameHotKey.Control
                                 }
 
                                 smartCastAttackMaxRadius = GetSmartCastAttackRangeRadius(radiusVal) / 2;
-                                if (!string.IsNullOrEmpty(mid[10]))
+                                if (mid.Length >= 11 && !string.IsNullOrEmpty(mid[10]))
                                 {
                                     // Level 1 gives 100, and each further level adds 50: level 3
                                     // gives 200. The value is halved before it is mapped to the
