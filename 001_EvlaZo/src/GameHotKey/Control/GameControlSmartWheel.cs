@@ -481,7 +481,7 @@ namespace EvlaZo.GameHotKey.Control
         {
             // Lifts the wheel touch and returns the type to 2, so the next swipe starts again from
             // FindPoint.
-            this._controlMode.GamePointReceiver.StartReceiver(GameHotkeyConstant.VIRTUAL_CODE_WHEEL, PointStateTypes.Move);
+            this._controlMode.GamePointReceiver.StartReceiver(GameHotkeyConstant.VIRTUAL_CODE_WHEEL, PointStateTypes.Up);
             this._wheelEventType = 2;
         }
 
@@ -1319,7 +1319,7 @@ namespace EvlaZo.GameHotKey.Control
                             if ((storageFileResolutionW < storageFileResolutionH) && (initScreenPro > initScreenHei) ||
                                 (storageFileResolutionW > storageFileResolutionH) && initScreenPro < initScreenHei)
                             {
-                                OpenCvTools.EmptyRect(roi_rect);
+                                roi_rect = new OpenCvSharp.Rect();
                             }
                             Point findLoc = Point.Empty;
                             string skip_desc = string.Empty;
