@@ -147,16 +147,23 @@ namespace EvlaZo.GameHotKey.Control
                             return;
                         }
 
-                        // Any old sender is asked to stop before a new one is created. That stop
-                        // finishes asynchronously, so for a short time two workers can exist.
+                        // Any old sender is asked to stop before a new one is created, and is
+                        // given time to finish before the stop flag is cleared for the new one.
+                        // The queue is emptied first, so a stop's null task cannot end the new one.
                         if (workerThread != null && workerThread.IsAlive)
                         {
+                            Thread oldThread = workerThread;
                             this.stopSendThread();
+                            oldThread.Join(2000);
                             Log.UserInfo("#Stop the alive thread.");
                         }
+                        lock (locker)
+                        {
+                            tasks.Clear();
+                        }
+                        canStop = false;
                         workerThread = new Thread(delegate(object param)
                         {
-                            canStop = false;
                             this.WorkPointSender();
                         });
                         workerThread.IsBackground = true;
@@ -295,14 +302,19 @@ namespace EvlaZo.GameHotKey.Control
                     Log.UserInfo("###Stop send thread - start.");
                     canStop = true;
                     isWorkPointOnWaiting = true;
+                    Thread stoppingThread = workerThread;
                     new Action(() =>
                     {
-                        while (workerThread != null && workerThread.ThreadState != ThreadState.Stopped)
+                        while (stoppingThread != null && stoppingThread.ThreadState != ThreadState.Stopped)
                         {
                             this.EnqueueTask(null);
-                            workerThread.Join(2000);
-                            workerThread = null;
-                            tasks.Clear();
+                            stoppingThread.Join(2000);
+                            Interlocked.CompareExchange(ref workerThread, null, stoppingThread);
+                            stoppingThread = null;
+                            lock (locker)
+                            {
+                                tasks.Clear();
+                            }
                             Log.UserInfo("###Stop send thread - success.");
                         }
                         Log.UserInfo("###Stop send thread - end.");
