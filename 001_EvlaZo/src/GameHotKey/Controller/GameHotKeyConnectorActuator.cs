@@ -32,7 +32,7 @@ namespace EvlaZo.GameHotKey.Controller
             _keyCode = keyCode;
             // The rate field is treated as taps per hundred milliseconds, using integer division.
             // For example, 5 gives 1000 / 50 = 20 ms and 3 gives 33 ms.
-            _delay = 1000 / (delay * 10);
+            _delay = Math.Max(1, 1000 / (Math.Max(1, delay) * 10));
             _point = new Point(x, y);
             _connectorTimer = new System.Timers.Timer(_delay);
             _connectorTimer.Elapsed += OnTimerElapsed;
