@@ -105,9 +105,9 @@ namespace EvlaZo.GameHotKey.Controller
                 pack = "com.tencent.tmgp.pubgmhd";
             }
             var cache = _dataCache[pack];
-            // First throws when nothing matches. An entry with a null LabelCn throws before
+            // Returns null when nothing matches. An entry with a null LabelCn throws before
             // LabelEn is checked.
-            return cache?.Where(t => t.LabelCn.Equals(name) || t.LabelEn.Equals(name)).First();
+            return cache?.Where(t => t.LabelCn.Equals(name) || t.LabelEn.Equals(name)).FirstOrDefault();
         }
 
         private string[] GetAllLableArry()
@@ -125,7 +125,7 @@ namespace EvlaZo.GameHotKey.Controller
         {
             List<YoloPredictionModel> ret = null;
             var img = _controlMode.ScreenInfoHandleTools.ScreenDataSwitchToSKBitmap();
-            if (img == null) return ret;
+            if (img == null || _yolov5 == null) return ret;
             long stime = DateTimeOffset.Now.ToUnixTimeMilliseconds();
             // The two thresholds are fixed here and apply to every search.
             ret = _yolov5.Predict(img, 0.5f, 0.45f);
