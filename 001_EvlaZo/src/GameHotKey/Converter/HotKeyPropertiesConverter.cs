@@ -364,10 +364,9 @@ namespace EvlaZo.GameHotKey.Converter
                 Log.SystemErr("", GetType().Name, "", $"{sw} parmStr format is illegal...result is [ {str} ]");
                 return null;
             }
-            // RemoveEmptyEntries drops blank fields and shifts the later ones down. For example,
-            // "a,,b" gives ["a","b"], so a blank middle field moves every following value to a
-            // lower index.
-            var split = str.Split(new[] { separator }, StringSplitOptions.RemoveEmptyEntries);
+            // Empty list items between ';' are dropped, but blank fields between ',' keep their
+            // place. For example, "a,,b" gives ["a","","b"], so every value stays at its index.
+            var split = str.Split(new[] { separator }, separator == ";" ? StringSplitOptions.RemoveEmptyEntries : StringSplitOptions.None);
             if (split.Length == 0)
             {
                 Log.SystemErr("", GetType().Name, "", $"{sw} parameterstr is empty...result is [ {str} ]");
@@ -1368,8 +1367,8 @@ namespace EvlaZo.GameHotKey.Converter
         /// <param name="parmStr">F,Lcontrol$Sync,x,y,w,h,bool,25,bool,bool,bool,bool,bool,250;G,RCONTROL$Sync,x,y,w,h,bool,bool,bool,bool,bool,bool,200;</param>
         private ConcurrentDictionary<string, GameHotKeyDataSmartCastModel> CovertHotKeySmartCast(string sw, string parmStr)
         {
-            // Fields 8–32 are read by fixed position, so every item needs all 33 fields. Any blank
-            // field shifts the later ones because empty entries are dropped.
+            // Fields 8–32 are read by fixed position, so every item needs all 33 fields. A blank
+            // field keeps its place and reads as empty.
             var split = CheckParameterSplit(sw, parmStr, ";");
             if (split != null)
             {
@@ -1940,44 +1939,24 @@ namespace EvlaZo.GameHotKey.Converter
             _stringBuilder.Clear();
             if (model != null)
             {
-                // Each of the four directions must be set, because each is dereferenced here.
+                // A missing direction is left out, and reading leaves it unset.
                 // Unlike the other key layouts, the location type is written as stored.
-                _stringBuilder
-                    .Append(model.DirectionUp.KeyCode).Append(",")
-                    .Append(model.DirectionUp.KeyLocType).Append(",")
-                    .Append(model.DirectionUp.KeyMobileX).Append(",")
-                    .Append(model.DirectionUp.KeyMobileY).Append(",")
-                    .Append(model.DirectionUp.KeyUIX).Append(",")
-                    .Append(model.DirectionUp.KeyUIY).Append(",")
-                    .Append(model.DirectionUp.KeyUIW).Append(",")
-                    .Append(model.DirectionUp.KeyUIH).Append(";")
-
-                    .Append(model.DirectionDown.KeyCode).Append(",")
-                    .Append(model.DirectionDown.KeyLocType).Append(",")
-                    .Append(model.DirectionDown.KeyMobileX).Append(",")
-                    .Append(model.DirectionDown.KeyMobileY).Append(",")
-                    .Append(model.DirectionDown.KeyUIX).Append(",")
-                    .Append(model.DirectionDown.KeyUIY).Append(",")
-                    .Append(model.DirectionDown.KeyUIW).Append(",")
-                    .Append(model.DirectionDown.KeyUIH).Append(";")
-
-                    .Append(model.DirectionLeft.KeyCode).Append(",")
-                    .Append(model.DirectionLeft.KeyLocType).Append(",")
-                    .Append(model.DirectionLeft.KeyMobileX).Append(",")
-                    .Append(model.DirectionLeft.KeyMobileY).Append(",")
-                    .Append(model.DirectionLeft.KeyUIX).Append(",")
-                    .Append(model.DirectionLeft.KeyUIY).Append(",")
-                    .Append(model.DirectionLeft.KeyUIW).Append(",")
-                    .Append(model.DirectionLeft.KeyUIH).Append(";")
-
-                    .Append(model.DirectionRight.KeyCode).Append(",")
-                    .Append(model.DirectionRight.KeyLocType).Append(",")
-                    .Append(model.DirectionRight.KeyMobileX).Append(",")
-                    .Append(model.DirectionRight.KeyMobileY).Append(",")
-                    .Append(model.DirectionRight.KeyUIX).Append(",")
-                    .Append(model.DirectionRight.KeyUIY).Append(",")
-                    .Append(model.DirectionRight.KeyUIW).Append(",")
-                    .Append(model.DirectionRight.KeyUIH).Append(";");
+                foreach (var direction in new[] { model.DirectionUp, model.DirectionDown, model.DirectionLeft, model.DirectionRight })
+                {
+                    if (direction == null)
+                    {
+                        continue;
+                    }
+                    _stringBuilder
+                        .Append(direction.KeyCode).Append(",")
+                        .Append(direction.KeyLocType).Append(",")
+                        .Append(direction.KeyMobileX).Append(",")
+                        .Append(direction.KeyMobileY).Append(",")
+                        .Append(direction.KeyUIX).Append(",")
+                        .Append(direction.KeyUIY).Append(",")
+                        .Append(direction.KeyUIW).Append(",")
+                        .Append(direction.KeyUIH).Append(";");
+                }
                 // Sync is written as its own trailing item, which CovertHotKeyDriection reads
                 // through its whole-string check.
                 if (model.KeySync)
