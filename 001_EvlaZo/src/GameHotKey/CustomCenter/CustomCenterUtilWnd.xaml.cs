@@ -78,11 +78,14 @@ namespace EvlaZo.GameHotKey.CustomCenter
                 GamehotkeySetDownloadBean fileContent = readFileContent(path);
                 if (fileContent != null)
                 {
-                    fileContent.scriptDescription = newName;
+                    // The new description is written back into the same file; every other
+                    // property stays as it is.
+                    using (PropertyOper oper = new PropertyOper(path))
+                    {
+                        oper.addProperty("SCRIPT_DESCRIPTION", newName);
+                        oper.Save();
+                    }
                 }
-                // GetNewPathForDupes is given the existing file's path, so the rename is written
-                // to a new "(n)" copy and the original stays on disk.
-                FileOperate.WriteFile(GetNewPathForDupes(path), JObject.FromObject(fileContent).ToString());
             }
             catch (Exception e)
             {
