@@ -129,14 +129,14 @@ namespace EvlaZo.GameHotKey.CustomCenter
                                             if (scriptContent.Contains(sKEY))
                                             {
                                                 // This rewrites every SCRIPT_IMAGE= value up to the
-                                                // next newline. A value on the last line with no
-                                                // trailing '\n' does not match and is left as it is.
-                                                System.Text.RegularExpressions.Regex regex = new System.Text.RegularExpressions.Regex(@"(?<=" + sKEY + ").*?(?=\n)", System.Text.RegularExpressions.RegexOptions.IgnoreCase);
+                                                // next newline, or up to the end of the text on the
+                                                // last line.
+                                                System.Text.RegularExpressions.Regex regex = new System.Text.RegularExpressions.Regex(@"(?<=" + sKEY + ").*?(?=\n|$)", System.Text.RegularExpressions.RegexOptions.IgnoreCase);
                                                 scriptContent = regex.Replace(scriptContent, imageName);
                                             }
                                             else
                                             {
-                                                scriptContent = scriptContent + sKEY + imageName + "\n";
+                                                scriptContent = scriptContent + (scriptContent.Length > 0 && !scriptContent.EndsWith("\n") ? "\n" : "") + sKEY + imageName + "\n";
                                             }
                                             Log.UserDebug("", this.GetType().Name, "", "DownKey - imagename=" + imageName);
                                             Log.UserDebug("", this.GetType().Name, "", "imageurl - imageurl=" + imageurl);
