@@ -448,16 +448,18 @@ namespace EvlaZo.GameHotKey.DragControl
                         // CheckTop trims it against the top margin.
                         double offset = CheckTop(frameworkElement, e.VerticalChange);
                         //需要控制该控件左右，使控件不能超出父界面
-                        if (offset == -1) break;
-                        double newHeight = GetHeight(frameworkElement) + -offset;
+                        if (offset != -1)
+                        {
+                            double newHeight = GetHeight(frameworkElement) + -offset;
 
-                        // Sizes are cut to whole numbers; truncation drops the fraction, so small
-                        // deltas below 1 can be lost.
-                        frameworkElement.Height = (int)(newHeight);
-                        // A top-edge drag moves the top while the bottom stays fixed, so Y changes
-                        // by the same offset by which the height shrinks.
-                        currentLocation.Offset(0, offset);
-                        handleSizeChangeSavaState(frameworkElement);
+                            // Sizes are cut to whole numbers; truncation drops the fraction, so
+                            // small deltas below 1 can be lost.
+                            frameworkElement.Height = (int)(newHeight);
+                            // A top-edge drag moves the top while the bottom stays fixed, so Y
+                            // changes by the same offset by which the height shrinks.
+                            currentLocation.Offset(0, offset);
+                            handleSizeChangeSavaState(frameworkElement);
+                        }
 
                     }
                     //leftWidth
