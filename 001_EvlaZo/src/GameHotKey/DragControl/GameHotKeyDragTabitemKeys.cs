@@ -1154,13 +1154,26 @@ namespace EvlaZo.GameHotKey.DragControl
                     curRow = row;
                 }
                 DragWnd.localKeysGrid.Children.Remove(curRow);
-                if (LocalScripts.Count > 0)
+                int nRowIndex = listValueOfLocal.IndexOf(curRow);
+                if (LocalScripts.Count > 0 && nRowIndex >= 0
+                        && !((curRow is ListRowForLocal) && (curRow as ListRowForLocal).IsNewScript))
                 {
                     // The index must be read from listValueOfLocal before the row is removed from
                     // it on the next line; swapping the two lines would remove the wrong script
-                    // entry. This assumes LocalScripts and the local row list share the same
-                    // order.
-                    LocalScripts.RemoveAt(listValueOfLocal.IndexOf(curRow));
+                    // entry. The row list is the reverse of LocalScripts, with new rows absent
+                    // from LocalScripts, so saved rows after this one give its script index.
+                    int nScriptIndex = 0;
+                    for (int i = nRowIndex + 1; i < listValueOfLocal.Count; i++)
+                    {
+                        if (!((listValueOfLocal[i] is ListRowForLocal) && (listValueOfLocal[i] as ListRowForLocal).IsNewScript))
+                        {
+                            nScriptIndex++;
+                        }
+                    }
+                    if (nScriptIndex < LocalScripts.Count)
+                    {
+                        LocalScripts.RemoveAt(nScriptIndex);
+                    }
                 }
                 listValueOfLocal.Remove(curRow);
                 if (getNameList().ContainsKey(KEY_TYPE_LOCAL))
