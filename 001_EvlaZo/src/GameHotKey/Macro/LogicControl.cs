@@ -58,8 +58,9 @@ public class LogicControl:IDisposable
                     else
                     {
                         // A closed block with no parent is finished, so the new if starts a fresh
-                        // chain; a node that never got a brace clears the chain and returns
-                        // without adding a node.
+                        // chain; a closed block inside another is left, so the new if follows it in
+                        // the enclosing block; a node that never got a brace clears the chain and
+                        // returns without adding a node.
                         switch(GloBalLogicLinkMode.CurlyBraceType)
                         {
                             case MacroConstant.LogicType.RightCurlyBrace:
@@ -67,6 +68,10 @@ public class LogicControl:IDisposable
                                     if (GloBalLogicLinkMode.Parent == null)
                                     {
                                         GloBalLogicLinkMode = null;
+                                    }
+                                    else
+                                    {
+                                        GloBalLogicLinkMode = GloBalLogicLinkMode.Parent;
                                     }
                                     break;
                                 }
