@@ -168,11 +168,10 @@ namespace EvlaZo.GameHotKey.Macro
             {
                 //开启新的滑动轨迹 将全局停止滑动重置
                 _controlMacro.StopSendPointSlide = false;
-                // The cache key uses the sums of the coordinates, not the coordinates themselves.
-                // Different slides can therefore share one handle: (100,200)->(300,400) and
-                // (300,400)->(100,200) both give "400#600". The trailing "1" keeps this overload's
+                // The cache key holds the start and end coordinates, so each distinct slide gets
+                // its own handle. The trailing "1" keeps this overload's
                 // entries apart from the keyCode overload, which uses "2".
-                var curKeyCommandName = _keyCode + "&" + MacroConstant.SLIDE_LINE_NAME_STR + "&" + (sx + ex) + "#" + (sy + ey) + "&" + 1;
+                var curKeyCommandName = _keyCode + "&" + MacroConstant.SLIDE_LINE_NAME_STR + "&" + sx + "#" + sy + "#" + ex + "#" + ey + "&" + 1;
                 if (GetCurJSEngine() != null && GetCurJSEngine().JSEngineInitDict != null)
                 {
                     //滑动指令不存在  新建滑块解锁
@@ -221,9 +220,9 @@ namespace EvlaZo.GameHotKey.Macro
             {
                 //开启新的滑动轨迹 将全局停止滑动重置
                 _controlMacro.StopSendPointSlide = false;
-                // Same sum-based key as the other overload, with suffix "2". The key is built from
-                // the macro's own key code, not from the keyCode argument.
-                var curKeyCommandName = _keyCode + "&" + MacroConstant.SLIDE_LINE_NAME_STR + "&" + (sx + ex) + "#" + (sy + ey) + "&" + 2;
+                // Same coordinate key as the other overload, with suffix "2". The key is built from
+                // the macro's own key code and also includes the keyCode argument.
+                var curKeyCommandName = _keyCode + "&" + MacroConstant.SLIDE_LINE_NAME_STR + "&" + sx + "#" + sy + "#" + ex + "#" + ey + "#" + keyCode + "&" + 2;
                 // An empty keyCode makes the slide report under its own command name. Otherwise
                 // the name is resolved to a real key code, and the separator is appended below to
                 // match the form the hotkey layer uses.
@@ -1001,12 +1000,12 @@ namespace EvlaZo.GameHotKey.Macro
                 if (GetCurJSEngine() != null && GetCurJSEngine().JSEngineInitDict != null)
                 {
                     CommandForFindMultiplePointsColor findCommand = null;
-                    // The cache key is the point list alone. A second call with the same list but
-                    // a different color reuses the first call's color.
-                    if (GetCurJSEngine().JSEngineInitDict.ContainsKey(colorList) && GetCurJSEngine().JSEngineInitDict[colorList] is CommandForFindMultiplePointsColor)
+                    // The cache key is the color together with the point list.
+                    var cacheKey = Tuple.Create(color, colorList);
+                    if (GetCurJSEngine().JSEngineInitDict.ContainsKey(cacheKey) && GetCurJSEngine().JSEngineInitDict[cacheKey] is CommandForFindMultiplePointsColor)
                     {
                         //复用原来的command
-                        findCommand = GetCurJSEngine().JSEngineInitDict[colorList] as CommandForFindMultiplePointsColor;
+                        findCommand = GetCurJSEngine().JSEngineInitDict[cacheKey] as CommandForFindMultiplePointsColor;
                     }
                     else
                     {
@@ -1063,7 +1062,7 @@ namespace EvlaZo.GameHotKey.Macro
 
                         // The command is cached even if every pair was malformed. In that case it
                         // has no points and the call returns Empty on every later call.
-                        GetCurJSEngine().JSEngineInitDict.TryAdd(colorList, findCommand);
+                        GetCurJSEngine().JSEngineInitDict.TryAdd(cacheKey, findCommand);
                     }
                     if (findCommand.MultiplePoints.Count > 0)
                     {
@@ -1094,12 +1093,12 @@ namespace EvlaZo.GameHotKey.Macro
                 if (GetCurJSEngine() != null && GetCurJSEngine().JSEngineInitDict != null)
                 {
                     CommandForFindMultiplePointsColor findCommand = null;
-                    // Cached by the Point value alone, so the color of later calls at the same
-                    // point is ignored.
-                    if (GetCurJSEngine().JSEngineInitDict.ContainsKey(point) && GetCurJSEngine().JSEngineInitDict[point] is CommandForFindMultiplePointsColor)
+                    // Cached by the color together with the Point value.
+                    var cacheKey = Tuple.Create(color, point);
+                    if (GetCurJSEngine().JSEngineInitDict.ContainsKey(cacheKey) && GetCurJSEngine().JSEngineInitDict[cacheKey] is CommandForFindMultiplePointsColor)
                     {
                         //复用原来的command
-                        findCommand = GetCurJSEngine().JSEngineInitDict[point] as CommandForFindMultiplePointsColor;
+                        findCommand = GetCurJSEngine().JSEngineInitDict[cacheKey] as CommandForFindMultiplePointsColor;
                     }
                     else
                     {
@@ -1141,7 +1140,7 @@ namespace EvlaZo.GameHotKey.Macro
                         findCommand.MultiplePoints.Add(new Point((int)tmp, (int)tmp1 - 3));
                         findCommand.MultiplePoints.Add(new Point((int)tmp, (int)tmp1 + 2));
                         findCommand.MultiplePoints.Add(new Point((int)tmp, (int)tmp1 + 3));
-                        GetCurJSEngine().JSEngineInitDict.TryAdd(point, findCommand);
+                        GetCurJSEngine().JSEngineInitDict.TryAdd(cacheKey, findCommand);
                     }
 
                     if (findCommand.MultiplePoints.Count > 0)
@@ -1249,10 +1248,9 @@ namespace EvlaZo.GameHotKey.Macro
                 if (GetCurJSEngine() != null && GetCurJSEngine().JSEngineInitDict != null)
                 {
                     CommandForOCR findCommand = null;
-                    // This hash collides easily: (1,0,0,0) and (0,10,0,0) both give 1000.
-                    // Colliding areas reuse the first rectangle. The key is a boxed int, so it
+                    // The key holds all four rectangle values. It is a tuple, so it
                     // never matches the string keys used by other commands.
-                    var hashCode = x * 1000 + y * 100 + w * 10 + h;
+                    var hashCode = Tuple.Create(x, y, w, h);
                     if (GetCurJSEngine().JSEngineInitDict.ContainsKey(hashCode) && GetCurJSEngine().JSEngineInitDict[hashCode] is CommandForOCR)
                     {
                         //复用原来的command
