@@ -143,8 +143,8 @@ namespace EvlaZo.GameHotKey.Manager
         }
 
         /// <summary>
-        /// Always returns mainFolder, never the serial subfolder; only USER creates that subfolder
-        /// as a side effect.
+        /// For USER with a serial, returns the serial subfolder, creating it if needed; otherwise
+        /// returns mainFolder.
         /// </summary>
         private string ReadHotKeyFloder(GameHotkeyConstant.KEYS_FLAG flag, string mainFolder, string serialID)
         {
@@ -171,7 +171,7 @@ namespace EvlaZo.GameHotKey.Manager
                                 }
                             }
                         }
-                        break;
+                        return realHotKeyPath;
                 }
             }
             // An empty serial skips all folder work and just returns mainFolder.
