@@ -535,6 +535,7 @@ namespace EvlaZo.GameHotKey.Sender
                 _mouseReceiver.AimRelaxListenStop();
                 IsLocked = false;
 
+                IsRelaxed = false;
                 IsFireMode = false;
                 IsEyeMode = false;
             }
