@@ -11,6 +11,7 @@ namespace EvlaZo.GameHotKey.Sender
     {
         private GameKeyBoardReceiver _gameHotKeyReceiver;
         private ConcurrentList<string> _sendKeyList;//已发送按下的按键
+        private ConcurrentList<string> _forwardedKeyList;
 
         private Control.GameControlMode GameControl
         {
@@ -24,6 +25,7 @@ namespace EvlaZo.GameHotKey.Sender
         {
             this._gameHotKeyReceiver = gameHotKeyReceiver;
             _sendKeyList = new ConcurrentList<string>();
+            _forwardedKeyList = new ConcurrentList<string>();
         }
         
         /// <summary>
@@ -41,6 +43,7 @@ namespace EvlaZo.GameHotKey.Sender
                     || keyCode.Equals("16&") || keyCode.Equals("18&") || keyCode.Equals("9&")
                     || keyCode.Equals("77&"))
                 {
+                    _forwardedKeyList.Add(keyCode);
                     GameControl.hotkeyAdd(-1, keyCode);
                 }
                 // The second key of a saved combination ("17 + 87&", first key held) fires the combination too.
@@ -62,7 +65,9 @@ namespace EvlaZo.GameHotKey.Sender
             if (_sendKeyList != null && _sendKeyList.Contains(keyCode))
             {
                 _sendKeyList.Remove(keyCode);
-                if (GameControl.DetectIsConfigHotKey(keyCode) || GameControl.CheckMouseClickMove()
+                bool forwarded = _forwardedKeyList.Contains(keyCode);
+                _forwardedKeyList.Remove(keyCode);
+                if (forwarded || GameControl.DetectIsConfigHotKey(keyCode) || GameControl.CheckMouseClickMove()
                     || keyCode.Equals("16&") || keyCode.Equals("18&") || keyCode.Equals("9&")
                     || keyCode.Equals("77&"))
                 {
@@ -109,6 +114,7 @@ namespace EvlaZo.GameHotKey.Sender
         public void Dispose()
         {
             _sendKeyList?.Clear();
+            _forwardedKeyList?.Clear();
         }
     }
 }
