@@ -587,7 +587,14 @@ namespace EvlaZo.GameHotKey.Smartkeys
                 // the fetch or decode failed. Exceptions from Save are caught below.
                 image = new Uri(url).GetImageFromNet(
                    request => { request.Timeout = 2000; },
-                   response => { return Image.FromStream(response.GetResponseStream()); }
+                   response =>
+                   {
+                       // Buffer the body so the image stays readable after the response is disposed.
+                       MemoryStream buffer = new MemoryStream();
+                       response.GetResponseStream().CopyTo(buffer);
+                       buffer.Position = 0;
+                       return Image.FromStream(buffer);
+                   }
                 );
                 if (image != null)
                 {
