@@ -72,7 +72,7 @@ namespace EvlaZo.GameHotKey.Smartkeys
                                     // Wakes the thread if it is blocked on the pause event, so it
                                     // can reach the stop check.
                                     _pauseLock.Set();
-                                    while (_stopFlag)
+                                    while (_stopFlag && _imageSeekThread.IsAlive)
                                     {
                                         Thread.Sleep(10);
                                     }
@@ -127,7 +127,7 @@ namespace EvlaZo.GameHotKey.Smartkeys
                                 {
                                     _stopFlag = true;
                                     _pauseLock.Set();
-                                    while (_stopFlag)
+                                    while (_stopFlag && _imageSeekThread.IsAlive)
                                     {
                                         Thread.Sleep(10);
                                     }
