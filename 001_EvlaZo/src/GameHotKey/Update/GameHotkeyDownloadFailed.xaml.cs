@@ -100,7 +100,11 @@ namespace EvlaZo.GameHotKey.Update
         public void moveDialog()
         {
             // Centers on the hotkey show window, for example Left 100, Width 800 and dialog Width
-            // 360 give 100 + 220 = 320. This assumes getGameHotKeyShowWnd() is not null.
+            // 360 give 100 + 220 = 320. Without that window the startup location is kept.
+            if (mainForm.getGameHotKeyShowWnd() == null)
+            {
+                return;
+            }
             Left = mainForm.getGameHotKeyShowWnd().Left + (mainForm.getGameHotKeyShowWnd().Width - Width) / 2;
             Top = mainForm.getGameHotKeyShowWnd().Top + (mainForm.getGameHotKeyShowWnd().Height - Height) / 2;
         }
