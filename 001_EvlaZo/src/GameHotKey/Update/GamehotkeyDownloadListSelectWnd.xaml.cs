@@ -197,8 +197,12 @@ namespace EvlaZo.GameHotKey.Update
         {
             if (mainForm != null)
             {
-                // SelectRadio is null when no row got preselected and the user checked none, which
-                // makes this dereference throw.
+                // SelectRadio is null when no row got preselected and the user checked none; the
+                // click then does nothing.
+                if (SelectRadio == null)
+                {
+                    return;
+                }
                 if (SelectRadio.IsVipUse)
                 {
                    
