@@ -246,13 +246,13 @@ namespace EvlaZo.GameHotKey.Widget
         {
             // Steps from the displayed text rather than m_speedValue, and setSpeed clamps the
             // result.
-            setSpeed(int.Parse(c_SpeedSlide.Text) + 1);
+            setSpeed(getSpeed() + 1);
             m_setDlg.setStateChanged();
         }
 
         private void c_MinuBtn_Click(object sender, RoutedEventArgs e)
         {
-            setSpeed(int.Parse(c_SpeedSlide.Text) - 1);
+            setSpeed(getSpeed() - 1);
             m_setDlg.setStateChanged();
         }
 
