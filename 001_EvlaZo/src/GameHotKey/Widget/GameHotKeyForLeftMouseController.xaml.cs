@@ -429,15 +429,15 @@ namespace EvlaZo.GameHotKey.Widget
         #region 首段连击点击频率
         private void c_PlusBtn_Click(object sender, RoutedEventArgs e)
         {
-            // int.Parse throws if the box is empty or not numeric; setSpeed then clamps the result
+            // getSpeed reports the default for an empty box; setSpeed then clamps the result
             // to the click-speed range.
-            setSpeed(int.Parse(this.c_SpeedSlide.Text) + 1);
+            setSpeed(getSpeed() + 1);
             m_setDlg.setStateChanged();
         }
 
         private void c_MinuBtn_Click(object sender, RoutedEventArgs e)
         {
-            setSpeed(int.Parse(this.c_SpeedSlide.Text) - 1);
+            setSpeed(getSpeed() - 1);
             m_setDlg.setStateChanged();
         }
 
