@@ -169,14 +169,14 @@ namespace EvlaZo.GameHotKey.Widget
 
                 //控件的宽高最大为形体最大宽高，最小为初始的宽高
                 // 最小大小保护，左边缩小到最小时
-                if (Canvas.GetLeft(this) < RECT_MARGIN_SIZE)
+                if (mouseModeCenterX - Width / 2 < RECT_MARGIN_SIZE)
                 {
                     Canvas.SetLeft(this, RECT_MARGIN_SIZE);
                     double new_top = mouseModeCenterY - Height / 2;
                     Canvas.SetTop(this, new_top);
                 }
                 // 限制融合后的范围，右溢出
-                else if (Canvas.GetLeft(this) + Width > MaxWidth + RECT_MARGIN_SIZE)
+                else if (mouseModeCenterX + Width / 2 > MaxWidth + RECT_MARGIN_SIZE)
                 {
                     // This puts the right edge exactly at MaxWidth + RECT_MARGIN_SIZE.
                     Canvas.SetLeft(this, MaxWidth - Width + RECT_MARGIN_SIZE);
