@@ -89,10 +89,12 @@ namespace EvlaZo.GameHotKey.Widget
             get => _dataModel;
             set
             {
-                // Replacing the model raises only DataModel; bindings to IntervalDelay and the
-                // other wrappers are not refreshed.
+                // Replacing the model raises DataModel and the wrappers that read from it.
                 _dataModel = value;
                 OnPropertyChanged();
+                OnPropertyChanged(nameof(IntervalDelay));
+                OnPropertyChanged(nameof(IntervalTimes));
+                OnPropertyChanged(nameof(BackDelay));
             }
         }
 
