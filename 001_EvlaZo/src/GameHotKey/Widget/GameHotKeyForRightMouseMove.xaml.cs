@@ -389,6 +389,9 @@ namespace EvlaZo.GameHotKey.Widget
         /// <param name="e"></param>
         private void _controlCenterPosSlider_ValueChanged(object sender, RoutedPropertyChangedEventArgs<double> e)
         {
+            if (m_setDlg != null)
+                m_setDlg.getMainForm().getGameControlMode().GlobalCharterCenterVerOffset = Convert.ToInt32(_controlCenterPosSlider.Value);
+
             // While the widget is hidden the offset preview is not pushed, so programmatic slider
             // changes made before the widget is shown do not turn on the centre-offset display.
             if (!IsVisible)
@@ -404,6 +407,9 @@ namespace EvlaZo.GameHotKey.Widget
         /// <param name="e"></param>
         private void _controlCenterLRPosSlider_ValueChanged(object sender, RoutedPropertyChangedEventArgs<double> e)
         {
+            if (m_setDlg != null)
+                m_setDlg.getMainForm().getGameControlMode().GlobalCharterCenterHorOffset = Convert.ToInt32(_controlCenterLRPosSlider.Value);
+
             if (!IsVisible)
                 return;
 
