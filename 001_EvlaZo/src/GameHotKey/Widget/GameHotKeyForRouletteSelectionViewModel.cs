@@ -69,10 +69,12 @@ namespace EvlaZo.GameHotKey.Widget
             get => _dataModel;
             set
             {
-                // Replacing the model raises only DataModel, so the Speed and BackDelay bindings
-                // keep showing stale values until they are re-read.
+                // Replacing the model also raises the properties that read from it.
                 _dataModel = value;
                 OnPropertyChanged();
+                OnPropertyChanged(nameof(Speed));
+                OnPropertyChanged(nameof(BackDelay));
+                OnPropertyChanged(nameof(IsCompatibilityMode));
             }
         }
 
