@@ -115,9 +115,14 @@ namespace EvlaZo.GameHotKey.Widget
             get => _dataModel;
             set
             {
-                // Only DataModel raises a change; the wrapper properties are not notified.
+                // DataModel and the wrapper properties that read from it raise a change.
                 _dataModel = value;
                 OnPropertyChanged();
+                OnPropertyChanged(nameof(SelectMode));
+                OnPropertyChanged(nameof(DelayTime));
+                OnPropertyChanged(nameof(IntervalDelay));
+                OnPropertyChanged(nameof(IntervalTimes));
+                OnPropertyChanged(nameof(BackDelay));
             }
         }
 
