@@ -290,8 +290,9 @@ namespace EvlaZo.GameHotKey.Widget
                     SmartCastDataModel.IsMaxRadiusMode = false;
                     WasdCtlOffsetPanelEnable = true;
                     break;
-                // FastModeEnable is left as it was, so fast mode remains available in this mode.
+                // FastModeEnable is turned on, so fast mode remains available in this mode.
                 case "SMART_CASTING_SLIDE_TO_MOUSE_MODE":
+                    FastModeEnable = true;
                     SkillPauseMoveEnable = false;
                     SmartCastDataModel.IsSkillUsedPauseMouseMove = false;
                     SkillReverseEnable = false;
