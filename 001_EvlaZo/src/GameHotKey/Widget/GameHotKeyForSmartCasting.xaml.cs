@@ -303,9 +303,13 @@ namespace EvlaZo.GameHotKey.Widget
             var dataModel = this.DataContext as GameHotKeyForSmartCastViewModel;
             if (dataModel != null)
             {
-                // The saved adjustment data is replaced with DefualtAdjData, not the live
-                // SmartCastAdjData the sliders are bound to.
-                dataModel.SmartCastDataModel.SmartCastAdjData = dataModel.DefualtAdjData;
+                // The live SmartCastAdjData the sliders are bound to is saved. With global settings
+                // on it is the shared global object, so the widget's own data kept in
+                // DefualtAdjData is saved instead.
+                if (dataModel.SmartCastDataModel.IsOpenGlobalSettings)
+                {
+                    dataModel.SmartCastDataModel.SmartCastAdjData = dataModel.DefualtAdjData;
+                }
 
                 // Position and size are saved as fractions of the layout panel, rounded to 6
                 // places, so they do not depend on the panel's pixel size. For example, a left of
