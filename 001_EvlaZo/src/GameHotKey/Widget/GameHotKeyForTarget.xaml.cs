@@ -320,7 +320,7 @@ namespace EvlaZo.GameHotKey.Widget
         {
             if (sender is TextBox)
             {
-                Regex re = new Regex("[^[0-9]+$");
+                Regex re = new Regex("[^0-9]+$");
                 e.Handled = re.IsMatch(e.Text);
                 if (e.Handled)
                     return;
@@ -336,10 +336,8 @@ namespace EvlaZo.GameHotKey.Widget
         {
             // Swallows paste, Backspace, Space, Delete, the two bracket keys and Enter. Any other
             // key marks the settings as changed and goes through.
-            if ((e.KeyStates == (Keyboard.GetKeyStates(Key.LeftCtrl))
-                    && e.KeyStates == (Keyboard.GetKeyStates(Key.V)))
-                  || (e.KeyStates == (Keyboard.GetKeyStates(Key.RightCtrl))
-                      && e.KeyStates == (Keyboard.GetKeyStates(Key.V)))
+            if ((e.Key == Key.V
+                    && (Keyboard.Modifiers & ModifierKeys.Control) == ModifierKeys.Control)
                   || e.KeyStates == (Keyboard.GetKeyStates(Key.Back))
                   || e.KeyStates == (Keyboard.GetKeyStates(Key.Space))
                   || e.KeyStates == (Keyboard.GetKeyStates(Key.Delete))
