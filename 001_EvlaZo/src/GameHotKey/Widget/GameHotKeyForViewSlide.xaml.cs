@@ -262,13 +262,13 @@ namespace EvlaZo.GameHotKey.Widget
 		{
 			// Step by one from the displayed text; setSpeed clamps, so repeated clicks stay at the
 			// bound.
-			setSpeed(int.Parse(c_SpeedSlide.Text) + 1);
+			setSpeed(getSpeed() + 1);
 			m_setDlg.setStateChanged();
 		}
 
 		private void c_MinuBtn_Click(object sender, RoutedEventArgs e)
 		{
-			setSpeed(int.Parse(c_SpeedSlide.Text) - 1);
+			setSpeed(getSpeed() - 1);
 			m_setDlg.setStateChanged();
 		}
 		public override void Clear()
