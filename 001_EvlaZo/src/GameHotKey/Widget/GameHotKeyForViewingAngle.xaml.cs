@@ -105,11 +105,11 @@ namespace EvlaZo.GameHotKey.Widget
 		}
 		private void TB_Preview_KeyDown(object sender, KeyEventArgs e)
 		{
-			// A key is swallowed when its state equals that of Ctrl+V, Space, Delete, Oem4, Oem6
+			// A key is swallowed when it is Ctrl+V, Space, Delete, Oem4, Oem6
 			// or Return; any other key marks the dialog changed.
-			if (((((Keyboard.GetKeyStates(System.Windows.Input.Key.LeftCtrl) == e.KeyStates) || (Keyboard.GetKeyStates(System.Windows.Input.Key.RightCtrl) == e.KeyStates)) && (Keyboard.GetKeyStates(System.Windows.Input.Key.V) == e.KeyStates))
-				|| (((Keyboard.GetKeyStates(System.Windows.Input.Key.Space) == e.KeyStates) || (Keyboard.GetKeyStates(System.Windows.Input.Key.Delete) == e.KeyStates) || (Keyboard.GetKeyStates(System.Windows.Input.Key.Oem4) == e.KeyStates) || (Keyboard.GetKeyStates(System.Windows.Input.Key.Oem6) == e.KeyStates)))
-				|| (System.Windows.Input.Keyboard.GetKeyStates(System.Windows.Input.Key.Return) == e.KeyStates)))
+			if ((((Keyboard.Modifiers & ModifierKeys.Control) != 0) && (e.Key == System.Windows.Input.Key.V))
+				|| (e.Key == System.Windows.Input.Key.Space) || (e.Key == System.Windows.Input.Key.Delete) || (e.Key == System.Windows.Input.Key.Oem4) || (e.Key == System.Windows.Input.Key.Oem6)
+				|| (e.Key == System.Windows.Input.Key.Return))
 			{
 				e.Handled = true;
 			}
@@ -132,9 +132,11 @@ namespace EvlaZo.GameHotKey.Widget
 				int MinNum = 0;
 				if (!(null == tbox.Text || "" == tbox.Text || "" == tbox.Text))//输入的内容不为空
 				{
-					// int.Parse throws on text that is not a plain integer, so this relies on the
-					// input filters.
-					int SensitivityVal = int.Parse(tbox.Text);//获取输入框中输入的值
+					// Text that is not a plain integer is ignored here.
+					if (!int.TryParse(tbox.Text, out int SensitivityVal))//获取输入框中输入的值
+					{
+						return;
+					}
 
 					if (SensitivityVal <= MaxNum && SensitivityVal >= MinNum)
 					{
