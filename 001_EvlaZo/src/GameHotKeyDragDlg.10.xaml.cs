@@ -312,17 +312,17 @@ namespace EvlaZo
 
 
         /// <summary>
-        /// Returns null and logs a warning when the text has no entry, or when its entry is not a
-        /// single input widget.
+        /// Returns null and logs a warning when the text has no entry, or when its entry holds no
+        /// input widget. Otherwise returns the first widget registered for the text.
         /// </summary>
         public EvlaZo.GameHotKey.Widget.PublicWidget.PublicHotKeyForInputWidget getInputTextWidget(string text)
         {
             if (InputTextMap.ContainsKey(text))
             {
-                EvlaZo.GameHotKey.Widget.PublicWidget.PublicHotKeyForInputWidget temWidget = InputTextMap[text] as EvlaZo.GameHotKey.Widget.PublicWidget.PublicHotKeyForInputWidget;
-                if (temWidget != null)
+                List<PublicHotKeyForInputWidget> temList = InputTextMap[text] as List<PublicHotKeyForInputWidget>;
+                if (temList != null && temList.Count > 0 && temList[0] != null)
                 {
-                    return temWidget;
+                    return temList[0];
                 }
             }
             Log.SystemWarning(this.DevicesMainWindow?.DevViewModel?.DevModel?.DevSerial, this.GetType().Name, "", "***get input text widget faile widget is null***");
