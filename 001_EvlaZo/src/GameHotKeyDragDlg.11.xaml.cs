@@ -37,8 +37,8 @@ namespace EvlaZo
         public bool CheckAllInputTextConflict(PublicHotKeyForInputWidget inputWidget)
         {
             // Returns true as soon as any key in InputTextMap is held by more than one input
-            // widget. GetSetIsConflictContainsKey is set only if that first conflicting list holds
-            // the given widget; conflicts found later are not examined.
+            // widget. GetSetIsConflictContainsKey is set if any conflicting list holds the given
+            // widget; the scan stops once such a list is found.
             bool isConflict = false;
             this.GetSetIsConflictContainsKey = false;
             // Entries whose value is not a List of input widgets are ignored, as are null values.
@@ -54,7 +54,7 @@ namespace EvlaZo
                         {
                             this.GetSetIsConflictContainsKey = true;
                         }
-                        break;
+                        if (this.GetSetIsConflictContainsKey) break;
                     }
                 }
             }
@@ -923,8 +923,11 @@ namespace EvlaZo
 
                 cusline.TempCacheSB.Clear();
 
-                // Only segments are written, so PointsCache.StartPoint is not included in the
-                // saved string.
+                // The start point is written first with the first delay, then every segment.
+                Point startPoint = cusline.PointsCache.StartPoint;
+                cusline.TempCacheSB.Append((int)Math.Round(nowDevWidthToShowWidthRatio * Convert.ToDecimal(startPoint.X), 5)).Append(" ")
+                    .Append((int)Math.Round(nowDevHeightToShowHeightRatio * Convert.ToDecimal(startPoint.Y), 5)).Append(" ")
+                    .Append(cusline.DelayCache[0]).Append(GameHotkeyConstant.SEPARATOR_CHAR);
                 for (int i = 0; i < cusline.PointsCache.Segments.Count; i++)
                 {
                     PathSegment pg = cusline.PointsCache.Segments[i]; // 找到moveTo node
@@ -932,10 +935,9 @@ namespace EvlaZo
                     if (item != null)
                     {
                         Point point = item.Point; // (x y ) =》对应 xx yy 
-                        // DelayCache is indexed by segment position, so the delay of the start
-                        // point is taken for the first segment and the last delay in the list is
-                        // never written out.
-                        int delay = cusline.DelayCache[i]; //tt
+                        // DelayCache holds the start point's delay first, so segment i uses
+                        // entry i + 1.
+                        int delay = cusline.DelayCache[i + 1]; //tt
 
                         // 下面进行坐标的转换
                         decimal _oldvalueX = Convert.ToDecimal(point.X);
@@ -1093,8 +1095,9 @@ namespace EvlaZo
             }
             else
             {
-                // Every other key is blocked, Backspace, Delete and the arrow keys among them.
-                e.Handled = true;
+                // Every other key is blocked, except Backspace, Delete and the arrow keys.
+                e.Handled = !(e.Key == Key.Back || e.Key == Key.Delete || e.Key == Key.Left
+                    || e.Key == Key.Right || e.Key == Key.Up || e.Key == Key.Down);
             }
         }
 
