@@ -391,8 +391,7 @@ namespace EvlaZo
 
         /// <summary>
         /// Each dropped key file is copied into the download folder under a name taken from the
-        /// current time in milliseconds; files in one drop can get the same name and overwrite each
-        /// other.
+        /// current time in milliseconds, raised when needed so that every file gets its own name.
         /// </summary>
         private void Hotkeys_File_Downloaded_Drop(object sender, DragEventArgs e)
         {
@@ -408,11 +407,11 @@ namespace EvlaZo
                         // is not used after that.
                         if (StringHelper.IsNullOrEmpty(result))
                         {
-                            result += doHotkeysCopy(file, GameHotkeyConstant.GAME_DOWNLOAD_HOTKEY_SAVED_FOLDER, Constants.getCurrentTimeMillis() + "");
+                            result += doHotkeysCopy(file, GameHotkeyConstant.GAME_DOWNLOAD_HOTKEY_SAVED_FOLDER, NextDownloadHotkeyName());
                         }
                         else
                         {
-                            doHotkeysCopy(file, GameHotkeyConstant.GAME_DOWNLOAD_HOTKEY_SAVED_FOLDER, Constants.getCurrentTimeMillis() + "");
+                            doHotkeysCopy(file, GameHotkeyConstant.GAME_DOWNLOAD_HOTKEY_SAVED_FOLDER, NextDownloadHotkeyName());
                         }
                     }
                 }
@@ -460,11 +459,11 @@ namespace EvlaZo
                     {
                         if (StringHelper.IsNullOrEmpty(result))
                         {
-                            result += doHotkeysCopy(file, GameHotkeyConstant.GAME_DOWNLOAD_HOTKEY_SAVED_FOLDER, Constants.getCurrentTimeMillis() + "");
+                            result += doHotkeysCopy(file, GameHotkeyConstant.GAME_DOWNLOAD_HOTKEY_SAVED_FOLDER, NextDownloadHotkeyName());
                         }
                         else
                         {
-                            doHotkeysCopy(file, GameHotkeyConstant.GAME_DOWNLOAD_HOTKEY_SAVED_FOLDER, Constants.getCurrentTimeMillis() + "");
+                            doHotkeysCopy(file, GameHotkeyConstant.GAME_DOWNLOAD_HOTKEY_SAVED_FOLDER, NextDownloadHotkeyName());
                         }
                     }
                 }
@@ -484,6 +483,16 @@ namespace EvlaZo
                     pastFileBytes = null;
                 }
             }
+        }
+
+        private static long lastDownloadHotkeyMillis = 0;
+
+        private static string NextDownloadHotkeyName()
+        {
+            long now = Constants.getCurrentTimeMillis();
+            if (now <= lastDownloadHotkeyMillis) { now = lastDownloadHotkeyMillis + 1; }
+            lastDownloadHotkeyMillis = now;
+            return now + "";
         }
 
         /// <summary>
