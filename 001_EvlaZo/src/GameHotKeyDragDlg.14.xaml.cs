@@ -108,7 +108,8 @@ namespace EvlaZo
                         Cv2.Resize(mat, ScreenShotInfo, displayImgSize, interpolation: InterpolationFlags.Linear);
                     }
                     // If the incoming mat is null or disposed, the previously scaled capture is
-                    // shown again, and ScreenShotInfo must not be null at this point.
+                    // shown again, and nothing is shown when there is no earlier capture.
+                    if (ScreenShotInfo == null) return;
                     BitmapSource bitmapSource = ScreenShotInfo.ToBitmapSource();
                     this._screenShot.Source = bitmapSource;
                     this._screenShotMask.Source = bitmapSource;
