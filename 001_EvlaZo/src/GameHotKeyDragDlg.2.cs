@@ -842,7 +842,7 @@ namespace EvlaZo
                                             int coordsH = StringHelper.ConvertToInt(coords[7]);
                                             // Field 8 is the click speed. Only 1 to 10 is
                                             // accepted; anything else restores the default speed.
-                                            int speedSelectNum = StringHelper.ConvertToInt(coords[8]);
+                                            int speedSelectNum = coords.Length > 8 ? StringHelper.ConvertToInt(coords[8]) : 0;
                                             if (!inputTxt.Contains(GameHotkeyConstant.COMBINATION_SYMBOL))
                                             {
                                                 if (coordsH != 55)
