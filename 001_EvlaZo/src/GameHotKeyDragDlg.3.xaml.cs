@@ -199,10 +199,10 @@ private void MarcoSetPanel_MouseDown(object sender, MouseButtonEventArgs e)
         //设定区域
         if (c_MacroLocationRedFlag != null)
         {
-            setShowIconLocation(e.GetPosition(HotKeySetPanel));
+            setShowIconLocation(e.GetPosition(MarcoSetPanel));
         }
 
-        Point p = e.GetPosition(HotKeySetPanel);
+        Point p = e.GetPosition(MarcoSetPanel);
 
         int mo_px = switchPanelToMobile(m_resolutionWidth, (int)p.X, m_panelRealWidth);
         int mo_py = switchPanelToMobile(m_resolutionHeight, (int)p.Y, m_panelRealHeight);
@@ -341,7 +341,7 @@ private void StratDragPos_MouseMove(object sender, MouseEventArgs e)
                 Canvas.SetLeft(startDrag, changeDelatV);
                 double changDetalX = changeDelatV - slideLeft + deltaSlideX;
                 line.X1 = changDetalX;
-                ChangeStartShowAndEditVal(changeDelatV, changeDelatH);
+                ChangeStartShowAndEditVal(changeDelatV, deltaH);
             }
 
         }
