@@ -78,7 +78,7 @@ namespace EvlaZo
 			bool flag = !string.IsNullOrEmpty(macroAvalonEdit.SelectedText);
 			if (flag)
 			{
-				macroAvalonEdit.Text = macroAvalonEdit.Text.Remove(macroAvalonEdit.SelectionStart, macroAvalonEdit.SelectionLength);
+				macroAvalonEdit.SelectedText = string.Empty;
 			}
 			int caretOffset = macroAvalonEdit.CaretOffset;
 			int lineNumber = macroAvalonEdit.Document.GetLineByOffset(caretOffset).LineNumber;
