@@ -666,7 +666,7 @@ namespace EvlaZo
             }
             else if (text.Equals("59"))//59  ; SEMICOLON 分号
             {
-                text = "89";
+                text = "186";
             }
         }
     }
