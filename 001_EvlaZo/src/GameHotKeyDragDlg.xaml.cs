@@ -89,11 +89,13 @@ namespace EvlaZo
 
                         // A fresh Mat of the current screen frame is taken on each call, so the
                         // colour reflects the latest frame.
-                        Mat mat = getMainForm().getGameControlMode().ScreenInfoHandleTools.ScreenDataSwitchToMat();
-                        GameHotKey.SmartCastings.ColorARGB colorARGB = getMainForm().getGameControlMode().SmartKeyHandleTools.GetPointARGB(mat, px, py);
+                        using (Mat mat = getMainForm().getGameControlMode().ScreenInfoHandleTools.ScreenDataSwitchToMat())
+                        {
+                            GameHotKey.SmartCastings.ColorARGB colorARGB = getMainForm().getGameControlMode().SmartKeyHandleTools.GetPointARGB(mat, px, py);
 
 
-                        return colorARGB;
+                            return colorARGB;
+                        }
                     }
 
                 }
