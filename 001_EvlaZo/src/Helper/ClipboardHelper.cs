@@ -160,7 +160,6 @@ namespace EvlaZo.Helper
         {
             if (!OpenClipboard(IntPtr.Zero))
             {
-                SetText32(text);
                 return;
             }
             EmptyClipboard();
@@ -177,12 +176,11 @@ namespace EvlaZo.Helper
         {
             if (!OpenClipboard(IntPtr.Zero))
             {
-                SetImage32(bitmap);
                 return;
             }
             EmptyClipboard();
             // GetHbitmap creates a new GDI bitmap from the Bitmap on every call.
-            var result = ClipboardHelper.SetClipboardData(130, bitmap.GetHbitmap());
+            var result = ClipboardHelper.SetClipboardData(2, bitmap.GetHbitmap());
             CloseClipboard();
         }
 
@@ -196,7 +194,8 @@ namespace EvlaZo.Helper
         public static string GetText32(int format)
         {
             // The same format is used for the availability check and the read, and the data is
-            // always read as UTF-16 text. Returns an empty string when the format is absent.
+            // read as ANSI text for format 1 and as UTF-16 text otherwise. Returns an empty string
+            // when the format is absent.
             string txt = string.Empty;
             OpenClipboard(IntPtr.Zero);
             if (IsClipboardFormatAvailable(format))
@@ -204,7 +203,7 @@ namespace EvlaZo.Helper
                 IntPtr result = GetClipboardData(format);
                 if (result != IntPtr.Zero)
                 {
-                    txt = Marshal.PtrToStringUni(result);
+                    txt = format == 1 ? Marshal.PtrToStringAnsi(result) : Marshal.PtrToStringUni(result);
                 }
             }
             CloseClipboard();
