@@ -91,7 +91,7 @@ namespace EvlaZo.Helper
                             }
 
                             // 判断是否重复
-                            if (seenSerial.Contains(serial))
+                            if (!string.IsNullOrEmpty(serial) && seenSerial.Contains(serial))
                             {
                                 // 重复时视为无效
                                 keysToDelete.Add(kvp.Key);
