@@ -30,6 +30,10 @@ namespace EvlaZo.Main.FileTransfer
         /// the timeout.
         /// </summary>
         private static Boolean _INSTALL_EXEC_FINISHED = false;
+        /// <summary>
+        /// Increased for each new request, so an install watchdog can tell that its wait has ended.
+        /// </summary>
+        private static int _LOCK_SEQ = 0;
 
 
         public static SysErrorWnd errorWnd;
@@ -401,6 +405,7 @@ namespace EvlaZo.Main.FileTransfer
                                 if (!StringHelper.IsNullOrEmpty(fileName))
                                 {
                                     devPath = devPath + "/" + fileName;
+                                    LockPrepare();
                                     mainForm.ConnectControlManager.SendFileToMobile(uploadIndex, 0, devPath, file);
                                     // Blocks until LockNotify signals the copy result from the
                                     // device callback.
@@ -490,6 +495,7 @@ namespace EvlaZo.Main.FileTransfer
                                     devPathIns = devPathIns + "/" + fileNameIns;
                                     // The apk is copied first; installation runs only if the copy
                                     // succeeded and auto-install is on.
+                                    LockPrepare();
                                     mainForm.ConnectControlManager.SendFileToMobile(uploadIndex, 0, devPathIns, file);
                                     LockWait();
 
@@ -501,6 +507,7 @@ namespace EvlaZo.Main.FileTransfer
                                         {
                                             isHaveInstalled = true;
                                             execErrMsgIns = Constants.MOBILE_RETURN_FILE_INSTALL_CODE_FAILED_MSG;
+                                            LockPrepare();
                                             mainForm.ConnectControlManager.InstallAppOnMobile(devPathIns);
                                             // Starts a 180-second watchdog before waiting, so a
                                             // missing install result still releases the wait.
@@ -580,15 +587,16 @@ namespace EvlaZo.Main.FileTransfer
 
         private static void WaitInstallApkResultRet(string file)
         {
+            int seq = Volatile.Read(ref _LOCK_SEQ);
             Thread NetCheck1 = new Thread(new ThreadStart(() =>
             {
                 DateTime dt = DateTime.Now;
                 // Polls every 2 seconds for up to 180000 ms (3 minutes).
-                while (!_INSTALL_EXEC_FINISHED && (DateTime.Now - dt).TotalMilliseconds < 180000)
+                while (!_INSTALL_EXEC_FINISHED && seq == Volatile.Read(ref _LOCK_SEQ) && (DateTime.Now - dt).TotalMilliseconds < 180000)
                 {
                     Thread.Sleep(TimeSpan.FromSeconds(2));
                 }
-                if (!_INSTALL_EXEC_FINISHED)
+                if (!_INSTALL_EXEC_FINISHED && seq == Volatile.Read(ref _LOCK_SEQ))
                 {
                     Log.SystemWarning("", typeof(WindowFileTransferHelper).Name, "", "File installation timed out. file=" + file);
                     // Reports a timeout as a failure with code -100002 and marks the install
@@ -601,20 +609,29 @@ namespace EvlaZo.Main.FileTransfer
         }
 
         /// <summary>
-        /// Clears the previous result before waiting, so stale values from the last file are not
-        /// read.
+        /// Clears the previous result before a request is sent, so stale values from the last file
+        /// are not read and a result arriving before LockWait is kept.
+        /// </summary>
+        private static void LockPrepare()
+        {
+            if (_LOCK != null)
+            {
+                Interlocked.Increment(ref _LOCK_SEQ);
+                _INSTALL_EXEC_FINISHED = false;
+                _LOCK_EXEC_STATE = false;
+                _LOCK_EXEC_CODE = "";
+                _LOCK_EXEC_CALL_MSG = "";
+                _LOCK.Reset();
+            }
+        }
+
+        /// <summary>
+        /// Waits for the result of the request sent after the last LockPrepare.
         /// </summary>
         public static void LockWait()
         {
             if (_LOCK != null)
             {
-                _INSTALL_EXEC_FINISHED = false;
-                _LOCK_EXEC_STATE = false;
-                _LOCK_EXEC_CODE = "";
-                _LOCK_EXEC_CALL_MSG = "";
-                // Resetting before WaitOne discards any signal that arrived before this wait
-                // began.
-                _LOCK.Reset();
                 _LOCK.WaitOne();
             }
         }
