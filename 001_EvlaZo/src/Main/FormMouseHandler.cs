@@ -108,7 +108,7 @@ namespace EvlaZo.Main
         {
             // Drag touches need a live connection object. Without one the move is dropped, since
             // the device size cannot be read.
-            if (down && e.LeftButton == MouseButtonState.Pressed && this.mainForm.getConnectionLogic() != null)
+            if (down && leftButtonRealDown && e.LeftButton == MouseButtonState.Pressed && this.mainForm.getConnectionLogic() != null)
             {
                 // With the left button mapped for a member, a drag must not also move a finger on
                 // the phone.
@@ -998,7 +998,7 @@ namespace EvlaZo.Main
             this.wheelReleaseTimerUp = new Timer(200);
             this.wheelReleaseTimerUp.AutoReset = false;
             this.wheelReleaseTimerUp.Enabled = true;
-            this.wheelReleaseTimerUp.Elapsed += this.doReleaseWheelKeyRun;
+            this.wheelReleaseTimerUp.Elapsed += (s, ev) => this.mainForm.getGameControlMode().getGameHotKeyHandler().handlerMouseWheel(false, key);
             this.wheelReleaseTimerUp.Start();
         }
 
@@ -1016,13 +1016,13 @@ namespace EvlaZo.Main
             this.wheelReleaseTimerDown = new Timer(200);
             this.wheelReleaseTimerDown.AutoReset = false;
             this.wheelReleaseTimerDown.Enabled = true;
-            this.wheelReleaseTimerDown.Elapsed += this.doReleaseWheelKeyRun;
+            this.wheelReleaseTimerDown.Elapsed += (s, ev) => this.mainForm.getGameControlMode().getGameHotKeyHandler().handlerMouseWheel(false, key);
             this.wheelReleaseTimerDown.Start();
         }
         private Timer wheelReleaseTimerUp;
         private Timer wheelReleaseTimerDown;
         /// <summary>
-        /// Both timers share this one key. The release sends whichever key was set last.
+        /// Key of the most recent wheel notch. Each timer releases the key it was started for.
         /// </summary>
         private int wheelKey;
         /// <summary>
