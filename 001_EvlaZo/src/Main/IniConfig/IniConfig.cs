@@ -154,8 +154,9 @@ namespace EvlaZo.Main.IniConfig
         {
             if (!File.Exists(filePath))
                 return;
-            // A null section here is passed straight to the API; the result depends on how Windows
-            // treats it.
+            // Each section is removed in turn; a null section passed to the API only flushes its cache.
+            foreach (string section in ReadSections(filePath))
+                ClearSection(section, filePath);
             WriteIni(null, null, null, filePath);
         }
 
