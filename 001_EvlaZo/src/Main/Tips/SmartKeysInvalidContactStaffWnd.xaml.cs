@@ -138,7 +138,13 @@ namespace EvlaZo.Main.Tips
 
         private void Email_Click(object sender, RoutedEventArgs e)
         {
-            Process.Start("mailto:support@vendor.example?subject=Ask for help &body=xx");
+            try
+            {
+                Process.Start("mailto:support@vendor.example?subject=Ask for help &body=xx");
+            }
+            catch (Exception)
+            {
+            }
         }
 
         private void Course_Click(object sender, RoutedEventArgs e)
