@@ -109,7 +109,7 @@ namespace EvlaZo
                 var verNotMatch = CheckHotResolutionConflict();
                 // CheckHotResolutionConflict returns a nullable bool. True means the
                 // vertical-mismatch popup, false means the horizontal-mismatch popup, and in both
-                // cases the save still continues. Null means the orientation matches, and only
+                // cases nothing is saved. Null means the orientation matches, and only
                 // then is the resolution compared.
                 if (verNotMatch != null)
                 {
@@ -121,6 +121,7 @@ namespace EvlaZo
                     {
                         getMainForm().PopupDevWndManager.ShowHorNotMatchWnd(this);
                     }
+                    return false;
                 }
                 else
                 {
