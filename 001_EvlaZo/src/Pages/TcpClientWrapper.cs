@@ -135,7 +135,8 @@ namespace EvlaZo.Pages
                         // 拷贝实际数据
                         byte[] receivedData = new byte[bytesRead];
                         Array.Copy(buffer, receivedData, bytesRead);
-                        var ret = ParseDiscoveryCommand(buffer);
+                        OnDataReceived?.Invoke(receivedData);
+                        var ret = ParseDiscoveryCommand(receivedData);
                     }
                     else
                     {
