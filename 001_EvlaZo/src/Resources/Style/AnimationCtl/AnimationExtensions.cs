@@ -192,12 +192,12 @@ namespace EvlaZo.Resources.Style.AnimationCtl
 
             var sb = new Storyboard();
 
-            // RepeatBehavior is Forever no matter what is passed, so the storyboard never
-            // completes and onCompleted is never reached, even when repeatForever is false.
+            // RepeatBehavior is Forever only when repeatForever is true; otherwise the animation
+            // runs once, so the storyboard completes and onCompleted can be reached.
             var anim = new DoubleAnimation(rotate.Angle, angle, TimeSpan.FromSeconds(durationSeconds))
             {
                 AutoReverse = autoReverse,
-                RepeatBehavior = RepeatBehavior.Forever,
+                RepeatBehavior = repeatForever ? RepeatBehavior.Forever : new RepeatBehavior(1),
                 FillBehavior = repeatForever ? FillBehavior.HoldEnd : FillBehavior.HoldEnd
             };
             Storyboard.SetTarget(anim, element);
@@ -246,13 +246,13 @@ namespace EvlaZo.Resources.Style.AnimationCtl
             if (control == null) return;
 
             var sb = new Storyboard();
-            // The colour animation also repeats forever unconditionally. It needs the Background
-            // to be a SolidColorBrush that is not frozen; otherwise the property path cannot be
-            // resolved or animated.
+            // The colour animation repeats forever only when repeatForever is true. It needs the
+            // Background to be a SolidColorBrush that is not frozen; otherwise the property path
+            // cannot be resolved or animated.
             var colorAnim = new ColorAnimation(from, to, TimeSpan.FromSeconds(durationSeconds))
             {
                 AutoReverse = autoReverse,
-                RepeatBehavior = RepeatBehavior.Forever,
+                RepeatBehavior = repeatForever ? RepeatBehavior.Forever : new RepeatBehavior(1),
             };
 
             Storyboard.SetTarget(colorAnim, control);
@@ -365,7 +365,12 @@ namespace EvlaZo.Resources.Style.AnimationCtl
 
             var transform = new RotateTransform(0.0);
             // Insert(2) needs at least two children already present, so a reused group with fewer
-            // than two children fails here.
+            // than two children gets its scale and translate slots filled first.
+            if (group.Children.Count < 2)
+            {
+                GetOrCreateScaleTransform(group);
+                GetOrCreateTranslateTransform(group);
+            }
             if (group.Children.Count > 2)
                 group.Children[2] = transform;
             else
