@@ -1379,7 +1379,7 @@ namespace EvlaZo.Setting
             // Empty text counts as 0. The result is clamped to -100..100, so "150" becomes 100 and
             // "-250" becomes -100.
             int res = 0;
-            if (!string.IsNullOrEmpty(textBox.Text)) res = Convert.ToInt32(textBox.Text);
+            if (!string.IsNullOrEmpty(textBox.Text)) int.TryParse(textBox.Text, out res);
             if (res > 100) res = 100;
             else if (res < -100) res = -100;
             // Writing Text inside TextChanged raises the event again. The second pass sees an
@@ -1491,13 +1491,13 @@ namespace EvlaZo.Setting
             {
                 OpenStrem = true;
                 button_StartStream.Content = "停止";
-                MainWindow.ConnectControlManager.StartStream();
+                MainWindow.ConnectControlManager?.StartStream();
             }
             else
             {
                 OpenStrem = false;
                 button_StartStream.Content = "推流";
-                MainWindow.ConnectControlManager.StopStream();
+                MainWindow.ConnectControlManager?.StopStream();
             }
         }
 
@@ -1516,7 +1516,7 @@ namespace EvlaZo.Setting
             }
             // PauseStream is called for both pause and resume, so the device side is expected to
             // toggle. PauseStrem only tracks the button label.
-            MainWindow.ConnectControlManager.PauseStream();
+            MainWindow.ConnectControlManager?.PauseStream();
         }
         #endregion
 
