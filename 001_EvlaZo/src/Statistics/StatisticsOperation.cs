@@ -119,9 +119,8 @@ namespace EvlaZo.Statistics
             {
                 deviceCurApkUsed = new DeviceCurApkUsed();
             }
-            // This dereferences appObject even though the block above allows it to be null, so a
-            // null appObject throws here.
-            bool b = deviceCurApkUsed.canSend(appObject.getPackName());
+            // A null appObject has no package to check, so nothing is queued for it.
+            bool b = appObject != null && deviceCurApkUsed.canSend(appObject.getPackName());
             Log.SystemInfo("", typeof(StatisticsOperation).Name, "", "deviceCurApkUsed can send is [" + Convert.ToString(b) + "]");
             // canSend lets the bean through only if the tracker allows this package. sendApkUsed
             // removes the package again when the post fails or the bean is incomplete.
