@@ -73,7 +73,10 @@ namespace EvlaZo.Util
                 currProcess.StandardInput.Close();
 
                 //不会死掉
-                currProcess.WaitForExit(timeout);
+                if (currProcess.WaitForExit(timeout))
+                {
+                    currProcess.WaitForExit();
+                }
             }
             catch (System.Exception e)
             {
@@ -95,8 +98,8 @@ namespace EvlaZo.Util
                 }
             }
 
-            // Asynchronous output events can still arrive after WaitForExit(timeout) returns. When
-            // the wait timed out, the returned text may therefore be incomplete.
+            // After a normal exit the remaining asynchronous output is drained before returning. When
+            // the wait timed out, the returned text may still be incomplete.
             return result.ToString();
         }
 
@@ -131,11 +134,10 @@ namespace EvlaZo.Util
 
                     if (filter)
                     {
-                        // A line is dropped if any command contains the whole output line, not if
-                        // the line contains a command. A prompt echo such as "C:\>dir" is
-                        // therefore kept when the command was "dir".
+                        // A line is dropped if it contains any command. A prompt echo such as
+                        // "C:\>dir" is therefore dropped when the command was "dir".
                         if (dataTemp != null && dataTemp.Equals("") == false && dataTemp.Contains("Microsoft") == false 
-                            && ArrayContainsString(commands, dataTemp) == false)
+                            && commands.Any(c => string.IsNullOrEmpty(c) == false && dataTemp.Contains(c)) == false)
                         {
                             result.AppendLine(dataTemp);
                         }
