@@ -130,7 +130,7 @@ namespace EvlaZo.Util
                     {
                         printLog("ERROR:[ADB server didn't ACK]");
 
-                        return;
+                        break;
                     }
                     else if (tem.Contains("List of devices attached"))
                     {
