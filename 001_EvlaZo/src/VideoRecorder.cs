@@ -101,7 +101,13 @@ namespace EvlaZo
                 timer_StopRecording.Tick += new EventHandler(timer_StopRecording_Tick);
                 timer_StopRecording.Interval = new TimeSpan(0, 0, 0, 0, 350);
 
-                return StartMp4();
+                int startRet = StartMp4();
+                if (startRet < 0 && TmpScreenMode == 3)
+                {
+                    mainPtr.DevViewModel.MobileSettingsExModel.MobileSettingsModel.SelectedEncodeMode = 3;
+                    mainPtr.SettingsController.ChangeMobileEncodeMode(false);
+                }
+                return startRet;
             }
             else
             {
@@ -110,6 +116,14 @@ namespace EvlaZo
                 StopRecordingComplete = false;
 
                 StopMp4();
+                if (isRecording)
+                {
+                    isRecording = false;
+                    timer_StartRecording.Stop();
+                    mainPtr.RecordShowOrHideTimeTips(false);
+                    mainPtr.ChangeRecordScreenState(false);
+                    StopRecordingComplete = true;
+                }
                 if (TmpScreenMode == 3)
                 {
                     mainPtr.DevViewModel.MobileSettingsExModel.MobileSettingsModel.SelectedEncodeMode = 3;
@@ -246,6 +260,11 @@ namespace EvlaZo
             if (s == 30 && !TGWebUserHandler.Instance.isVip())
             {
                 StopMp4();
+                if (TmpScreenMode == 3)
+                {
+                    mainPtr.DevViewModel.MobileSettingsExModel.MobileSettingsModel.SelectedEncodeMode = 3;
+                    mainPtr.SettingsController.ChangeMobileEncodeMode(false);
+                }
             }
         }
 
