@@ -531,10 +531,12 @@ namespace EvlaZo.View.ConnectManagerView
                     {
                         try
                         {
-                            if (!Directory.Exists(Constants.TG_TEMP_EXPORT_PATH))
+                            if (Directory.Exists(Constants.TG_TEMP_EXPORT_PATH))
                             {
-                                Directory.CreateDirectory(Constants.TG_TEMP_EXPORT_PATH);
+                                Helper.FileHelper.DeleteFiles(Constants.TG_TEMP_EXPORT_PATH, true);
+                                Directory.Delete(Constants.TG_TEMP_EXPORT_PATH, true);
                             }
+                            Directory.CreateDirectory(Constants.TG_TEMP_EXPORT_PATH);
                             //Copy资源要打包的文件到 专门打包文件夹里
                             string destRHKDir = Path.Combine(Constants.TG_TEMP_EXPORT_PATH, "hotkey");
                             // The copies go under "hotkey" and "js", the same names import looks
