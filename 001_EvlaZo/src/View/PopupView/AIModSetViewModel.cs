@@ -194,17 +194,22 @@ namespace EvlaZo.View.PopupView
                 {
                     if (System.IO.Directory.Exists(LocalSelectedAIMod.LocalPath)) { 
 
-                        // Only files at the top level are deleted. Directory.Delete without the
-                        // recursive flag throws if any subfolder is left, and that exception is
-                        // not caught here.
-                        string[] files = System.IO.Directory.GetFiles(LocalSelectedAIMod.LocalPath);
-                        foreach( var f in files)
+                        // Top-level files are deleted first, then the folder with any subfolders.
+                        // A file that cannot be deleted stops the delete, and the error is reported.
+                        try
                         {
-                            System.IO.File.Delete(f);
+                            string[] files = System.IO.Directory.GetFiles(LocalSelectedAIMod.LocalPath);
+                            foreach( var f in files)
+                            {
+                                System.IO.File.Delete(f);
+                            }
+                            // The recursive overload also removes any subfolders that are left.
+                            System.IO.Directory.Delete(LocalSelectedAIMod.LocalPath, true);
                         }
-                        // The folder must be empty by now, because the non-recursive overload
-                        // refuses a non-empty directory.
-                        System.IO.Directory.Delete(LocalSelectedAIMod.LocalPath);
+                        catch (Exception e) when (e is System.IO.IOException || e is UnauthorizedAccessException)
+                        {
+                            Console.WriteLine(e.Message);
+                        }
                        
                     }
                     else
