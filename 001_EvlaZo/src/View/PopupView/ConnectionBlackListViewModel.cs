@@ -54,12 +54,12 @@ namespace EvlaZo.View.PopupView
             {
                 LoadVisable = Visibility.Visible;
                 // Clearing before the emptiness check means an empty configuration still empties
-                // the list. It also returns before hiding the loading indicator, so the indicator
-                // stays visible.
+                // the list. The loading indicator is hidden before returning.
                 DevListBoxData.Clear();
                 var devViewList = DevicesConfigHelper.Instance.AllDevicesInfo;
                 if (devViewList.Count < 1)
                 {
+                    LoadVisable = Visibility.Collapsed;
                     return;
                 }
                 // Only plain view models are built off the UI thread. The views are WPF controls
