@@ -254,13 +254,13 @@ namespace EvlaZo.View.PopupView
                     ShowVisable = Visibility.Visible;
                     _isEndCmdFlag = true;
                 }
-                catch (Exception)
+                catch (Exception err)
                 {
                     LoadVisable = Visibility.Collapsed;
                     ShowVisable = Visibility.Visible;
                     ShowResult = "usb scan error...can not scan please reconnect mobile...";
                     _isEndCmdFlag = true;
-                    throw;
+                    Log.SystemErr("", GetType().Name, "", "Usb scan err..." + err.Message);
                 }
                 finally
                 {
