@@ -258,7 +258,19 @@ namespace EvlaZo.View.PopupView
                 string filePath = savePath + Path.DirectorySeparatorChar + fileName;
                 string filePathTemp = savePath + Path.DirectorySeparatorChar + fileNameWithOutEx + ".temp";
                 HttpWebRequest request = (HttpWebRequest)WebRequest.Create(url);
-                var isNeedReDownload = await CheckFileLegal(request, filePathTemp, filePath);
+                bool isNeedReDownload;
+                try
+                {
+                    isNeedReDownload = await CheckFileLegal(request, filePathTemp, filePath);
+                }
+                catch (Exception ex)
+                {
+                    request.Abort();
+                    Log.SystemErr("", this.GetType().Name, "", "Check err..." + ex.Message);
+                    ChangeUI(DownOrInsStatus.Msg, CommonHelper.GetLanguageStr("tg.dev.connect.diver.msg.0"));
+                    _isInstallEnd = true;
+                    return;
+                }
                 request.Abort();
 
                 // 需要重新下载
@@ -279,6 +291,8 @@ namespace EvlaZo.View.PopupView
 
                         IAsyncResult ret = request.BeginGetResponse(async (ar) =>
                         {
+                          try
+                          {
                             var response = request.EndGetResponse(ar);
                             if (_totalBytes == 0)
                                 _totalBytes = response.ContentLength + _downLoadBtyes;
@@ -323,6 +337,13 @@ namespace EvlaZo.View.PopupView
                             {
                                 _isInstallEnd = true;
                             }
+                          }
+                          catch (Exception ex)
+                          {
+                            Log.SystemErr("", this.GetType().Name, "", "Download err..." + ex.Message);
+                            ChangeUI(DownOrInsStatus.Msg, CommonHelper.GetLanguageStr("tg.dev.connect.diver.msg.0"));
+                            _isInstallEnd = true;
+                          }
                         }, null);
                     }
                     catch (Exception e)
