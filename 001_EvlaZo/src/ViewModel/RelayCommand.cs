@@ -52,7 +52,7 @@ namespace EvlaZo.ViewModel
         {
         }
 
-        public RelayCommand(Action<T> execute, Predicate<T> canExecute) : base(obj => execute((T)obj), obj => canExecute((T)obj))
+        public RelayCommand(Action<T> execute, Predicate<T> canExecute) : base(obj => execute((T)obj), canExecute == null ? (Predicate<object>)null : obj => canExecute((T)obj))
         {
         }
     }
