@@ -1301,11 +1301,11 @@ namespace EvlaZo.ViewModel
             if (_softSetting != null)
             {
 
-                // With no connection manager the flag is flipped and the button is reset to its
-                // start state.
+                // With no connection manager the flag is set to idle and the button is reset to
+                // its start state.
                 if (_softSetting.MainWindow.ConnectControlManager == null)
                 {
-                    _isLivedTempFlag = !_isLivedTempFlag;
+                    _isLivedTempFlag = true;
                     _softSetting._liveURLBtn.SetResourceReference(Button.ContentProperty, "tg.setting.dialog.live.streaming.url.btn.start");
                     _softSetting._liveURLBtn.Background = new SolidColorBrush(Colors.Blue);
                     _softSetting._liveURLCb.IsEnabled = true;
