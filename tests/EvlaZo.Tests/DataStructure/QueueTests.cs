@@ -46,5 +46,27 @@ namespace EvlaZo.Tests.DataStructure
             Assert.Equal(new[] { "first", "insert1", "insert2", "base" }, queue.Handled);
             queue.Dispose();
         }
+
+        private class FailingQueue : InsertAutoExecutionQueue<Item>
+        {
+            public readonly CountdownEvent Done = new CountdownEvent(1);
+            public override bool IsPause => false;
+            public override void HandleQueues(Item t)
+            {
+                if (t.Name == "bad") throw new System.InvalidOperationException();
+                Done.Signal();
+            }
+        }
+
+        [Fact]
+        public void ItemAfterAFailingItemIsStillHandled()
+        {
+            var queue = new FailingQueue();
+            queue.Register();
+            queue.BaseEnQueue("bad");
+            queue.BaseEnQueue("good");
+            Assert.True(queue.Done.Wait(5000));
+            queue.Dispose();
+        }
     }
 }
