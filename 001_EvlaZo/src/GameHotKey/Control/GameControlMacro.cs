@@ -3975,7 +3975,7 @@ namespace EvlaZo.GameHotKey.Control
                 int sh = controlMode.getStorageFileResolutionH();
                 if ((sw < sh && mw > mh) || (sw > sh && mw < mh))
                 {
-                    OpenCvTools.EmptyRect(findRect);
+                    findRect = new Rect();
                 }
                 string imgSeekInfo = string.Empty;
                 pos = controlMode.SmartKeyHandleTools.StartImageSeek(srcMat, target, findRect, true, 8, commEle.FindSim, SmartMatchConstant.SMART_MATCH_METHOD, false, ref imgSeekInfo);
@@ -4021,7 +4021,7 @@ namespace EvlaZo.GameHotKey.Control
                 int sh = controlMode.getStorageFileResolutionH();
                 if ((sw < sh && mw > mh) || (sw > sh && mw < mh))
                 {
-                    OpenCvTools.EmptyRect(_gridRect);
+                    _gridRect = new Rect();
                 }
                 string info = string.Empty;
                 var sp = controlMode.SmartKeyHandleTools.StartImageSeek(srcMat, target, _gridRect,
