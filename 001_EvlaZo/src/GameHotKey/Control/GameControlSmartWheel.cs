@@ -1484,9 +1484,8 @@ namespace EvlaZo.GameHotKey.Control
             }
             else
             {
-                // With an empty grid or an empty position, _gridRect is passed to EmptyRect and
-                // returned.
-                OpenCvTools.EmptyRect(_gridRect);
+                // With an empty grid or an empty position, an empty _gridRect is returned.
+                _gridRect = new OpenCvSharp.Rect();
                 return _gridRect;
             }
         }
