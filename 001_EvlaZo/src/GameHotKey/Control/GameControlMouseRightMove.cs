@@ -538,6 +538,8 @@ namespace EvlaZo.GameHotKey.Control
         if (Point.Empty != this._characterCenterPoint && (double) this._radiusRatio != 0.0 && Point.Empty != this._keyCodeCenterPoint)
         {
             float distance = this.calTwoPointsDistance((float) this._characterCenterPoint.X, (float) this._characterCenterPoint.Y, (float) point.X, (float) point.Y);
+            if ((double) distance == 0.0)
+                return this._mouseRightMoveLastestPos;
             double rad = this.calTwoPointsRad((float) this._characterCenterPoint.X, (float) this._characterCenterPoint.Y, (float) point.X, (float) point.Y);
             // The joystick radius on the phone is the mouse distance from the character center,
             // scaled by _radiusRatio. Example: distance 300 px with ratio 0.5 gives R = 150 px
