@@ -483,14 +483,15 @@ namespace EvlaZo.GameHotKey.DragControl
                     {
                         double offset = CheckTop(frameworkElement, e.VerticalChange);
                         //需要控制该控件左右，使控件不能超出父界面
-                        if (offset == -1) break;
+                        if (offset != -1)
+                        {
+                            double newHeight = GetHeight(frameworkElement) + -offset;
+                            frameworkElement.Height = (int)(newHeight);
 
-                        double newHeight = GetHeight(frameworkElement) + -offset;
-                        frameworkElement.Height = (int)(newHeight);
 
-
-                        currentLocation.Offset(0, offset);
-                        handleSizeChangeSavaState(frameworkElement);
+                            currentLocation.Offset(0, offset);
+                            handleSizeChangeSavaState(frameworkElement);
+                        }
                     }
                     //rightWidth
                     if (IsWidthDeltaLegal(frameworkElement, e.HorizontalChange))
