@@ -84,6 +84,12 @@ namespace EvlaZo.Tests.Macro
         }
 
         [Fact]
+        public void ASecondIfInsideABlockFollowsTheBlockNotTheFirstIf()
+        {
+            Assert.Equal(new[] { "2", "3" }, Run("if a\n{\nif b\n{\nClick 1\n}\nif c\n{\nClick 2\n}\n}\nClick 3", true, false, true));
+        }
+
+        [Fact]
         public void LineIsSplitIntoCommandAndArguments()
         {
             Match m = MacroConstant.checkValidCmd("  LongPress 100 200 500");
