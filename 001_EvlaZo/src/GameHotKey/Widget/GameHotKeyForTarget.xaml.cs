@@ -571,27 +571,27 @@ namespace EvlaZo.GameHotKey.Widget
 
         private void c_PlusBtn_Y_Click(object sender, RoutedEventArgs e)
         {
-            // Reads the box text directly, so an empty box throws here. The clamp in
-            // setSensitivityForY keeps the step inside its range.
-            setSensitivityForY(this.AIM_Y.Name, int.Parse(AIM_Y.Text) + 1);
+            // An empty box steps from the default value. The clamp in setSensitivityForY keeps
+            // the step inside its range.
+            setSensitivityForY(this.AIM_Y.Name, getSensitivityForY() + 1);
             m_setDlg.setStateChanged();
         }
 
         private void c_MinuBtn_Y_Click(object sender, RoutedEventArgs e)
         {
-            setSensitivityForY(this.AIM_Y.Name, int.Parse(AIM_Y.Text) - 1);
+            setSensitivityForY(this.AIM_Y.Name, getSensitivityForY() - 1);
             m_setDlg.setStateChanged();
         }
 
         private void c_PlusBtn_X_Click(object sender, RoutedEventArgs e)
         {
-            setSensitivityForX(this.AIM_X.Name, int.Parse(AIM_X.Text) + 1);
+            setSensitivityForX(this.AIM_X.Name, getSensitivityForX() + 1);
             m_setDlg.setStateChanged();
         }
 
         private void c_MinuBtn_X_Click(object sender, RoutedEventArgs e)
         {
-            setSensitivityForX(this.AIM_X.Name, int.Parse(AIM_X.Text) - 1);
+            setSensitivityForX(this.AIM_X.Name, getSensitivityForX() - 1);
             m_setDlg.setStateChanged();
         }
         #endregion
