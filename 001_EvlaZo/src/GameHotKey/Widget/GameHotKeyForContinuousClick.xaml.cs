@@ -77,7 +77,7 @@ namespace EvlaZo.GameHotKey.Widget
         {
             if (sender is TextBox)
             {
-                Regex re = new Regex("[^[0-9]+$");
+                Regex re = new Regex("[^0-9]+$");
                 // Text matching the pattern is marked handled, so it never reaches the box.
                 e.Handled = re.IsMatch(e.Text);
                 if (e.Handled) return;
@@ -98,9 +98,7 @@ namespace EvlaZo.GameHotKey.Widget
             // && binds tighter than ||, so Ctrl pairs only with V. Paste, Backspace, Space,
             // Delete, the bracket keys and Enter are swallowed, and any other key marks the dialog
             // as changed.
-            if ((e.KeyStates == Keyboard.GetKeyStates(Key.LeftCtrl)
-                || e.KeyStates == Keyboard.GetKeyStates(Key.RightCtrl))
-                && e.KeyStates == Keyboard.GetKeyStates(Key.V)
+            if (e.Key == Key.V && (Keyboard.Modifiers & ModifierKeys.Control) == ModifierKeys.Control
                 || e.KeyStates == Keyboard.GetKeyStates(Key.Back)
                 || e.KeyStates == Keyboard.GetKeyStates(Key.Space)
                 || e.KeyStates == Keyboard.GetKeyStates(Key.Delete)
