@@ -522,7 +522,7 @@ namespace EvlaZo.GameHotKey.Widget
             {
                 // The pattern flags text that does not end in a run of digits; a match sets
                 // Handled, which rejects the typed text.
-                Regex re = new Regex("[^[0-9]+$");
+                Regex re = new Regex("[^0-9]+$");
                 e.Handled = re.IsMatch(e.Text);
                 if (e.Handled == true)
                 {
@@ -543,7 +543,7 @@ namespace EvlaZo.GameHotKey.Widget
             // Blocks paste (Ctrl+V), Backspace, Space, Delete, the bracket keys and Enter before
             // they reach the box, so the rate can only be typed digit by digit; any other key
             // marks the editor as changed.
-            if ((e.KeyStates == Keyboard.GetKeyStates(Key.LeftCtrl) || e.KeyStates == Keyboard.GetKeyStates(Key.RightCtrl)) && e.KeyStates == Keyboard.GetKeyStates(Key.V) || e.KeyStates == Keyboard.GetKeyStates(Key.Back) || e.KeyStates == Keyboard.GetKeyStates(Key.Space) || e.KeyStates == Keyboard.GetKeyStates(Key.Delete) || e.KeyStates == Keyboard.GetKeyStates(Key.Oem4) || e.KeyStates == Keyboard.GetKeyStates(Key.Oem6) || e.KeyStates == Keyboard.GetKeyStates(Key.Return))
+            if (e.Key == Key.V && (Keyboard.Modifiers & ModifierKeys.Control) == ModifierKeys.Control || e.KeyStates == Keyboard.GetKeyStates(Key.Back) || e.KeyStates == Keyboard.GetKeyStates(Key.Space) || e.KeyStates == Keyboard.GetKeyStates(Key.Delete) || e.KeyStates == Keyboard.GetKeyStates(Key.Oem4) || e.KeyStates == Keyboard.GetKeyStates(Key.Oem6) || e.KeyStates == Keyboard.GetKeyStates(Key.Return))
             {
                 e.Handled = true;
                 return;
