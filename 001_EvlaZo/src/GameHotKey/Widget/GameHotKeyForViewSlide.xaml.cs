@@ -92,7 +92,7 @@ namespace EvlaZo.GameHotKey.Widget
 		{
 			if (sender is TextBox)
 			{
-				Regex regex = new Regex("[^[0-9]+$");
+				Regex regex = new Regex("[^0-9]+$");
 				e.Handled = regex.IsMatch(e.Text);
 				if (e.Handled)
 					return;
@@ -109,7 +109,7 @@ namespace EvlaZo.GameHotKey.Widget
 		private void TB_Preview_KeyDown(object sender, KeyEventArgs e)
 		{
 			// Unlike the angle widget, Back is also swallowed here.
-			if (((((Keyboard.GetKeyStates(Key.LeftCtrl) == e.KeyStates) || (Keyboard.GetKeyStates(Key.RightCtrl) == e.KeyStates)) && (Keyboard.GetKeyStates(Key.V) == e.KeyStates))
+			if ((((e.Key == Key.V) && ((Keyboard.Modifiers & ModifierKeys.Control) == ModifierKeys.Control))
 				|| (((Keyboard.GetKeyStates(Key.Back) == e.KeyStates) || (Keyboard.GetKeyStates(Key.Space) == e.KeyStates) || (Keyboard.GetKeyStates(Key.Delete) == e.KeyStates) || (Keyboard.GetKeyStates(Key.Oem4) == e.KeyStates) || (Keyboard.GetKeyStates(Key.Oem6) == e.KeyStates)))
 				|| (Keyboard.GetKeyStates(Key.Return) == e.KeyStates)))
 			{
