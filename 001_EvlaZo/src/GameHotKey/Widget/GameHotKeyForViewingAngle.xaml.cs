@@ -89,7 +89,7 @@ namespace EvlaZo.GameHotKey.Widget
 			{
 				// Handled is true when the typed text matches this pattern, which blocks the
 				// input; otherwise the text passes through.
-				Regex regex = new Regex("[^[0-9]+$");
+				Regex regex = new Regex("[^0-9]+$");
 				e.Handled = regex.IsMatch(e.Text);
 				if (e.Handled)
 					return;
