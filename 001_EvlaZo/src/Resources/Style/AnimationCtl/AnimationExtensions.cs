@@ -342,9 +342,10 @@ namespace EvlaZo.Resources.Style.AnimationCtl
                 return existing;
 
             var transform = new TranslateTransform(0.0, 0.0);
-            // Insert(1) on a group with fewer than one child would throw. That case does not arise
-            // here, because EnsureTransformGroup either builds three children or returns an
-            // existing group that the earlier slots already filled only when called in order.
+            // Insert(1) needs a child at index 0, so a reused empty group gets its scale slot
+            // filled first.
+            if (group.Children.Count == 0)
+                GetOrCreateScaleTransform(group);
             if (group.Children.Count > 1)
                 group.Children[1] = transform;
             else
