@@ -1407,7 +1407,7 @@ namespace EvlaZo.Setting
                 }
             }
             int res = 0;
-            if (!string.IsNullOrEmpty(textBox.Text)) res = Convert.ToInt32(textBox.Text);
+            if (!string.IsNullOrEmpty(textBox.Text)) int.TryParse(textBox.Text, out res);
             if (res > 100) res = 100;
             else if (res < -100) res = -100;
             textBox.Text = Convert.ToString(res);
@@ -1432,7 +1432,7 @@ namespace EvlaZo.Setting
                 }
             }
             int res = 0;
-            if (!string.IsNullOrEmpty(textBox.Text)) res = Convert.ToInt32(textBox.Text);
+            if (!string.IsNullOrEmpty(textBox.Text)) int.TryParse(textBox.Text, out res);
             if (res > 100) res = 100;
             else if (res < -100) res = -100;
             textBox.Text = Convert.ToString(res);
