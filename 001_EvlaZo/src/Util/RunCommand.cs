@@ -166,7 +166,10 @@ namespace EvlaZo.Util
                 currProcess.StandardInput.Close();
 
                 //不会死掉
-                currProcess.WaitForExit(timeout);
+                if (currProcess.WaitForExit(timeout))
+                {
+                    currProcess.WaitForExit();
+                }
             }
             catch (System.Exception e)
             {
@@ -341,7 +344,10 @@ namespace EvlaZo.Util
                 process.StandardInput.Close();
 
                 //不会死掉
-                process.WaitForExit(timeout);
+                if (process.WaitForExit(timeout))
+                {
+                    process.WaitForExit();
+                }
             }
             catch (System.Exception e)
             {
