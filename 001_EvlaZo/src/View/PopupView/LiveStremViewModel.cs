@@ -266,7 +266,7 @@ namespace EvlaZo.View.PopupView
             {
                 if (DevMainWnd.ConnectControlManager == null)
                 {
-                    _isLivedTempFlag = !_isLivedTempFlag;
+                    _isLivedTempFlag = true;
                     BtnTipTxt = CommonHelper.GetLanguageStr("tg.setting.dialog.live.streaming.url.btn.start");
                     BtnBackground = (Brush)Application.Current.FindResource("Global_Bule");
                     UrlIsEnable = true;
