@@ -165,5 +165,32 @@ namespace EvlaZo.Tests.Connect
 
             await Assert.ThrowsAsync<InvalidDataException>(() => client.ParseDiscoveryCommand(packet));
         }
+
+        [Fact]
+        public void BytesFromTheDeviceReachTheDataReceivedSubscribers()
+        {
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            try
+            {
+                var client = new TcpClientWrapper();
+                byte[] got = null;
+                var arrived = new ManualResetEventSlim();
+                client.OnDataReceived += data => { got = data; arrived.Set(); };
+                _ = client.InitializeAsync("127.0.0.1", ((IPEndPoint)listener.LocalEndpoint).Port);
+                using (var device = listener.AcceptTcpClient())
+                {
+                    byte[] packet = DiscoveryPacket(0);
+                    device.GetStream().Write(packet, 0, packet.Length);
+                    Assert.True(arrived.Wait(5000));
+                    Assert.Equal(packet, got);
+                }
+                client.Disconnect();
+            }
+            finally
+            {
+                listener.Stop();
+            }
+        }
     }
 }
