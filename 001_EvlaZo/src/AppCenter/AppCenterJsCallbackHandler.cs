@@ -592,15 +592,15 @@ namespace EvlaZo.AppCenter
                                                 // next newline, on every matching line. For example,
                                                 // "SCRIPT_IMAGE=old.png\n" becomes
                                                 // "SCRIPT_IMAGE=new.png\n". A field on a last line
-                                                // with no trailing newline does not match.
-                                                Regex r = new Regex("(?<=" + fieldStr + ").*?(?=\n)", RegexOptions.IgnoreCase);
+                                                // with no trailing newline matches up to the end.
+                                                Regex r = new Regex("(?<=" + fieldStr + ").*?(?=\n|$)", RegexOptions.IgnoreCase);
                                                 script = r.Replace(script, imageName);
                                             }
                                             else
                                             {
                                                 // When the field is absent, it is appended as a new
                                                 // line ending in a newline.
-                                                script = script + fieldStr + imageName + "\n";
+                                                script = script + (script.Length > 0 && !script.EndsWith("\n") ? "\n" : "") + fieldStr + imageName + "\n";
                                             }
 
                                             Log.UserDebug("", GetType().Name, null, "DownKey - imagename=" + imageName);
