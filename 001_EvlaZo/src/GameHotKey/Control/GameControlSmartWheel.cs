@@ -113,12 +113,11 @@ namespace EvlaZo.GameHotKey.Control
                                 if (this._smartWheelThread.IsAlive)
                                 {
                                     // Asks the worker to exit, wakes it if it is paused, and then
-                                    // waits until the worker clears _stopFlag to acknowledge. If
-                                    // the worker has already exited without clearing it, this wait
-                                    // never ends.
+                                    // waits until the worker clears _stopFlag to acknowledge, or
+                                    // until it has exited.
                                     this._stopFlag = true;
                                     this._pauseLock.Set();
-                                    while (this._stopFlag)
+                                    while (this._stopFlag && this._smartWheelThread.IsAlive)
                                     {
                                         Constants.Sleep(10);
                                     }
@@ -144,7 +143,7 @@ namespace EvlaZo.GameHotKey.Control
                                 {
                                     this._stopFlag = true;
                                     this._pauseLock.Set();
-                                    while (this._stopFlag)
+                                    while (this._stopFlag && this._smartWheelThread.IsAlive)
                                     {
                                         Constants.Sleep(10);
                                     }
