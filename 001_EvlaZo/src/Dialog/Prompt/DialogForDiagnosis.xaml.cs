@@ -649,6 +649,7 @@ namespace EvlaZo.Dialog.Prompt
                 process.StartInfo.UseShellExecute = false;
 
                 process.Start();
+                process.BeginErrorReadLine();
 
                 process.StandardInput.WriteLine("cd /d \"" + path + "\"");//输入目录，如果是C#程序，记得目录双斜线
                 process.StandardInput.AutoFlush = true;
