@@ -320,6 +320,7 @@ namespace EvlaZo.View.PopupView
                 // The command goes to cmd's standard input, which is then closed so cmd exits once
                 // it has run it.
                 pc.Start();//启动cmd进程
+                pc.BeginErrorReadLine();
                 pc.StandardInput.AutoFlush = true;
                 pc.StandardInput.WriteLine(command);
                 pc.StandardInput.Close();
