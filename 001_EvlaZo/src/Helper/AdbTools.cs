@@ -284,8 +284,9 @@ namespace EvlaZo.Helper
                     process.StartInfo.CreateNoWindow = true;
 
                     process.Start();
+                    var errorRead = process.StandardError.ReadToEndAsync();
                     string output = process.StandardOutput.ReadToEnd();
-                    string error = process.StandardError.ReadToEnd();
+                    string error = errorRead.Result;
                     process.WaitForExit();
 
                     if (!string.IsNullOrEmpty(error))
