@@ -517,8 +517,9 @@ namespace EvlaZo.View.PopupView
                 process.StartInfo.UseShellExecute = false;
                 process.StartInfo.CreateNoWindow = true;
                 process.Start();
+                var errorRead = process.StandardError.ReadToEndAsync();
                 string outputMsg = process.StandardOutput.ReadToEnd();
-                string errMsg = process.StandardError.ReadToEnd();
+                string errMsg = errorRead.Result;
 
                 // 带超时的等待，0.5分钟内若安装没有结束则采用超时判定
                 bool exitResult = process.WaitForExit(30000);
