@@ -797,11 +797,11 @@ namespace EvlaZo.GameHotKey.Smartkeys
             // Rewind, because the byte read above left the stream at its end.
             fs.Position = 0;
             System.Drawing.Image img = System.Drawing.Image.FromStream(fs);
+            var bitmapTmp = new Bitmap(img);
             fs.Dispose();
             fs.Close();
             Array.Clear(fileByteArray, 0, byteLength);
             fileByteArray = null;
-            var bitmapTmp = new Bitmap(img);
             var mat = BitmapConverter.ToMat(bitmapTmp);
             bitmapTmp.Dispose();
             img.Dispose();
