@@ -725,14 +725,14 @@ namespace EvlaZo
                     // File.Create returns an open stream that is not disposed here, so the file
                     // stays open until it is finalised.
                     File.Create(WindowCfg);
-                    int RHawidth = 0;
-                    if (RHawidth == 0)
+                    int screenHeight = 0;
+                    if (screenHeight == 0)
                     {
-                        RHawidth = 800;
+                        screenHeight = 800;
                     }
-                    GetScreenPanelHeightByTopBarVisable(ref RHawidth);
+                    GetScreenPanelHeightByTopBarVisable(ref screenHeight);
 
-                    RefreshDevWndSizeAndLoction(RHawidth);
+                    RefreshDevWndSizeAndLoction(screenHeight);
 
                     Log.UserInfo($"{DevViewModel.DevModel.DevSerial}", GetType().Name, "", $"Default screen width = [{_centerGrid.ActualWidth.ToString()}] -- height = [{_centerGrid.ActualHeight.ToString()}] -- pic_w = [{pic_w.ToString()}] -- pic_h = [{pic_h.ToString()}]");
                 }
@@ -747,16 +747,16 @@ namespace EvlaZo
                     CheckWindowLocationByAllScreens(ref sw, ref sh, ref cx, ref cy,true);
 
                     int RWidth = 0;
-                    int RHawidth = 0;
+                    int screenHeight = 0;
 
                     if (IsMaxDispaly || IsFullDisplay)
                     {
                         RWidth = (int)Width;
-                        RHawidth = (int)Height;
+                        screenHeight = (int)Height;
 
-                        GetScreenPanelHeightByTopBarVisable(ref RHawidth);
+                        GetScreenPanelHeightByTopBarVisable(ref screenHeight);
 
-                        RefreshDevWndSizeAndLoction(RHawidth);
+                        RefreshDevWndSizeAndLoction(screenHeight);
                     }
                     else
                     {
@@ -767,27 +767,27 @@ namespace EvlaZo
                         {
                             if (IsPortrait)
                             {
-                                RHawidth = DevViewModel.MobileSettingsExModel.MobileSettingsModel.WindowLoctionModel.LoctionVerH;
+                                screenHeight = DevViewModel.MobileSettingsExModel.MobileSettingsModel.WindowLoctionModel.LoctionVerH;
                             }
                             else
                             {
-                                RHawidth = DevViewModel.MobileSettingsExModel.MobileSettingsModel.WindowLoctionModel.LoctionHorH;
+                                screenHeight = DevViewModel.MobileSettingsExModel.MobileSettingsModel.WindowLoctionModel.LoctionHorH;
                             }
                         }
                         else
                         {
-                            RHawidth = DevViewModel.MobileSettingsExModel.MobileSettingsModel.WindowLoctionModel.LoctionH;
+                            screenHeight = DevViewModel.MobileSettingsExModel.MobileSettingsModel.WindowLoctionModel.LoctionH;
                         }
 
-                        if (RHawidth == 0)
+                        if (screenHeight == 0)
                         {
                             int ssh = (int)cy / 3 * 2;
-                            RHawidth = ssh;
+                            screenHeight = ssh;
                         }
 
-                        GetScreenPanelHeightByTopBarVisable(ref RHawidth);
+                        GetScreenPanelHeightByTopBarVisable(ref screenHeight);
 
-                        RefreshDevWndSizeAndLoction(RHawidth);
+                        RefreshDevWndSizeAndLoction(screenHeight);
                     }
                 }
             }
@@ -1066,11 +1066,11 @@ namespace EvlaZo
 
                 if (isNeedChange && !ft)
                 {
-                    int RHawidth = 0;
+                    int screenHeight = 0;
 
                     if (IsMaxDispaly || IsFullDisplay)
                     {
-                        RHawidth = (int)Height;
+                        screenHeight = (int)Height;
                     }
                     else
                     {
@@ -1080,19 +1080,19 @@ namespace EvlaZo
                             {
                                 if (IsPortrait)
                                 {
-                                    RHawidth = DevViewModel.MobileSettingsExModel.MobileSettingsModel.WindowLoctionModel.LoctionVerH;
+                                    screenHeight = DevViewModel.MobileSettingsExModel.MobileSettingsModel.WindowLoctionModel.LoctionVerH;
                                 }
                                 else
                                 {
-                                    RHawidth = DevViewModel.MobileSettingsExModel.MobileSettingsModel.WindowLoctionModel.LoctionHorH;
+                                    screenHeight = DevViewModel.MobileSettingsExModel.MobileSettingsModel.WindowLoctionModel.LoctionHorH;
                                 }
                             }
                             else
                             {
-                                RHawidth = DevViewModel.MobileSettingsExModel.MobileSettingsModel.WindowLoctionModel.LoctionH;
+                                screenHeight = DevViewModel.MobileSettingsExModel.MobileSettingsModel.WindowLoctionModel.LoctionH;
                             }
 
-                            if (RHawidth == 0)
+                            if (screenHeight == 0)
                             {
                                 double sw = 0;
                                 double sh = 0;
@@ -1104,14 +1104,14 @@ namespace EvlaZo
                                 // Fallback height from the screen height using
                                 // WindowSizeH/WindowSizeW. Division happens first in integers, so
                                 // precision is lost; for example, 1040/9*16 = 1840.
-                                RHawidth = (int)cy / WindowSizeH * WindowSizeW;
+                                screenHeight = (int)cy / WindowSizeH * WindowSizeW;
                             }
                         }
 
                     }
 
-                    GetScreenPanelHeightByTopBarVisable(ref RHawidth);
-                    RefreshDevWndSizeAndLoction(RHawidth);
+                    GetScreenPanelHeightByTopBarVisable(ref screenHeight);
+                    RefreshDevWndSizeAndLoction(screenHeight);
 
                 }
             }
