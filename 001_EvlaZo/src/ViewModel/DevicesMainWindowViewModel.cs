@@ -1358,25 +1358,25 @@ namespace EvlaZo.ViewModel
         /// <param name="flag">录制开始：true</param>
         public void ChangeRecordScreenState(bool flag)
         {
-            RightBarButtonMorePopup jietuBut = GetRightBarButtonNormolByName("SCREEN_RECORD") as RightBarButtonMorePopup;
-            if (jietuBut != null)
+            RightBarButtonMorePopup recordButton = GetRightBarButtonNormolByName("SCREEN_RECORD") as RightBarButtonMorePopup;
+            if (recordButton != null)
             {
                 if (flag)
                 {
-                    jietuBut._clickButton.PathMargin = new Thickness(4.0, 4.0, 3.0, 4.0);
-                    jietuBut._clickButton.PathDataFillColor = new SolidColorBrush(Colors.Red);
-                    jietuBut._clickButton.PathDataFillHoverColor = jietuBut._clickButton.PathDataFillColor;
-                    jietuBut._clickButton.PathDataFillPressColor = jietuBut._clickButton.PathDataFillColor;
-                    jietuBut._clickButton.PathData = (Geometry)_converter.ConvertFromString(recordStop);
+                    recordButton._clickButton.PathMargin = new Thickness(4.0, 4.0, 3.0, 4.0);
+                    recordButton._clickButton.PathDataFillColor = new SolidColorBrush(Colors.Red);
+                    recordButton._clickButton.PathDataFillHoverColor = recordButton._clickButton.PathDataFillColor;
+                    recordButton._clickButton.PathDataFillPressColor = recordButton._clickButton.PathDataFillColor;
+                    recordButton._clickButton.PathData = (Geometry)_converter.ConvertFromString(recordStop);
                     CloseRestartMobileWnd();
                 }
                 else
                 {
-                    jietuBut._clickButton.PathMargin = new Thickness(0.0, 0.0, 3.0, 0.0);
-                    jietuBut._clickButton.SetResourceReference(PublicButtonsControl.PathDataFillColorProperty, "MianIconBrush");
-                    jietuBut._clickButton.PathDataFillPressColor = new SolidColorBrush((Color)System.Windows.Media.ColorConverter.ConvertFromString("#FF8080FF"));
-                    jietuBut._clickButton.PathDataFillHoverColor = jietuBut._clickButton.PathDataFillPressColor;
-                    jietuBut._clickButton.PathData = (Geometry)_converter.ConvertFromString(recordNormol);
+                    recordButton._clickButton.PathMargin = new Thickness(0.0, 0.0, 3.0, 0.0);
+                    recordButton._clickButton.SetResourceReference(PublicButtonsControl.PathDataFillColorProperty, "MianIconBrush");
+                    recordButton._clickButton.PathDataFillPressColor = new SolidColorBrush((Color)System.Windows.Media.ColorConverter.ConvertFromString("#FF8080FF"));
+                    recordButton._clickButton.PathDataFillHoverColor = recordButton._clickButton.PathDataFillPressColor;
+                    recordButton._clickButton.PathData = (Geometry)_converter.ConvertFromString(recordNormol);
                 }
             }
         }
