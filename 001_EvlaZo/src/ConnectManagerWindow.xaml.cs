@@ -1106,7 +1106,7 @@ namespace EvlaZo
 
                     //Take the column value that has the highest proportion in the arrangement
                     // If enough take the widest and highest layout 'arrangeHeight' can be arrnaged.If the algorithm 'arrangeHeight' is very large, the window width cannot be adjusted, or even the window is not visible, the height will be adjusted.
-                    var orderByDescendingS = devicesManager.DeviceCache.Keys.OrderByDescending(n => n.Radio).Take(defultNum);
+                    var orderByDescendingS = devicesManager.DeviceCache.Keys.OrderByDescending(n => n.PicAspectRatio).Take(defultNum);
 
                     // Calculate the width of the device arrangement area except the reserved width (fixed width when the window is displayed vertically) and the interval area
                     double dRarioTemp = 0;
@@ -1115,7 +1115,7 @@ namespace EvlaZo
 
                     foreach (var wnd in orderByDescendingS)
                     {
-                        dRarioTemp = dRarioTemp + wnd.Radio;
+                        dRarioTemp = dRarioTemp + wnd.PicAspectRatio;
 
                         // The width of 40 niche is controlled by verticalization.
                         if (wnd._rightBarPanel.IsVisible)
@@ -1202,7 +1202,7 @@ namespace EvlaZo
                         // If the device number exceeds the preset number of rows, scan the arrange window size from multiple
                         lineCount = (int)Math.Ceiling(((double)devicesManager.DeviceCache.Count) / lineNum);
 
-                        var orderByDescendingS = devicesManager.DeviceCache.Keys.OrderByDescending(n => n.Radio).Take(lineNum);
+                        var orderByDescendingS = devicesManager.DeviceCache.Keys.OrderByDescending(n => n.PicAspectRatio).Take(lineNum);
                         double dRarioTemp = 0;
                         int radioWTemp = 0;
                         // Window spacing parameters
@@ -1210,7 +1210,7 @@ namespace EvlaZo
 
                         foreach (var wnd in orderByDescendingS)
                         {
-                            dRarioTemp = dRarioTemp + wnd.Radio;
+                            dRarioTemp = dRarioTemp + wnd.PicAspectRatio;
                             // Vertical window width
                             if (wnd._rightBarPanel.IsVisible)
                             {
@@ -1288,7 +1288,7 @@ namespace EvlaZo
 
                         foreach (var wnd in devicesManager.DeviceCache.Keys)
                         {
-                            dRarioTemp = dRarioTemp + wnd.Radio;
+                            dRarioTemp = dRarioTemp + wnd.PicAspectRatio;
 
                             // Vertical window width
                             if (wnd._rightBarPanel.IsVisible)

@@ -401,7 +401,7 @@ namespace EvlaZo
         {
             // The aspect ratio is width over height; for example 1080x2400 gives 0.45. A zero
             // PicHeight yields Infinity or NaN, not an exception, since the values are doubles.
-            _radio = Convert.ToDouble(devicesModel.PicWidth) / Convert.ToDouble(devicesModel.PicHeight);
+            _picAspectRatio = Convert.ToDouble(devicesModel.PicWidth) / Convert.ToDouble(devicesModel.PicHeight);
             ResolutionOrAngleChange(0, devicesModel.PicWidth, devicesModel.PicHeight, devicesModel.DevAngle);
             // The picture size may come after the connect message, whose InitWindowSize then had none.
             if (!_isSizedByPic && IsConnectDev) InitWindowSize(devicesModel.PicWidth, devicesModel.PicHeight);
@@ -788,7 +788,7 @@ namespace EvlaZo
 
             UpdateWebDevicesStatus(devicesModel.DevSerial, true);
 
-            _radio = Convert.ToDouble(devicesModel.PicWidth) / Convert.ToDouble(devicesModel.PicHeight);
+            _picAspectRatio = Convert.ToDouble(devicesModel.PicWidth) / Convert.ToDouble(devicesModel.PicHeight);
             IsConnectDev = devicesModel.DevIsConnected;
             InitWindowSize(devicesModel.PicWidth, devicesModel.PicHeight);
 

@@ -461,7 +461,7 @@ namespace EvlaZo
         }
 
         /// <summary>
-        /// After a resize drag, fits the device area back to the phone's aspect ratio _radio
+        /// After a resize drag, fits the device area back to the phone's aspect ratio _picAspectRatio
         /// (width/height), clamped between the minimum size and the current screen. The axis that
         /// changed drives the result. If both changed, both blocks run and the second one wins.
         /// </summary>
@@ -497,20 +497,20 @@ namespace EvlaZo
                         if (!(_resizeCheckWidth == Width))
                         {
                             // Portrait width drag: the height follows from the width. For example,
-                            // width 450 at _radio 0.5 gives 900. If that exceeds the screen, the
+                            // width 450 at _picAspectRatio 0.5 gives 900. If that exceeds the screen, the
                             // height is capped and the width is recomputed from it.
-                            double hh = cx1 / _radio;
+                            double hh = cx1 / _picAspectRatio;
                             if (hh < MinHeight)
                             {
                                 cy1 = (int)MinHeight;
-                                cx1 = (int)(cy1 * _radio);
+                                cx1 = (int)(cy1 * _picAspectRatio);
                             }
                             else
                             {
                                 if (hh > sh1)
                                 {
                                     cy1 = sh1;
-                                    cx1 = (int)(sh1 * _radio);
+                                    cx1 = (int)(sh1 * _picAspectRatio);
                                 }
                                 else
                                 {
@@ -522,18 +522,18 @@ namespace EvlaZo
 
                         if (!(_resizeCheckHieght == Height))
                         {
-                            double ww = cy1 * _radio;
+                            double ww = cy1 * _picAspectRatio;
                             if (ww < MinWidth)
                             {
                                 cx1 = (int)MinWidth;
-                                cy1 = (int)(cx1 / _radio);
+                                cy1 = (int)(cx1 / _picAspectRatio);
                             }
                             else
                             {
                                 if (ww > sw1)
                                 {
                                     cx1 = sw1;
-                                    cy1 = (int)(sw1 / _radio);
+                                    cy1 = (int)(sw1 / _picAspectRatio);
                                 }
                                 else
                                 {
@@ -547,18 +547,18 @@ namespace EvlaZo
                         //防止运行太快报错
                         if (!(_resizeCheckHieght == Height))
                         {
-                            double ww = cy1 * _radio;
+                            double ww = cy1 * _picAspectRatio;
                             if (ww < MinWidth)
                             {
                                 cx1 = (int)MinWidth;
-                                cy1 = (int)(cx1 / _radio);
+                                cy1 = (int)(cx1 / _picAspectRatio);
                             }
                             else
                             {
                                 if (ww > sw1)
                                 {
                                     cx1 = sw1;
-                                    cy1 = (int)(sw1 / _radio);
+                                    cy1 = (int)(sw1 / _picAspectRatio);
                                 }
                                 else
                                 {
@@ -574,22 +574,22 @@ namespace EvlaZo
                             if (Width > sw1)
                             {
                                 cx1 = sw1;
-                                cy1 = (int)(cx1 / _radio);
+                                cy1 = (int)(cx1 / _picAspectRatio);
                             }
                             else
                             {
-                                double hh = cx1 / _radio;
+                                double hh = cx1 / _picAspectRatio;
                                 if (hh < MinHeight)
                                 {
                                     cy1 = (int)MinHeight;
-                                    cx1 = (int)(cy1 * _radio);
+                                    cx1 = (int)(cy1 * _picAspectRatio);
                                 }
                                 else
                                 {
                                     if (hh > sh1)
                                     {
                                         cy1 = sh1;
-                                        cx1 = (int)(sh1 * _radio);
+                                        cx1 = (int)(sh1 * _picAspectRatio);
                                     }
                                     else
                                     {
@@ -665,8 +665,8 @@ namespace EvlaZo
                     if (_sizeChangeVal == 0)
                     {
                         // On the device tab the width is derived from the bar-free height. For
-                        // example, 760 at _radio 0.5625 gives 427.
-                        cx1 = (int)(cy1 * _radio);
+                        // example, 760 at _picAspectRatio 0.5625 gives 427.
+                        cx1 = (int)(cy1 * _picAspectRatio);
                     }
                 }
                 else
@@ -838,7 +838,7 @@ namespace EvlaZo
         /// <summary>
         /// Centres a window two-thirds of the screen height (and of its width when no device is
         /// connected) on the best screen, plus the visible bars. For example, a 1080-high area
-        /// gives 720, and with _radio 0.5 a width of 360. The seeds are zero, so a failed screen
+        /// gives 720, and with _picAspectRatio 0.5 a width of 360. The seeds are zero, so a failed screen
         /// lookup yields a zero-size window.
         /// </summary>
         public void ChangeWindowBestDisplay(bool isNeedChangeLocation, bool? isSaveSize = true)
@@ -857,7 +857,7 @@ namespace EvlaZo
             double w = cx / 3 * 2;
             if (IsConnectDev)
             {
-                w = h * _radio;
+                w = h * _picAspectRatio;
             }
 
             if (_rightBarPanel.IsVisible)

@@ -318,12 +318,12 @@ public partial class DevicesMainWindow : GlowWindow, IDevMainWndProvider, ITGWeb
         set { _isConnectDev = value; }
     }
 
-    private double _radio = 0;
-    public double Radio
+    private double _picAspectRatio = 0;
+    public double PicAspectRatio
     {
         get
         {
-            return _radio;
+            return _picAspectRatio;
         }
     }
 
@@ -393,7 +393,7 @@ public partial class DevicesMainWindow : GlowWindow, IDevMainWndProvider, ITGWeb
                 {
                     // With location recording on, the height passed in is replaced by the height
                     // saved for the current orientation. A visible top bar is then subtracted. A
-                    // saved 800 with the bar shown gives 752, and _radio 0.5625 makes the width
+                    // saved 800 with the bar shown gives 752, and _picAspectRatio 0.5625 makes the width
                     // 423.
                     int h = (int)screenH;
 
@@ -415,7 +415,7 @@ public partial class DevicesMainWindow : GlowWindow, IDevMainWndProvider, ITGWeb
                 }
 
                 height = screenH;
-                width = screenH * _radio;
+                width = screenH * _picAspectRatio;
 
                 check_w = width;
                 check_h = height;
@@ -464,8 +464,8 @@ public partial class DevicesMainWindow : GlowWindow, IDevMainWndProvider, ITGWeb
             if (IsPortrait)
             {
                 // Portrait fills the height and splits the spare width evenly. A 1920 x 1040 tab
-                // with _radio 0.5 gives a 520 wide mirror and 700 on each side.
-                double wh = _deviceShowTabItem.ActualHeight * _radio;
+                // with _picAspectRatio 0.5 gives a 520 wide mirror and 700 on each side.
+                double wh = _deviceShowTabItem.ActualHeight * _picAspectRatio;
                 double w = (_deviceShowTabItem.ActualWidth - wh) / 2;
                 MirrorMarginChanging.Left = w + lr;
                 MirrorMarginChanging.Top = lr;
@@ -487,12 +487,12 @@ public partial class DevicesMainWindow : GlowWindow, IDevMainWndProvider, ITGWeb
                     // Fit to height first, then to width if too wide. A 1600 x 1000 tab at 16:9
                     // gives 1777.8 > 1600, so 1600 x 900 with 50 above and below.
                     double hh = _deviceShowTabItem.ActualHeight;
-                    double ww = _deviceShowTabItem.ActualHeight * _radio;
+                    double ww = _deviceShowTabItem.ActualHeight * _picAspectRatio;
 
                     if (ww > _deviceShowTabItem.ActualWidth)
                     {
                         ww = _deviceShowTabItem.ActualWidth;
-                        hh = ww / _radio;
+                        hh = ww / _picAspectRatio;
                     }
 
                     double w = (_deviceShowTabItem.ActualWidth - ww) / 2;
@@ -541,13 +541,13 @@ public partial class DevicesMainWindow : GlowWindow, IDevMainWndProvider, ITGWeb
             case 0:
                 // Mode 0 receives the mirror size only, so visible bars are added back. If the
                 // total is wider than the screen, width is clamped and height recomputed from the
-                // ratio without the bars. With vw 1920 and _radio 2.0 that gives 1920 x 960.
+                // ratio without the bars. With vw 1920 and _picAspectRatio 2.0 that gives 1920 x 960.
                 if (_rightBarPanel.IsVisible) check_w += _barSize;
                 if (TopBarIsVisible()) check_h += _barSize;
                 if (check_w > vw)
                 {
                     check_w = vw;
-                    check_h = check_w / _radio;
+                    check_h = check_w / _picAspectRatio;
                 }
                 break;
             case -1:
