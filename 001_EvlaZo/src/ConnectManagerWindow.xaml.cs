@@ -1109,13 +1109,13 @@ namespace EvlaZo
                     var orderByDescendingS = devicesManager.DeviceCache.Keys.OrderByDescending(n => n.PicAspectRatio).Take(defultNum);
 
                     // Calculate the width of the device arrangement area except the reserved width (fixed width when the window is displayed vertically) and the interval area
-                    double dRarioTemp = 0;
+                    double ratioSum = 0;
                     int radioWTemp = 0;
                     int tempWidthSpace = rowSpace * (defultRaceNum + 1);
 
                     foreach (var wnd in orderByDescendingS)
                     {
-                        dRarioTemp = dRarioTemp + wnd.PicAspectRatio;
+                        ratioSum = ratioSum + wnd.PicAspectRatio;
 
                         // The width of 40 niche is controlled by verticalization.
                         if (wnd._rightBarPanel.IsVisible)
@@ -1126,7 +1126,7 @@ namespace EvlaZo
                         }
                     }
                     // Window Height Parameter
-                    int arrangeHeightTemp = (int)((rect.Width - radioWTemp - tempWidthSpace) / dRarioTemp + 40);
+                    int arrangeHeightTemp = (int)((rect.Width - radioWTemp - tempWidthSpace) / ratioSum + 40);
                     // You need to control the height of every window to see the customer service button at the bottom
                     int arrangeHeight = (rect.Height - tempWidthSpace) / defultRaceNum;
 
@@ -1203,14 +1203,14 @@ namespace EvlaZo
                         lineCount = (int)Math.Ceiling(((double)devicesManager.DeviceCache.Count) / lineNum);
 
                         var orderByDescendingS = devicesManager.DeviceCache.Keys.OrderByDescending(n => n.PicAspectRatio).Take(lineNum);
-                        double dRarioTemp = 0;
+                        double ratioSum = 0;
                         int radioWTemp = 0;
                         // Window spacing parameters
                         int tempWidthSpace = rowSpace * (lineCount + 1);
 
                         foreach (var wnd in orderByDescendingS)
                         {
-                            dRarioTemp = dRarioTemp + wnd.PicAspectRatio;
+                            ratioSum = ratioSum + wnd.PicAspectRatio;
                             // Vertical window width
                             if (wnd._rightBarPanel.IsVisible)
                             {
@@ -1219,7 +1219,7 @@ namespace EvlaZo
                         }
 
                         //Window Height Parameter
-                        int arrangeHeightTemp = (int)((rect.Width - radioWTemp - tempWidthSpace) / dRarioTemp + 40);
+                        int arrangeHeightTemp = (int)((rect.Width - radioWTemp - tempWidthSpace) / ratioSum + 40);
                         int arrangeHeight = (rect.Height - tempWidthSpace) / lineCount;
 
                         if (arrangeHeightTemp < arrangeHeight)
@@ -1281,14 +1281,14 @@ namespace EvlaZo
                         // All windows in one line
 
                         // Calculate the width of the device placement area except the reserved width (fixed width when the window is displayed vertically) and the interval area
-                        double dRarioTemp = 0;
+                        double ratioSum = 0;
                         int radioWTemp = 0;
                         // Window spacing parameters
                         int rightPadding = (devicesManager.DeviceCache.Count + 1) * rowSpace;
 
                         foreach (var wnd in devicesManager.DeviceCache.Keys)
                         {
-                            dRarioTemp = dRarioTemp + wnd.PicAspectRatio;
+                            ratioSum = ratioSum + wnd.PicAspectRatio;
 
                             // Vertical window width
                             if (wnd._rightBarPanel.IsVisible)
@@ -1297,7 +1297,7 @@ namespace EvlaZo
                             }
                         }
                         // Window Height Parameter
-                        int arrangeHeight = (int)((rect.Width - radioWTemp - rightPadding) / dRarioTemp + 40);
+                        int arrangeHeight = (int)((rect.Width - radioWTemp - rightPadding) / ratioSum + 40);
 
                         if (arrangeHeight > rect.Height)
                         {
