@@ -1110,7 +1110,7 @@ namespace EvlaZo
 
                     // Calculate the width of the device arrangement area except the reserved width (fixed width when the window is displayed vertically) and the interval area
                     double ratioSum = 0;
-                    int radioWTemp = 0;
+                    int rightBarWidthSum = 0;
                     int tempWidthSpace = rowSpace * (defultRaceNum + 1);
 
                     foreach (var wnd in orderByDescendingS)
@@ -1122,11 +1122,11 @@ namespace EvlaZo
                         {
                             // Each window whose right bar is visible reserves 40 units of width
                             // that do not scale with height.
-                            radioWTemp = radioWTemp + 40;
+                            rightBarWidthSum = rightBarWidthSum + 40;
                         }
                     }
                     // Window Height Parameter
-                    int arrangeHeightTemp = (int)((rect.Width - radioWTemp - tempWidthSpace) / ratioSum + 40);
+                    int arrangeHeightTemp = (int)((rect.Width - rightBarWidthSum - tempWidthSpace) / ratioSum + 40);
                     // You need to control the height of every window to see the customer service button at the bottom
                     int arrangeHeight = (rect.Height - tempWidthSpace) / defultRaceNum;
 
@@ -1204,7 +1204,7 @@ namespace EvlaZo
 
                         var orderByDescendingS = devicesManager.DeviceCache.Keys.OrderByDescending(n => n.PicAspectRatio).Take(lineNum);
                         double ratioSum = 0;
-                        int radioWTemp = 0;
+                        int rightBarWidthSum = 0;
                         // Window spacing parameters
                         int tempWidthSpace = rowSpace * (lineCount + 1);
 
@@ -1214,12 +1214,12 @@ namespace EvlaZo
                             // Vertical window width
                             if (wnd._rightBarPanel.IsVisible)
                             {
-                                radioWTemp = radioWTemp + 40;
+                                rightBarWidthSum = rightBarWidthSum + 40;
                             }
                         }
 
                         //Window Height Parameter
-                        int arrangeHeightTemp = (int)((rect.Width - radioWTemp - tempWidthSpace) / ratioSum + 40);
+                        int arrangeHeightTemp = (int)((rect.Width - rightBarWidthSum - tempWidthSpace) / ratioSum + 40);
                         int arrangeHeight = (rect.Height - tempWidthSpace) / lineCount;
 
                         if (arrangeHeightTemp < arrangeHeight)
@@ -1282,7 +1282,7 @@ namespace EvlaZo
 
                         // Calculate the width of the device placement area except the reserved width (fixed width when the window is displayed vertically) and the interval area
                         double ratioSum = 0;
-                        int radioWTemp = 0;
+                        int rightBarWidthSum = 0;
                         // Window spacing parameters
                         int rightPadding = (devicesManager.DeviceCache.Count + 1) * rowSpace;
 
@@ -1293,11 +1293,11 @@ namespace EvlaZo
                             // Vertical window width
                             if (wnd._rightBarPanel.IsVisible)
                             {
-                                radioWTemp = radioWTemp + 40;
+                                rightBarWidthSum = rightBarWidthSum + 40;
                             }
                         }
                         // Window Height Parameter
-                        int arrangeHeight = (int)((rect.Width - radioWTemp - rightPadding) / ratioSum + 40);
+                        int arrangeHeight = (int)((rect.Width - rightBarWidthSum - rightPadding) / ratioSum + 40);
 
                         if (arrangeHeight > rect.Height)
                         {
