@@ -402,7 +402,7 @@ namespace EvlaZo
             // The aspect ratio is width over height; for example 1080x2400 gives 0.45. A zero
             // PicHeight yields Infinity or NaN, not an exception, since the values are doubles.
             _picAspectRatio = Convert.ToDouble(devicesModel.PicWidth) / Convert.ToDouble(devicesModel.PicHeight);
-            ResolutionOrAngleChange(0, devicesModel.PicWidth, devicesModel.PicHeight, devicesModel.DevAngle);
+            ResolutionOrAngleChange(ResolutionChangedType.ISUPDOWN, devicesModel.PicWidth, devicesModel.PicHeight, devicesModel.DevAngle);
             // The picture size may come after the connect message, whose InitWindowSize then had none.
             if (!_isSizedByPic && IsConnectDev) InitWindowSize(devicesModel.PicWidth, devicesModel.PicHeight);
             // Any ongoing image seek by the macro is stopped before the screen size changes;
