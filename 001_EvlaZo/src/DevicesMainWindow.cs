@@ -287,7 +287,7 @@ namespace EvlaZo
 					// Hit-test codes 10 to 18 are the sizing borders and corners (HTLEFT to
 					// HTBOTTOMRIGHT), so only a drag on the frame marks a resize, not a drag on
 					// the caption.
-					if (wParam.ToInt32() >= 10 &&
+					if (wParam.ToInt32() >= Constants.HTLEFT &&
 						wParam.ToInt32() <= 18)
 					{
 						if (!IsMaxDispaly && !IsFullDisplay)
