@@ -1192,17 +1192,17 @@ namespace EvlaZo.ViewModel
         /// </summary>
         private void InitSamplingResolutionValues(RightBarButtonMorePopup button)
         {
-            int resolution = 480;
+            int resolution = EvlaZo.Setting.SettingConstans.RESILUTION_480;
             resolution = IniConfig.IniConfig.ReadIni("CAST_SETTINGS", "resolution", resolution, Constants.TG_TEMP_CONFIG_CAST_PATH);
             switch (resolution)
             {
-                case 480:
+                case EvlaZo.Setting.SettingConstans.RESILUTION_480:
                     ResolutionComboxValues.RemoveRange(0, 3);
                     break;
-                case 640:
+                case EvlaZo.Setting.SettingConstans.RESILUTION_640:
                     ResolutionComboxValues.RemoveRange(0, 2);
                     break;
-                case 720:
+                case EvlaZo.Setting.SettingConstans.RESILUTION_720:
                     ResolutionComboxValues.RemoveRange(0, 1);
                     break;
                 default:
