@@ -725,11 +725,7 @@ namespace EvlaZo
                     // File.Create returns an open stream that is not disposed here, so the file
                     // stays open until it is finalised.
                     File.Create(WindowCfg);
-                    int screenHeight = 0;
-                    if (screenHeight == 0)
-                    {
-                        screenHeight = 800;
-                    }
+                    int screenHeight = 800;
                     GetScreenPanelHeightByTopBarVisable(ref screenHeight);
 
                     RefreshDevWndSizeAndLoction(screenHeight);
