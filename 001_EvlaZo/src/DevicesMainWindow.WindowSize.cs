@@ -714,7 +714,7 @@ namespace EvlaZo
             {
                 if (pic_w == 0 || pic_h == 0)
                 {
-                    Log.UserNotice($"{DevViewModel.DevModel.DevSerial}", GetType().Name, "", $"Pic width or height is 0, width = {pic_w.ToString()} height = {pic_h.ToString()}");
+                    Log.UserNotice($"{DevViewModel.DevModel.DevSerial}", GetType().Name, "", $"Pic width or height is 0, width = {pic_w} height = {pic_h}");
                     return;
                 }
                 _isSizedByPic = true;
@@ -730,7 +730,7 @@ namespace EvlaZo
 
                     RefreshDevWndSizeAndLoction(screenHeight);
 
-                    Log.UserInfo($"{DevViewModel.DevModel.DevSerial}", GetType().Name, "", $"Default screen width = [{_centerGrid.ActualWidth.ToString()}] -- height = [{_centerGrid.ActualHeight.ToString()}] -- pic_w = [{pic_w.ToString()}] -- pic_h = [{pic_h.ToString()}]");
+                    Log.UserInfo($"{DevViewModel.DevModel.DevSerial}", GetType().Name, "", $"Default screen width = [{_centerGrid.ActualWidth}] -- height = [{_centerGrid.ActualHeight}] -- pic_w = [{pic_w}] -- pic_h = [{pic_h}]");
                 }
                 else
                 {
