@@ -2826,8 +2826,7 @@ namespace EvlaZo
                 {
                     foreach (var serial in this.devicesManager.TCPIPCache.Keys)
                     {
-                        int flag = devicesManager.deviceManagerAPI.DeviceManagerADBDisconnect(serial);
-                        if (flag != 0)
+                        if (devicesManager.deviceManagerAPI.DeviceManagerADBDisconnect(serial) != 0)
                         {
                             Log.SystemErr("", this.GetType().Name, "", "Exit tcpip mode disconnect failed..." + serial);
                         }
