@@ -876,14 +876,12 @@ namespace EvlaZo
         }
 
         /// <summary>
-        /// Milliseconds since the Unix epoch in UTC. flag is fixed to true, so seconds are never
-        /// returned.
+        /// Milliseconds since the Unix epoch in UTC.
         /// </summary>
         private long GetTimeStamp()
         {
-            bool flag = true;
             TimeSpan ts = DateTime.UtcNow - new DateTime(1970, 1, 1, 0, 0, 0, 0);
-            long ret = Convert.ToInt64(flag ? ts.TotalMilliseconds : ts.TotalSeconds);
+            long ret = Convert.ToInt64(ts.TotalMilliseconds);
             return ret;
         }
 
