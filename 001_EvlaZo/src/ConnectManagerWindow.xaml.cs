@@ -810,7 +810,7 @@ namespace EvlaZo
                             int tmpVkey = raw.keyboard.VKey;
                             int tmpMessage = (int)raw.keyboard.Message;
 
-                            bool flag = false;
+                            bool keyStateChanged = false;
                             // F10 F11 F12 keys are converted because their message number positions are exchanged
                             if (tmpMessage == GameHotkeyConstant.NATIVE_KEY_SPECIAL_PRESSED)
                             {
@@ -827,7 +827,7 @@ namespace EvlaZo
                                 if (!_receiveKeyList.Contains(tmpVkey))
                                 {
                                     _receiveKeyList.Add(tmpVkey);
-                                    flag = true;
+                                    keyStateChanged = true;
                                 }
                             }
                             else if (tmpMessage == GameHotkeyConstant.NATIVE_KEY_RELEASED)
@@ -835,11 +835,11 @@ namespace EvlaZo
                                 if (_receiveKeyList.Contains(tmpVkey))
                                 {
                                     _receiveKeyList.Remove(tmpVkey);
-                                    flag = true;
+                                    keyStateChanged = true;
                                 }
                             }
 
-                            if (flag)
+                            if (keyStateChanged)
                                 HANDLE_MAIN_DEV_WINDOWS.KeyBoardEventManager(raw.keyboard.VKey, tmpMessage);
                         }
                     }
