@@ -530,8 +530,8 @@ namespace EvlaZo
                             // Parse parameters, if the parameter does not exist, return null
                             try
                             {
-                                var ttt = jobj["result"];
-                                if (StringHelper.IsNullOrEmpty(ttt) || ttt.ToString().Trim().Equals("[]"))
+                                var resultToken = jobj["result"];
+                                if (StringHelper.IsNullOrEmpty(resultToken) || resultToken.ToString().Trim().Equals("[]"))
                                 {
                                     Log.UserDebug("", this.GetType().Name, "", "Notification request - no data.");
                                     return false;
@@ -545,14 +545,14 @@ namespace EvlaZo
                                 try
                                 {
                                     //multiple notifications
-                                    notifications = JArray.FromObject(ttt);
+                                    notifications = JArray.FromObject(resultToken);
                                 }
                                 catch (Exception)
                                 {
                                     //single object
                                     try
                                     {
-                                        notifications.Add(JObject.FromObject(ttt));
+                                        notifications.Add(JObject.FromObject(resultToken));
                                     }
                                     catch (Exception)
                                     {
