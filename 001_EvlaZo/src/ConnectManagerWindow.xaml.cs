@@ -984,16 +984,16 @@ namespace EvlaZo
                 //To converge the size of the main control, move according to the movement range of the relative position of the main control
                 WindowUtils.CheckWindowLocationByAllScreens(mainControlWnd, ref rect, true, primaryDpi);
 
-                var j = mainControlWnd.Left;
-                var k = mainControlWnd.Top;
+                var left = mainControlWnd.Left;
+                var top = mainControlWnd.Top;
 
                 //Arrange the rest of the sub windows relative to the main control window
                 foreach (var wnd in devicesManager.DeviceCache.Keys)
                 {
                     if (wnd.Equals(mainControlWnd)) continue;
 
-                    j += movDistanceX;
-                    k += movDistanceY;
+                    left += movDistanceX;
+                    top += movDistanceY;
 
                     if (!wnd.IsVisible) wnd.Show();
                     if (wnd.WindowState == WindowState.Minimized || wnd.IsMaxDispaly) wnd.WindowState = WindowState.Normal;
@@ -1002,8 +1002,8 @@ namespace EvlaZo
                     // Each window is activated as it is placed, so the last one placed ends up in
                     // front.
                     wnd?.Activate();
-                    wnd.Left = j;
-                    wnd.Top = k;
+                    wnd.Left = left;
+                    wnd.Top = top;
                 }
             }
         }
