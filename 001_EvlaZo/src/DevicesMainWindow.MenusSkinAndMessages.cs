@@ -578,12 +578,12 @@ namespace EvlaZo
         /// </summary>
         public System.Drawing.Rectangle getCurrentScrrenRect()
         {
-            double num = SystemParameters.VirtualScreenLeft;
-            double num2 = SystemParameters.VirtualScreenTop;
-            double num3 = SystemParameters.VirtualScreenWidth;
-            double num4 = SystemParameters.VirtualScreenHeight;
-            CheckWindowLocationByAllScreens(ref num, ref num2, ref num3, ref num4, true);
-            return new System.Drawing.Rectangle((int)num, (int)num2, (int)num3, (int)num4);
+            double left = SystemParameters.VirtualScreenLeft;
+            double top = SystemParameters.VirtualScreenTop;
+            double width = SystemParameters.VirtualScreenWidth;
+            double height = SystemParameters.VirtualScreenHeight;
+            CheckWindowLocationByAllScreens(ref left, ref top, ref width, ref height, true);
+            return new System.Drawing.Rectangle((int)left, (int)top, (int)width, (int)height);
         }
         private void OpenGpedit_Click(object sender, RoutedEventArgs e)
         {
