@@ -303,9 +303,9 @@ namespace EvlaZo {
                 EvlaZo.Pages.DevViewModel vm = ConnectMain.ConnectPagesManager.GetDevVM(DevViewModel.DevModel.DevSerial);
                 if (vm != null) vm.RefreshConnectStatusByIssue();
                 //关闭呼吸屏效果
-                MobileSettingsExModel aa = DevViewModel.MobileSettingsExModel;
+                MobileSettingsExModel settingsExModel = DevViewModel.MobileSettingsExModel;
                 // The breath-screen control flag is cleared on exit.
-                aa.MobileSettingsModel.IsBreathScreenControl = false;
+                settingsExModel.MobileSettingsModel.IsBreathScreenControl = false;
             }, TaskCreationOptions.LongRunning);
         }
 
