@@ -71,8 +71,8 @@ namespace EvlaZo
                 // other sides.
                 if (IsFullDisplay)
                 {
-                    var systemParameterss = SystemParameters.WindowResizeBorderThickness;
-                    m_MainWindowGrid.BorderThickness = new Thickness(systemParameterss.Left, systemParameterss.Top, systemParameterss.Right, systemParameterss.Bottom - 1);
+                    var resizeBorder = SystemParameters.WindowResizeBorderThickness;
+                    m_MainWindowGrid.BorderThickness = new Thickness(resizeBorder.Left, resizeBorder.Top, resizeBorder.Right, resizeBorder.Bottom - 1);
                 }
 
                 SetDragMoveMaxWnd(false);
