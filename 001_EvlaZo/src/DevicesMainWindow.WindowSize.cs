@@ -159,24 +159,24 @@ namespace EvlaZo
                         for (int j = 0; j < (allScreen.Length - 1) - i; j++)
                         {
                             System.Windows.Forms.Screen? tempScreen = allScreen[j];
-                            int temp1 = 0;
+                            int overlapArea = 0;
                             if (tempScreen.Bounds.IntersectsWith(windowRectangle))
                             {  //两个举行的交集区域
                                 System.Drawing.Rectangle rectangle = System.Drawing.Rectangle.Intersect(tempScreen.Bounds, windowRectangle);
-                                temp1 = rectangle.Width * rectangle.Height;
+                                overlapArea = rectangle.Width * rectangle.Height;
                                 rectangle = System.Drawing.Rectangle.Empty;
                             }
                             System.Windows.Forms.Screen nextScreen = allScreen[j + 1];
-                            int temp2 = 0;
+                            int nextOverlapArea = 0;
                             if (nextScreen.Bounds.IntersectsWith(windowRectangle))
                             {  //两个举行的交集区域
                                 System.Drawing.Rectangle rectangle = System.Drawing.Rectangle.Intersect(nextScreen.Bounds, windowRectangle);
-                                temp2 = rectangle.Width * rectangle.Height;
+                                nextOverlapArea = rectangle.Width * rectangle.Height;
                                 rectangle = System.Drawing.Rectangle.Empty;
                             }
                             // The swap happens only when the next screen overlaps strictly more.
                             // Equal areas are never swapped, so the sort is stable.
-                            if (temp1 < temp2)
+                            if (overlapArea < nextOverlapArea)
                             {
                                 System.Windows.Forms.Screen tempSc = allScreen[j];
                                 allScreen[j] = allScreen[j + 1];
