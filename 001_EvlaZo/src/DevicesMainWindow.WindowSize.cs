@@ -862,13 +862,13 @@ namespace EvlaZo
             if (TopBarIsVisible())
                 h += _barSize;
 
-            double z = (cx - w) / 2;
-            double ow = (cy - h) / 2;
+            double centerOffsetX = (cx - w) / 2;
+            double centerOffsetY = (cy - h) / 2;
 
             if (isNeedChangeLocation)
             {
-                sw += z;
-                sh += ow;
+                sw += centerOffsetX;
+                sh += centerOffsetY;
             }
 
             cx = w;
