@@ -997,7 +997,7 @@ namespace EvlaZo
 
         /// <summary>
         /// Brings obj to row 0 of the centre grid and moves the other pages to row 1.
-        /// _sizeChangeVal is 0 on the device tab and 1 elsewhere. ft stays true only when
+        /// _sizeChangeVal is 0 on the device tab and 1 elsewhere. isSamePage stays true only when
         /// re-selecting the same kind of page, which skips the resize.
         /// </summary>
         public void ChangeTabControlPage(UIElement obj, bool isNeedChange)
@@ -1015,7 +1015,7 @@ namespace EvlaZo
 
                 Grid.SetRow(obj, 0);
 
-                bool ft = false;
+                bool isSamePage = false;
                 if (obj is Grid)
                 {
                     Grid grid = (obj as Grid)!;
@@ -1024,7 +1024,7 @@ namespace EvlaZo
                         TabChangeAdressTemp = grid.Name;
                         if (_sizeChangeVal == 0)
                         {
-                            ft = true;
+                            isSamePage = true;
                         }
                         else
                         {
@@ -1038,12 +1038,12 @@ namespace EvlaZo
                         {
                             if (grid.Name.Equals(TabChangeAdressTemp))
                             {
-                                ft = true;
+                                isSamePage = true;
                             }
                             else
                             {
                                 TabChangeAdressTemp = grid.Name;
-                                ft = false;
+                                isSamePage = false;
                             }
                         }
                         else
@@ -1060,7 +1060,7 @@ namespace EvlaZo
 
                 KeyMapDisplayMaskControl(true);
 
-                if (isNeedChange && !ft)
+                if (isNeedChange && !isSamePage)
                 {
                     int screenHeight = 0;
 
