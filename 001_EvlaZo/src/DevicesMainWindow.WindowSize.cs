@@ -777,8 +777,7 @@ namespace EvlaZo
 
                         if (screenHeight == 0)
                         {
-                            int ssh = (int)cy / 3 * 2;
-                            screenHeight = ssh;
+                            screenHeight = (int)cy / 3 * 2;
                         }
 
                         GetScreenPanelHeightByTopBarVisable(ref screenHeight);
