@@ -558,8 +558,8 @@ public partial class DevicesMainWindow : GlowWindow, IDevMainWndProvider, ITGWeb
                 break;
         }
 
-        var h = check_w / 2;
-        var vv = check_h / 2;
+        var halfWidth = check_w / 2;
+        var halfHeight = check_h / 2;
 
         if (GlobalConfigHelper.Instance.SettingsModel.IsRecordLocation)
         {
@@ -573,19 +573,19 @@ public partial class DevicesMainWindow : GlowWindow, IDevMainWndProvider, ITGWeb
             // Saved X/Y are treated as the window center, since half the size is subtracted.
             if ((r_x == 0) && (r_y == 0))
             {
-                check_x = centerX - h;
-                check_y = centerY - vv;
+                check_x = centerX - halfWidth;
+                check_y = centerY - halfHeight;
             }
             else
             {
-                check_x = r_x - h;
-                check_y = r_y - vv;
+                check_x = r_x - halfWidth;
+                check_y = r_y - halfHeight;
             }
         }
         else
         {
-            check_x = centerX - h;
-            check_y = centerY - vv;
+            check_x = centerX - halfWidth;
+            check_y = centerY - halfHeight;
         }
 
         // Only the upper bounds are clamped. With the right bar hidden, the window center stays at
@@ -600,7 +600,7 @@ public partial class DevicesMainWindow : GlowWindow, IDevMainWndProvider, ITGWeb
         {
             if (check_x > vx + vw) { check_x = vx + vw; }
 
-            if (check_y + vv > vy + vh - _barSize / 2) { check_y = vy + vh - _barSize / 2 - vv; }
+            if (check_y + halfHeight > vy + vh - _barSize / 2) { check_y = vy + vh - _barSize / 2 - halfHeight; }
         }
 
         var s = VisualTreeHelper.GetDpi(this);
