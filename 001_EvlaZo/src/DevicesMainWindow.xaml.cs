@@ -603,10 +603,10 @@ public partial class DevicesMainWindow : GlowWindow, IDevMainWndProvider, ITGWeb
             if (check_y + halfHeight > vy + vh - _barSize / 2) { check_y = vy + vh - _barSize / 2 - halfHeight; }
         }
 
-        var s = VisualTreeHelper.GetDpi(this);
+        var dpi = VisualTreeHelper.GetDpi(this);
         // MoveWindow takes device pixels while the values above are in DIPs, so each is scaled by
         // the window's DPI. At 150% scaling a 423 DIP width becomes 634 px.
-        Common.Win32Api.MoveWindow(MainHandle, (int)(check_x * s.DpiScaleX), (int)(check_y * s.DpiScaleY), (int)(check_w * s.DpiScaleX), (int)(check_h * s.DpiScaleY), false);
+        Common.Win32Api.MoveWindow(MainHandle, (int)(check_x * dpi.DpiScaleX), (int)(check_y * dpi.DpiScaleY), (int)(check_w * dpi.DpiScaleX), (int)(check_h * dpi.DpiScaleY), false);
     }
 
     //更改中间区域的位置
@@ -890,8 +890,8 @@ public partial class DevicesMainWindow : GlowWindow, IDevMainWndProvider, ITGWeb
         {
 
             var location = _screenAutoGird.PointToScreen(new System.Windows.Point(0d, 0d));
-            var s = VisualTreeHelper.GetDpi(_screenAutoGird);
-            int actual_w = (int)(_screenAutoGird.ActualWidth * s.DpiScaleX), actual_h = (int)(_screenAutoGird.ActualHeight * s.DpiScaleY);
+            var dpi = VisualTreeHelper.GetDpi(_screenAutoGird);
+            int actual_w = (int)(_screenAutoGird.ActualWidth * dpi.DpiScaleX), actual_h = (int)(_screenAutoGird.ActualHeight * dpi.DpiScaleY);
 
             // PointToScreen already returns device pixels, so only the width and height are scaled
             // by DPI. The extra pixel widens the overlay by one column past the mirror area.
