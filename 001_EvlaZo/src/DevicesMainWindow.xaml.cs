@@ -646,10 +646,10 @@ public partial class DevicesMainWindow : GlowWindow, IDevMainWndProvider, ITGWeb
                 double vh = 0;
                 // 多屏幕切换获取计算出窗体坐标
                 CheckWindowLocationByAllScreens(ref vx, ref vy, ref vw, ref vh, true);
-                var vv = vh / 2;
+                var halfScreenHeight = vh / 2;
                 // At startup, a window shorter than half the monitor height is switched to the
                 // best display size.
-                if ((Height) < vv)
+                if ((Height) < halfScreenHeight)
                 {
                     // 高度小于屏幕高度一半则使用最佳展示                   
                     ChangeWindowBestDisplay(true, false);
