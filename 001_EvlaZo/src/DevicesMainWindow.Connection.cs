@@ -605,23 +605,23 @@ namespace EvlaZo
             // the same orientation leaves the window size alone.
             if (oldPortraitValue != IsPortrait)
             {
-                int height1 = (int)Height;
+                int screenHeight = (int)Height;
                 // With location recording on, separate stored heights are used for portrait and
                 // landscape; otherwise one shared height is used.
                 if (EvlaZo.Helper.GlobalConfigHelper.Instance.SettingsModel.IsRecordLocation)
                 {
                         if (IsPortrait)
                         {
-                            height1 = DevViewModel.MobileSettingsExModel.MobileSettingsModel.WindowLoctionModel.LoctionVerH;
+                            screenHeight = DevViewModel.MobileSettingsExModel.MobileSettingsModel.WindowLoctionModel.LoctionVerH;
                         }
                         else
                         {
-                            height1 = DevViewModel.MobileSettingsExModel.MobileSettingsModel.WindowLoctionModel.LoctionHorH;
+                            screenHeight = DevViewModel.MobileSettingsExModel.MobileSettingsModel.WindowLoctionModel.LoctionHorH;
                         }
                 }
                 else
                 {
-                    height1 = DevViewModel.MobileSettingsExModel.MobileSettingsModel.WindowLoctionModel.LoctionH;
+                    screenHeight = DevViewModel.MobileSettingsExModel.MobileSettingsModel.WindowLoctionModel.LoctionH;
                 }
                 // An open hot-key drag window is force-closed on rotation, so its layout is not
                 // kept for the wrong orientation.
@@ -631,8 +631,8 @@ namespace EvlaZo
                     this.getGameHotKeyDragDlg().NeedForceClose = true;
                     this.getGameHotKeyDragDlg().toolForClose();
                 }
-                GetScreenPanelHeightByTopBarVisable(ref height1);
-                RefreshDevWndSizeAndLoction(height1);
+                GetScreenPanelHeightByTopBarVisable(ref screenHeight);
+                RefreshDevWndSizeAndLoction(screenHeight);
 
             }
 
