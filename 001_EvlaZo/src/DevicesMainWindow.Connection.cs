@@ -891,18 +891,18 @@ namespace EvlaZo
         }
         public bool GetOpenMicStatus()
         {
-            int iport = 0;
+            int openMicState = 0;
             // Only a stored value of 1 means on; a missing key, 0 or any other number reads as
             // off. The read result is also cached in OpenMic.
-            iport = (int)IniConfig.ReadIni("CLIENT_SETTINGS", "openMic", iport, ClientSettingPath);
-            OpenMic = iport == 1 ? true : false;
+            openMicState = (int)IniConfig.ReadIni("CLIENT_SETTINGS", "openMic", openMicState, ClientSettingPath);
+            OpenMic = openMicState == 1 ? true : false;
             return OpenMic;
         }
         public bool GetOpenSpkStatus()
         {
-            int iport = 0;
-            iport = (int)IniConfig.ReadIni("CLIENT_SETTINGS", "openSpk", iport, ClientSettingPath);
-            OpenSpk = iport == 1 ? true : false;
+            int openSpkState = 0;
+            openSpkState = (int)IniConfig.ReadIni("CLIENT_SETTINGS", "openSpk", openSpkState, ClientSettingPath);
+            OpenSpk = openSpkState == 1 ? true : false;
             return OpenSpk;
         }
 
