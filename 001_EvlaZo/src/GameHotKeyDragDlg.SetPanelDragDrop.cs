@@ -278,7 +278,7 @@ namespace EvlaZo
         /// always returns true. Matching is a case-insensitive substring test on the macro text, in
         /// either the Chinese or the English keyword.
         /// </summary>
-        public bool CheckDirectionRockModeCustomRunOrWalkMacroKeyExistsand(string tag)
+        public bool CanAddDirectionRockModeCustomRunOrWalkMacroKey(string tag)
         {
             if (StorageImgs != null && StorageImgs.ContainsKey(GameHotkeyConstant.MACRO))
             {
