@@ -425,15 +425,15 @@ namespace EvlaZo.GameHotKey.Widget
                 {
                     case "CUSRUN":
                         // 控制與走路 = 方向鍵設置區
-                        bool iscli = m_setDlg.CanAddDirectionRockModeCustomRunOrWalkMacroKey("CUSRUN");
+                        bool canAddRunMacro = m_setDlg.CanAddDirectionRockModeCustomRunOrWalkMacroKey("CUSRUN");
                         // The macro key is added to the set panel only when the dialog's check
                         // returns true for this mode.
-                        if (iscli)
+                        if (canAddRunMacro)
                             m_setDlg.AddDirectionRockModeCustomRunOrWalkMacroKeyOnSetPanel(this, $"{CommonHelper.GetLanguageStr("tg.hotkey.setting.macro.command.directionrun")} 5");
                         break;
                     case "CUSWALK":
-                        bool iscw = m_setDlg.CanAddDirectionRockModeCustomRunOrWalkMacroKey("CUSWALK");
-                        if (iscw)
+                        bool canAddWalkMacro = m_setDlg.CanAddDirectionRockModeCustomRunOrWalkMacroKey("CUSWALK");
+                        if (canAddWalkMacro)
                             m_setDlg.AddDirectionRockModeCustomRunOrWalkMacroKeyOnSetPanel(this, $"{CommonHelper.GetLanguageStr("tg.hotkey.setting.macro.command.directionwalk")} 5");
                         break;
                 }
