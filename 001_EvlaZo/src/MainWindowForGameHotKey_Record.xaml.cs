@@ -714,18 +714,18 @@ namespace EvlaZo
                 // 智能施法
                 if (saveSmartCastingBlocks != null && saveSmartCastingBlocks.Count > 0)
                 {
-                    var sss = JsonConvert.SerializeObject(saveSmartCastingBlocks);
-                    var ssss = HotKeyDataCompressTools.CompressString(sss);
-                    var sssss = Convert.ToBase64String(ssss);
-                    saveData.Add("SMART_CASTING", sssss);
+                    var saveBlock = JsonConvert.SerializeObject(saveSmartCastingBlocks);
+                    var saveCompressedBlocks = HotKeyDataCompressTools.CompressString(saveBlock);
+                    var saveBase64Blocks = Convert.ToBase64String(saveCompressedBlocks);
+                    saveData.Add("SMART_CASTING", saveBase64Blocks);
                 }
                 // 抽卡选择
                 if (saveRouletteSelectionDatas != null && saveRouletteSelectionDatas.Count > 0)
                 {
-                    var sss = JsonConvert.SerializeObject(saveRouletteSelectionDatas);
-                    var ssss = HotKeyDataCompressTools.CompressString(sss);
-                    var sssss = Convert.ToBase64String(ssss);
-                    saveData.Add("ROULETTE_SELECTION", sssss);
+                    var saveBlock = JsonConvert.SerializeObject(saveRouletteSelectionDatas);
+                    var saveCompressedBlocks = HotKeyDataCompressTools.CompressString(saveBlock);
+                    var saveBase64Blocks = Convert.ToBase64String(saveCompressedBlocks);
+                    saveData.Add("ROULETTE_SELECTION", saveBase64Blocks);
                 }
                 if (saveMacroText != null && saveMacroText != string.Empty)
                 {
