@@ -46,7 +46,7 @@ private void c_MarctSaveBtn_Click(object sender, RoutedEventArgs e)
         {
             // This runs last, after the token swaps, so any '=' those swaps bring in is also
             // replaced.
-            macroText = macroText.Replace("=", "&#61#&");
+            macroText = macroText.Replace("=", Common.Constants.ESCAPE_CHARACTER_EQUAL_T);
         }
     }
     // This is assigned even when the editor is empty, so a blank editor overwrites any previously

@@ -645,10 +645,10 @@ namespace EvlaZo
 					text = text.Replace(MacroConstant.JS_CODE_REPALCE_COMMA_FLAG, MacroConstant.JS_CODE_REPALCE_COMMA_DEFUALT);
 				}
 				text = text.Replace("\\r", "\r").Replace("\\t", "\t").Replace("\\n", "\n");
-				bool flag4 = text.Contains("&#61#&");
+				bool flag4 = text.Contains(Constants.ESCAPE_CHARACTER_EQUAL_T);
 				if (flag4)
 				{
-					text = text.Replace("&#61#&", "=");
+					text = text.Replace(Constants.ESCAPE_CHARACTER_EQUAL_T, "=");
 				}
 				macroAvalonEdit.Text = text;
 			}

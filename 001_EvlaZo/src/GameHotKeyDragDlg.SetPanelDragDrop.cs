@@ -393,7 +393,7 @@ namespace EvlaZo
                 }
                 if (macro.Contains("="))
                 {
-                    macro = macro.Replace("=", "&#61#&");
+                    macro = macro.Replace("=", Constants.ESCAPE_CHARACTER_EQUAL_T);
                 }
             }
             macroHotKey.MacroSaveStr = macro;

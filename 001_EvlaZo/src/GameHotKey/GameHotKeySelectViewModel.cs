@@ -857,7 +857,7 @@ namespace EvlaZo.GameHotKey
                         // stored as key "b&#61#&x" with an empty value.
                         if (tmp.Contains("=#&"))
                         {
-                            tmp = item.Replace("=#&", "&#61#&");
+                            tmp = item.Replace("=#&", Constants.ESCAPE_CHARACTER_EQUAL_T);
                         }
                         keyValue = tmp.Split('=');
                         if (keyValue != null && keyValue.Length > 0)
