@@ -75,8 +75,7 @@ namespace EvlaZo
 		/// </summary>
 		public void setShowMacroValue(string cmd)
 		{
-			bool flag = !string.IsNullOrEmpty(macroAvalonEdit.SelectedText);
-			if (flag)
+			if (!string.IsNullOrEmpty(macroAvalonEdit.SelectedText))
 			{
 				macroAvalonEdit.SelectedText = string.Empty;
 			}
@@ -88,11 +87,9 @@ namespace EvlaZo
 			string text = macroAvalonEdit.Document.GetText(offset, length);
 			// A line that is blank or whitespace-only receives cmd in place. A line with text
 			// receives cmd on a new line after it.
-			bool flag2 = string.IsNullOrEmpty(text.Trim());
-			if (flag2)
+			if (string.IsNullOrEmpty(text.Trim()))
 			{
-				bool flag3 = text.Contains(MacroConstant.MACRO_COMMAND_LINE_BREAK);
-				if (flag3)
+				if (text.Contains(MacroConstant.MACRO_COMMAND_LINE_BREAK))
 				{
 					string text2 = macroAvalonEdit.Text;
 					macroAvalonEdit.Text = text2.Insert(offset, cmd);
@@ -116,11 +113,9 @@ namespace EvlaZo
 				// caret's line. It is left off only when the whole document is empty, so the first
 				// command does not start with a blank line.
 				string text4 = MacroConstant.MACRO_COMMAND_LINE_BREAK + cmd;
-				bool flag4 = lineNumber == macroAvalonEdit.LineCount;
-				if (flag4)
+				if (lineNumber == macroAvalonEdit.LineCount)
 				{
-					bool flag5 = string.IsNullOrEmpty(macroAvalonEdit.Text);
-					if (flag5)
+					if (string.IsNullOrEmpty(macroAvalonEdit.Text))
 					{
 						text4 = cmd;
 					}
@@ -134,33 +129,27 @@ namespace EvlaZo
 
 		private void updateInputFieldValues(int x, int y)
 		{
-			bool flag = c_click_X.Text != null;
-			if (flag)
+			if (c_click_X.Text != null)
 			{
 				c_click_X.Text = x.ToString();
 			}
-			bool flag2 = c_click_Y.Text != null;
-			if (flag2)
+			if (c_click_Y.Text != null)
 			{
 				c_click_Y.Text = y.ToString();
 			}
-			bool flag3 = c_PressDown_X.Text != null;
-			if (flag3)
+			if (c_PressDown_X.Text != null)
 			{
 				c_PressDown_X.Text = x.ToString();
 			}
-			bool flag4 = c_PressDown_Y.Text != null;
-			if (flag4)
+			if (c_PressDown_Y.Text != null)
 			{
 				c_PressDown_Y.Text = y.ToString();
 			}
-			bool flag5 = c_longpress_X.Text != null;
-			if (flag5)
+			if (c_longpress_X.Text != null)
 			{
 				c_longpress_X.Text = x.ToString();
 			}
-			bool flag6 = c_longpress_X.Text != null;
-			if (flag6)
+			if (c_longpress_X.Text != null)
 			{
 				c_longpress_Y.Text = y.ToString();
 			}
@@ -168,13 +157,11 @@ namespace EvlaZo
 
 		private void UpDataSlideLineStartPoint(int x, int y)
 		{
-			bool flag = c_slide_start_X.Text != null;
-			if (flag)
+			if (c_slide_start_X.Text != null)
 			{
 				c_slide_start_X.Text = x.ToString();
 			}
-			bool flag2 = c_slide_start_Y.Text != null;
-			if (flag2)
+			if (c_slide_start_Y.Text != null)
 			{
 				c_slide_start_Y.Text = y.ToString();
 			}
@@ -182,13 +169,11 @@ namespace EvlaZo
 
 		private void UpDataSlideLineEndPoint(int x, int y)
 		{
-			bool flag = c_slide_end_X.Text != null;
-			if (flag)
+			if (c_slide_end_X.Text != null)
 			{
 				c_slide_end_X.Text = x.ToString();
 			}
-			bool flag2 = c_slide_end_Y.Text != null;
-			if (flag2)
+			if (c_slide_end_Y.Text != null)
 			{
 				c_slide_end_Y.Text = y.ToString();
 			}
@@ -201,15 +186,12 @@ namespace EvlaZo
 		/// </summary>
 		private void MacroTextBoxShowPointDragIocn_GotFocus(object sender, RoutedEventArgs e)
 		{
-			bool flag = !(sender is TextBox);
-			if (!flag)
+			if (sender is TextBox)
 			{
 				TextBox textBox = sender as TextBox;
-				bool flag2 = textBox.Name.Equals("c_click_X") || textBox.Name.Equals("c_click_Y");
-				if (flag2)
+				if (textBox.Name.Equals("c_click_X") || textBox.Name.Equals("c_click_Y"))
 				{
-					bool flag3 = c_click_X.Text != string.Empty && "" != c_click_X.Text && c_click_Y.Text != string.Empty && "" != c_click_Y.Text;
-					if (flag3)
+					if (c_click_X.Text != string.Empty && "" != c_click_X.Text && c_click_Y.Text != string.Empty && "" != c_click_Y.Text)
 					{
 						int x = switchMobileToPanel(m_resolutionWidth, StringHelper.ConvertToInt(c_click_X.Text), m_panelRealWidth);
 						int y = switchMobileToPanel(m_resolutionHeight, StringHelper.ConvertToInt(c_click_Y.Text), m_panelRealHeight);
@@ -218,11 +200,9 @@ namespace EvlaZo
 				}
 				else
 				{
-					bool flag4 = textBox.Name.Equals("c_PressDown_X") || textBox.Name.Equals("c_PressDown_Y");
-					if (flag4)
+					if (textBox.Name.Equals("c_PressDown_X") || textBox.Name.Equals("c_PressDown_Y"))
 					{
-						bool flag5 = c_PressDown_X.Text != string.Empty && "" != c_PressDown_X.Text && c_PressDown_Y.Text != string.Empty && "" != c_PressDown_Y.Text;
-						if (flag5)
+						if (c_PressDown_X.Text != string.Empty && "" != c_PressDown_X.Text && c_PressDown_Y.Text != string.Empty && "" != c_PressDown_Y.Text)
 						{
 							int startx = switchMobileToPanel(m_resolutionWidth, StringHelper.ConvertToInt(c_PressDown_X.Text), m_panelRealWidth);
 							int starty = switchMobileToPanel(m_resolutionHeight, StringHelper.ConvertToInt(c_PressDown_Y.Text), m_panelRealHeight);
@@ -231,11 +211,9 @@ namespace EvlaZo
 					}
 					else
 					{
-						bool flag6 = textBox.Name.Equals("c_longpress_X") || textBox.Name.Equals("c_longpress_Y");
-						if (flag6)
+						if (textBox.Name.Equals("c_longpress_X") || textBox.Name.Equals("c_longpress_Y"))
 						{
-							bool flag7 = c_longpress_X.Text != string.Empty && "" != c_longpress_X.Text && c_longpress_Y.Text != string.Empty && "" != c_longpress_Y.Text;
-							if (flag7)
+							if (c_longpress_X.Text != string.Empty && "" != c_longpress_X.Text && c_longpress_Y.Text != string.Empty && "" != c_longpress_Y.Text)
 							{
 								int x = switchMobileToPanel(m_resolutionWidth, StringHelper.ConvertToInt(c_longpress_X.Text), m_panelRealWidth);
 								int y = switchMobileToPanel(m_resolutionHeight, StringHelper.ConvertToInt(c_longpress_Y.Text), m_panelRealHeight);
@@ -244,11 +222,9 @@ namespace EvlaZo
 						}
 						else
 						{
-							bool flag8 = textBox.Name.Equals("c_slide_start_X") || textBox.Name.Equals("c_slide_start_Y") || textBox.Name.Equals("c_slide_end_X") || textBox.Name.Equals("c_slide_end_Y");
-							if (flag8)
+							if (textBox.Name.Equals("c_slide_start_X") || textBox.Name.Equals("c_slide_start_Y") || textBox.Name.Equals("c_slide_end_X") || textBox.Name.Equals("c_slide_end_Y"))
 							{
-								bool flag9 = c_slide_start_X.Text != string.Empty && "" != c_slide_start_X.Text && c_slide_start_Y.Text != string.Empty && "" != c_slide_start_Y.Text && c_slide_end_X.Text != string.Empty && "" != c_slide_end_X.Text && c_slide_end_Y.Text != string.Empty && "" != c_slide_end_Y.Text;
-								if (flag9)
+								if (c_slide_start_X.Text != string.Empty && "" != c_slide_start_X.Text && c_slide_start_Y.Text != string.Empty && "" != c_slide_start_Y.Text && c_slide_end_X.Text != string.Empty && "" != c_slide_end_X.Text && c_slide_end_Y.Text != string.Empty && "" != c_slide_end_Y.Text)
 								{
 									int startX = StringHelper.ConvertToInt(c_slide_start_X.Text);
 									int startY = StringHelper.ConvertToInt(c_slide_start_Y.Text);
@@ -348,18 +324,15 @@ namespace EvlaZo
 		{
 			try
 			{
-				bool flag = isSelectedRowForFindImage;
-				if (flag)
+				if (isSelectedRowForFindImage)
 				{
 					int offset = macroAvalonEdit.Document.GetLineByOffset(macroAvalonEdit.CaretOffset).Offset;
 					int length = macroAvalonEdit.Document.GetLineByOffset(macroAvalonEdit.CaretOffset).EndOffset - offset;
 					string text = macroAvalonEdit.Document.GetText(offset, length);
-					bool flag2 = !string.IsNullOrEmpty(text);
-					if (flag2)
+					if (!string.IsNullOrEmpty(text))
 					{
 						Match match = MacroConstant.checkValidCmd(text);
-						bool flag3 = match != null;
-						if (flag3)
+						if (match != null)
 						{
 							string text2 = match.Groups[2].ToString();
 							if (text2 != null)
@@ -367,8 +340,7 @@ namespace EvlaZo
 								text2 = text2.Trim();
 							}
 							string[] array = ((text2 == null) ? new string[0] : text2.Split(MacroConstant.MACRO_COMMAND_SEPARATOR_SPACE.ToCharArray()));
-							bool flag4 = array.Length > 1;
-							if (flag4)
+							if (array.Length > 1)
 							{
 								array[3] = x.ToString();
 								array[4] = y.ToString();
@@ -411,8 +383,7 @@ namespace EvlaZo
 			try
 			{
 				Match match = MacroConstant.checkValidCmd(store);
-				bool flag = match == null;
-				if (flag)
+				if (match == null)
 				{
 					Log.UserWarning(this.DevicesMainWindow?.DevViewModel?.DevModel?.DevSerial, base.GetType().Name, "", "User select macro edit row command can not matcher...");
 				}
@@ -423,11 +394,9 @@ namespace EvlaZo
 					endDrag.Visibility = Visibility.Collapsed;
 					c_MacroLocationRedFlag.Visibility = Visibility.Collapsed;
 					string text = match.Groups[1].ToString();
-					bool flag2 = text != string.Empty && "" != text;
-					if (flag2)
+					if (text != string.Empty && "" != text)
 					{
-						bool flag3 = text.Equals("点击") || text.Equals("Click", StringComparison.InvariantCultureIgnoreCase) || text.Equals("进入射击模式") || text.Equals("EnterShotMode", StringComparison.InvariantCultureIgnoreCase) || text.Equals("长按") || text.Equals("LongPress", StringComparison.InvariantCultureIgnoreCase) || text.Equals("按住") || text.Equals("PressDown", StringComparison.InvariantCultureIgnoreCase);
-						if (flag3)
+						if (text.Equals("点击") || text.Equals("Click", StringComparison.InvariantCultureIgnoreCase) || text.Equals("进入射击模式") || text.Equals("EnterShotMode", StringComparison.InvariantCultureIgnoreCase) || text.Equals("长按") || text.Equals("LongPress", StringComparison.InvariantCultureIgnoreCase) || text.Equals("按住") || text.Equals("PressDown", StringComparison.InvariantCultureIgnoreCase))
 						{
 							string text2 = match.Groups[2].ToString();
 							if (text2 != null)
@@ -435,18 +404,15 @@ namespace EvlaZo
 								text2 = text2.Trim();
 							}
 							string[] array = ((text2 == null) ? new string[0] : text2.Split(MacroConstant.MACRO_COMMAND_SEPARATOR_SPACE.ToCharArray()));
-							bool flag4 = array.Length > 1;
-							if (flag4)
+							if (array.Length > 1)
 							{
 								int x = 0;
 								int y = 0;
-								bool flag5 = array[0].Trim() != string.Empty;
-								if (flag5)
+								if (array[0].Trim() != string.Empty)
 								{
 									x = StringHelper.ConvertToInt(array[0].Trim());
 								}
-								bool flag6 = array[1].Trim() != string.Empty;
-								if (flag6)
+								if (array[1].Trim() != string.Empty)
 								{
 									y = StringHelper.ConvertToInt(array[1].Trim());
 								}
@@ -461,8 +427,7 @@ namespace EvlaZo
 						}
 						else
 						{
-							bool flag7 = text.Equals("滑动") || text.Equals("Slide", StringComparison.InvariantCultureIgnoreCase);
-							if (flag7)
+							if (text.Equals("滑动") || text.Equals("Slide", StringComparison.InvariantCultureIgnoreCase))
 							{
 								string text3 = match.Groups[2].ToString();
 								if (text3 != null)
@@ -470,30 +435,25 @@ namespace EvlaZo
 									text3 = text3.Trim();
 								}
 								string[] array2 = ((text3 == null) ? new string[0] : text3.Split(MacroConstant.MACRO_COMMAND_SEPARATOR_SPACE.ToCharArray()));
-								bool flag8 = array2.Length > 1;
-								if (flag8)
+								if (array2.Length > 1)
 								{
 									int startX = 0;
 									int startY = 0;
 									int endX = 0;
 									int endY = 0;
-									bool flag9 = array2[0].Trim() != string.Empty;
-									if (flag9)
+									if (array2[0].Trim() != string.Empty)
 									{
 										startX = StringHelper.ConvertToInt(array2[0].Trim());
 									}
-									bool flag10 = array2[1].Trim() != string.Empty;
-									if (flag10)
+									if (array2[1].Trim() != string.Empty)
 									{
 										startY = StringHelper.ConvertToInt(array2[1].Trim());
 									}
-									bool flag11 = array2[2].Trim() != string.Empty;
-									if (flag11)
+									if (array2[2].Trim() != string.Empty)
 									{
 										endX = StringHelper.ConvertToInt(array2[2].Trim());
 									}
-									bool flag12 = array2[3].Trim() != string.Empty;
-									if (flag12)
+									if (array2[3].Trim() != string.Empty)
 									{
 										endY = StringHelper.ConvertToInt(array2[3].Trim());
 									}
@@ -530,8 +490,7 @@ namespace EvlaZo
 		/// </summary>
 		private void initOtherParams()
 		{
-			bool flag = getMainForm().getGameControlMode() != null;
-			if (flag)
+			if (getMainForm().getGameControlMode() != null)
 			{
 				m_resolutionWidth = getMainForm().getGameControlMode().MobileWidth;
 				m_resolutionHeight = getMainForm().getGameControlMode().MobileHeight;
@@ -552,8 +511,7 @@ namespace EvlaZo
 			this.initOtherParams();
 			// A saved dimension of 1 is treated as bad data. The saved resolution is read again,
 			// and the fields are refreshed from it, before any macro points are shown.
-			bool flag = (m_resolutionSavedWidth == 1 || m_resolutionSavedHeight == 1) && getMainForm().getGameControlMode() != null;
-			if (flag)
+			if ((m_resolutionSavedWidth == 1 || m_resolutionSavedHeight == 1) && getMainForm().getGameControlMode() != null)
 			{
 				Log.SystemErr(this.DevicesMainWindow?.DevViewModel?.DevModel?.DevSerial, base.GetType().Name, "", "setInitMacroWidget - find the error data. resolutionSavedWidth=" + m_resolutionSavedWidth.ToString() + ", resolutionSavedHeight= " + m_resolutionSavedHeight.ToString());
 				getMainForm().getGameControlMode().rereadSavedResolution();
@@ -574,43 +532,36 @@ namespace EvlaZo
 				// default to a horizontal swipe 200 phone pixels wide centred on that point.
 				int value = this.switchPanelToMobile(m_resolutionWidth, (int)(this.HotKeySetPanel.Width / 2.0), m_panelRealWidth);
 				int value2 = this.switchPanelToMobile(m_resolutionHeight, (int)(this.HotKeySetPanel.Height / 2.0), m_panelRealHeight);
-				bool flag = c_delay_time != null;
-				if (flag)
+				if (c_delay_time != null)
 				{
 					c_delay_time.Text = GameHotKeyDragDlg.DELAY_DEFVALUE;
 				}
-				bool flag2 = c_loop_time != null;
-				if (flag2)
+				if (c_loop_time != null)
 				{
 					c_loop_time.Text = GameHotKeyDragDlg.LOOP_DEFVALUE;
 				}
-				bool flag3 = c_click_X != null && c_click_Y != null;
-				if (flag3)
+				if (c_click_X != null && c_click_Y != null)
 				{
 					c_click_X.Text = value.ToString();
 					c_click_Y.Text = value2.ToString();
 				}
-				bool flag4 = c_PressDown_X != null && c_PressDown_Y != null;
-				if (flag4)
+				if (c_PressDown_X != null && c_PressDown_Y != null)
 				{
 					c_PressDown_X.Text = value.ToString();
 					c_PressDown_Y.Text = value2.ToString();
 				}
-				bool flag5 = c_longpress_X != null && c_longpress_Y != null && c_longpress_time != null;
-				if (flag5)
+				if (c_longpress_X != null && c_longpress_Y != null && c_longpress_time != null)
 				{
 					c_longpress_X.Text = value.ToString();
 					c_longpress_Y.Text = value2.ToString();
 					c_longpress_time.Text = GameHotKeyDragDlg.LONGPRESS_WAIT_DEFVALUE;
 				}
-				bool flag6 = c_slide_start_X != null && c_slide_start_Y != null;
-				if (flag6)
+				if (c_slide_start_X != null && c_slide_start_Y != null)
 				{
 					c_slide_start_X.Text = (value - 100).ToString();
 					c_slide_start_Y.Text = value2.ToString();
 				}
-				bool flag7 = c_slide_end_X != null && c_slide_end_Y != null;
-				if (flag7)
+				if (c_slide_end_X != null && c_slide_end_Y != null)
 				{
 					c_slide_end_X.Text = (value + 100).ToString();
 					c_slide_end_Y.Text = value2.ToString();
@@ -630,23 +581,19 @@ namespace EvlaZo
 		private void initMacros()
 		{
 			macroAvalonEdit.Clear();
-			bool flag = MacroWidget != null && !StringHelper.IsNullOrEmpty<string>(MacroWidget.MacroSaveStr);
-			if (flag)
+			if (MacroWidget != null && !StringHelper.IsNullOrEmpty<string>(MacroWidget.MacroSaveStr))
 			{
 				string text = MacroWidget.MacroSaveStr;
-				bool flag2 = text.Contains(MacroConstant.JS_CODE_REPALCE_SEMICOLON_FLAG);
-				if (flag2)
+				if (text.Contains(MacroConstant.JS_CODE_REPALCE_SEMICOLON_FLAG))
 				{
 					text = text.Replace(MacroConstant.JS_CODE_REPALCE_SEMICOLON_FLAG, MacroConstant.JS_CODE_REPALCE_SEMICOLON_DEFUALT);
 				}
-				bool flag3 = text.Contains(MacroConstant.JS_CODE_REPALCE_COMMA_FLAG);
-				if (flag3)
+				if (text.Contains(MacroConstant.JS_CODE_REPALCE_COMMA_FLAG))
 				{
 					text = text.Replace(MacroConstant.JS_CODE_REPALCE_COMMA_FLAG, MacroConstant.JS_CODE_REPALCE_COMMA_DEFUALT);
 				}
 				text = text.Replace("\\r", "\r").Replace("\\t", "\t").Replace("\\n", "\n");
-				bool flag4 = text.Contains(Constants.ESCAPE_CHARACTER_EQUAL_T);
-				if (flag4)
+				if (text.Contains(Constants.ESCAPE_CHARACTER_EQUAL_T))
 				{
 					text = text.Replace(Constants.ESCAPE_CHARACTER_EQUAL_T, "=");
 				}
@@ -667,15 +614,13 @@ namespace EvlaZo
 		private string switchMacroCommandPoint(string input, int storageMobileW, int storageMobileH, int realMobileW, int realMobileH)
 		{
 			string text = string.Empty;
-			bool flag = !string.IsNullOrEmpty(input);
-			if (flag)
+			if (!string.IsNullOrEmpty(input))
 			{
 				// Split takes the break string as a set of single characters, not as one
 				// separator. If the break is made of two characters, each pair yields an empty
 				// entry between them, and that entry is written back out as an extra blank line.
 				string[] array = input.Split(MacroConstant.MACRO_COMMAND_LINE_BREAK.ToCharArray());
-				bool flag2 = array != null && array.Length != 0;
-				if (flag2)
+				if (array != null && array.Length != 0)
 				{
 					for (int i = 0; i < array.Length; i++)
 					{
@@ -696,12 +641,10 @@ namespace EvlaZo
 		{
 			string a = store;
 			Match match = MacroConstant.checkValidCmd(store);
-			bool flag = match != null;
-			if (flag)
+			if (match != null)
 			{
 				string text = match.Groups[1].ToString();
-				bool flag2 = text.Equals("点击") || text.Equals("Click", StringComparison.InvariantCultureIgnoreCase) || text.Equals("长按") || text.Equals("LongPress", StringComparison.InvariantCultureIgnoreCase) || text.Equals("按住") || text.Equals("PressDown", StringComparison.InvariantCultureIgnoreCase);
-				if (flag2)
+				if (text.Equals("点击") || text.Equals("Click", StringComparison.InvariantCultureIgnoreCase) || text.Equals("长按") || text.Equals("LongPress", StringComparison.InvariantCultureIgnoreCase) || text.Equals("按住") || text.Equals("PressDown", StringComparison.InvariantCultureIgnoreCase))
 				{
 					string text2 = match.Groups[2].ToString();
 					if (text2 != null)
@@ -711,21 +654,18 @@ namespace EvlaZo
 					string[] array = ((text2 == null) ? new string[0] : text2.Split(MacroConstant.MACRO_COMMAND_SEPARATOR_SPACE.ToCharArray()));
 					// Point commands need at least an X and a Y. Any arguments after those two,
 					// such as a duration, are copied through unchanged.
-					bool flag3 = array.Length > 1 && getMainForm().getGameControlMode() != null;
-					if (flag3)
+					if (array.Length > 1 && getMainForm().getGameControlMode() != null)
 					{
 						try
 						{
 							int num = 0;
 							int num2 = 0;
-							bool flag4 = array[0].Trim() != string.Empty;
-							if (flag4)
+							if (array[0].Trim() != string.Empty)
 							{
 								num = StringHelper.ConvertToInt(array[0].Trim());
 								array[0] = getMainForm().getGameControlMode().SwitchToMobileSize(num, realMobileW, storageMobileW).ToString();
 							}
-							bool flag5 = array[1].Trim() != string.Empty;
-							if (flag5)
+							if (array[1].Trim() != string.Empty)
 							{
 								num2 = StringHelper.ConvertToInt(array[1].Trim());
 								array[1] = getMainForm().getGameControlMode().SwitchToMobileSize(num2, realMobileH, storageMobileH).ToString();
@@ -735,8 +675,7 @@ namespace EvlaZo
 							a = text + MacroConstant.MACRO_COMMAND_SEPARATOR_SPACE;
 							for (int i = 0; i < array.Length; i++)
 							{
-								bool flag6 = i == array.Length - 1;
-								if (flag6)
+								if (i == array.Length - 1)
 								{
 									a += array[i];
 								}
@@ -754,8 +693,7 @@ namespace EvlaZo
 				}
 				else
 				{
-					bool flag7 = text.Equals("滑动") || text.Equals("Slide", StringComparison.InvariantCultureIgnoreCase);
-					if (flag7)
+					if (text.Equals("滑动") || text.Equals("Slide", StringComparison.InvariantCultureIgnoreCase))
 					{
 						string text3 = match.Groups[2].ToString();
 						if (text3 != null)
@@ -763,31 +701,26 @@ namespace EvlaZo
 							text3 = text3.Trim();
 						}
 						string[] array2 = ((text3 == null) ? new string[0] : text3.Split(MacroConstant.MACRO_COMMAND_SEPARATOR_SPACE.ToCharArray()));
-						bool flag8 = array2.Length > 1 && getMainForm().getGameControlMode() != null;
-						if (flag8)
+						if (array2.Length > 1 && getMainForm().getGameControlMode() != null)
 						{
 							int num3 = 0;
 							int num4 = 0;
-							bool flag9 = array2[0].Trim() != string.Empty;
-							if (flag9)
+							if (array2[0].Trim() != string.Empty)
 							{
 								num3 = StringHelper.ConvertToInt(array2[0].Trim());
 								array2[0] = getMainForm().getGameControlMode().SwitchToMobileSize(num3, realMobileW, storageMobileW).ToString();
 							}
-							bool flag10 = array2[1].Trim() != string.Empty;
-							if (flag10)
+							if (array2[1].Trim() != string.Empty)
 							{
 								num4 = StringHelper.ConvertToInt(array2[1].Trim());
 								array2[1] = getMainForm().getGameControlMode().SwitchToMobileSize(num4, realMobileH, storageMobileH).ToString();
 							}
-							bool flag11 = array2[2].Trim() != string.Empty;
-							if (flag11)
+							if (array2[2].Trim() != string.Empty)
 							{
 								num3 = StringHelper.ConvertToInt(array2[2].Trim());
 								array2[2] = getMainForm().getGameControlMode().SwitchToMobileSize(num3, realMobileW, storageMobileW).ToString();
 							}
-							bool flag12 = array2[3].Trim() != string.Empty;
-							if (flag12)
+							if (array2[3].Trim() != string.Empty)
 							{
 								num4 = StringHelper.ConvertToInt(array2[3].Trim());
 								array2[3] = getMainForm().getGameControlMode().SwitchToMobileSize(num4, realMobileH, storageMobileH).ToString();
@@ -795,8 +728,7 @@ namespace EvlaZo
 							a = text + MacroConstant.MACRO_COMMAND_SEPARATOR_SPACE;
 							for (int i = 0; i < array2.Length; i++)
 							{
-								bool flag13 = i == array2.Length - 1;
-								if (flag13)
+								if (i == array2.Length - 1)
 								{
 									a += array2[i];
 								}
@@ -809,8 +741,7 @@ namespace EvlaZo
 					}
 					else
 					{
-						bool flag14 = text.Equals("多点找色") || text.Equals("MultiplePointsFC", StringComparison.InvariantCultureIgnoreCase);
-						if (flag14)
+						if (text.Equals("多点找色") || text.Equals("MultiplePointsFC", StringComparison.InvariantCultureIgnoreCase))
 						{
 							string text4 = match.Groups[2].ToString();
 							if (text4 != null)
@@ -822,8 +753,7 @@ namespace EvlaZo
 							// lower-cased before parsing. Entries that do not have exactly one ':'
 							// are dropped from the rebuilt list.
 							string[] array4 = array3[1].Trim().ToLower().Split('+');
-							bool flag15 = array4.Length == 0;
-							if (flag15)
+							if (array4.Length == 0)
 							{
 								return null;
 							}
@@ -833,8 +763,7 @@ namespace EvlaZo
 							// becomes 720x1280. The X factor is then 1.0 and the Y factor about
 							// 0.8205, so an offset of 100:200 becomes 100:164.
 							int num5 = storageMobileW;
-							bool flag16 = storageMobileW > storageMobileH;
-							if (flag16)
+							if (storageMobileW > storageMobileH)
 							{
 								num5 = storageMobileH;
 							}
@@ -843,8 +772,7 @@ namespace EvlaZo
 							storageMobileW = storageMobileW * 720 / num5;
 							storageMobileH = storageMobileH * 720 / num5;
 							int num6 = realMobileW;
-							bool flag17 = realMobileW > realMobileH;
-							if (flag17)
+							if (realMobileW > realMobileH)
 							{
 								num6 = realMobileH;
 							}
@@ -854,8 +782,7 @@ namespace EvlaZo
 							double num8 = 1.0;
 							// When both normalised sizes match, for example 720x1280 against
 							// 1440x2560, the factors stay 1.0 and the offsets are kept exactly.
-							bool flag18 = storageMobileW != realMobileW || storageMobileH != realMobileH;
-							if (flag18)
+							if (storageMobileW != realMobileW || storageMobileH != realMobileH)
 							{
 								num7 = (double)realMobileW * 1.0 / (double)storageMobileW * 1.0;
 								num8 = (double)realMobileH * 1.0 / (double)storageMobileH * 1.0;
@@ -864,16 +791,14 @@ namespace EvlaZo
 							for (int i = 0; i < array4.Length; i++)
 							{
 								string[] array5 = array4[i].Trim().Split(':');
-								bool flag19 = array5.Length != 2;
-								if (!flag19)
+								if (array5.Length == 2)
 								{
 									// The cast to int truncates toward zero. A scaled value of
 									// 164.1 or 164.9 becomes 164.
 									string text6 = ((int)((double)StringHelper.ConvertToInt(array5[0]) * num7)).ToString();
 									string text7 = ((int)((double)StringHelper.ConvertToInt(array5[1]) * num8)).ToString();
 									array4[i] = text6 + ":" + text7;
-									bool flag20 = i == array4.Length - 1;
-									if (flag20)
+									if (i == array4.Length - 1)
 									{
 										text5 += array4[i];
 									}
@@ -887,8 +812,7 @@ namespace EvlaZo
 							a = text + MacroConstant.MACRO_COMMAND_SEPARATOR_SPACE;
 							for (int i = 0; i < array3.Length; i++)
 							{
-								bool flag21 = i == array3.Length - 1;
-								if (flag21)
+								if (i == array3.Length - 1)
 								{
 									a += array3[i];
 								}
@@ -918,18 +842,15 @@ namespace EvlaZo
 		{
 			try
 			{
-				bool flag = isSelectedSinglePointRow;
-				if (flag)
+				if (isSelectedSinglePointRow)
 				{
 					int offset = macroAvalonEdit.Document.GetLineByOffset(macroAvalonEdit.CaretOffset).Offset;
 					int length = macroAvalonEdit.Document.GetLineByOffset(macroAvalonEdit.CaretOffset).EndOffset - offset;
 					string text = macroAvalonEdit.Document.GetText(offset, length);
-					bool flag2 = !string.IsNullOrEmpty(text);
-					if (flag2)
+					if (!string.IsNullOrEmpty(text))
 					{
 						Match match = MacroConstant.checkValidCmd(text);
-						bool flag3 = match != null;
-						if (flag3)
+						if (match != null)
 						{
 							string text2 = match.Groups[2].ToString();
 							if (text2 != null)
@@ -937,8 +858,7 @@ namespace EvlaZo
 								text2 = text2.Trim();
 							}
 							string[] array = ((text2 == null) ? new string[0] : text2.Split(MacroConstant.MACRO_COMMAND_SEPARATOR_SPACE.ToCharArray()));
-							bool flag4 = array.Length > 1;
-							if (flag4)
+							if (array.Length > 1)
 							{
 								array[0] = x.ToString();
 								array[1] = y.ToString();
