@@ -30,31 +30,31 @@ namespace EvlaZo
 				string path = Directory.GetCurrentDirectory() + "\\resource\\ocr\\";
 				if (!Directory.Exists(path))
 					Directory.CreateDirectory(path);
-				string[] array = Directory.GetFiles(path);
-				if (array == null)
+				string[] files = Directory.GetFiles(path);
+				if (files == null)
 				{
 					new PopupTipWindow(this, new OcrDownloadTipView()) { PopupStyle = EvlaZo.BaseWindow.Popup.PopupWindowStyle.Warning }.Show();
 					return false;
 				}
-				if (array.Length == 0)
+				if (files.Length == 0)
 				{
 					new PopupTipWindow(this, new OcrDownloadTipView()) { PopupStyle = EvlaZo.BaseWindow.Popup.PopupWindowStyle.Warning }.Show();
 					return false;
 				}
-				string text = string.Empty;
+				string trainedDataNames = string.Empty;
 				// The names are joined with '+', for example "eng+chi_sim". Only whether the
 				// result is empty is used here. The extension match is case-sensitive.
-				foreach (string path2 in array)
+				foreach (string filePath in files)
 				{
-					FileInfo fileInfo = new FileInfo(path2);
+					FileInfo fileInfo = new FileInfo(filePath);
 					if (fileInfo.Extension == ".traineddata")
 					{
-						if (!string.IsNullOrEmpty(text))
-							text += "+";
-						text += Path.GetFileNameWithoutExtension(fileInfo.Name);
+						if (!string.IsNullOrEmpty(trainedDataNames))
+							trainedDataNames += "+";
+						trainedDataNames += Path.GetFileNameWithoutExtension(fileInfo.Name);
 					}
 				}
-				if (string.IsNullOrEmpty(text))
+				if (string.IsNullOrEmpty(trainedDataNames))
 				{
 					new PopupTipWindow(this, new OcrDownloadTipView()) { PopupStyle = EvlaZo.BaseWindow.Popup.PopupWindowStyle.Warning }.Show();
 					return false;
