@@ -84,15 +84,15 @@ namespace EvlaZo
 			int offset = macroAvalonEdit.Document.GetLineByOffset(caretOffset).Offset;
 			int endOffset = macroAvalonEdit.Document.GetLineByOffset(caretOffset).EndOffset;
 			int length = endOffset - offset;
-			string text = macroAvalonEdit.Document.GetText(offset, length);
+			string lineText = macroAvalonEdit.Document.GetText(offset, length);
 			// A line that is blank or whitespace-only receives cmd in place. A line with text
 			// receives cmd on a new line after it.
-			if (string.IsNullOrEmpty(text.Trim()))
+			if (string.IsNullOrEmpty(lineText.Trim()))
 			{
-				if (text.Contains(MacroConstant.MACRO_COMMAND_LINE_BREAK))
+				if (lineText.Contains(MacroConstant.MACRO_COMMAND_LINE_BREAK))
 				{
-					string text2 = macroAvalonEdit.Text;
-					macroAvalonEdit.Text = text2.Insert(offset, cmd);
+					string editorText = macroAvalonEdit.Text;
+					macroAvalonEdit.Text = editorText.Insert(offset, cmd);
 					// After insertion the caret goes to the end of the following line, which
 					// assumes cmd itself ends with a line break.
 					macroAvalonEdit.SelectionStart = macroAvalonEdit.Document.GetLineByNumber(lineNumber + 1).EndOffset;
@@ -101,8 +101,8 @@ namespace EvlaZo
 				else
 				{
 					string text3 = cmd;
-					string text2 = macroAvalonEdit.Text;
-					macroAvalonEdit.Text = text2.Insert(endOffset, text3);
+					string editorText = macroAvalonEdit.Text;
+					macroAvalonEdit.Text = editorText.Insert(endOffset, text3);
 					macroAvalonEdit.SelectionStart = macroAvalonEdit.Document.GetLineByNumber(lineNumber).EndOffset;
 					macroAvalonEdit.Focus();
 				}
@@ -112,16 +112,16 @@ namespace EvlaZo
 				// A break is prepended so the new command does not join the existing text on the
 				// caret's line. It is left off only when the whole document is empty, so the first
 				// command does not start with a blank line.
-				string text4 = MacroConstant.MACRO_COMMAND_LINE_BREAK + cmd;
+				string insertText = MacroConstant.MACRO_COMMAND_LINE_BREAK + cmd;
 				if (lineNumber == macroAvalonEdit.LineCount)
 				{
 					if (string.IsNullOrEmpty(macroAvalonEdit.Text))
 					{
-						text4 = cmd;
+						insertText = cmd;
 					}
 				}
-				string text2 = macroAvalonEdit.Text;
-				macroAvalonEdit.Text = text2.Insert(endOffset, text4);
+				string editorText = macroAvalonEdit.Text;
+				macroAvalonEdit.Text = editorText.Insert(endOffset, insertText);
 				macroAvalonEdit.SelectionStart = macroAvalonEdit.Document.GetLineByNumber(lineNumber + 1).EndOffset;
 				macroAvalonEdit.Focus();
 			}
