@@ -100,9 +100,8 @@ namespace EvlaZo
 				}
 				else
 				{
-					string text3 = cmd;
 					string editorText = macroAvalonEdit.Text;
-					macroAvalonEdit.Text = editorText.Insert(endOffset, text3);
+					macroAvalonEdit.Text = editorText.Insert(endOffset, cmd);
 					macroAvalonEdit.SelectionStart = macroAvalonEdit.Document.GetLineByNumber(lineNumber).EndOffset;
 					macroAvalonEdit.Focus();
 				}
