@@ -246,11 +246,11 @@ namespace EvlaZo
 		/// </summary>
 		public int switchPanelToMobile(int resolution, int val, int panelRealSize)
 		{
-			decimal value = Convert.ToDecimal(resolution);
-			decimal value2 = Convert.ToDecimal(val);
-			decimal value3 = Convert.ToDecimal(panelRealSize);
-			decimal num = decimal.Round(value * value2, 2);
-			return (int)decimal.Round(num / value3);
+			decimal decResolution = Convert.ToDecimal(resolution);
+			decimal decVal = Convert.ToDecimal(val);
+			decimal decPanelRealSize = Convert.ToDecimal(panelRealSize);
+			decimal product = decimal.Round(decResolution * decVal, 2);
+			return (int)decimal.Round(product / decPanelRealSize);
 		}
 
 		/// <summary>
@@ -259,11 +259,11 @@ namespace EvlaZo
 		/// </summary>
 		public int switchMobileToPanel(int resolution, int val, int panelRealSize)
 		{
-			decimal value = Convert.ToDecimal(resolution);
-			decimal value2 = Convert.ToDecimal(val);
-			decimal value3 = Convert.ToDecimal(panelRealSize);
-			decimal num = decimal.Round(value2 * value3, 2);
-			return (int)decimal.Round(num / value);
+			decimal decResolution = Convert.ToDecimal(resolution);
+			decimal decVal = Convert.ToDecimal(val);
+			decimal decPanelRealSize = Convert.ToDecimal(panelRealSize);
+			decimal product = decimal.Round(decVal * decPanelRealSize, 2);
+			return (int)decimal.Round(product / decResolution);
 		}
 
 		/// <summary>
@@ -273,11 +273,11 @@ namespace EvlaZo
 		/// </summary>
 		public int switchCurrentResolutionPoint(int resolution, int resolutionSaved, int val)
 		{
-			decimal value = Convert.ToDecimal(resolution);
-			decimal value2 = Convert.ToDecimal(resolutionSaved);
-			decimal value3 = Convert.ToDecimal(val);
-			decimal num = decimal.Round(value / value2, 2);
-			return (int)decimal.Round(num * value3);
+			decimal decResolution = Convert.ToDecimal(resolution);
+			decimal decResolutionSaved = Convert.ToDecimal(resolutionSaved);
+			decimal decVal = Convert.ToDecimal(val);
+			decimal ratio = decimal.Round(decResolution / decResolutionSaved, 2);
+			return (int)decimal.Round(ratio * decVal);
 		}
 
 		/// <summary>
