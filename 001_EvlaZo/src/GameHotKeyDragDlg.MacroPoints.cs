@@ -327,39 +327,39 @@ namespace EvlaZo
 				{
 					int offset = macroAvalonEdit.Document.GetLineByOffset(macroAvalonEdit.CaretOffset).Offset;
 					int length = macroAvalonEdit.Document.GetLineByOffset(macroAvalonEdit.CaretOffset).EndOffset - offset;
-					string text = macroAvalonEdit.Document.GetText(offset, length);
-					if (!string.IsNullOrEmpty(text))
+					string lineText = macroAvalonEdit.Document.GetText(offset, length);
+					if (!string.IsNullOrEmpty(lineText))
 					{
-						Match match = MacroConstant.checkValidCmd(text);
+						Match match = MacroConstant.checkValidCmd(lineText);
 						if (match != null)
 						{
-							string text2 = match.Groups[2].ToString();
-							if (text2 != null)
+							string argsText = match.Groups[2].ToString();
+							if (argsText != null)
 							{
-								text2 = text2.Trim();
+								argsText = argsText.Trim();
 							}
-							string[] array = ((text2 == null) ? new string[0] : text2.Split(MacroConstant.MACRO_COMMAND_SEPARATOR_SPACE.ToCharArray()));
-							if (array.Length > 1)
+							string[] args = ((argsText == null) ? new string[0] : argsText.Split(MacroConstant.MACRO_COMMAND_SEPARATOR_SPACE.ToCharArray()));
+							if (args.Length > 1)
 							{
-								array[3] = x.ToString();
-								array[4] = y.ToString();
-								array[5] = w.ToString();
-								array[6] = h.ToString();
-								string text3 = match.Groups[1].ToString();
-								foreach (string str in array)
+								args[3] = x.ToString();
+								args[4] = y.ToString();
+								args[5] = w.ToString();
+								args[6] = h.ToString();
+								string rebuiltLine = match.Groups[1].ToString();
+								foreach (string str in args)
 								{
 									// Every argument is prefixed by the separator, so the rebuilt
 									// line has the form "Name a b c ...".
-									text3 = text3 + MacroConstant.MACRO_COMMAND_SEPARATOR_SPACE + str;
+									rebuiltLine = rebuiltLine + MacroConstant.MACRO_COMMAND_SEPARATOR_SPACE + str;
 								}
-								text3 += MacroConstant.MACRO_COMMAND_LINE_BREAK;
+								rebuiltLine += MacroConstant.MACRO_COMMAND_LINE_BREAK;
 								int offset2 = macroAvalonEdit.Document.GetLineByOffset(macroAvalonEdit.CaretOffset).Offset;
 								int endOffset = macroAvalonEdit.Document.GetLineByOffset(macroAvalonEdit.CaretOffset).EndOffset;
 								string s = macroAvalonEdit.Document.GetText(offset2, endOffset - offset2);
-								string text4 = macroAvalonEdit.Text.Substring(0, offset2);
-								string value = macroAvalonEdit.Text.Substring(endOffset);
-								string text5 = text4 + text3 + value;
-								macroAvalonEdit.Text = text5;
+								string textBefore = macroAvalonEdit.Text.Substring(0, offset2);
+								string textAfter = macroAvalonEdit.Text.Substring(endOffset);
+								string newText = textBefore + rebuiltLine + textAfter;
+								macroAvalonEdit.Text = newText;
 								macroAvalonEdit.SelectionStart = offset2;
 							}
 						}
@@ -845,33 +845,33 @@ namespace EvlaZo
 				{
 					int offset = macroAvalonEdit.Document.GetLineByOffset(macroAvalonEdit.CaretOffset).Offset;
 					int length = macroAvalonEdit.Document.GetLineByOffset(macroAvalonEdit.CaretOffset).EndOffset - offset;
-					string text = macroAvalonEdit.Document.GetText(offset, length);
-					if (!string.IsNullOrEmpty(text))
+					string lineText = macroAvalonEdit.Document.GetText(offset, length);
+					if (!string.IsNullOrEmpty(lineText))
 					{
-						Match match = MacroConstant.checkValidCmd(text);
+						Match match = MacroConstant.checkValidCmd(lineText);
 						if (match != null)
 						{
-							string text2 = match.Groups[2].ToString();
-							if (text2 != null)
+							string argsText = match.Groups[2].ToString();
+							if (argsText != null)
 							{
-								text2 = text2.Trim();
+								argsText = argsText.Trim();
 							}
-							string[] array = ((text2 == null) ? new string[0] : text2.Split(MacroConstant.MACRO_COMMAND_SEPARATOR_SPACE.ToCharArray()));
-							if (array.Length > 1)
+							string[] args = ((argsText == null) ? new string[0] : argsText.Split(MacroConstant.MACRO_COMMAND_SEPARATOR_SPACE.ToCharArray()));
+							if (args.Length > 1)
 							{
-								array[0] = x.ToString();
-								array[1] = y.ToString();
-								string text3 = match.Groups[1].ToString();
-								foreach (string str in array)
+								args[0] = x.ToString();
+								args[1] = y.ToString();
+								string rebuiltLine = match.Groups[1].ToString();
+								foreach (string str in args)
 								{
-									text3 = text3 + MacroConstant.MACRO_COMMAND_SEPARATOR_SPACE + str;
+									rebuiltLine = rebuiltLine + MacroConstant.MACRO_COMMAND_SEPARATOR_SPACE + str;
 								}
 								int offset2 = macroAvalonEdit.Document.GetLineByOffset(macroAvalonEdit.CaretOffset).Offset;
 								int endOffset = macroAvalonEdit.Document.GetLineByOffset(macroAvalonEdit.CaretOffset).EndOffset;
-								string text4 = macroAvalonEdit.Text.Substring(0, offset2);
-								string value = macroAvalonEdit.Text.Substring(endOffset);
-								string text5 = text4 + text3 + value;
-								macroAvalonEdit.Text = text5;
+								string textBefore = macroAvalonEdit.Text.Substring(0, offset2);
+								string textAfter = macroAvalonEdit.Text.Substring(endOffset);
+								string newText = textBefore + rebuiltLine + textAfter;
+								macroAvalonEdit.Text = newText;
 								macroAvalonEdit.SelectionStart = offset2;
 							}
 						}
