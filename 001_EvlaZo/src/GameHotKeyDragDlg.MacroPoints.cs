@@ -392,28 +392,28 @@ namespace EvlaZo
 					startDrag.Visibility = Visibility.Collapsed;
 					endDrag.Visibility = Visibility.Collapsed;
 					c_MacroLocationRedFlag.Visibility = Visibility.Collapsed;
-					string text = match.Groups[1].ToString();
-					if (text != string.Empty && "" != text)
+					string cmdName = match.Groups[1].ToString();
+					if (cmdName != string.Empty && "" != cmdName)
 					{
-						if (text.Equals("点击") || text.Equals("Click", StringComparison.InvariantCultureIgnoreCase) || text.Equals("进入射击模式") || text.Equals("EnterShotMode", StringComparison.InvariantCultureIgnoreCase) || text.Equals("长按") || text.Equals("LongPress", StringComparison.InvariantCultureIgnoreCase) || text.Equals("按住") || text.Equals("PressDown", StringComparison.InvariantCultureIgnoreCase))
+						if (cmdName.Equals("点击") || cmdName.Equals("Click", StringComparison.InvariantCultureIgnoreCase) || cmdName.Equals("进入射击模式") || cmdName.Equals("EnterShotMode", StringComparison.InvariantCultureIgnoreCase) || cmdName.Equals("长按") || cmdName.Equals("LongPress", StringComparison.InvariantCultureIgnoreCase) || cmdName.Equals("按住") || cmdName.Equals("PressDown", StringComparison.InvariantCultureIgnoreCase))
 						{
-							string text2 = match.Groups[2].ToString();
-							if (text2 != null)
+							string argsText = match.Groups[2].ToString();
+							if (argsText != null)
 							{
-								text2 = text2.Trim();
+								argsText = argsText.Trim();
 							}
-							string[] array = ((text2 == null) ? new string[0] : text2.Split(MacroConstant.MACRO_COMMAND_SEPARATOR_SPACE.ToCharArray()));
-							if (array.Length > 1)
+							string[] args = ((argsText == null) ? new string[0] : argsText.Split(MacroConstant.MACRO_COMMAND_SEPARATOR_SPACE.ToCharArray()));
+							if (args.Length > 1)
 							{
 								int x = 0;
 								int y = 0;
-								if (array[0].Trim() != string.Empty)
+								if (args[0].Trim() != string.Empty)
 								{
-									x = StringHelper.ConvertToInt(array[0].Trim());
+									x = StringHelper.ConvertToInt(args[0].Trim());
 								}
-								if (array[1].Trim() != string.Empty)
+								if (args[1].Trim() != string.Empty)
 								{
-									y = StringHelper.ConvertToInt(array[1].Trim());
+									y = StringHelper.ConvertToInt(args[1].Trim());
 								}
 								isSelectedSinglePointRow = true;
 								// Stored values are phone pixels and must be scaled to panel
@@ -426,35 +426,35 @@ namespace EvlaZo
 						}
 						else
 						{
-							if (text.Equals("滑动") || text.Equals("Slide", StringComparison.InvariantCultureIgnoreCase))
+							if (cmdName.Equals("滑动") || cmdName.Equals("Slide", StringComparison.InvariantCultureIgnoreCase))
 							{
-								string text3 = match.Groups[2].ToString();
-								if (text3 != null)
+								string argsText = match.Groups[2].ToString();
+								if (argsText != null)
 								{
-									text3 = text3.Trim();
+									argsText = argsText.Trim();
 								}
-								string[] array2 = ((text3 == null) ? new string[0] : text3.Split(MacroConstant.MACRO_COMMAND_SEPARATOR_SPACE.ToCharArray()));
-								if (array2.Length > 1)
+								string[] args = ((argsText == null) ? new string[0] : argsText.Split(MacroConstant.MACRO_COMMAND_SEPARATOR_SPACE.ToCharArray()));
+								if (args.Length > 1)
 								{
 									int startX = 0;
 									int startY = 0;
 									int endX = 0;
 									int endY = 0;
-									if (array2[0].Trim() != string.Empty)
+									if (args[0].Trim() != string.Empty)
 									{
-										startX = StringHelper.ConvertToInt(array2[0].Trim());
+										startX = StringHelper.ConvertToInt(args[0].Trim());
 									}
-									if (array2[1].Trim() != string.Empty)
+									if (args[1].Trim() != string.Empty)
 									{
-										startY = StringHelper.ConvertToInt(array2[1].Trim());
+										startY = StringHelper.ConvertToInt(args[1].Trim());
 									}
-									if (array2[2].Trim() != string.Empty)
+									if (args[2].Trim() != string.Empty)
 									{
-										endX = StringHelper.ConvertToInt(array2[2].Trim());
+										endX = StringHelper.ConvertToInt(args[2].Trim());
 									}
-									if (array2[3].Trim() != string.Empty)
+									if (args[3].Trim() != string.Empty)
 									{
-										endY = StringHelper.ConvertToInt(array2[3].Trim());
+										endY = StringHelper.ConvertToInt(args[3].Trim());
 									}
 									isSelectedTwoPointRow = true;
 									// Slide values are passed in phone units. The conversion to
