@@ -529,8 +529,8 @@ namespace EvlaZo
 			{
 				// The default point is the centre of the panel, converted to phone pixels. Slides
 				// default to a horizontal swipe 200 phone pixels wide centred on that point.
-				int value = this.switchPanelToMobile(m_resolutionWidth, (int)(this.HotKeySetPanel.Width / 2.0), m_panelRealWidth);
-				int value2 = this.switchPanelToMobile(m_resolutionHeight, (int)(this.HotKeySetPanel.Height / 2.0), m_panelRealHeight);
+				int centerX = this.switchPanelToMobile(m_resolutionWidth, (int)(this.HotKeySetPanel.Width / 2.0), m_panelRealWidth);
+				int centerY = this.switchPanelToMobile(m_resolutionHeight, (int)(this.HotKeySetPanel.Height / 2.0), m_panelRealHeight);
 				if (c_delay_time != null)
 				{
 					c_delay_time.Text = GameHotKeyDragDlg.DELAY_DEFVALUE;
@@ -541,29 +541,29 @@ namespace EvlaZo
 				}
 				if (c_click_X != null && c_click_Y != null)
 				{
-					c_click_X.Text = value.ToString();
-					c_click_Y.Text = value2.ToString();
+					c_click_X.Text = centerX.ToString();
+					c_click_Y.Text = centerY.ToString();
 				}
 				if (c_PressDown_X != null && c_PressDown_Y != null)
 				{
-					c_PressDown_X.Text = value.ToString();
-					c_PressDown_Y.Text = value2.ToString();
+					c_PressDown_X.Text = centerX.ToString();
+					c_PressDown_Y.Text = centerY.ToString();
 				}
 				if (c_longpress_X != null && c_longpress_Y != null && c_longpress_time != null)
 				{
-					c_longpress_X.Text = value.ToString();
-					c_longpress_Y.Text = value2.ToString();
+					c_longpress_X.Text = centerX.ToString();
+					c_longpress_Y.Text = centerY.ToString();
 					c_longpress_time.Text = GameHotKeyDragDlg.LONGPRESS_WAIT_DEFVALUE;
 				}
 				if (c_slide_start_X != null && c_slide_start_Y != null)
 				{
-					c_slide_start_X.Text = (value - 100).ToString();
-					c_slide_start_Y.Text = value2.ToString();
+					c_slide_start_X.Text = (centerX - 100).ToString();
+					c_slide_start_Y.Text = centerY.ToString();
 				}
 				if (c_slide_end_X != null && c_slide_end_Y != null)
 				{
-					c_slide_end_X.Text = (value + 100).ToString();
-					c_slide_end_Y.Text = value2.ToString();
+					c_slide_end_X.Text = (centerX + 100).ToString();
+					c_slide_end_Y.Text = centerY.ToString();
 				}
 			}
 			catch (Exception ex)
@@ -582,21 +582,21 @@ namespace EvlaZo
 			macroAvalonEdit.Clear();
 			if (MacroWidget != null && !StringHelper.IsNullOrEmpty<string>(MacroWidget.MacroSaveStr))
 			{
-				string text = MacroWidget.MacroSaveStr;
-				if (text.Contains(MacroConstant.JS_CODE_REPALCE_SEMICOLON_FLAG))
+				string macroText = MacroWidget.MacroSaveStr;
+				if (macroText.Contains(MacroConstant.JS_CODE_REPALCE_SEMICOLON_FLAG))
 				{
-					text = text.Replace(MacroConstant.JS_CODE_REPALCE_SEMICOLON_FLAG, MacroConstant.JS_CODE_REPALCE_SEMICOLON_DEFUALT);
+					macroText = macroText.Replace(MacroConstant.JS_CODE_REPALCE_SEMICOLON_FLAG, MacroConstant.JS_CODE_REPALCE_SEMICOLON_DEFUALT);
 				}
-				if (text.Contains(MacroConstant.JS_CODE_REPALCE_COMMA_FLAG))
+				if (macroText.Contains(MacroConstant.JS_CODE_REPALCE_COMMA_FLAG))
 				{
-					text = text.Replace(MacroConstant.JS_CODE_REPALCE_COMMA_FLAG, MacroConstant.JS_CODE_REPALCE_COMMA_DEFUALT);
+					macroText = macroText.Replace(MacroConstant.JS_CODE_REPALCE_COMMA_FLAG, MacroConstant.JS_CODE_REPALCE_COMMA_DEFUALT);
 				}
-				text = text.Replace("\\r", "\r").Replace("\\t", "\t").Replace("\\n", "\n");
-				if (text.Contains(Constants.ESCAPE_CHARACTER_EQUAL_T))
+				macroText = macroText.Replace("\\r", "\r").Replace("\\t", "\t").Replace("\\n", "\n");
+				if (macroText.Contains(Constants.ESCAPE_CHARACTER_EQUAL_T))
 				{
-					text = text.Replace(Constants.ESCAPE_CHARACTER_EQUAL_T, "=");
+					macroText = macroText.Replace(Constants.ESCAPE_CHARACTER_EQUAL_T, "=");
 				}
-				macroAvalonEdit.Text = text;
+				macroAvalonEdit.Text = macroText;
 			}
 			else
 			{
@@ -612,22 +612,22 @@ namespace EvlaZo
 		/// </summary>
 		private string switchMacroCommandPoint(string input, int storageMobileW, int storageMobileH, int realMobileW, int realMobileH)
 		{
-			string text = string.Empty;
+			string result = string.Empty;
 			if (!string.IsNullOrEmpty(input))
 			{
 				// Split takes the break string as a set of single characters, not as one
 				// separator. If the break is made of two characters, each pair yields an empty
 				// entry between them, and that entry is written back out as an extra blank line.
-				string[] array = input.Split(MacroConstant.MACRO_COMMAND_LINE_BREAK.ToCharArray());
-				if (array != null && array.Length != 0)
+				string[] lines = input.Split(MacroConstant.MACRO_COMMAND_LINE_BREAK.ToCharArray());
+				if (lines != null && lines.Length != 0)
 				{
-					for (int i = 0; i < array.Length; i++)
+					for (int i = 0; i < lines.Length; i++)
 					{
-						text = text + this.switchSpecifyTypePoint(array[i], storageMobileW, storageMobileH, realMobileW, realMobileH) + MacroConstant.MACRO_COMMAND_LINE_BREAK;
+						result = result + this.switchSpecifyTypePoint(lines[i], storageMobileW, storageMobileH, realMobileW, realMobileH) + MacroConstant.MACRO_COMMAND_LINE_BREAK;
 					}
 				}
 			}
-			return text;
+			return result;
 		}
 
 		/// <summary>
