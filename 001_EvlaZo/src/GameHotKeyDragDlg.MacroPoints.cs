@@ -638,49 +638,49 @@ namespace EvlaZo
 		/// </summary>
 		private string switchSpecifyTypePoint(string store, int storageMobileW, int storageMobileH, int realMobileW, int realMobileH)
 		{
-			string a = store;
+			string result = store;
 			Match match = MacroConstant.checkValidCmd(store);
 			if (match != null)
 			{
-				string text = match.Groups[1].ToString();
-				if (text.Equals("点击") || text.Equals("Click", StringComparison.InvariantCultureIgnoreCase) || text.Equals("长按") || text.Equals("LongPress", StringComparison.InvariantCultureIgnoreCase) || text.Equals("按住") || text.Equals("PressDown", StringComparison.InvariantCultureIgnoreCase))
+				string cmdName = match.Groups[1].ToString();
+				if (cmdName.Equals("点击") || cmdName.Equals("Click", StringComparison.InvariantCultureIgnoreCase) || cmdName.Equals("长按") || cmdName.Equals("LongPress", StringComparison.InvariantCultureIgnoreCase) || cmdName.Equals("按住") || cmdName.Equals("PressDown", StringComparison.InvariantCultureIgnoreCase))
 				{
-					string text2 = match.Groups[2].ToString();
-					if (text2 != null)
+					string argsText = match.Groups[2].ToString();
+					if (argsText != null)
 					{
-						text2 = text2.Trim();
+						argsText = argsText.Trim();
 					}
-					string[] array = ((text2 == null) ? new string[0] : text2.Split(MacroConstant.MACRO_COMMAND_SEPARATOR_SPACE.ToCharArray()));
+					string[] args = ((argsText == null) ? new string[0] : argsText.Split(MacroConstant.MACRO_COMMAND_SEPARATOR_SPACE.ToCharArray()));
 					// Point commands need at least an X and a Y. Any arguments after those two,
 					// such as a duration, are copied through unchanged.
-					if (array.Length > 1 && getMainForm().getGameControlMode() != null)
+					if (args.Length > 1 && getMainForm().getGameControlMode() != null)
 					{
 						try
 						{
-							int num = 0;
-							int num2 = 0;
-							if (array[0].Trim() != string.Empty)
+							int x = 0;
+							int y = 0;
+							if (args[0].Trim() != string.Empty)
 							{
-								num = StringHelper.ConvertToInt(array[0].Trim());
-								array[0] = getMainForm().getGameControlMode().SwitchToMobileSize(num, realMobileW, storageMobileW).ToString();
+								x = StringHelper.ConvertToInt(args[0].Trim());
+								args[0] = getMainForm().getGameControlMode().SwitchToMobileSize(x, realMobileW, storageMobileW).ToString();
 							}
-							if (array[1].Trim() != string.Empty)
+							if (args[1].Trim() != string.Empty)
 							{
-								num2 = StringHelper.ConvertToInt(array[1].Trim());
-								array[1] = getMainForm().getGameControlMode().SwitchToMobileSize(num2, realMobileH, storageMobileH).ToString();
+								y = StringHelper.ConvertToInt(args[1].Trim());
+								args[1] = getMainForm().getGameControlMode().SwitchToMobileSize(y, realMobileH, storageMobileH).ToString();
 							}
 							// The command is rebuilt with exactly one separator between tokens, so
 							// any extra spacing in the source line is normalised.
-							a = text + MacroConstant.MACRO_COMMAND_SEPARATOR_SPACE;
-							for (int i = 0; i < array.Length; i++)
+							result = cmdName + MacroConstant.MACRO_COMMAND_SEPARATOR_SPACE;
+							for (int i = 0; i < args.Length; i++)
 							{
-								if (i == array.Length - 1)
+								if (i == args.Length - 1)
 								{
-									a += array[i];
+									result += args[i];
 								}
 								else
 								{
-									a = a + array[i] + MacroConstant.MACRO_COMMAND_SEPARATOR_SPACE;
+									result = result + args[i] + MacroConstant.MACRO_COMMAND_SEPARATOR_SPACE;
 								}
 							}
 						}
@@ -692,67 +692,67 @@ namespace EvlaZo
 				}
 				else
 				{
-					if (text.Equals("滑动") || text.Equals("Slide", StringComparison.InvariantCultureIgnoreCase))
+					if (cmdName.Equals("滑动") || cmdName.Equals("Slide", StringComparison.InvariantCultureIgnoreCase))
 					{
-						string text3 = match.Groups[2].ToString();
-						if (text3 != null)
+						string argsText = match.Groups[2].ToString();
+						if (argsText != null)
 						{
-							text3 = text3.Trim();
+							argsText = argsText.Trim();
 						}
-						string[] array2 = ((text3 == null) ? new string[0] : text3.Split(MacroConstant.MACRO_COMMAND_SEPARATOR_SPACE.ToCharArray()));
-						if (array2.Length > 1 && getMainForm().getGameControlMode() != null)
+						string[] args = ((argsText == null) ? new string[0] : argsText.Split(MacroConstant.MACRO_COMMAND_SEPARATOR_SPACE.ToCharArray()));
+						if (args.Length > 1 && getMainForm().getGameControlMode() != null)
 						{
-							int num3 = 0;
-							int num4 = 0;
-							if (array2[0].Trim() != string.Empty)
+							int x = 0;
+							int y = 0;
+							if (args[0].Trim() != string.Empty)
 							{
-								num3 = StringHelper.ConvertToInt(array2[0].Trim());
-								array2[0] = getMainForm().getGameControlMode().SwitchToMobileSize(num3, realMobileW, storageMobileW).ToString();
+								x = StringHelper.ConvertToInt(args[0].Trim());
+								args[0] = getMainForm().getGameControlMode().SwitchToMobileSize(x, realMobileW, storageMobileW).ToString();
 							}
-							if (array2[1].Trim() != string.Empty)
+							if (args[1].Trim() != string.Empty)
 							{
-								num4 = StringHelper.ConvertToInt(array2[1].Trim());
-								array2[1] = getMainForm().getGameControlMode().SwitchToMobileSize(num4, realMobileH, storageMobileH).ToString();
+								y = StringHelper.ConvertToInt(args[1].Trim());
+								args[1] = getMainForm().getGameControlMode().SwitchToMobileSize(y, realMobileH, storageMobileH).ToString();
 							}
-							if (array2[2].Trim() != string.Empty)
+							if (args[2].Trim() != string.Empty)
 							{
-								num3 = StringHelper.ConvertToInt(array2[2].Trim());
-								array2[2] = getMainForm().getGameControlMode().SwitchToMobileSize(num3, realMobileW, storageMobileW).ToString();
+								x = StringHelper.ConvertToInt(args[2].Trim());
+								args[2] = getMainForm().getGameControlMode().SwitchToMobileSize(x, realMobileW, storageMobileW).ToString();
 							}
-							if (array2[3].Trim() != string.Empty)
+							if (args[3].Trim() != string.Empty)
 							{
-								num4 = StringHelper.ConvertToInt(array2[3].Trim());
-								array2[3] = getMainForm().getGameControlMode().SwitchToMobileSize(num4, realMobileH, storageMobileH).ToString();
+								y = StringHelper.ConvertToInt(args[3].Trim());
+								args[3] = getMainForm().getGameControlMode().SwitchToMobileSize(y, realMobileH, storageMobileH).ToString();
 							}
-							a = text + MacroConstant.MACRO_COMMAND_SEPARATOR_SPACE;
-							for (int i = 0; i < array2.Length; i++)
+							result = cmdName + MacroConstant.MACRO_COMMAND_SEPARATOR_SPACE;
+							for (int i = 0; i < args.Length; i++)
 							{
-								if (i == array2.Length - 1)
+								if (i == args.Length - 1)
 								{
-									a += array2[i];
+									result += args[i];
 								}
 								else
 								{
-									a = a + array2[i] + MacroConstant.MACRO_COMMAND_SEPARATOR_SPACE;
+									result = result + args[i] + MacroConstant.MACRO_COMMAND_SEPARATOR_SPACE;
 								}
 							}
 						}
 					}
 					else
 					{
-						if (text.Equals("多点找色") || text.Equals("MultiplePointsFC", StringComparison.InvariantCultureIgnoreCase))
+						if (cmdName.Equals("多点找色") || cmdName.Equals("MultiplePointsFC", StringComparison.InvariantCultureIgnoreCase))
 						{
-							string text4 = match.Groups[2].ToString();
-							if (text4 != null)
+							string argsText = match.Groups[2].ToString();
+							if (argsText != null)
 							{
-								text4 = text4.Trim();
+								argsText = argsText.Trim();
 							}
-							string[] array3 = ((text4 == null) ? new string[0] : text4.Split(MacroConstant.MACRO_COMMAND_SEPARATOR_SPACE.ToCharArray()));
+							string[] args = ((argsText == null) ? new string[0] : argsText.Split(MacroConstant.MACRO_COMMAND_SEPARATOR_SPACE.ToCharArray()));
 							// The second argument is a '+'-joined list of "x:y" offsets. It is
 							// lower-cased before parsing. Entries that do not have exactly one ':'
 							// are dropped from the rebuilt list.
-							string[] array4 = array3[1].Trim().ToLower().Split('+');
-							if (array4.Length == 0)
+							string[] offsets = args[1].Trim().ToLower().Split('+');
+							if (offsets.Length == 0)
 							{
 								return null;
 							}
@@ -761,70 +761,70 @@ namespace EvlaZo
 							// Example: stored 1080x2340 becomes 720x1560, and real 1080x1920
 							// becomes 720x1280. The X factor is then 1.0 and the Y factor about
 							// 0.8205, so an offset of 100:200 becomes 100:164.
-							int num5 = storageMobileW;
+							int storageShortSide = storageMobileW;
 							if (storageMobileW > storageMobileH)
 							{
-								num5 = storageMobileH;
+								storageShortSide = storageMobileH;
 							}
 							// Integer division happens after the multiply, so any remainder is
 							// truncated here rather than rounded.
-							storageMobileW = storageMobileW * 720 / num5;
-							storageMobileH = storageMobileH * 720 / num5;
-							int num6 = realMobileW;
+							storageMobileW = storageMobileW * 720 / storageShortSide;
+							storageMobileH = storageMobileH * 720 / storageShortSide;
+							int realShortSide = realMobileW;
 							if (realMobileW > realMobileH)
 							{
-								num6 = realMobileH;
+								realShortSide = realMobileH;
 							}
-							realMobileW = realMobileW * 720 / num6;
-							realMobileH = realMobileH * 720 / num6;
-							double num7 = 1.0;
-							double num8 = 1.0;
+							realMobileW = realMobileW * 720 / realShortSide;
+							realMobileH = realMobileH * 720 / realShortSide;
+							double scaleX = 1.0;
+							double scaleY = 1.0;
 							// When both normalised sizes match, for example 720x1280 against
 							// 1440x2560, the factors stay 1.0 and the offsets are kept exactly.
 							if (storageMobileW != realMobileW || storageMobileH != realMobileH)
 							{
-								num7 = (double)realMobileW * 1.0 / (double)storageMobileW * 1.0;
-								num8 = (double)realMobileH * 1.0 / (double)storageMobileH * 1.0;
+								scaleX = (double)realMobileW * 1.0 / (double)storageMobileW * 1.0;
+								scaleY = (double)realMobileH * 1.0 / (double)storageMobileH * 1.0;
 							}
-							string text5 = string.Empty;
-							for (int i = 0; i < array4.Length; i++)
+							string scaledOffsets = string.Empty;
+							for (int i = 0; i < offsets.Length; i++)
 							{
-								string[] array5 = array4[i].Trim().Split(':');
-								if (array5.Length == 2)
+								string[] offsetXY = offsets[i].Trim().Split(':');
+								if (offsetXY.Length == 2)
 								{
 									// The cast to int truncates toward zero. A scaled value of
 									// 164.1 or 164.9 becomes 164.
-									string text6 = ((int)((double)StringHelper.ConvertToInt(array5[0]) * num7)).ToString();
-									string text7 = ((int)((double)StringHelper.ConvertToInt(array5[1]) * num8)).ToString();
-									array4[i] = text6 + ":" + text7;
-									if (i == array4.Length - 1)
+									string offsetX = ((int)((double)StringHelper.ConvertToInt(offsetXY[0]) * scaleX)).ToString();
+									string offsetY = ((int)((double)StringHelper.ConvertToInt(offsetXY[1]) * scaleY)).ToString();
+									offsets[i] = offsetX + ":" + offsetY;
+									if (i == offsets.Length - 1)
 									{
-										text5 += array4[i];
+										scaledOffsets += offsets[i];
 									}
 									else
 									{
-										text5 = text5 + array4[i] + "+";
+										scaledOffsets = scaledOffsets + offsets[i] + "+";
 									}
 								}
 							}
-							array3[1] = text5;
-							a = text + MacroConstant.MACRO_COMMAND_SEPARATOR_SPACE;
-							for (int i = 0; i < array3.Length; i++)
+							args[1] = scaledOffsets;
+							result = cmdName + MacroConstant.MACRO_COMMAND_SEPARATOR_SPACE;
+							for (int i = 0; i < args.Length; i++)
 							{
-								if (i == array3.Length - 1)
+								if (i == args.Length - 1)
 								{
-									a += array3[i];
+									result += args[i];
 								}
 								else
 								{
-									a = a + array3[i] + MacroConstant.MACRO_COMMAND_SEPARATOR_SPACE;
+									result = result + args[i] + MacroConstant.MACRO_COMMAND_SEPARATOR_SPACE;
 								}
 							}
 						}
 					}
 				}
 			}
-			return a;
+			return result;
 		}
 
 		public void setPointShowValue(int x, int y)
