@@ -41,31 +41,31 @@ namespace EvlaZo
             try
             {
                 int delIndex = e.Delta;
-                double dou = _spacingValSlider.Value;
+                double spacingValue = _spacingValSlider.Value;
                 // Steps the slider by exactly one per wheel notch, whatever the delta size,
                 // clamped between 0 and the slider's Maximum.
                 if (e.Delta > 0) // 鼠标滚轮上滑
                 {
-                    if (dou < _spacingValSlider.Maximum)
+                    if (spacingValue < _spacingValSlider.Maximum)
                     {
-                        dou++;
-                        if (dou > _spacingValSlider.Maximum)
+                        spacingValue++;
+                        if (spacingValue > _spacingValSlider.Maximum)
                         {
-                            dou = _spacingValSlider.Maximum;
+                            spacingValue = _spacingValSlider.Maximum;
                         }
-                        _spacingValSlider.Value = dou;
+                        _spacingValSlider.Value = spacingValue;
                     }
                 }
                 else // 下滑
                 {
-                    if (dou > 0)
+                    if (spacingValue > 0)
                     {
-                        dou--;
-                        if (dou < 0)
+                        spacingValue--;
+                        if (spacingValue < 0)
                         {
-                            dou = 0;
+                            spacingValue = 0;
                         }
-                        _spacingValSlider.Value = dou;
+                        _spacingValSlider.Value = spacingValue;
                     }
                 }
             }
@@ -726,8 +726,8 @@ namespace EvlaZo
             {
                 if (CheckImageNameTip(_nameTextBox.Text))
                 {
-                    var flag = StartCutImageSeekImageSave(_nameTextBox.Text);
-                    if (flag == true)
+                    var isSaved = StartCutImageSeekImageSave(_nameTextBox.Text);
+                    if (isSaved == true)
                     {
                         _saveImageGrid.Visibility = Visibility.Collapsed;
                         _saveSuccusEndGrid.Visibility = Visibility.Visible;
@@ -759,8 +759,8 @@ namespace EvlaZo
         {
             if (string.Empty != _nameTextBox.Text && _nameTextBox.Text != "")
             {
-                var flag = StartCutImageSeekImageSave(_nameTextBox.Text);
-                if (flag)
+                var isSaved = StartCutImageSeekImageSave(_nameTextBox.Text);
+                if (isSaved)
                 {
                     _saveImageGrid.Visibility = Visibility.Collapsed;
                     _saveSuccusEndGrid.Visibility = Visibility.Visible;
