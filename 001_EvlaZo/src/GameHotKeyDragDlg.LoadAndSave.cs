@@ -409,8 +409,8 @@ namespace EvlaZo
 
         /// <summary>
         /// Scales a size by the ratio current/saved, rounded to 4 decimals. For example, saved
-        /// 1920, current 1280, value 300 gives d = 0.6667 and 300 × 0.6667 = 200.01, which becomes
-        /// 200. As a side effect it stores d in widgetScale.
+        /// 1920, current 1280, value 300 gives scale = 0.6667 and 300 × 0.6667 = 200.01, which becomes
+        /// 200. As a side effect it stores scale in widgetScale.
         /// </summary>
         private int doAdaptiveSize(int savedSize, int curSize, int value)
         {
@@ -419,13 +419,13 @@ namespace EvlaZo
             // avoiding division by zero.
             if (savedSize != 0)
             {
-                var a = Convert.ToDecimal(savedSize);
-                var b = Convert.ToDecimal(curSize);
-                var d = Math.Round(b / a, 4);
-                var v = Convert.ToDecimal(value);
+                var decSavedSize = Convert.ToDecimal(savedSize);
+                var decCurSize = Convert.ToDecimal(curSize);
+                var scale = Math.Round(decCurSize / decSavedSize, 4);
+                var decValue = Convert.ToDecimal(value);
                 // Math.Round on decimal uses round-half-to-even, so 2.5 becomes 2.
-                finalResult = (int)Math.Round(d * v);
-                widgetScale = (double)d;
+                finalResult = (int)Math.Round(scale * decValue);
+                widgetScale = (double)scale;
             }
             return finalResult;
         }
