@@ -508,21 +508,21 @@ namespace EvlaZo
         /// <returns></returns>
         public int switchMobilePointRadius(int r)
         {
-            int spr = 0;
-            int x = (int)HotKeySetPanel.Width;
-            int y = (int)HotKeySetPanel.Height;
-            if (x > y)
+            int panelShortSide = 0;
+            int panelWidth = (int)HotKeySetPanel.Width;
+            int panelHeight = (int)HotKeySetPanel.Height;
+            if (panelWidth > panelHeight)
             {
-                spr = y;
+                panelShortSide = panelHeight;
             }
             else
             {
-                spr = x;
+                panelShortSide = panelWidth;
             }
-            int sr = screenResolutionW;
+            int screenShortSide = screenResolutionW;
             if (screenResolutionW > screenResolutionH)
             {
-                sr = screenResolutionH;
+                screenShortSide = screenResolutionH;
             }
             try
             {
@@ -530,7 +530,7 @@ namespace EvlaZo
                 // shorter side of the panel. Example: panel 960x540 and device 1920x1080 gives r *
                 // 1080 / 540, so r 30 becomes 60. Integer arithmetic truncates, and a zero panel
                 // side throws, is logged, and returns r unchanged.
-                return r * sr / spr;
+                return r * screenShortSide / panelShortSide;
             }
             catch (Exception e)
             {
