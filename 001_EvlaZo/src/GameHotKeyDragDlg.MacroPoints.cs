@@ -30,31 +30,31 @@ namespace EvlaZo
 				string path = Directory.GetCurrentDirectory() + "\\resource\\ocr\\";
 				if (!Directory.Exists(path))
 					Directory.CreateDirectory(path);
-				string[] array = Directory.GetFiles(path);
-				if (array == null)
+				string[] files = Directory.GetFiles(path);
+				if (files == null)
 				{
 					new PopupTipWindow(this, new OcrDownloadTipView()) { PopupStyle = EvlaZo.BaseWindow.Popup.PopupWindowStyle.Warning }.Show();
 					return false;
 				}
-				if (array.Length == 0)
+				if (files.Length == 0)
 				{
 					new PopupTipWindow(this, new OcrDownloadTipView()) { PopupStyle = EvlaZo.BaseWindow.Popup.PopupWindowStyle.Warning }.Show();
 					return false;
 				}
-				string text = string.Empty;
+				string trainedDataNames = string.Empty;
 				// The names are joined with '+', for example "eng+chi_sim". Only whether the
 				// result is empty is used here. The extension match is case-sensitive.
-				foreach (string path2 in array)
+				foreach (string filePath in files)
 				{
-					FileInfo fileInfo = new FileInfo(path2);
+					FileInfo fileInfo = new FileInfo(filePath);
 					if (fileInfo.Extension == ".traineddata")
 					{
-						if (!string.IsNullOrEmpty(text))
-							text += "+";
-						text += Path.GetFileNameWithoutExtension(fileInfo.Name);
+						if (!string.IsNullOrEmpty(trainedDataNames))
+							trainedDataNames += "+";
+						trainedDataNames += Path.GetFileNameWithoutExtension(fileInfo.Name);
 					}
 				}
-				if (string.IsNullOrEmpty(text))
+				if (string.IsNullOrEmpty(trainedDataNames))
 				{
 					new PopupTipWindow(this, new OcrDownloadTipView()) { PopupStyle = EvlaZo.BaseWindow.Popup.PopupWindowStyle.Warning }.Show();
 					return false;
@@ -75,8 +75,7 @@ namespace EvlaZo
 		/// </summary>
 		public void setShowMacroValue(string cmd)
 		{
-			bool flag = !string.IsNullOrEmpty(macroAvalonEdit.SelectedText);
-			if (flag)
+			if (!string.IsNullOrEmpty(macroAvalonEdit.SelectedText))
 			{
 				macroAvalonEdit.SelectedText = string.Empty;
 			}
@@ -85,17 +84,15 @@ namespace EvlaZo
 			int offset = macroAvalonEdit.Document.GetLineByOffset(caretOffset).Offset;
 			int endOffset = macroAvalonEdit.Document.GetLineByOffset(caretOffset).EndOffset;
 			int length = endOffset - offset;
-			string text = macroAvalonEdit.Document.GetText(offset, length);
+			string lineText = macroAvalonEdit.Document.GetText(offset, length);
 			// A line that is blank or whitespace-only receives cmd in place. A line with text
 			// receives cmd on a new line after it.
-			bool flag2 = string.IsNullOrEmpty(text.Trim());
-			if (flag2)
+			if (string.IsNullOrEmpty(lineText.Trim()))
 			{
-				bool flag3 = text.Contains(MacroConstant.MACRO_COMMAND_LINE_BREAK);
-				if (flag3)
+				if (lineText.Contains(MacroConstant.MACRO_COMMAND_LINE_BREAK))
 				{
-					string text2 = macroAvalonEdit.Text;
-					macroAvalonEdit.Text = text2.Insert(offset, cmd);
+					string editorText = macroAvalonEdit.Text;
+					macroAvalonEdit.Text = editorText.Insert(offset, cmd);
 					// After insertion the caret goes to the end of the following line, which
 					// assumes cmd itself ends with a line break.
 					macroAvalonEdit.SelectionStart = macroAvalonEdit.Document.GetLineByNumber(lineNumber + 1).EndOffset;
@@ -103,9 +100,8 @@ namespace EvlaZo
 				}
 				else
 				{
-					string text3 = cmd;
-					string text2 = macroAvalonEdit.Text;
-					macroAvalonEdit.Text = text2.Insert(endOffset, text3);
+					string editorText = macroAvalonEdit.Text;
+					macroAvalonEdit.Text = editorText.Insert(endOffset, cmd);
 					macroAvalonEdit.SelectionStart = macroAvalonEdit.Document.GetLineByNumber(lineNumber).EndOffset;
 					macroAvalonEdit.Focus();
 				}
@@ -115,18 +111,16 @@ namespace EvlaZo
 				// A break is prepended so the new command does not join the existing text on the
 				// caret's line. It is left off only when the whole document is empty, so the first
 				// command does not start with a blank line.
-				string text4 = MacroConstant.MACRO_COMMAND_LINE_BREAK + cmd;
-				bool flag4 = lineNumber == macroAvalonEdit.LineCount;
-				if (flag4)
+				string insertText = MacroConstant.MACRO_COMMAND_LINE_BREAK + cmd;
+				if (lineNumber == macroAvalonEdit.LineCount)
 				{
-					bool flag5 = string.IsNullOrEmpty(macroAvalonEdit.Text);
-					if (flag5)
+					if (string.IsNullOrEmpty(macroAvalonEdit.Text))
 					{
-						text4 = cmd;
+						insertText = cmd;
 					}
 				}
-				string text2 = macroAvalonEdit.Text;
-				macroAvalonEdit.Text = text2.Insert(endOffset, text4);
+				string editorText = macroAvalonEdit.Text;
+				macroAvalonEdit.Text = editorText.Insert(endOffset, insertText);
 				macroAvalonEdit.SelectionStart = macroAvalonEdit.Document.GetLineByNumber(lineNumber + 1).EndOffset;
 				macroAvalonEdit.Focus();
 			}
@@ -134,33 +128,27 @@ namespace EvlaZo
 
 		private void updateInputFieldValues(int x, int y)
 		{
-			bool flag = c_click_X.Text != null;
-			if (flag)
+			if (c_click_X.Text != null)
 			{
 				c_click_X.Text = x.ToString();
 			}
-			bool flag2 = c_click_Y.Text != null;
-			if (flag2)
+			if (c_click_Y.Text != null)
 			{
 				c_click_Y.Text = y.ToString();
 			}
-			bool flag3 = c_PressDown_X.Text != null;
-			if (flag3)
+			if (c_PressDown_X.Text != null)
 			{
 				c_PressDown_X.Text = x.ToString();
 			}
-			bool flag4 = c_PressDown_Y.Text != null;
-			if (flag4)
+			if (c_PressDown_Y.Text != null)
 			{
 				c_PressDown_Y.Text = y.ToString();
 			}
-			bool flag5 = c_longpress_X.Text != null;
-			if (flag5)
+			if (c_longpress_X.Text != null)
 			{
 				c_longpress_X.Text = x.ToString();
 			}
-			bool flag6 = c_longpress_X.Text != null;
-			if (flag6)
+			if (c_longpress_X.Text != null)
 			{
 				c_longpress_Y.Text = y.ToString();
 			}
@@ -168,13 +156,11 @@ namespace EvlaZo
 
 		private void UpDataSlideLineStartPoint(int x, int y)
 		{
-			bool flag = c_slide_start_X.Text != null;
-			if (flag)
+			if (c_slide_start_X.Text != null)
 			{
 				c_slide_start_X.Text = x.ToString();
 			}
-			bool flag2 = c_slide_start_Y.Text != null;
-			if (flag2)
+			if (c_slide_start_Y.Text != null)
 			{
 				c_slide_start_Y.Text = y.ToString();
 			}
@@ -182,13 +168,11 @@ namespace EvlaZo
 
 		private void UpDataSlideLineEndPoint(int x, int y)
 		{
-			bool flag = c_slide_end_X.Text != null;
-			if (flag)
+			if (c_slide_end_X.Text != null)
 			{
 				c_slide_end_X.Text = x.ToString();
 			}
-			bool flag2 = c_slide_end_Y.Text != null;
-			if (flag2)
+			if (c_slide_end_Y.Text != null)
 			{
 				c_slide_end_Y.Text = y.ToString();
 			}
@@ -201,15 +185,12 @@ namespace EvlaZo
 		/// </summary>
 		private void MacroTextBoxShowPointDragIocn_GotFocus(object sender, RoutedEventArgs e)
 		{
-			bool flag = !(sender is TextBox);
-			if (!flag)
+			if (sender is TextBox)
 			{
 				TextBox textBox = sender as TextBox;
-				bool flag2 = textBox.Name.Equals("c_click_X") || textBox.Name.Equals("c_click_Y");
-				if (flag2)
+				if (textBox.Name.Equals("c_click_X") || textBox.Name.Equals("c_click_Y"))
 				{
-					bool flag3 = c_click_X.Text != string.Empty && "" != c_click_X.Text && c_click_Y.Text != string.Empty && "" != c_click_Y.Text;
-					if (flag3)
+					if (c_click_X.Text != string.Empty && "" != c_click_X.Text && c_click_Y.Text != string.Empty && "" != c_click_Y.Text)
 					{
 						int x = switchMobileToPanel(m_resolutionWidth, StringHelper.ConvertToInt(c_click_X.Text), m_panelRealWidth);
 						int y = switchMobileToPanel(m_resolutionHeight, StringHelper.ConvertToInt(c_click_Y.Text), m_panelRealHeight);
@@ -218,11 +199,9 @@ namespace EvlaZo
 				}
 				else
 				{
-					bool flag4 = textBox.Name.Equals("c_PressDown_X") || textBox.Name.Equals("c_PressDown_Y");
-					if (flag4)
+					if (textBox.Name.Equals("c_PressDown_X") || textBox.Name.Equals("c_PressDown_Y"))
 					{
-						bool flag5 = c_PressDown_X.Text != string.Empty && "" != c_PressDown_X.Text && c_PressDown_Y.Text != string.Empty && "" != c_PressDown_Y.Text;
-						if (flag5)
+						if (c_PressDown_X.Text != string.Empty && "" != c_PressDown_X.Text && c_PressDown_Y.Text != string.Empty && "" != c_PressDown_Y.Text)
 						{
 							int startx = switchMobileToPanel(m_resolutionWidth, StringHelper.ConvertToInt(c_PressDown_X.Text), m_panelRealWidth);
 							int starty = switchMobileToPanel(m_resolutionHeight, StringHelper.ConvertToInt(c_PressDown_Y.Text), m_panelRealHeight);
@@ -231,11 +210,9 @@ namespace EvlaZo
 					}
 					else
 					{
-						bool flag6 = textBox.Name.Equals("c_longpress_X") || textBox.Name.Equals("c_longpress_Y");
-						if (flag6)
+						if (textBox.Name.Equals("c_longpress_X") || textBox.Name.Equals("c_longpress_Y"))
 						{
-							bool flag7 = c_longpress_X.Text != string.Empty && "" != c_longpress_X.Text && c_longpress_Y.Text != string.Empty && "" != c_longpress_Y.Text;
-							if (flag7)
+							if (c_longpress_X.Text != string.Empty && "" != c_longpress_X.Text && c_longpress_Y.Text != string.Empty && "" != c_longpress_Y.Text)
 							{
 								int x = switchMobileToPanel(m_resolutionWidth, StringHelper.ConvertToInt(c_longpress_X.Text), m_panelRealWidth);
 								int y = switchMobileToPanel(m_resolutionHeight, StringHelper.ConvertToInt(c_longpress_Y.Text), m_panelRealHeight);
@@ -244,11 +221,9 @@ namespace EvlaZo
 						}
 						else
 						{
-							bool flag8 = textBox.Name.Equals("c_slide_start_X") || textBox.Name.Equals("c_slide_start_Y") || textBox.Name.Equals("c_slide_end_X") || textBox.Name.Equals("c_slide_end_Y");
-							if (flag8)
+							if (textBox.Name.Equals("c_slide_start_X") || textBox.Name.Equals("c_slide_start_Y") || textBox.Name.Equals("c_slide_end_X") || textBox.Name.Equals("c_slide_end_Y"))
 							{
-								bool flag9 = c_slide_start_X.Text != string.Empty && "" != c_slide_start_X.Text && c_slide_start_Y.Text != string.Empty && "" != c_slide_start_Y.Text && c_slide_end_X.Text != string.Empty && "" != c_slide_end_X.Text && c_slide_end_Y.Text != string.Empty && "" != c_slide_end_Y.Text;
-								if (flag9)
+								if (c_slide_start_X.Text != string.Empty && "" != c_slide_start_X.Text && c_slide_start_Y.Text != string.Empty && "" != c_slide_start_Y.Text && c_slide_end_X.Text != string.Empty && "" != c_slide_end_X.Text && c_slide_end_Y.Text != string.Empty && "" != c_slide_end_Y.Text)
 								{
 									int startX = StringHelper.ConvertToInt(c_slide_start_X.Text);
 									int startY = StringHelper.ConvertToInt(c_slide_start_Y.Text);
@@ -271,11 +246,11 @@ namespace EvlaZo
 		/// </summary>
 		public int switchPanelToMobile(int resolution, int val, int panelRealSize)
 		{
-			decimal value = Convert.ToDecimal(resolution);
-			decimal value2 = Convert.ToDecimal(val);
-			decimal value3 = Convert.ToDecimal(panelRealSize);
-			decimal num = decimal.Round(value * value2, 2);
-			return (int)decimal.Round(num / value3);
+			decimal decResolution = Convert.ToDecimal(resolution);
+			decimal decVal = Convert.ToDecimal(val);
+			decimal decPanelRealSize = Convert.ToDecimal(panelRealSize);
+			decimal product = decimal.Round(decResolution * decVal, 2);
+			return (int)decimal.Round(product / decPanelRealSize);
 		}
 
 		/// <summary>
@@ -284,11 +259,11 @@ namespace EvlaZo
 		/// </summary>
 		public int switchMobileToPanel(int resolution, int val, int panelRealSize)
 		{
-			decimal value = Convert.ToDecimal(resolution);
-			decimal value2 = Convert.ToDecimal(val);
-			decimal value3 = Convert.ToDecimal(panelRealSize);
-			decimal num = decimal.Round(value2 * value3, 2);
-			return (int)decimal.Round(num / value);
+			decimal decResolution = Convert.ToDecimal(resolution);
+			decimal decVal = Convert.ToDecimal(val);
+			decimal decPanelRealSize = Convert.ToDecimal(panelRealSize);
+			decimal product = decimal.Round(decVal * decPanelRealSize, 2);
+			return (int)decimal.Round(product / decResolution);
 		}
 
 		/// <summary>
@@ -298,11 +273,11 @@ namespace EvlaZo
 		/// </summary>
 		public int switchCurrentResolutionPoint(int resolution, int resolutionSaved, int val)
 		{
-			decimal value = Convert.ToDecimal(resolution);
-			decimal value2 = Convert.ToDecimal(resolutionSaved);
-			decimal value3 = Convert.ToDecimal(val);
-			decimal num = decimal.Round(value / value2, 2);
-			return (int)decimal.Round(num * value3);
+			decimal decResolution = Convert.ToDecimal(resolution);
+			decimal decResolutionSaved = Convert.ToDecimal(resolutionSaved);
+			decimal decVal = Convert.ToDecimal(val);
+			decimal ratio = decimal.Round(decResolution / decResolutionSaved, 2);
+			return (int)decimal.Round(ratio * decVal);
 		}
 
 		/// <summary>
@@ -348,47 +323,43 @@ namespace EvlaZo
 		{
 			try
 			{
-				bool flag = isSelectedRowForFindImage;
-				if (flag)
+				if (isSelectedRowForFindImage)
 				{
 					int offset = macroAvalonEdit.Document.GetLineByOffset(macroAvalonEdit.CaretOffset).Offset;
 					int length = macroAvalonEdit.Document.GetLineByOffset(macroAvalonEdit.CaretOffset).EndOffset - offset;
-					string text = macroAvalonEdit.Document.GetText(offset, length);
-					bool flag2 = !string.IsNullOrEmpty(text);
-					if (flag2)
+					string lineText = macroAvalonEdit.Document.GetText(offset, length);
+					if (!string.IsNullOrEmpty(lineText))
 					{
-						Match match = MacroConstant.checkValidCmd(text);
-						bool flag3 = match != null;
-						if (flag3)
+						Match match = MacroConstant.checkValidCmd(lineText);
+						if (match != null)
 						{
-							string text2 = match.Groups[2].ToString();
-							if (text2 != null)
+							string argsText = match.Groups[2].ToString();
+							if (argsText != null)
 							{
-								text2 = text2.Trim();
+								argsText = argsText.Trim();
 							}
-							string[] array = ((text2 == null) ? new string[0] : text2.Split(MacroConstant.MACRO_COMMAND_SEPARATOR_SPACE.ToCharArray()));
-							bool flag4 = array.Length > 1;
-							if (flag4)
+							string[] args = ((argsText == null) ? new string[0] : argsText.Split(MacroConstant.MACRO_COMMAND_SEPARATOR_SPACE.ToCharArray()));
+							if (args.Length > 1)
 							{
-								array[3] = x.ToString();
-								array[4] = y.ToString();
-								array[5] = w.ToString();
-								array[6] = h.ToString();
-								string text3 = match.Groups[1].ToString();
-								foreach (string str in array)
+								args[3] = x.ToString();
+								args[4] = y.ToString();
+								args[5] = w.ToString();
+								args[6] = h.ToString();
+								string rebuiltLine = match.Groups[1].ToString();
+								foreach (string str in args)
 								{
 									// Every argument is prefixed by the separator, so the rebuilt
 									// line has the form "Name a b c ...".
-									text3 = text3 + MacroConstant.MACRO_COMMAND_SEPARATOR_SPACE + str;
+									rebuiltLine = rebuiltLine + MacroConstant.MACRO_COMMAND_SEPARATOR_SPACE + str;
 								}
-								text3 += MacroConstant.MACRO_COMMAND_LINE_BREAK;
+								rebuiltLine += MacroConstant.MACRO_COMMAND_LINE_BREAK;
 								int offset2 = macroAvalonEdit.Document.GetLineByOffset(macroAvalonEdit.CaretOffset).Offset;
 								int endOffset = macroAvalonEdit.Document.GetLineByOffset(macroAvalonEdit.CaretOffset).EndOffset;
 								string s = macroAvalonEdit.Document.GetText(offset2, endOffset - offset2);
-								string text4 = macroAvalonEdit.Text.Substring(0, offset2);
-								string value = macroAvalonEdit.Text.Substring(endOffset);
-								string text5 = text4 + text3 + value;
-								macroAvalonEdit.Text = text5;
+								string textBefore = macroAvalonEdit.Text.Substring(0, offset2);
+								string textAfter = macroAvalonEdit.Text.Substring(endOffset);
+								string newText = textBefore + rebuiltLine + textAfter;
+								macroAvalonEdit.Text = newText;
 								macroAvalonEdit.SelectionStart = offset2;
 							}
 						}
@@ -411,8 +382,7 @@ namespace EvlaZo
 			try
 			{
 				Match match = MacroConstant.checkValidCmd(store);
-				bool flag = match == null;
-				if (flag)
+				if (match == null)
 				{
 					Log.UserWarning(this.DevicesMainWindow?.DevViewModel?.DevModel?.DevSerial, base.GetType().Name, "", "User select macro edit row command can not matcher...");
 				}
@@ -422,33 +392,28 @@ namespace EvlaZo
 					startDrag.Visibility = Visibility.Collapsed;
 					endDrag.Visibility = Visibility.Collapsed;
 					c_MacroLocationRedFlag.Visibility = Visibility.Collapsed;
-					string text = match.Groups[1].ToString();
-					bool flag2 = text != string.Empty && "" != text;
-					if (flag2)
+					string cmdName = match.Groups[1].ToString();
+					if (cmdName != string.Empty && "" != cmdName)
 					{
-						bool flag3 = text.Equals("点击") || text.Equals("Click", StringComparison.InvariantCultureIgnoreCase) || text.Equals("进入射击模式") || text.Equals("EnterShotMode", StringComparison.InvariantCultureIgnoreCase) || text.Equals("长按") || text.Equals("LongPress", StringComparison.InvariantCultureIgnoreCase) || text.Equals("按住") || text.Equals("PressDown", StringComparison.InvariantCultureIgnoreCase);
-						if (flag3)
+						if (cmdName.Equals("点击") || cmdName.Equals("Click", StringComparison.InvariantCultureIgnoreCase) || cmdName.Equals("进入射击模式") || cmdName.Equals("EnterShotMode", StringComparison.InvariantCultureIgnoreCase) || cmdName.Equals("长按") || cmdName.Equals("LongPress", StringComparison.InvariantCultureIgnoreCase) || cmdName.Equals("按住") || cmdName.Equals("PressDown", StringComparison.InvariantCultureIgnoreCase))
 						{
-							string text2 = match.Groups[2].ToString();
-							if (text2 != null)
+							string argsText = match.Groups[2].ToString();
+							if (argsText != null)
 							{
-								text2 = text2.Trim();
+								argsText = argsText.Trim();
 							}
-							string[] array = ((text2 == null) ? new string[0] : text2.Split(MacroConstant.MACRO_COMMAND_SEPARATOR_SPACE.ToCharArray()));
-							bool flag4 = array.Length > 1;
-							if (flag4)
+							string[] args = ((argsText == null) ? new string[0] : argsText.Split(MacroConstant.MACRO_COMMAND_SEPARATOR_SPACE.ToCharArray()));
+							if (args.Length > 1)
 							{
 								int x = 0;
 								int y = 0;
-								bool flag5 = array[0].Trim() != string.Empty;
-								if (flag5)
+								if (args[0].Trim() != string.Empty)
 								{
-									x = StringHelper.ConvertToInt(array[0].Trim());
+									x = StringHelper.ConvertToInt(args[0].Trim());
 								}
-								bool flag6 = array[1].Trim() != string.Empty;
-								if (flag6)
+								if (args[1].Trim() != string.Empty)
 								{
-									y = StringHelper.ConvertToInt(array[1].Trim());
+									y = StringHelper.ConvertToInt(args[1].Trim());
 								}
 								isSelectedSinglePointRow = true;
 								// Stored values are phone pixels and must be scaled to panel
@@ -461,41 +426,35 @@ namespace EvlaZo
 						}
 						else
 						{
-							bool flag7 = text.Equals("滑动") || text.Equals("Slide", StringComparison.InvariantCultureIgnoreCase);
-							if (flag7)
+							if (cmdName.Equals("滑动") || cmdName.Equals("Slide", StringComparison.InvariantCultureIgnoreCase))
 							{
-								string text3 = match.Groups[2].ToString();
-								if (text3 != null)
+								string argsText = match.Groups[2].ToString();
+								if (argsText != null)
 								{
-									text3 = text3.Trim();
+									argsText = argsText.Trim();
 								}
-								string[] array2 = ((text3 == null) ? new string[0] : text3.Split(MacroConstant.MACRO_COMMAND_SEPARATOR_SPACE.ToCharArray()));
-								bool flag8 = array2.Length > 1;
-								if (flag8)
+								string[] args = ((argsText == null) ? new string[0] : argsText.Split(MacroConstant.MACRO_COMMAND_SEPARATOR_SPACE.ToCharArray()));
+								if (args.Length > 1)
 								{
 									int startX = 0;
 									int startY = 0;
 									int endX = 0;
 									int endY = 0;
-									bool flag9 = array2[0].Trim() != string.Empty;
-									if (flag9)
+									if (args[0].Trim() != string.Empty)
 									{
-										startX = StringHelper.ConvertToInt(array2[0].Trim());
+										startX = StringHelper.ConvertToInt(args[0].Trim());
 									}
-									bool flag10 = array2[1].Trim() != string.Empty;
-									if (flag10)
+									if (args[1].Trim() != string.Empty)
 									{
-										startY = StringHelper.ConvertToInt(array2[1].Trim());
+										startY = StringHelper.ConvertToInt(args[1].Trim());
 									}
-									bool flag11 = array2[2].Trim() != string.Empty;
-									if (flag11)
+									if (args[2].Trim() != string.Empty)
 									{
-										endX = StringHelper.ConvertToInt(array2[2].Trim());
+										endX = StringHelper.ConvertToInt(args[2].Trim());
 									}
-									bool flag12 = array2[3].Trim() != string.Empty;
-									if (flag12)
+									if (args[3].Trim() != string.Empty)
 									{
-										endY = StringHelper.ConvertToInt(array2[3].Trim());
+										endY = StringHelper.ConvertToInt(args[3].Trim());
 									}
 									isSelectedTwoPointRow = true;
 									// Slide values are passed in phone units. The conversion to
@@ -530,8 +489,7 @@ namespace EvlaZo
 		/// </summary>
 		private void initOtherParams()
 		{
-			bool flag = getMainForm().getGameControlMode() != null;
-			if (flag)
+			if (getMainForm().getGameControlMode() != null)
 			{
 				m_resolutionWidth = getMainForm().getGameControlMode().MobileWidth;
 				m_resolutionHeight = getMainForm().getGameControlMode().MobileHeight;
@@ -552,8 +510,7 @@ namespace EvlaZo
 			this.initOtherParams();
 			// A saved dimension of 1 is treated as bad data. The saved resolution is read again,
 			// and the fields are refreshed from it, before any macro points are shown.
-			bool flag = (m_resolutionSavedWidth == 1 || m_resolutionSavedHeight == 1) && getMainForm().getGameControlMode() != null;
-			if (flag)
+			if ((m_resolutionSavedWidth == 1 || m_resolutionSavedHeight == 1) && getMainForm().getGameControlMode() != null)
 			{
 				Log.SystemErr(this.DevicesMainWindow?.DevViewModel?.DevModel?.DevSerial, base.GetType().Name, "", "setInitMacroWidget - find the error data. resolutionSavedWidth=" + m_resolutionSavedWidth.ToString() + ", resolutionSavedHeight= " + m_resolutionSavedHeight.ToString());
 				getMainForm().getGameControlMode().rereadSavedResolution();
@@ -572,48 +529,41 @@ namespace EvlaZo
 			{
 				// The default point is the centre of the panel, converted to phone pixels. Slides
 				// default to a horizontal swipe 200 phone pixels wide centred on that point.
-				int value = this.switchPanelToMobile(m_resolutionWidth, (int)(this.HotKeySetPanel.Width / 2.0), m_panelRealWidth);
-				int value2 = this.switchPanelToMobile(m_resolutionHeight, (int)(this.HotKeySetPanel.Height / 2.0), m_panelRealHeight);
-				bool flag = c_delay_time != null;
-				if (flag)
+				int centerX = this.switchPanelToMobile(m_resolutionWidth, (int)(this.HotKeySetPanel.Width / 2.0), m_panelRealWidth);
+				int centerY = this.switchPanelToMobile(m_resolutionHeight, (int)(this.HotKeySetPanel.Height / 2.0), m_panelRealHeight);
+				if (c_delay_time != null)
 				{
 					c_delay_time.Text = GameHotKeyDragDlg.DELAY_DEFVALUE;
 				}
-				bool flag2 = c_loop_time != null;
-				if (flag2)
+				if (c_loop_time != null)
 				{
 					c_loop_time.Text = GameHotKeyDragDlg.LOOP_DEFVALUE;
 				}
-				bool flag3 = c_click_X != null && c_click_Y != null;
-				if (flag3)
+				if (c_click_X != null && c_click_Y != null)
 				{
-					c_click_X.Text = value.ToString();
-					c_click_Y.Text = value2.ToString();
+					c_click_X.Text = centerX.ToString();
+					c_click_Y.Text = centerY.ToString();
 				}
-				bool flag4 = c_PressDown_X != null && c_PressDown_Y != null;
-				if (flag4)
+				if (c_PressDown_X != null && c_PressDown_Y != null)
 				{
-					c_PressDown_X.Text = value.ToString();
-					c_PressDown_Y.Text = value2.ToString();
+					c_PressDown_X.Text = centerX.ToString();
+					c_PressDown_Y.Text = centerY.ToString();
 				}
-				bool flag5 = c_longpress_X != null && c_longpress_Y != null && c_longpress_time != null;
-				if (flag5)
+				if (c_longpress_X != null && c_longpress_Y != null && c_longpress_time != null)
 				{
-					c_longpress_X.Text = value.ToString();
-					c_longpress_Y.Text = value2.ToString();
+					c_longpress_X.Text = centerX.ToString();
+					c_longpress_Y.Text = centerY.ToString();
 					c_longpress_time.Text = GameHotKeyDragDlg.LONGPRESS_WAIT_DEFVALUE;
 				}
-				bool flag6 = c_slide_start_X != null && c_slide_start_Y != null;
-				if (flag6)
+				if (c_slide_start_X != null && c_slide_start_Y != null)
 				{
-					c_slide_start_X.Text = (value - 100).ToString();
-					c_slide_start_Y.Text = value2.ToString();
+					c_slide_start_X.Text = (centerX - 100).ToString();
+					c_slide_start_Y.Text = centerY.ToString();
 				}
-				bool flag7 = c_slide_end_X != null && c_slide_end_Y != null;
-				if (flag7)
+				if (c_slide_end_X != null && c_slide_end_Y != null)
 				{
-					c_slide_end_X.Text = (value + 100).ToString();
-					c_slide_end_Y.Text = value2.ToString();
+					c_slide_end_X.Text = (centerX + 100).ToString();
+					c_slide_end_Y.Text = centerY.ToString();
 				}
 			}
 			catch (Exception ex)
@@ -630,27 +580,23 @@ namespace EvlaZo
 		private void initMacros()
 		{
 			macroAvalonEdit.Clear();
-			bool flag = MacroWidget != null && !StringHelper.IsNullOrEmpty<string>(MacroWidget.MacroSaveStr);
-			if (flag)
+			if (MacroWidget != null && !StringHelper.IsNullOrEmpty<string>(MacroWidget.MacroSaveStr))
 			{
-				string text = MacroWidget.MacroSaveStr;
-				bool flag2 = text.Contains(MacroConstant.JS_CODE_REPALCE_SEMICOLON_FLAG);
-				if (flag2)
+				string macroText = MacroWidget.MacroSaveStr;
+				if (macroText.Contains(MacroConstant.JS_CODE_REPALCE_SEMICOLON_FLAG))
 				{
-					text = text.Replace(MacroConstant.JS_CODE_REPALCE_SEMICOLON_FLAG, MacroConstant.JS_CODE_REPALCE_SEMICOLON_DEFUALT);
+					macroText = macroText.Replace(MacroConstant.JS_CODE_REPALCE_SEMICOLON_FLAG, MacroConstant.JS_CODE_REPALCE_SEMICOLON_DEFUALT);
 				}
-				bool flag3 = text.Contains(MacroConstant.JS_CODE_REPALCE_COMMA_FLAG);
-				if (flag3)
+				if (macroText.Contains(MacroConstant.JS_CODE_REPALCE_COMMA_FLAG))
 				{
-					text = text.Replace(MacroConstant.JS_CODE_REPALCE_COMMA_FLAG, MacroConstant.JS_CODE_REPALCE_COMMA_DEFUALT);
+					macroText = macroText.Replace(MacroConstant.JS_CODE_REPALCE_COMMA_FLAG, MacroConstant.JS_CODE_REPALCE_COMMA_DEFUALT);
 				}
-				text = text.Replace("\\r", "\r").Replace("\\t", "\t").Replace("\\n", "\n");
-				bool flag4 = text.Contains("&#61#&");
-				if (flag4)
+				macroText = macroText.Replace("\\r", "\r").Replace("\\t", "\t").Replace("\\n", "\n");
+				if (macroText.Contains(Constants.ESCAPE_CHARACTER_EQUAL_T))
 				{
-					text = text.Replace("&#61#&", "=");
+					macroText = macroText.Replace(Constants.ESCAPE_CHARACTER_EQUAL_T, "=");
 				}
-				macroAvalonEdit.Text = text;
+				macroAvalonEdit.Text = macroText;
 			}
 			else
 			{
@@ -666,24 +612,22 @@ namespace EvlaZo
 		/// </summary>
 		private string switchMacroCommandPoint(string input, int storageMobileW, int storageMobileH, int realMobileW, int realMobileH)
 		{
-			string text = string.Empty;
-			bool flag = !string.IsNullOrEmpty(input);
-			if (flag)
+			string result = string.Empty;
+			if (!string.IsNullOrEmpty(input))
 			{
 				// Split takes the break string as a set of single characters, not as one
 				// separator. If the break is made of two characters, each pair yields an empty
 				// entry between them, and that entry is written back out as an extra blank line.
-				string[] array = input.Split(MacroConstant.MACRO_COMMAND_LINE_BREAK.ToCharArray());
-				bool flag2 = array != null && array.Length != 0;
-				if (flag2)
+				string[] lines = input.Split(MacroConstant.MACRO_COMMAND_LINE_BREAK.ToCharArray());
+				if (lines != null && lines.Length != 0)
 				{
-					for (int i = 0; i < array.Length; i++)
+					for (int i = 0; i < lines.Length; i++)
 					{
-						text = text + this.switchSpecifyTypePoint(array[i], storageMobileW, storageMobileH, realMobileW, realMobileH) + MacroConstant.MACRO_COMMAND_LINE_BREAK;
+						result = result + this.switchSpecifyTypePoint(lines[i], storageMobileW, storageMobileH, realMobileW, realMobileH) + MacroConstant.MACRO_COMMAND_LINE_BREAK;
 					}
 				}
 			}
-			return text;
+			return result;
 		}
 
 		/// <summary>
@@ -694,55 +638,49 @@ namespace EvlaZo
 		/// </summary>
 		private string switchSpecifyTypePoint(string store, int storageMobileW, int storageMobileH, int realMobileW, int realMobileH)
 		{
-			string a = store;
+			string result = store;
 			Match match = MacroConstant.checkValidCmd(store);
-			bool flag = match != null;
-			if (flag)
+			if (match != null)
 			{
-				string text = match.Groups[1].ToString();
-				bool flag2 = text.Equals("点击") || text.Equals("Click", StringComparison.InvariantCultureIgnoreCase) || text.Equals("长按") || text.Equals("LongPress", StringComparison.InvariantCultureIgnoreCase) || text.Equals("按住") || text.Equals("PressDown", StringComparison.InvariantCultureIgnoreCase);
-				if (flag2)
+				string cmdName = match.Groups[1].ToString();
+				if (cmdName.Equals("点击") || cmdName.Equals("Click", StringComparison.InvariantCultureIgnoreCase) || cmdName.Equals("长按") || cmdName.Equals("LongPress", StringComparison.InvariantCultureIgnoreCase) || cmdName.Equals("按住") || cmdName.Equals("PressDown", StringComparison.InvariantCultureIgnoreCase))
 				{
-					string text2 = match.Groups[2].ToString();
-					if (text2 != null)
+					string argsText = match.Groups[2].ToString();
+					if (argsText != null)
 					{
-						text2 = text2.Trim();
+						argsText = argsText.Trim();
 					}
-					string[] array = ((text2 == null) ? new string[0] : text2.Split(MacroConstant.MACRO_COMMAND_SEPARATOR_SPACE.ToCharArray()));
+					string[] args = ((argsText == null) ? new string[0] : argsText.Split(MacroConstant.MACRO_COMMAND_SEPARATOR_SPACE.ToCharArray()));
 					// Point commands need at least an X and a Y. Any arguments after those two,
 					// such as a duration, are copied through unchanged.
-					bool flag3 = array.Length > 1 && getMainForm().getGameControlMode() != null;
-					if (flag3)
+					if (args.Length > 1 && getMainForm().getGameControlMode() != null)
 					{
 						try
 						{
-							int num = 0;
-							int num2 = 0;
-							bool flag4 = array[0].Trim() != string.Empty;
-							if (flag4)
+							int x = 0;
+							int y = 0;
+							if (args[0].Trim() != string.Empty)
 							{
-								num = StringHelper.ConvertToInt(array[0].Trim());
-								array[0] = getMainForm().getGameControlMode().SwitchToMobileSize(num, realMobileW, storageMobileW).ToString();
+								x = StringHelper.ConvertToInt(args[0].Trim());
+								args[0] = getMainForm().getGameControlMode().SwitchToMobileSize(x, realMobileW, storageMobileW).ToString();
 							}
-							bool flag5 = array[1].Trim() != string.Empty;
-							if (flag5)
+							if (args[1].Trim() != string.Empty)
 							{
-								num2 = StringHelper.ConvertToInt(array[1].Trim());
-								array[1] = getMainForm().getGameControlMode().SwitchToMobileSize(num2, realMobileH, storageMobileH).ToString();
+								y = StringHelper.ConvertToInt(args[1].Trim());
+								args[1] = getMainForm().getGameControlMode().SwitchToMobileSize(y, realMobileH, storageMobileH).ToString();
 							}
 							// The command is rebuilt with exactly one separator between tokens, so
 							// any extra spacing in the source line is normalised.
-							a = text + MacroConstant.MACRO_COMMAND_SEPARATOR_SPACE;
-							for (int i = 0; i < array.Length; i++)
+							result = cmdName + MacroConstant.MACRO_COMMAND_SEPARATOR_SPACE;
+							for (int i = 0; i < args.Length; i++)
 							{
-								bool flag6 = i == array.Length - 1;
-								if (flag6)
+								if (i == args.Length - 1)
 								{
-									a += array[i];
+									result += args[i];
 								}
 								else
 								{
-									a = a + array[i] + MacroConstant.MACRO_COMMAND_SEPARATOR_SPACE;
+									result = result + args[i] + MacroConstant.MACRO_COMMAND_SEPARATOR_SPACE;
 								}
 							}
 						}
@@ -754,76 +692,67 @@ namespace EvlaZo
 				}
 				else
 				{
-					bool flag7 = text.Equals("滑动") || text.Equals("Slide", StringComparison.InvariantCultureIgnoreCase);
-					if (flag7)
+					if (cmdName.Equals("滑动") || cmdName.Equals("Slide", StringComparison.InvariantCultureIgnoreCase))
 					{
-						string text3 = match.Groups[2].ToString();
-						if (text3 != null)
+						string argsText = match.Groups[2].ToString();
+						if (argsText != null)
 						{
-							text3 = text3.Trim();
+							argsText = argsText.Trim();
 						}
-						string[] array2 = ((text3 == null) ? new string[0] : text3.Split(MacroConstant.MACRO_COMMAND_SEPARATOR_SPACE.ToCharArray()));
-						bool flag8 = array2.Length > 1 && getMainForm().getGameControlMode() != null;
-						if (flag8)
+						string[] args = ((argsText == null) ? new string[0] : argsText.Split(MacroConstant.MACRO_COMMAND_SEPARATOR_SPACE.ToCharArray()));
+						if (args.Length > 1 && getMainForm().getGameControlMode() != null)
 						{
-							int num3 = 0;
-							int num4 = 0;
-							bool flag9 = array2[0].Trim() != string.Empty;
-							if (flag9)
+							int x = 0;
+							int y = 0;
+							if (args[0].Trim() != string.Empty)
 							{
-								num3 = StringHelper.ConvertToInt(array2[0].Trim());
-								array2[0] = getMainForm().getGameControlMode().SwitchToMobileSize(num3, realMobileW, storageMobileW).ToString();
+								x = StringHelper.ConvertToInt(args[0].Trim());
+								args[0] = getMainForm().getGameControlMode().SwitchToMobileSize(x, realMobileW, storageMobileW).ToString();
 							}
-							bool flag10 = array2[1].Trim() != string.Empty;
-							if (flag10)
+							if (args[1].Trim() != string.Empty)
 							{
-								num4 = StringHelper.ConvertToInt(array2[1].Trim());
-								array2[1] = getMainForm().getGameControlMode().SwitchToMobileSize(num4, realMobileH, storageMobileH).ToString();
+								y = StringHelper.ConvertToInt(args[1].Trim());
+								args[1] = getMainForm().getGameControlMode().SwitchToMobileSize(y, realMobileH, storageMobileH).ToString();
 							}
-							bool flag11 = array2[2].Trim() != string.Empty;
-							if (flag11)
+							if (args[2].Trim() != string.Empty)
 							{
-								num3 = StringHelper.ConvertToInt(array2[2].Trim());
-								array2[2] = getMainForm().getGameControlMode().SwitchToMobileSize(num3, realMobileW, storageMobileW).ToString();
+								x = StringHelper.ConvertToInt(args[2].Trim());
+								args[2] = getMainForm().getGameControlMode().SwitchToMobileSize(x, realMobileW, storageMobileW).ToString();
 							}
-							bool flag12 = array2[3].Trim() != string.Empty;
-							if (flag12)
+							if (args[3].Trim() != string.Empty)
 							{
-								num4 = StringHelper.ConvertToInt(array2[3].Trim());
-								array2[3] = getMainForm().getGameControlMode().SwitchToMobileSize(num4, realMobileH, storageMobileH).ToString();
+								y = StringHelper.ConvertToInt(args[3].Trim());
+								args[3] = getMainForm().getGameControlMode().SwitchToMobileSize(y, realMobileH, storageMobileH).ToString();
 							}
-							a = text + MacroConstant.MACRO_COMMAND_SEPARATOR_SPACE;
-							for (int i = 0; i < array2.Length; i++)
+							result = cmdName + MacroConstant.MACRO_COMMAND_SEPARATOR_SPACE;
+							for (int i = 0; i < args.Length; i++)
 							{
-								bool flag13 = i == array2.Length - 1;
-								if (flag13)
+								if (i == args.Length - 1)
 								{
-									a += array2[i];
+									result += args[i];
 								}
 								else
 								{
-									a = a + array2[i] + MacroConstant.MACRO_COMMAND_SEPARATOR_SPACE;
+									result = result + args[i] + MacroConstant.MACRO_COMMAND_SEPARATOR_SPACE;
 								}
 							}
 						}
 					}
 					else
 					{
-						bool flag14 = text.Equals("多点找色") || text.Equals("MultiplePointsFC", StringComparison.InvariantCultureIgnoreCase);
-						if (flag14)
+						if (cmdName.Equals("多点找色") || cmdName.Equals("MultiplePointsFC", StringComparison.InvariantCultureIgnoreCase))
 						{
-							string text4 = match.Groups[2].ToString();
-							if (text4 != null)
+							string argsText = match.Groups[2].ToString();
+							if (argsText != null)
 							{
-								text4 = text4.Trim();
+								argsText = argsText.Trim();
 							}
-							string[] array3 = ((text4 == null) ? new string[0] : text4.Split(MacroConstant.MACRO_COMMAND_SEPARATOR_SPACE.ToCharArray()));
+							string[] args = ((argsText == null) ? new string[0] : argsText.Split(MacroConstant.MACRO_COMMAND_SEPARATOR_SPACE.ToCharArray()));
 							// The second argument is a '+'-joined list of "x:y" offsets. It is
 							// lower-cased before parsing. Entries that do not have exactly one ':'
 							// are dropped from the rebuilt list.
-							string[] array4 = array3[1].Trim().ToLower().Split('+');
-							bool flag15 = array4.Length == 0;
-							if (flag15)
+							string[] offsets = args[1].Trim().ToLower().Split('+');
+							if (offsets.Length == 0)
 							{
 								return null;
 							}
@@ -832,76 +761,70 @@ namespace EvlaZo
 							// Example: stored 1080x2340 becomes 720x1560, and real 1080x1920
 							// becomes 720x1280. The X factor is then 1.0 and the Y factor about
 							// 0.8205, so an offset of 100:200 becomes 100:164.
-							int num5 = storageMobileW;
-							bool flag16 = storageMobileW > storageMobileH;
-							if (flag16)
+							int storageShortSide = storageMobileW;
+							if (storageMobileW > storageMobileH)
 							{
-								num5 = storageMobileH;
+								storageShortSide = storageMobileH;
 							}
 							// Integer division happens after the multiply, so any remainder is
 							// truncated here rather than rounded.
-							storageMobileW = storageMobileW * 720 / num5;
-							storageMobileH = storageMobileH * 720 / num5;
-							int num6 = realMobileW;
-							bool flag17 = realMobileW > realMobileH;
-							if (flag17)
+							storageMobileW = storageMobileW * 720 / storageShortSide;
+							storageMobileH = storageMobileH * 720 / storageShortSide;
+							int realShortSide = realMobileW;
+							if (realMobileW > realMobileH)
 							{
-								num6 = realMobileH;
+								realShortSide = realMobileH;
 							}
-							realMobileW = realMobileW * 720 / num6;
-							realMobileH = realMobileH * 720 / num6;
-							double num7 = 1.0;
-							double num8 = 1.0;
+							realMobileW = realMobileW * 720 / realShortSide;
+							realMobileH = realMobileH * 720 / realShortSide;
+							double scaleX = 1.0;
+							double scaleY = 1.0;
 							// When both normalised sizes match, for example 720x1280 against
 							// 1440x2560, the factors stay 1.0 and the offsets are kept exactly.
-							bool flag18 = storageMobileW != realMobileW || storageMobileH != realMobileH;
-							if (flag18)
+							if (storageMobileW != realMobileW || storageMobileH != realMobileH)
 							{
-								num7 = (double)realMobileW * 1.0 / (double)storageMobileW * 1.0;
-								num8 = (double)realMobileH * 1.0 / (double)storageMobileH * 1.0;
+								scaleX = (double)realMobileW * 1.0 / (double)storageMobileW * 1.0;
+								scaleY = (double)realMobileH * 1.0 / (double)storageMobileH * 1.0;
 							}
-							string text5 = string.Empty;
-							for (int i = 0; i < array4.Length; i++)
+							string scaledOffsets = string.Empty;
+							for (int i = 0; i < offsets.Length; i++)
 							{
-								string[] array5 = array4[i].Trim().Split(':');
-								bool flag19 = array5.Length != 2;
-								if (!flag19)
+								string[] offsetXY = offsets[i].Trim().Split(':');
+								if (offsetXY.Length == 2)
 								{
 									// The cast to int truncates toward zero. A scaled value of
 									// 164.1 or 164.9 becomes 164.
-									string text6 = ((int)((double)StringHelper.ConvertToInt(array5[0]) * num7)).ToString();
-									string text7 = ((int)((double)StringHelper.ConvertToInt(array5[1]) * num8)).ToString();
-									array4[i] = text6 + ":" + text7;
-									bool flag20 = i == array4.Length - 1;
-									if (flag20)
+									string offsetX = ((int)((double)StringHelper.ConvertToInt(offsetXY[0]) * scaleX)).ToString();
+									string offsetY = ((int)((double)StringHelper.ConvertToInt(offsetXY[1]) * scaleY)).ToString();
+									offsets[i] = offsetX + ":" + offsetY;
+									if (i == offsets.Length - 1)
 									{
-										text5 += array4[i];
+										scaledOffsets += offsets[i];
 									}
 									else
 									{
-										text5 = text5 + array4[i] + "+";
+										scaledOffsets = scaledOffsets + offsets[i] + "+";
 									}
 								}
 							}
-							array3[1] = text5;
-							a = text + MacroConstant.MACRO_COMMAND_SEPARATOR_SPACE;
-							for (int i = 0; i < array3.Length; i++)
+							args[1] = scaledOffsets;
+							result = cmdName + MacroConstant.MACRO_COMMAND_SEPARATOR_SPACE;
+							for (int i = 0; i < args.Length; i++)
 							{
-								bool flag21 = i == array3.Length - 1;
-								if (flag21)
+								if (i == args.Length - 1)
 								{
-									a += array3[i];
+									result += args[i];
 								}
 								else
 								{
-									a = a + array3[i] + MacroConstant.MACRO_COMMAND_SEPARATOR_SPACE;
+									result = result + args[i] + MacroConstant.MACRO_COMMAND_SEPARATOR_SPACE;
 								}
 							}
 						}
 					}
 				}
 			}
-			return a;
+			return result;
 		}
 
 		public void setPointShowValue(int x, int y)
@@ -918,41 +841,37 @@ namespace EvlaZo
 		{
 			try
 			{
-				bool flag = isSelectedSinglePointRow;
-				if (flag)
+				if (isSelectedSinglePointRow)
 				{
 					int offset = macroAvalonEdit.Document.GetLineByOffset(macroAvalonEdit.CaretOffset).Offset;
 					int length = macroAvalonEdit.Document.GetLineByOffset(macroAvalonEdit.CaretOffset).EndOffset - offset;
-					string text = macroAvalonEdit.Document.GetText(offset, length);
-					bool flag2 = !string.IsNullOrEmpty(text);
-					if (flag2)
+					string lineText = macroAvalonEdit.Document.GetText(offset, length);
+					if (!string.IsNullOrEmpty(lineText))
 					{
-						Match match = MacroConstant.checkValidCmd(text);
-						bool flag3 = match != null;
-						if (flag3)
+						Match match = MacroConstant.checkValidCmd(lineText);
+						if (match != null)
 						{
-							string text2 = match.Groups[2].ToString();
-							if (text2 != null)
+							string argsText = match.Groups[2].ToString();
+							if (argsText != null)
 							{
-								text2 = text2.Trim();
+								argsText = argsText.Trim();
 							}
-							string[] array = ((text2 == null) ? new string[0] : text2.Split(MacroConstant.MACRO_COMMAND_SEPARATOR_SPACE.ToCharArray()));
-							bool flag4 = array.Length > 1;
-							if (flag4)
+							string[] args = ((argsText == null) ? new string[0] : argsText.Split(MacroConstant.MACRO_COMMAND_SEPARATOR_SPACE.ToCharArray()));
+							if (args.Length > 1)
 							{
-								array[0] = x.ToString();
-								array[1] = y.ToString();
-								string text3 = match.Groups[1].ToString();
-								foreach (string str in array)
+								args[0] = x.ToString();
+								args[1] = y.ToString();
+								string rebuiltLine = match.Groups[1].ToString();
+								foreach (string str in args)
 								{
-									text3 = text3 + MacroConstant.MACRO_COMMAND_SEPARATOR_SPACE + str;
+									rebuiltLine = rebuiltLine + MacroConstant.MACRO_COMMAND_SEPARATOR_SPACE + str;
 								}
 								int offset2 = macroAvalonEdit.Document.GetLineByOffset(macroAvalonEdit.CaretOffset).Offset;
 								int endOffset = macroAvalonEdit.Document.GetLineByOffset(macroAvalonEdit.CaretOffset).EndOffset;
-								string text4 = macroAvalonEdit.Text.Substring(0, offset2);
-								string value = macroAvalonEdit.Text.Substring(endOffset);
-								string text5 = text4 + text3 + value;
-								macroAvalonEdit.Text = text5;
+								string textBefore = macroAvalonEdit.Text.Substring(0, offset2);
+								string textAfter = macroAvalonEdit.Text.Substring(endOffset);
+								string newText = textBefore + rebuiltLine + textAfter;
+								macroAvalonEdit.Text = newText;
 								macroAvalonEdit.SelectionStart = offset2;
 							}
 						}
