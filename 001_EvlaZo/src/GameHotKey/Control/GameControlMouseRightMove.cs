@@ -193,10 +193,10 @@ namespace EvlaZo.GameHotKey.Control
     {
       this._mobileResolution_W = this._controlMode.getScreenResolutionW();
       this._mobileResolution_H = this._controlMode.getScreenResolutionH();
-      int num1 = this._mobileResolution_W / 2;
-      int num2 = this._mobileResolution_H / 2 + this._controlMode.MobaControlCenterVerticalPointOffset;
-      this._characterCenterPoint.X = num1;
-      this._characterCenterPoint.Y = num2;
+      int centerX = this._mobileResolution_W / 2;
+      int centerY = this._mobileResolution_H / 2 + this._controlMode.MobaControlCenterVerticalPointOffset;
+      this._characterCenterPoint.X = centerX;
+      this._characterCenterPoint.Y = centerY;
       // The clamp radius is half the shorter screen side, for example 540 on 1920×1080. The
       // character center is shifted vertically by the configured offset.
       this._mobileResolutionRadius = this._mobileResolution_W <= this._mobileResolution_H ? this._mobileResolution_W / 2 : this._mobileResolution_H / 2;
