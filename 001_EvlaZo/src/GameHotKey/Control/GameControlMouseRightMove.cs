@@ -455,30 +455,30 @@ namespace EvlaZo.GameHotKey.Control
         {
             try
             {
-                float num1 = (float)(targetPos.X - scrPos.X);
-                float num2 = (float)(targetPos.Y - scrPos.Y);
-                float num3 = (float)Math.Sqrt(Math.Pow((double)num1, 2.0) + Math.Pow((double)num2, 2.0));
-                // A target equal to the source makes num3 zero, and Acos then returns NaN. Only
-                // the final entry is added in that case, because num3 is below 10.
-                float num4 = (float)Math.Acos((double)num1 / (double)num3);
+                float dx = (float)(targetPos.X - scrPos.X);
+                float dy = (float)(targetPos.Y - scrPos.Y);
+                float distance = (float)Math.Sqrt(Math.Pow((double)dx, 2.0) + Math.Pow((double)dy, 2.0));
+                // A target equal to the source makes distance zero, and Acos then returns NaN. Only
+                // the final entry is added in that case, because distance is below 10.
+                float angle = (float)Math.Acos((double)dx / (double)distance);
                 if (scrPos.Y > targetPos.Y)
-                    num4 = -num4;
+                    angle = -angle;
                 this._slidePosList.Clear();
                 XYPoint deepCopy;
-                if ((double)num3 >= 10.0)
+                if ((double)distance >= 10.0)
                 {
                     // The slide is split into 9 intermediate points spaced floor(distance/10)
                     // apart. Example: 95 px gives steps of 9 px, ending at 81 px, and the final
                     // entry then jumps to the target. Under 10 px only the final entry is queued.
-                    int num5 = (int)Math.Floor((double)num3 / 10.0);
+                    int step = (int)Math.Floor((double)distance / 10.0);
                     for (int index = 1; index < 10; ++index)
                     {
-                        double num6 = Math.Cos((double)num4) * (double)num5 * (double)index;
-                        double num7 = Math.Sin((double)num4) * (double)num5 * (double)index;
+                        double offsetX = Math.Cos((double)angle) * (double)step * (double)index;
+                        double offsetY = Math.Sin((double)angle) * (double)step * (double)index;
                         deepCopy = GameHotkeyConstant.DeepCopyByBinary<XYPoint>(this._slidePosElement);
                         deepCopy.EventType = 0;
-                        deepCopy.X = (int)((double)scrPos.X + num6);
-                        deepCopy.Y = (int)((double)scrPos.Y + num7);
+                        deepCopy.X = (int)((double)scrPos.X + offsetX);
+                        deepCopy.Y = (int)((double)scrPos.Y + offsetY);
                         deepCopy.Delay = speed;
                         this._slidePosList.Add(deepCopy);
                     }
