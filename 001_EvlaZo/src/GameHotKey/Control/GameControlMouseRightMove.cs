@@ -562,30 +562,30 @@ namespace EvlaZo.GameHotKey.Control
 
     private float CalSpecicalCircle(Point mouseMovePoint, int radius)
     {
-        float num1 = 0.0f;
+        float offset = 0.0f;
         if (Point.Empty != this._characterCenterPoint && radius != 0)
         {
-            float num2 = (float) (mouseMovePoint.X - this._characterCenterPoint.X);
-            float num3 = (float) (mouseMovePoint.Y - this._characterCenterPoint.Y);
-            float num4 = (float) Math.Sqrt(Math.Pow((double) num2, 2.0) + Math.Pow((double) num3, 2.0));
-            // A mouse point on the character center gives num4 = 0 and a NaN angle. That NaN then
-            // carries through the offset.
-            float num5 = (float) Math.Acos((double) num2 / (double) num4);
+            float dx = (float) (mouseMovePoint.X - this._characterCenterPoint.X);
+            float dy = (float) (mouseMovePoint.Y - this._characterCenterPoint.Y);
+            float distance = (float) Math.Sqrt(Math.Pow((double) dx, 2.0) + Math.Pow((double) dy, 2.0));
+            // A mouse point on the character center gives distance = 0 and a NaN angle. That NaN
+            // then carries through the offset.
+            float angle = (float) Math.Acos((double) dx / (double) distance);
             if ((double) this._characterCenterPoint.Y < (double) mouseMovePoint.Y)
-                num5 = -num5;
+                angle = -angle;
             // The offset is the smaller of |r·cos| and |r·sin|. It is 0 on the axes and peaks at
             // r·√2/2 on the diagonals. With r = 17 that is about 12 degrees at 45°.
-            float num6 = (float) Math.Abs((double) radius * Math.Cos((double) num5));
-            float num7 = (float) Math.Abs((double) radius * Math.Sin((double) num5));
-            num1 = num6;
-            if ((double) num6 > (double) num7)
-                num1 = num7;
+            float cosOffset = (float) Math.Abs((double) radius * Math.Cos((double) angle));
+            float sinOffset = (float) Math.Abs((double) radius * Math.Sin((double) angle));
+            offset = cosOffset;
+            if ((double) cosOffset > (double) sinOffset)
+                offset = sinOffset;
             // The offset is made negative in the upper-right and lower-left quadrants, so the
             // correction turns opposite ways on the two diagonals.
             if (this._characterCenterPoint.Y > mouseMovePoint.Y && this._characterCenterPoint.X < mouseMovePoint.X || this._characterCenterPoint.Y < mouseMovePoint.Y && this._characterCenterPoint.X > mouseMovePoint.X)
-                num1 = -num1;
+                offset = -offset;
         }
-        return num1;
+        return offset;
     }
 
     public Point calMouseMoveIsOutOfCircle(Point mouseMovePoint)
