@@ -620,16 +620,16 @@ namespace EvlaZo.GameHotKey.Control
 
     public float calTwoPointsDistance(float px1, float py1, float px2, float py2)
     {
-      float num1 = px2 - px1;
-      float num2 = py1 - py2;
-      return (float) Math.Sqrt(Math.Pow((double) num1, 2.0) + Math.Pow((double) num2, 2.0));
+      float dx = px2 - px1;
+      float dy = py1 - py2;
+      return (float) Math.Sqrt(Math.Pow((double) dx, 2.0) + Math.Pow((double) dy, 2.0));
     }
 
     public double calTwoPointsRad(float px1, float py1, float px2, float py2)
     {
-      float num1 = px2 - px1;
-      float num2 = py1 - py2;
-      float d = (float) Math.Sqrt(Math.Pow((double) num1, 2.0) + Math.Pow((double) num2, 2.0));
+      float dx = px2 - px1;
+      float dy = py1 - py2;
+      float d = (float) Math.Sqrt(Math.Pow((double) dx, 2.0) + Math.Pow((double) dy, 2.0));
       // Side effect: every angle calculation also resets the inertia release delay to
       // _moveInertiaSpeed times the distance just measured, so the delay follows whichever point
       // was measured last. With the default 4.2 and a distance of 100 px it is 420 ms.
@@ -637,7 +637,7 @@ namespace EvlaZo.GameHotKey.Control
       // Acos gives 0..π. The sign is flipped below when the second point lies above the first, so
       // the result covers the full circle in screen coordinates, where Y grows downward. Two
       // identical points give d = 0, and the division then yields NaN.
-      double rad = (double) (float) Math.Acos((double) num1 / (double) d);
+      double rad = (double) (float) Math.Acos((double) dx / (double) d);
       if ((double) py2 < (double) py1)
         rad = -rad;
       return rad;
@@ -645,9 +645,9 @@ namespace EvlaZo.GameHotKey.Control
 
     public Point calPointOnCircle(float centerX, float centerY, float R, double rad)
     {
-      float num1 = (float) ((double) R * Math.Cos(rad)) + centerX;
-      float num2 = (float) ((double) R * Math.Sin(rad)) + centerY;
-      return new Point((int) num1, (int) num2);
+      float x = (float) ((double) R * Math.Cos(rad)) + centerX;
+      float y = (float) ((double) R * Math.Sin(rad)) + centerY;
+      return new Point((int) x, (int) y);
     }
 
     private void sendMouseEventToMobile(XYPoint point)
