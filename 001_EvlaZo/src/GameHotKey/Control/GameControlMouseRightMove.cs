@@ -731,13 +731,13 @@ namespace EvlaZo.GameHotKey.Control
                                     Log.UserWarning("Game control mouse right move parse warning. the cmds[8]:( " + strArray2[8] + " )");
                                     return;
                                 }
-                                int num1 = StringHelper.ParseInt(strArray2[8], 0);
-                                if (num1 > 100 || num1 < 1)
-                                    num1 = GameHotkeyConstant.MOUSER_RIGHT_MOVE_INERTIA_DEFAULT;
+                                int inertia = StringHelper.ParseInt(strArray2[8], 0);
+                                if (inertia > 100 || inertia < 1)
+                                    inertia = GameHotkeyConstant.MOUSER_RIGHT_MOVE_INERTIA_DEFAULT;
                                 // Valid input is 1..100 and is stored divided by 10, so 42 becomes
                                 // 4.2 ms of release delay per pixel. Out-of-range input falls back
                                 // to the default.
-                                this._moveInertiaSpeed = (float)num1 / 10f;
+                                this._moveInertiaSpeed = (float)inertia / 10f;
                                 if (strArray2.Length >= 10)
                                 {
                                     if (string.IsNullOrEmpty(strArray2[9]))
@@ -748,9 +748,9 @@ namespace EvlaZo.GameHotKey.Control
                                     // Field 9 is stored inverted as 100 minus the value. It is
                                     // then used as both the sleep before a new press and the
                                     // per-step delay of the slide.
-                                    int num2 = 100 - StringHelper.ParseInt(strArray2[9], 0);
-                                    if (num2 <= 100 && num2 >= 0)
-                                        this._operationResponseSpeed = num2;
+                                    int responseSpeed = 100 - StringHelper.ParseInt(strArray2[9], 0);
+                                    if (responseSpeed <= 100 && responseSpeed >= 0)
+                                        this._operationResponseSpeed = responseSpeed;
                                 }
                                 if (strArray2.Length >= 11)
                                 {
