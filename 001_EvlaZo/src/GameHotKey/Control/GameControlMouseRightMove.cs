@@ -516,8 +516,8 @@ namespace EvlaZo.GameHotKey.Control
             {
                 // 0.017453292519943295 is π/180. It turns the degree offset from CalSpecicalCircle
                 // into radians before adding it to the angle.
-                double num = 0.017453292519943295 * (double) specicalCircle;
-                rad += num;
+                double offsetRad = 0.017453292519943295 * (double) specicalCircle;
+                rad += offsetRad;
             }
             point = this.calPointOnCircle((float) this._keyCodeCenterPoint.X, (float) this._keyCodeCenterPoint.Y, (float) centerPosOffsetRadius, rad);
         }
@@ -547,8 +547,8 @@ namespace EvlaZo.GameHotKey.Control
             float R = distance * this._radiusRatio;
             if ((double) specicalCircle != 0.0)
             {
-                double num = 0.017453292519943295 * (double) specicalCircle;
-                rad += num;
+                double offsetRad = 0.017453292519943295 * (double) specicalCircle;
+                rad += offsetRad;
             }
             // In compatibility mode the stick never comes closer than 40 px to the key center.
             if (this._compatibilityModeFlag && (double) R <= 40.0)
