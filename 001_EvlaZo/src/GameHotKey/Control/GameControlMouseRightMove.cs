@@ -457,20 +457,20 @@ namespace EvlaZo.GameHotKey.Control
             {
                 float dx = (float)(targetPos.X - scrPos.X);
                 float dy = (float)(targetPos.Y - scrPos.Y);
-                float distance = (float)Math.Sqrt(Math.Pow((double)dx, 2.0) + Math.Pow((double)dy, 2.0));
+                float distance = (float)Math.Sqrt(Math.Pow(dx, 2.0) + Math.Pow(dy, 2.0));
                 // A target equal to the source makes distance zero, and Acos then returns NaN. Only
                 // the final entry is added in that case, because distance is below 10.
-                float angle = (float)Math.Acos((double)dx / (double)distance);
+                float angle = (float)Math.Acos((double)dx / distance);
                 if (scrPos.Y > targetPos.Y)
                     angle = -angle;
                 this._slidePosList.Clear();
                 XYPoint deepCopy;
-                if ((double)distance >= 10.0)
+                if (distance >= 10.0)
                 {
                     // The slide is split into 9 intermediate points spaced floor(distance/10)
                     // apart. Example: 95 px gives steps of 9 px, ending at 81 px, and the final
                     // entry then jumps to the target. Under 10 px only the final entry is queued.
-                    int step = (int)Math.Floor((double)distance / 10.0);
+                    int step = (int)Math.Floor(distance / 10.0);
                     for (int index = 1; index < 10; ++index)
                     {
                         double offsetX = Math.Cos((double)angle) * (double)step * (double)index;
