@@ -496,13 +496,13 @@ public class GameMobaMoveSender
         //计算出鼠标是否在映射范围内
 
 
-        var newpointm = ConnectAPI.max_circle_algorithm_f(CacheData.MobileCharacterPos.X, CacheData.MobileCharacterPos.Y, p1.X, p1.Y, CacheData.MobileScreenRadius, ref len1);
+        var circlePoint = ConnectAPI.max_circle_algorithm_f(CacheData.MobileCharacterPos.X, CacheData.MobileCharacterPos.Y, p1.X, p1.Y, CacheData.MobileScreenRadius, ref len1);
         // The clamped point replaces the mouse only when both coordinates are non-zero, so a
         // result on either axis is discarded.
-        if (newpointm.X != 0 && newpointm.Y != 0)
+        if (circlePoint.X != 0 && circlePoint.Y != 0)
         {
-            p1.X = (int)newpointm.X;
-            p1.Y = (int)newpointm.Y;
+            p1.X = (int)circlePoint.X;
+            p1.Y = (int)circlePoint.Y;
         }
 
         //计算弧度(可以选择修正值)
@@ -526,16 +526,16 @@ public class GameMobaMoveSender
             }
 
             //计算半径点指定圆心
-            newpointm = ConnectAPI.circumferential_algorithm_f(CacheData.ConfigMobaMoveCenterPos.X, CacheData.ConfigMobaMoveCenterPos.Y, newr, rad);
+            circlePoint = ConnectAPI.circumferential_algorithm_f(CacheData.ConfigMobaMoveCenterPos.X, CacheData.ConfigMobaMoveCenterPos.Y, newr, rad);
 
             if (isSlide)
             {
-                CalSlideHandle(_mobaHandlePos, (int)newpointm.X, (int)newpointm.Y);
+                CalSlideHandle(_mobaHandlePos, (int)circlePoint.X, (int)circlePoint.Y);
             }
             else
             {
-                _mobaHandlePos.X = (int)newpointm.X;
-                _mobaHandlePos.Y = (int)newpointm.Y;
+                _mobaHandlePos.X = (int)circlePoint.X;
+                _mobaHandlePos.Y = (int)circlePoint.Y;
                 ControlMode.GamePointReceiver.StartReceiver(GameHotkeyConstant.VIRTUAL_CODE_MOUSE_CLICK_MOVE, _mobaHandlePos.X, _mobaHandlePos.Y, PointStateTypes.Move);
             }
         }
