@@ -513,20 +513,20 @@ public class GameMobaMoveSender
         { 
             // The mouse distance is scaled by the ratio: 300 px × 0.278 ≈ 83 px from the joystick
             // center.
-            float newr = len1 * CacheData.ConverRadiusModulus; 
+            float handleRadius = len1 * CacheData.ConverRadiusModulus; 
 
             if (CacheData.ConfigCompatibleFlag)
             {
                 // In compatibility mode the radius is held at a minimum of 40 px, so small drags
                 // still register.
-                if (newr < 40) 
+                if (handleRadius < 40) 
                 {  
-                    newr = 40;
+                    handleRadius = 40;
                 }
             }
 
             //计算半径点指定圆心
-            circlePoint = ConnectAPI.circumferential_algorithm_f(CacheData.ConfigMobaMoveCenterPos.X, CacheData.ConfigMobaMoveCenterPos.Y, newr, rad);
+            circlePoint = ConnectAPI.circumferential_algorithm_f(CacheData.ConfigMobaMoveCenterPos.X, CacheData.ConfigMobaMoveCenterPos.Y, handleRadius, rad);
 
             if (isSlide)
             {
