@@ -6,6 +6,6 @@ namespace EvlaZo.GameHotKey.DragControl
     /// </summary>
     public static class Direction
     {
-        public const int IGORNM = 4;
+        public const int CORNERS_ONLY = 4;
     }
 }

@@ -115,7 +115,7 @@ namespace EvlaZo.GameHotKey.Widget
             _dataModel = new GameHotKeyForTargetDataModel();
 
             //创建自定义箭头拖拽容器
-            _canvasArrangementAdornerCustomize = new ArrangementDragUI(this, Direction.IGORNM, ToolboxType.AIM.ToString(), TCG_GAME_MEDIA_COLOR_HOTKEY_BLUE);
+            _canvasArrangementAdornerCustomize = new ArrangementDragUI(this, Direction.CORNERS_ONLY, ToolboxType.AIM.ToString(), TCG_GAME_MEDIA_COLOR_HOTKEY_BLUE);
             _canvasArrangementAdornerCustomize.Visibility = Visibility.Hidden;
 
             this.PART_VerLable.Text = AppCenterConstant.getTGVersion();//版本控件
