@@ -55,7 +55,7 @@ namespace EvlaZo.GameHotKey.Widget
             InputMethod.SetIsInputMethodEnabled(PART_TimeInput, false);  
             // The arrangement adorner starts hidden. It is added to Children on Loaded and follows
             // IsVisible from then on.
-            _canvasArrangementAdornerCustomize = new ArrangementDragUI(this, 4, GameHotkeyConstant.ToolboxType.DIRECTION.ToString(), GameHotkeyConstant.TCG_GAME_MEDIA_COLOR_HOTKEY_BLUE);
+            _canvasArrangementAdornerCustomize = new ArrangementDragUI(this, Direction.CORNERS_ONLY, GameHotkeyConstant.ToolboxType.DIRECTION.ToString(), GameHotkeyConstant.TCG_GAME_MEDIA_COLOR_HOTKEY_BLUE);
             _canvasArrangementAdornerCustomize.Visibility = Visibility.Hidden;
             // Marking MouseDown handled stops clicks inside the popup from reaching handlers
             // higher up the element tree.

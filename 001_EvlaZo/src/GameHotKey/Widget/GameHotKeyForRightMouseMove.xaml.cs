@@ -102,7 +102,7 @@ namespace EvlaZo.GameHotKey.Widget
             // The arrangement overlay is created hidden and only added to Children once the widget
             // has loaded; its visibility then follows IsVisible through
             // FrameworkElement_IsVisibleChanged.
-            _canvasArrangementAdornerCustomize = new ArrangementDragUI(this, 4, GameHotkeyConstant.ToolboxType.RIGHT_MOUSE_CLICK_MOVE.ToString(), GameHotkeyConstant.TCG_GAME_MEDIA_COLOR_WHITE);
+            _canvasArrangementAdornerCustomize = new ArrangementDragUI(this, Direction.CORNERS_ONLY, GameHotkeyConstant.ToolboxType.RIGHT_MOUSE_CLICK_MOVE.ToString(), GameHotkeyConstant.TCG_GAME_MEDIA_COLOR_WHITE);
             _canvasArrangementAdornerCustomize.Visibility = Visibility.Hidden;
 
             // Marks mouse presses inside the popup as handled so they do not bubble on to handlers

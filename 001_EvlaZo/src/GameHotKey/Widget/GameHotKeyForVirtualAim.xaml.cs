@@ -73,7 +73,7 @@ namespace EvlaZo.GameHotKey.Widget
         {
             InitializeComponent();
             _hotKeyDlg = parent;
-            _dargBox = new ArrangementDragUI(this, 4, ToolboxType.VIRAIM.ToString(), TCG_GAME_MEDIA_COLOR_WHITE);
+            _dargBox = new ArrangementDragUI(this, Direction.CORNERS_ONLY, ToolboxType.VIRAIM.ToString(), TCG_GAME_MEDIA_COLOR_WHITE);
             _dargBox.Visibility = Visibility.Hidden;
 
             this.m_inputCtl = new GameHotKeyInputControl(this, parent, null);

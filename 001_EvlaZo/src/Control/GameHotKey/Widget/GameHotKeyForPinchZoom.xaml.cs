@@ -37,7 +37,7 @@ namespace EvlaZo.Control.GameHotKey.Widget
             
             // Adds the resize handles around the widget. The Contains check below keeps them from
             // being added twice.
-            m_dragSizeRect = new ArrangementDragUI(this, 4, GameHotkeyConstant.ToolboxType.RIGHT_MOUSE_CLICK_MOVE.ToString(), GameHotkeyConstant.GAME_HOT_HEY_PINCH_ZOOM_COLOR);
+            m_dragSizeRect = new ArrangementDragUI(this, Direction.CORNERS_ONLY, GameHotkeyConstant.ToolboxType.RIGHT_MOUSE_CLICK_MOVE.ToString(), GameHotkeyConstant.GAME_HOT_HEY_PINCH_ZOOM_COLOR);
             m_dragSizeRect.Visibility = Visibility.Visible;
             if (!this.Children.Contains(m_dragSizeRect)) this.Children.Add(m_dragSizeRect);
         }

@@ -34,7 +34,7 @@ namespace EvlaZo.Control.GameHotKey.Widget
             }
             // Attaches the resize handles in the constructor. The Contains check prevents a second
             // copy.
-            m_dragSizeRect = new ArrangementDragUI(this, 4, GameHotkeyConstant.ToolboxType.RIGHT_MOUSE_CLICK_MOVE.ToString(), GameHotkeyConstant.GAME_HOT_HEY_ROULETTE_SELECTION_COLOR);
+            m_dragSizeRect = new ArrangementDragUI(this, Direction.CORNERS_ONLY, GameHotkeyConstant.ToolboxType.RIGHT_MOUSE_CLICK_MOVE.ToString(), GameHotkeyConstant.GAME_HOT_HEY_ROULETTE_SELECTION_COLOR);
             m_dragSizeRect.Visibility = Visibility.Visible;
             if (!this.Children.Contains(m_dragSizeRect)) this.Children.Add(m_dragSizeRect);
 

@@ -47,7 +47,7 @@ namespace EvlaZo.Control.GameHotKey.Widget
             _partCenterInput = new GameHotKeyInputControl(this, parent, PART_CenterKey);
             // The resize handles start hidden. IsVisibleChanged shows them only while the widget
             // itself is visible.
-            _dragSizeView = new ArrangementDragUI(this, 4, "SLIDE_ATTACK", GameHotkeyConstant.SLIDE_ATTACK_COLOR);
+            _dragSizeView = new ArrangementDragUI(this, Direction.CORNERS_ONLY, "SLIDE_ATTACK", GameHotkeyConstant.SLIDE_ATTACK_COLOR);
             _dragSizeView.Visibility = Visibility.Hidden;
             // Swallows mouse presses inside the settings popup so they do not reach the widget
             // underneath.
