@@ -168,9 +168,9 @@ namespace EvlaZo.GameHotKey.Control
             {
                 if (!StringHelper.IsNullOrEmpty(value))
                 {
-                    if (value.Contains("&#61#&"))
+                    if (value.Contains(Constants.ESCAPE_CHARACTER_EQUAL_T))
                     {
-                        value = value.Replace("&#61#&", "=");
+                        value = value.Replace(Constants.ESCAPE_CHARACTER_EQUAL_T, "=");
                     }
                 }
                 this._marcoStr = value;
