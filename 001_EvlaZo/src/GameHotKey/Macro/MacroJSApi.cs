@@ -1250,11 +1250,11 @@ namespace EvlaZo.GameHotKey.Macro
                     CommandForOCR findCommand = null;
                     // The key holds all four rectangle values. It is a tuple, so it
                     // never matches the string keys used by other commands.
-                    var hashCode = Tuple.Create(x, y, w, h);
-                    if (GetCurJSEngine().JSEngineInitDict.ContainsKey(hashCode) && GetCurJSEngine().JSEngineInitDict[hashCode] is CommandForOCR)
+                    var cacheKey = Tuple.Create(x, y, w, h);
+                    if (GetCurJSEngine().JSEngineInitDict.ContainsKey(cacheKey) && GetCurJSEngine().JSEngineInitDict[cacheKey] is CommandForOCR)
                     {
                         //复用原来的command
-                        findCommand = GetCurJSEngine().JSEngineInitDict[hashCode] as CommandForOCR;
+                        findCommand = GetCurJSEngine().JSEngineInitDict[cacheKey] as CommandForOCR;
                         // zoomSize and isEnhanced are not cached. Each call passes its own values
                         // even when the rectangle is reused.
                         return _controlMacro.StartMacroSimpleOcr(findCommand, zoomSize, isEnhanced);
@@ -1265,7 +1265,7 @@ namespace EvlaZo.GameHotKey.Macro
                         {
                             OriginalRect = new Rect(x, y, w, h)
                         };
-                        GetCurJSEngine().JSEngineInitDict.TryAdd(hashCode, findCommand);
+                        GetCurJSEngine().JSEngineInitDict.TryAdd(cacheKey, findCommand);
                         return _controlMacro.StartMacroSimpleOcr(findCommand, zoomSize, isEnhanced);
                     }
                 }
