@@ -687,8 +687,8 @@ namespace EvlaZo.GameHotKey.Control
                         {
                             if (!string.IsNullOrEmpty(strArray2[0]))
                             {
-                                string str1 = int.Parse(strArray2[0]).ToString() + GameHotkeyConstant.SEPARATOR;
-                                this.StopMovingKeyCodeList().Add(str1);
+                                string stopMovingKeyCode = int.Parse(strArray2[0]).ToString() + GameHotkeyConstant.SEPARATOR;
+                                this.StopMovingKeyCodeList().Add(stopMovingKeyCode);
                             }
                             else
                             {
@@ -759,8 +759,8 @@ namespace EvlaZo.GameHotKey.Control
                                         Log.UserWarning("Game control mouse right move parse warning. the cmds[10]:( " + strArray2[10] + " )");
                                         return;
                                     }
-                                    string str2 = StringHelper.ParseInt(strArray2[10], 0).ToString() + GameHotkeyConstant.SEPARATOR;
-                                    this.KeepMovingKeyCodeList().Add(str2);
+                                    string keepMovingKeyCode = StringHelper.ParseInt(strArray2[10], 0).ToString() + GameHotkeyConstant.SEPARATOR;
+                                    this.KeepMovingKeyCodeList().Add(keepMovingKeyCode);
                                 }
                                 if (strArray2.Length >= 12)
                                 {
@@ -783,8 +783,8 @@ namespace EvlaZo.GameHotKey.Control
                             }
                             // The right mouse button is registered only after every required field
                             // has parsed. A failed segment therefore leaves right-drag inactive.
-                            string str3 = GameHotkeyConstant.CUSTOM_MOUSE_CODE_RIGHT + GameHotkeyConstant.SEPARATOR;
-                            this.RightMouseKeyCodeList().Add(str3);
+                            string rightMouseKeyCode = GameHotkeyConstant.CUSTOM_MOUSE_CODE_RIGHT + GameHotkeyConstant.SEPARATOR;
+                            this.RightMouseKeyCodeList().Add(rightMouseKeyCode);
                         }
                         catch (Exception ex)
                         {
