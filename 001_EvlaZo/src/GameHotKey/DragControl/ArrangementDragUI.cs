@@ -21,19 +21,19 @@ namespace EvlaZo.GameHotKey.DragControl
 
         private FrameworkElement _adornedElement = null;
 
-        public ArrangementDragUI(FrameworkElement adornedElement, int num, string controlWidget,Brush hubColor)
+        public ArrangementDragUI(FrameworkElement adornedElement, int handleCount, string controlWidget,Brush hubColor)
         {
             InitializeComponent();
-            // num 8 shows all eight handles; any other value shows only the four corners. Handles
-            // never made visible cannot be dragged.
-            InitDragThumbNumColorControl(num, hubColor);
+            // handleCount 8 shows all eight handles; any other value shows only the four corners.
+            // Handles never made visible cannot be dragged.
+            InitDragThumbNumColorControl(handleCount, hubColor);
             this.widgetControlMode = controlWidget;
             this._adornedElement = adornedElement;
         }
 
-        private void InitDragThumbNumColorControl(int num ,Brush hubColor) {
+        private void InitDragThumbNumColorControl(int handleCount ,Brush hubColor) {
 
-            switch (num)
+            switch (handleCount)
             {
                 case 8:
                     {
