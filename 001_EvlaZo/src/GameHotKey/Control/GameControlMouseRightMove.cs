@@ -193,10 +193,10 @@ namespace EvlaZo.GameHotKey.Control
     {
       this._mobileResolution_W = this._controlMode.getScreenResolutionW();
       this._mobileResolution_H = this._controlMode.getScreenResolutionH();
-      int num1 = this._mobileResolution_W / 2;
-      int num2 = this._mobileResolution_H / 2 + this._controlMode.MobaControlCenterVerticalPointOffset;
-      this._characterCenterPoint.X = num1;
-      this._characterCenterPoint.Y = num2;
+      int centerX = this._mobileResolution_W / 2;
+      int centerY = this._mobileResolution_H / 2 + this._controlMode.MobaControlCenterVerticalPointOffset;
+      this._characterCenterPoint.X = centerX;
+      this._characterCenterPoint.Y = centerY;
       // The clamp radius is half the shorter screen side, for example 540 on 1920×1080. The
       // character center is shifted vertically by the configured offset.
       this._mobileResolutionRadius = this._mobileResolution_W <= this._mobileResolution_H ? this._mobileResolution_W / 2 : this._mobileResolution_H / 2;
@@ -455,30 +455,30 @@ namespace EvlaZo.GameHotKey.Control
         {
             try
             {
-                float num1 = (float)(targetPos.X - scrPos.X);
-                float num2 = (float)(targetPos.Y - scrPos.Y);
-                float num3 = (float)Math.Sqrt(Math.Pow((double)num1, 2.0) + Math.Pow((double)num2, 2.0));
-                // A target equal to the source makes num3 zero, and Acos then returns NaN. Only
-                // the final entry is added in that case, because num3 is below 10.
-                float num4 = (float)Math.Acos((double)num1 / (double)num3);
+                float dx = (float)(targetPos.X - scrPos.X);
+                float dy = (float)(targetPos.Y - scrPos.Y);
+                float distance = (float)Math.Sqrt(Math.Pow(dx, 2.0) + Math.Pow(dy, 2.0));
+                // A target equal to the source makes distance zero, and Acos then returns NaN. Only
+                // the final entry is added in that case, because distance is below 10.
+                float angle = (float)Math.Acos((double)dx / distance);
                 if (scrPos.Y > targetPos.Y)
-                    num4 = -num4;
+                    angle = -angle;
                 this._slidePosList.Clear();
                 XYPoint deepCopy;
-                if ((double)num3 >= 10.0)
+                if (distance >= 10.0)
                 {
                     // The slide is split into 9 intermediate points spaced floor(distance/10)
                     // apart. Example: 95 px gives steps of 9 px, ending at 81 px, and the final
                     // entry then jumps to the target. Under 10 px only the final entry is queued.
-                    int num5 = (int)Math.Floor((double)num3 / 10.0);
+                    int step = (int)Math.Floor(distance / 10.0);
                     for (int index = 1; index < 10; ++index)
                     {
-                        double num6 = Math.Cos((double)num4) * (double)num5 * (double)index;
-                        double num7 = Math.Sin((double)num4) * (double)num5 * (double)index;
+                        double offsetX = Math.Cos((double)angle) * (double)step * (double)index;
+                        double offsetY = Math.Sin((double)angle) * (double)step * (double)index;
                         deepCopy = GameHotkeyConstant.DeepCopyByBinary<XYPoint>(this._slidePosElement);
                         deepCopy.EventType = 0;
-                        deepCopy.X = (int)((double)scrPos.X + num6);
-                        deepCopy.Y = (int)((double)scrPos.Y + num7);
+                        deepCopy.X = (int)((double)scrPos.X + offsetX);
+                        deepCopy.Y = (int)((double)scrPos.Y + offsetY);
                         deepCopy.Delay = speed;
                         this._slidePosList.Add(deepCopy);
                     }
@@ -516,8 +516,8 @@ namespace EvlaZo.GameHotKey.Control
             {
                 // 0.017453292519943295 is π/180. It turns the degree offset from CalSpecicalCircle
                 // into radians before adding it to the angle.
-                double num = 0.017453292519943295 * (double) specicalCircle;
-                rad += num;
+                double offsetRad = 0.017453292519943295 * (double) specicalCircle;
+                rad += offsetRad;
             }
             point = this.calPointOnCircle((float) this._keyCodeCenterPoint.X, (float) this._keyCodeCenterPoint.Y, (float) centerPosOffsetRadius, rad);
         }
@@ -547,8 +547,8 @@ namespace EvlaZo.GameHotKey.Control
             float R = distance * this._radiusRatio;
             if ((double) specicalCircle != 0.0)
             {
-                double num = 0.017453292519943295 * (double) specicalCircle;
-                rad += num;
+                double offsetRad = 0.017453292519943295 * (double) specicalCircle;
+                rad += offsetRad;
             }
             // In compatibility mode the stick never comes closer than 40 px to the key center.
             if (this._compatibilityModeFlag && (double) R <= 40.0)
@@ -562,30 +562,30 @@ namespace EvlaZo.GameHotKey.Control
 
     private float CalSpecicalCircle(Point mouseMovePoint, int radius)
     {
-        float num1 = 0.0f;
+        float offset = 0.0f;
         if (Point.Empty != this._characterCenterPoint && radius != 0)
         {
-            float num2 = (float) (mouseMovePoint.X - this._characterCenterPoint.X);
-            float num3 = (float) (mouseMovePoint.Y - this._characterCenterPoint.Y);
-            float num4 = (float) Math.Sqrt(Math.Pow((double) num2, 2.0) + Math.Pow((double) num3, 2.0));
-            // A mouse point on the character center gives num4 = 0 and a NaN angle. That NaN then
-            // carries through the offset.
-            float num5 = (float) Math.Acos((double) num2 / (double) num4);
+            float dx = (float) (mouseMovePoint.X - this._characterCenterPoint.X);
+            float dy = (float) (mouseMovePoint.Y - this._characterCenterPoint.Y);
+            float distance = (float) Math.Sqrt(Math.Pow((double) dx, 2.0) + Math.Pow((double) dy, 2.0));
+            // A mouse point on the character center gives distance = 0 and a NaN angle. That NaN
+            // then carries through the offset.
+            float angle = (float) Math.Acos((double) dx / (double) distance);
             if ((double) this._characterCenterPoint.Y < (double) mouseMovePoint.Y)
-                num5 = -num5;
+                angle = -angle;
             // The offset is the smaller of |r·cos| and |r·sin|. It is 0 on the axes and peaks at
             // r·√2/2 on the diagonals. With r = 17 that is about 12 degrees at 45°.
-            float num6 = (float) Math.Abs((double) radius * Math.Cos((double) num5));
-            float num7 = (float) Math.Abs((double) radius * Math.Sin((double) num5));
-            num1 = num6;
-            if ((double) num6 > (double) num7)
-                num1 = num7;
+            float cosOffset = (float) Math.Abs((double) radius * Math.Cos((double) angle));
+            float sinOffset = (float) Math.Abs((double) radius * Math.Sin((double) angle));
+            offset = cosOffset;
+            if ((double) cosOffset > (double) sinOffset)
+                offset = sinOffset;
             // The offset is made negative in the upper-right and lower-left quadrants, so the
             // correction turns opposite ways on the two diagonals.
             if (this._characterCenterPoint.Y > mouseMovePoint.Y && this._characterCenterPoint.X < mouseMovePoint.X || this._characterCenterPoint.Y < mouseMovePoint.Y && this._characterCenterPoint.X > mouseMovePoint.X)
-                num1 = -num1;
+                offset = -offset;
         }
-        return num1;
+        return offset;
     }
 
     public Point calMouseMoveIsOutOfCircle(Point mouseMovePoint)
@@ -620,16 +620,16 @@ namespace EvlaZo.GameHotKey.Control
 
     public float calTwoPointsDistance(float px1, float py1, float px2, float py2)
     {
-      float num1 = px2 - px1;
-      float num2 = py1 - py2;
-      return (float) Math.Sqrt(Math.Pow((double) num1, 2.0) + Math.Pow((double) num2, 2.0));
+      float dx = px2 - px1;
+      float dy = py1 - py2;
+      return (float) Math.Sqrt(Math.Pow((double) dx, 2.0) + Math.Pow((double) dy, 2.0));
     }
 
     public double calTwoPointsRad(float px1, float py1, float px2, float py2)
     {
-      float num1 = px2 - px1;
-      float num2 = py1 - py2;
-      float d = (float) Math.Sqrt(Math.Pow((double) num1, 2.0) + Math.Pow((double) num2, 2.0));
+      float dx = px2 - px1;
+      float dy = py1 - py2;
+      float d = (float) Math.Sqrt(Math.Pow((double) dx, 2.0) + Math.Pow((double) dy, 2.0));
       // Side effect: every angle calculation also resets the inertia release delay to
       // _moveInertiaSpeed times the distance just measured, so the delay follows whichever point
       // was measured last. With the default 4.2 and a distance of 100 px it is 420 ms.
@@ -637,7 +637,7 @@ namespace EvlaZo.GameHotKey.Control
       // Acos gives 0..π. The sign is flipped below when the second point lies above the first, so
       // the result covers the full circle in screen coordinates, where Y grows downward. Two
       // identical points give d = 0, and the division then yields NaN.
-      double rad = (double) (float) Math.Acos((double) num1 / (double) d);
+      double rad = (double) (float) Math.Acos((double) dx / (double) d);
       if ((double) py2 < (double) py1)
         rad = -rad;
       return rad;
@@ -645,9 +645,9 @@ namespace EvlaZo.GameHotKey.Control
 
     public Point calPointOnCircle(float centerX, float centerY, float R, double rad)
     {
-      float num1 = (float) ((double) R * Math.Cos(rad)) + centerX;
-      float num2 = (float) ((double) R * Math.Sin(rad)) + centerY;
-      return new Point((int) num1, (int) num2);
+      float x = (float) ((double) R * Math.Cos(rad)) + centerX;
+      float y = (float) ((double) R * Math.Sin(rad)) + centerY;
+      return new Point((int) x, (int) y);
     }
 
     private void sendMouseEventToMobile(XYPoint point)
@@ -687,8 +687,8 @@ namespace EvlaZo.GameHotKey.Control
                         {
                             if (!string.IsNullOrEmpty(strArray2[0]))
                             {
-                                string str1 = int.Parse(strArray2[0]).ToString() + GameHotkeyConstant.SEPARATOR;
-                                this.StopMovingKeyCodeList().Add(str1);
+                                string stopMovingKeyCode = int.Parse(strArray2[0]).ToString() + GameHotkeyConstant.SEPARATOR;
+                                this.StopMovingKeyCodeList().Add(stopMovingKeyCode);
                             }
                             else
                             {
@@ -731,13 +731,13 @@ namespace EvlaZo.GameHotKey.Control
                                     Log.UserWarning("Game control mouse right move parse warning. the cmds[8]:( " + strArray2[8] + " )");
                                     return;
                                 }
-                                int num1 = StringHelper.ParseInt(strArray2[8], 0);
-                                if (num1 > 100 || num1 < 1)
-                                    num1 = GameHotkeyConstant.MOUSER_RIGHT_MOVE_INERTIA_DEFAULT;
+                                int inertia = StringHelper.ParseInt(strArray2[8], 0);
+                                if (inertia > 100 || inertia < 1)
+                                    inertia = GameHotkeyConstant.MOUSER_RIGHT_MOVE_INERTIA_DEFAULT;
                                 // Valid input is 1..100 and is stored divided by 10, so 42 becomes
                                 // 4.2 ms of release delay per pixel. Out-of-range input falls back
                                 // to the default.
-                                this._moveInertiaSpeed = (float)num1 / 10f;
+                                this._moveInertiaSpeed = (float)inertia / 10f;
                                 if (strArray2.Length >= 10)
                                 {
                                     if (string.IsNullOrEmpty(strArray2[9]))
@@ -748,9 +748,9 @@ namespace EvlaZo.GameHotKey.Control
                                     // Field 9 is stored inverted as 100 minus the value. It is
                                     // then used as both the sleep before a new press and the
                                     // per-step delay of the slide.
-                                    int num2 = 100 - StringHelper.ParseInt(strArray2[9], 0);
-                                    if (num2 <= 100 && num2 >= 0)
-                                        this._operationResponseSpeed = num2;
+                                    int responseSpeed = 100 - StringHelper.ParseInt(strArray2[9], 0);
+                                    if (responseSpeed <= 100 && responseSpeed >= 0)
+                                        this._operationResponseSpeed = responseSpeed;
                                 }
                                 if (strArray2.Length >= 11)
                                 {
@@ -759,8 +759,8 @@ namespace EvlaZo.GameHotKey.Control
                                         Log.UserWarning("Game control mouse right move parse warning. the cmds[10]:( " + strArray2[10] + " )");
                                         return;
                                     }
-                                    string str2 = StringHelper.ParseInt(strArray2[10], 0).ToString() + GameHotkeyConstant.SEPARATOR;
-                                    this.KeepMovingKeyCodeList().Add(str2);
+                                    string keepMovingKeyCode = StringHelper.ParseInt(strArray2[10], 0).ToString() + GameHotkeyConstant.SEPARATOR;
+                                    this.KeepMovingKeyCodeList().Add(keepMovingKeyCode);
                                 }
                                 if (strArray2.Length >= 12)
                                 {
@@ -783,8 +783,8 @@ namespace EvlaZo.GameHotKey.Control
                             }
                             // The right mouse button is registered only after every required field
                             // has parsed. A failed segment therefore leaves right-drag inactive.
-                            string str3 = GameHotkeyConstant.CUSTOM_MOUSE_CODE_RIGHT + GameHotkeyConstant.SEPARATOR;
-                            this.RightMouseKeyCodeList().Add(str3);
+                            string rightMouseKeyCode = GameHotkeyConstant.CUSTOM_MOUSE_CODE_RIGHT + GameHotkeyConstant.SEPARATOR;
+                            this.RightMouseKeyCodeList().Add(rightMouseKeyCode);
                         }
                         catch (Exception ex)
                         {
