@@ -93,28 +93,27 @@ namespace EvlaZo.View.PopupView.Contoller
 
         /// <summary>
         /// Places the badge at the host's top edge, flush with its right edge less a 1 px margin.
-        /// The names ending in _h hold widths and the names ending in _w hold heights. Example:
-        /// host left 100 and width 1000 with a badge 120 wide give x = 100 + 1000 - 120 - 1 = 979.
+        /// Example: host left 100 and width 1000 with a badge 120 wide give x = 100 + 1000 - 120 - 1 = 979.
         /// </summary>
         public void RefreshLocation(bool isRefresh = false)
         {
             if (FloatBtnWnd.IsVisible || isRefresh)
             {
-                Win32Api.GetWindowRect(_showWnd.Handle, out Win32Api.RECT rl);
-                Win32Api.GetWindowRect(FloatBtnWnd.Handle, out Win32Api.RECT floatrl);
-                var clirl_w = rl.bottom - rl.top;
-                var clirl_h = rl.right - rl.left;
+                Win32Api.GetWindowRect(_showWnd.Handle, out Win32Api.RECT showWndRect);
+                Win32Api.GetWindowRect(FloatBtnWnd.Handle, out Win32Api.RECT badgeRect);
+                var showWndHeight = showWndRect.bottom - showWndRect.top;
+                var showWndWidth = showWndRect.right - showWndRect.left;
 
-                var clifl_w = floatrl.bottom - floatrl.top;
-                var clifl_h = floatrl.right - floatrl.left;
+                var badgeHeight = badgeRect.bottom - badgeRect.top;
+                var badgeWidth = badgeRect.right - badgeRect.left;
 
                 System.Drawing.Rectangle workingArea = System.Windows.Forms.Screen.PrimaryScreen.Bounds;
 
                 WindowUtils.GetAllScreensRect(ref workingArea);
                 var margin = 1;
-                var x = rl.left + clirl_h - clifl_h - margin;
-                var y = rl.top;
-                Win32Api.MoveWindow(FloatBtnWnd.Handle, x, y, clifl_h, clifl_w, false);
+                var x = showWndRect.left + showWndWidth - badgeWidth - margin;
+                var y = showWndRect.top;
+                Win32Api.MoveWindow(FloatBtnWnd.Handle, x, y, badgeWidth, badgeHeight, false);
                 // Raises the badge to the top of the z-order without moving or resizing it.
                 Win32Api.SetWindowPos(FloatBtnWnd.Handle, Win32Api.HWND_TOP, 0, 0, 0, 0,
                          (uint)Win32Api.SetWindowPosFlags.SWP_SHOWWINDOW |
