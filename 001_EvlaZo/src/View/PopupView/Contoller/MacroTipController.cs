@@ -206,12 +206,12 @@ namespace EvlaZo.View.PopupView.Contoller
                 if (!IsLocked)
                 {
                     Win32Api.GetWindowRect(_showWnd.Handle, out Win32Api.RECT rl);
-                    Win32Api.GetWindowRect(_wnd.Handle, out Win32Api.RECT floatrl);
+                    Win32Api.GetWindowRect(_wnd.Handle, out Win32Api.RECT tipRect);
                     var w1 = rl.right - rl.left;
                     var h1 = rl.bottom - rl.top;
 
-                    var w2 = floatrl.right - floatrl.left;
-                    var h2 = floatrl.bottom - floatrl.top;
+                    var w2 = tipRect.right - tipRect.left;
+                    var h2 = tipRect.bottom - tipRect.top;
                     var des_x = rl.left + (w1 - w2) / 2;
                     var des_y = rl.top + (h1 - h2) / 4;
 
