@@ -743,26 +743,26 @@ namespace EvlaZo.Setting
             // IsBackground lets the process exit even if the read is still running.
             Thread thread = new Thread(() =>
             {
-                bool flgh = IEProxyConfigue.isOpenProxy();
+                bool isProxyOpen = IEProxyConfigue.isOpenProxy();
                 string proxy = getProxyHost();
                 string port = getPort();
                 this.Dispatcher.Invoke(() =>
                 {
-                    Net_UCCheckBox.IsChecked = flgh;
+                    Net_UCCheckBox.IsChecked = isProxyOpen;
                     Net_Adress_TextBoxXP.Text = proxy;
                     Net_Port_TextBoxXP.Text = port;
-                    if (flgh)
+                    if (isProxyOpen)
                     {
 
                         Net_Save_Button.Visibility = Visibility.Visible;
-                        Net_Adress_TextBoxXP.IsEnabled = flgh;
-                        Net_Port_TextBoxXP.IsEnabled = flgh;
+                        Net_Adress_TextBoxXP.IsEnabled = isProxyOpen;
+                        Net_Port_TextBoxXP.IsEnabled = isProxyOpen;
                     }
                     else
                     {
                         Net_Save_Button.Visibility = Visibility.Hidden;
-                        Net_Adress_TextBoxXP.IsEnabled = flgh;
-                        Net_Port_TextBoxXP.IsEnabled = flgh;
+                        Net_Adress_TextBoxXP.IsEnabled = isProxyOpen;
+                        Net_Port_TextBoxXP.IsEnabled = isProxyOpen;
                     }
                 });
             });
