@@ -180,8 +180,8 @@ namespace EvlaZo.Main.FileTransfer
                 {
                     for (var i = 0; i < errMsgForCopy.Count; i++)
                     {
-                        JObject thejObject = JObject.FromObject(errMsgForCopy[i]);
-                        _showDatum.Add(new ErrorInfo() { File = thejObject["file"].ToString(), ErrorMsg = thejObject["error"].ToString() });
+                        JObject errorEntry = JObject.FromObject(errMsgForCopy[i]);
+                        _showDatum.Add(new ErrorInfo() { File = errorEntry["file"].ToString(), ErrorMsg = errorEntry["error"].ToString() });
                     }
 
                 }
@@ -189,8 +189,8 @@ namespace EvlaZo.Main.FileTransfer
                 {
                     for (var i = 0; i < errMsgForInstall.Count; i++)
                     {
-                        JObject thejObject = JObject.FromObject(errMsgForInstall[i]);
-                        _showDatum.Add(new ErrorInfo() { File = thejObject["file"].ToString(), ErrorMsg = thejObject["error"].ToString() });
+                        JObject errorEntry = JObject.FromObject(errMsgForInstall[i]);
+                        _showDatum.Add(new ErrorInfo() { File = errorEntry["file"].ToString(), ErrorMsg = errorEntry["error"].ToString() });
                     }
                 }
                 _dataBox.ItemsSource = _showDatum;
