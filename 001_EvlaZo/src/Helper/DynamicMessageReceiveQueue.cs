@@ -8,7 +8,7 @@ namespace EvlaZo.Helper
     /// each item to DistributeTasks in order. While CheckStatus returns false the worker pauses
     /// and keeps the items. Register starts the worker, UnRegister stops it.
     /// </summary>
-    public abstract class DynamicMessageReceiveQueue<T> : InsertAutoExecutionQueue<T> where T : IIAEQueue
+    public abstract class DynamicMessageReceiveQueue<T> : InsertAutoExecutionQueue<T> where T : IInsertAutoExecutionItem
     {
         public override bool IsPause => !CheckStatus();
 

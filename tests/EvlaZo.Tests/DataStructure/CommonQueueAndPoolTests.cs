@@ -46,7 +46,7 @@ namespace EvlaZo.Tests.DataStructure
             queue.Dispose();
         }
 
-        public class PooledItem : IIAEQueue
+        public class PooledItem : IInsertAutoExecutionItem
         {
             public static int Created;
             public object[] Values;

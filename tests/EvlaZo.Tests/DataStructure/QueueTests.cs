@@ -7,7 +7,7 @@ namespace EvlaZo.Tests.DataStructure
 {
     public class QueueTests
     {
-        public class Item : IIAEQueue
+        public class Item : IInsertAutoExecutionItem
         {
             public string Name;
             public Item(string name) { }

@@ -14,7 +14,7 @@ namespace EvlaZo.Tests.GameHotKey
     /// </summary>
     public class GameModelQueueTests
     {
-        private class Sink<T> : InsertAutoExecutionQueue<T> where T : IIAEQueue
+        private class Sink<T> : InsertAutoExecutionQueue<T> where T : IInsertAutoExecutionItem
         {
             public readonly BlockingCollection<string> Seen = new BlockingCollection<string>();
             private readonly System.Func<T, string> _show;

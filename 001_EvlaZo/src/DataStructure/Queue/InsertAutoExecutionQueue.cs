@@ -11,7 +11,7 @@ namespace EvlaZo.DataStructure.Queue
     /// Items are pooled: built or refilled from the passed parameters, then returned to the pool
     /// after handling. The worker starts only when Register is called.
     /// </summary>
-    public abstract class InsertAutoExecutionQueue<T> : IDisposableEx where T : IIAEQueue
+    public abstract class InsertAutoExecutionQueue<T> : IDisposableEx where T : IInsertAutoExecutionItem
     {
         private readonly object _locker;
         private Queue<T> _insertQue;

@@ -7,7 +7,7 @@ namespace EvlaZo.DataStructure.Queue
     /// <summary>
     /// LIFO pool: the most recently returned instance is handed out first.
     /// </summary>
-    public class InsertAutoExecutionQueuePools<T> : IDisposableEx where T : IIAEQueue
+    public class InsertAutoExecutionQueuePools<T> : IDisposableEx where T : IInsertAutoExecutionItem
     {
         private readonly object _locker;
         private readonly Stack<T> _pools;

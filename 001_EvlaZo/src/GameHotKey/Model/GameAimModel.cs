@@ -6,7 +6,7 @@ namespace EvlaZo.GameHotKey.Model
     /// <summary>
     /// 瞄准任务: the step, the mouse move or the point, the check flag and how the move is scaled.
     /// </summary>
-    public class GameAimModel : IIAEQueue
+    public class GameAimModel : IInsertAutoExecutionItem
     {
         public GameAimTypes GameAimTypes { get; set; }
 

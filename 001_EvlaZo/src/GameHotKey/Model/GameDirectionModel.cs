@@ -6,7 +6,7 @@ namespace EvlaZo.GameHotKey.Model
     /// <summary>
     /// 方向任务: the step, the key codes (MParam) and its extra value (SParam).
     /// </summary>
-    public class GameDirectionModel : IIAEQueue
+    public class GameDirectionModel : IInsertAutoExecutionItem
     {
         public GameDirectionTypes Type { get; set; }
 

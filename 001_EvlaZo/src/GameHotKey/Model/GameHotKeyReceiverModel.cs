@@ -6,7 +6,7 @@ namespace EvlaZo.GameHotKey.Model
     /// <summary>
     /// 键盘按键任务: the key code and whether it was pressed or released.
     /// </summary>
-    public class GameHotKeyReceiverModel : IIAEQueue
+    public class GameHotKeyReceiverModel : IInsertAutoExecutionItem
     {
         public string KeyCode { get; set; }
 

@@ -6,7 +6,7 @@ namespace EvlaZo.GameHotKey.Model
     /// <summary>
     /// MOBA施法任务: the step and its data (cast data, key code or values, by step).
     /// </summary>
-    public class GameMobaCastModel : IIAEQueue
+    public class GameMobaCastModel : IInsertAutoExecutionItem
     {
         public GameMobaCastTypes HandleType { get; set; }
 

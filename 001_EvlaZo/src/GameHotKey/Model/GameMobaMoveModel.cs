@@ -6,7 +6,7 @@ namespace EvlaZo.GameHotKey.Model
     /// <summary>
     /// MOBA移动任务: the step and its data.
     /// </summary>
-    public class GameMobaMoveModel : IIAEQueue
+    public class GameMobaMoveModel : IInsertAutoExecutionItem
     {
         public GameMobaMoveTypes GameMobaMoveType { get; set; }
 

@@ -7,7 +7,7 @@ namespace EvlaZo.GameHotKey.Model
     /// 滑动攻击任务: the step with the point it starts at and the point it slides to. Queued as a
     /// copy of the cached model.
     /// </summary>
-    public class GameSlideAttackModel : IIAEQueue
+    public class GameSlideAttackModel : IInsertAutoExecutionItem
     {
         public GameSlideAttackTypes Type { get; set; }
 

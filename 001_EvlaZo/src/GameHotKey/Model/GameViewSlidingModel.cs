@@ -5,7 +5,7 @@ namespace EvlaZo.GameHotKey.Model
     /// <summary>
     /// 视觉滑动任务: the values it was queued with.
     /// </summary>
-    public class GameViewSlidingModel : IIAEQueue
+    public class GameViewSlidingModel : IInsertAutoExecutionItem
     {
         public object[] Parameters { get; set; }
 

@@ -1,6 +1,6 @@
 namespace EvlaZo.DataStructure.Queue
 {
-    public interface IIAEQueue
+    public interface IInsertAutoExecutionItem
     {
         /// <summary>
         /// Receives a variable number of untyped arguments; implementers must check them
