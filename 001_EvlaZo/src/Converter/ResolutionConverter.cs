@@ -1,6 +1,7 @@
 using System;
 using System.Globalization;
 using System.Windows.Data;
+using EvlaZo.Setting;
 
 namespace EvlaZo.Converter
 {
@@ -22,13 +23,13 @@ namespace EvlaZo.Converter
             int index = System.Convert.ToInt32(value);
             switch (index)
             {
-                case 480:
+                case SettingConstans.RESILUTION_480:
                     return 1;
-                case 640:
+                case SettingConstans.RESILUTION_640:
                     return 2;
-                case 720:
+                case SettingConstans.RESILUTION_720:
                     return 3;
-                case 1080:
+                case SettingConstans.RESILUTION_1080:
                     return 4;
                 default:
                     return 1;
@@ -44,15 +45,15 @@ namespace EvlaZo.Converter
             switch (index)
             {
                 case 1:
-                    return 480;
+                    return SettingConstans.RESILUTION_480;
                 case 2:
-                    return 640;
+                    return SettingConstans.RESILUTION_640;
                 case 3:
-                    return 720;
+                    return SettingConstans.RESILUTION_720;
                 case 4:
-                    return 1080;
+                    return SettingConstans.RESILUTION_1080;
                 default:
-                    return 480;
+                    return SettingConstans.RESILUTION_480;
             }
         }
     }
