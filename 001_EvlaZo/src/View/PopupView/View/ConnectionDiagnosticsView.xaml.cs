@@ -30,7 +30,7 @@ namespace EvlaZo.View.PopupView.View
         /// </summary>
         public void RecvMsg(object obj)
         {
-            string recvMsg = (string)obj.ToString();
+            string recvMsg = obj.ToString();
             // Only "ScrollToEnd" is acted on; every other message is ignored.
             switch (recvMsg)
             {
