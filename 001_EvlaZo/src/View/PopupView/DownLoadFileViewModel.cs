@@ -291,59 +291,59 @@ namespace EvlaZo.View.PopupView
 
                         IAsyncResult ret = request.BeginGetResponse(async (ar) =>
                         {
-                          try
-                          {
-                            var response = request.EndGetResponse(ar);
-                            if (_totalBytes == 0)
-                                _totalBytes = response.ContentLength + _downLoadBtyes;
-
-                            using (FileStream writer = new FileStream(filePathTemp, fileMode))
+                            try
                             {
-                                using (Stream stream = response.GetResponseStream())
-                                {
-                                    while (_isDownload)
-                                    {
-                                        Byte[] data = new byte[_readBytesSize];
-                                        int readBytes = stream.Read(data, 0, data.Length);
-                                        //读到字节
-                                        if (readBytes > 0)
-                                        {
-                                            writer.Write(data, 0, readBytes);
-                                            _downLoadBtyes += readBytes;
-                                            ProgressVal = (int)(((_downLoadBtyes * 1.0) / _totalBytes) * 1.0 * 100.0);
-                                        }
-                                        else if (_downLoadBtyes < _totalBytes)
-                                        {
-                                            break;
-                                        }
+                                var response = request.EndGetResponse(ar);
+                                if (_totalBytes == 0)
+                                    _totalBytes = response.ContentLength + _downLoadBtyes;
 
-                                        if (_downLoadBtyes >= _totalBytes)
+                                using (FileStream writer = new FileStream(filePathTemp, fileMode))
+                                {
+                                    using (Stream stream = response.GetResponseStream())
+                                    {
+                                        while (_isDownload)
                                         {
-                                            _isCompleted = true;
-                                            _isDownload = false;
-                                            ProgressVal = 100;
-                                            ChangeUI(DownOrInsStatus.DownloadSuccuss);
+                                            Byte[] data = new byte[_readBytesSize];
+                                            int readBytes = stream.Read(data, 0, data.Length);
+                                            //读到字节
+                                            if (readBytes > 0)
+                                            {
+                                                writer.Write(data, 0, readBytes);
+                                                _downLoadBtyes += readBytes;
+                                                ProgressVal = (int)(((_downLoadBtyes * 1.0) / _totalBytes) * 1.0 * 100.0);
+                                            }
+                                            else if (_downLoadBtyes < _totalBytes)
+                                            {
+                                                break;
+                                            }
+
+                                            if (_downLoadBtyes >= _totalBytes)
+                                            {
+                                                _isCompleted = true;
+                                                _isDownload = false;
+                                                ProgressVal = 100;
+                                                ChangeUI(DownOrInsStatus.DownloadSuccuss);
+                                            }
                                         }
                                     }
                                 }
+                                if (_isCompleted)
+                                {
+                                    File.Move(filePathTemp, filePath);
+                                    await InstallFile(filePath, fileNameWithOutEx);
+                                }
+                                //下载中断
+                                else
+                                {
+                                    _isInstallEnd = true;
+                                }
                             }
-                            if (_isCompleted)
+                            catch (Exception ex)
                             {
-                                File.Move(filePathTemp, filePath);
-                                await InstallFile(filePath, fileNameWithOutEx);
-                            }
-                            //下载中断
-                            else
-                            {
+                                Log.SystemErr("", this.GetType().Name, "", "Download err..." + ex.Message);
+                                ChangeUI(DownOrInsStatus.Msg, CommonHelper.GetLanguageStr("tg.dev.connect.diver.msg.0"));
                                 _isInstallEnd = true;
                             }
-                          }
-                          catch (Exception ex)
-                          {
-                            Log.SystemErr("", this.GetType().Name, "", "Download err..." + ex.Message);
-                            ChangeUI(DownOrInsStatus.Msg, CommonHelper.GetLanguageStr("tg.dev.connect.diver.msg.0"));
-                            _isInstallEnd = true;
-                          }
                         }, null);
                     }
                     catch (Exception e)
