@@ -220,13 +220,13 @@ namespace EvlaZo.GameHotKey.Controller
             int mHeight = (_controlMode.ScreenInfoHandleTools.MirrorH - width) / row;
             if (mWidth != 0 && mHeight != 0)
             {
-                int msc = mWidth * (selectCol - 1);
+                int cellLeft = mWidth * (selectCol - 1);
                 // Offsets of zero are moved to 1 so the first cell starts at pixel 1, matching the
                 // 1 px taken off the size.
-                if (msc == 0) msc = width;
-                int msr = mHeight * (selectRow - 1);
-                if (msr == 0) msr = width;
-                skRect = new SKRect(msc, msr, msc + mWidth, msr + mHeight);
+                if (cellLeft == 0) cellLeft = width;
+                int cellTop = mHeight * (selectRow - 1);
+                if (cellTop == 0) cellTop = width;
+                skRect = new SKRect(cellLeft, cellTop, cellLeft + mWidth, cellTop + mHeight);
             }
             return skRect;
         }
