@@ -588,10 +588,10 @@ namespace EvlaZo.Connect
             // The native side returns eight 16-bit forward ports. Their order is fixed: APK
             // control, screen, audio, receive-data and APK port, then MA control, screen and
             // receive-data. The index mapping below relies on that order.
-            IntPtr strl = DeviceInterface.DeviceAPI.DeviceGetForwardFromPorts(lParam);
+            IntPtr portsPtr = DeviceInterface.DeviceAPI.DeviceGetForwardFromPorts(lParam);
             int lenght = 8;
             short[] bRawData = new short[lenght];
-            Marshal.Copy(strl, bRawData, 0, lenght);
+            Marshal.Copy(portsPtr, bRawData, 0, lenght);
             Log.UserDebug(serial, this.GetType().Name, "", string.Format("Get port num: {0}", lenght));
             Model.DevicesModel devModle = new Model.DevicesModel();
             devModle.DevForwardPort = new int[lenght];
