@@ -369,7 +369,7 @@ namespace EvlaZo.Main.FileTransfer
 
                 JArray errMsgForCopy = new JArray();
                 JArray errMsgForInstall = new JArray();
-                JObject itemJJ = new JObject();
+                JObject errorEntry = new JObject();
 
                 bool flag = true;//结果成功状态
                 bool isHaveCopy = false;//是否有拷贝任务
@@ -455,11 +455,11 @@ namespace EvlaZo.Main.FileTransfer
                                 }
 
 
-                                itemJJ = new JObject();
-                                itemJJ.Add("file", fileName);
-                                itemJJ.Add("error", execErrMsg);
-                                errMsgForCopy.Add(itemJJ);
-                                itemJJ = null;
+                                errorEntry = new JObject();
+                                errorEntry.Add("file", fileName);
+                                errorEntry.Add("error", execErrMsg);
+                                errMsgForCopy.Add(errorEntry);
+                                errorEntry = null;
                             }
 
                             failed = failed + 1;
@@ -545,11 +545,11 @@ namespace EvlaZo.Main.FileTransfer
                                     }
                                 }
 
-                                itemJJ = new JObject();
-                                itemJJ.Add("file", fileNameIns);
-                                itemJJ.Add("error", execErrMsgIns);
-                                errMsgForCopy.Add(itemJJ);
-                                itemJJ = null;
+                                errorEntry = new JObject();
+                                errorEntry.Add("file", fileNameIns);
+                                errorEntry.Add("error", execErrMsgIns);
+                                errMsgForCopy.Add(errorEntry);
+                                errorEntry = null;
                             }
                             failed = failed + 1;
                         }
