@@ -2314,14 +2314,14 @@ namespace EvlaZo.Setting
             if (_deviceListBox != null)
             {
                 _deviceListBox.Items.Clear();
-                string tt = Constants.TG_TEMP_PATH + "\\resource\\config\\";
+                string configDir = Constants.TG_TEMP_PATH + "\\resource\\config\\";
                 string filepath = null;
 
-                filepath = tt + "connectlist.ini";
+                filepath = configDir + "connectlist.ini";
 
                 // Each section of connectlist.ini is one device. ConfirmConnect 1 marks
                 // auto-connect, and a non-empty productName gets a ", " prefix.
-                if (Directory.Exists(tt) && File.Exists(filepath))
+                if (Directory.Exists(configDir) && File.Exists(filepath))
                 {
                     List<string> sections = IniConfig.ReadSections(filepath);
                     if (sections != null && sections.Count > 0)
