@@ -658,10 +658,10 @@ namespace EvlaZo.DeviceManagerLogic
 							// and 255 is passed as the limit.
 							var Marshal = DeviceManagerAPI.SystemGetProcessPathByPort(5037, lpBuffer, 255);
 
-							string ss = Marshal.ToString() + " " + lpBuffer;
+							string portOwnerInfo = Marshal.ToString() + " " + lpBuffer;
 
 							SendMessage(3017, 3020, serial, null,
-								ss
+								portOwnerInfo
 							);
 							Mre.Reset();
 
