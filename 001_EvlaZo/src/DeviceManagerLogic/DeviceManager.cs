@@ -656,9 +656,9 @@ namespace EvlaZo.DeviceManagerLogic
 							// Looks up which process owns local port 5037 so the dialog can name
 							// the program holding the ADB server port; the buffer holds 256 chars
 							// and 255 is passed as the limit.
-							var Marshal = DeviceManagerAPI.SystemGetProcessPathByPort(5037, lpBuffer, 255);
+							var lookupResult = DeviceManagerAPI.SystemGetProcessPathByPort(5037, lpBuffer, 255);
 
-							string portOwnerInfo = Marshal.ToString() + " " + lpBuffer;
+							string portOwnerInfo = lookupResult.ToString() + " " + lpBuffer;
 
 							SendMessage(3017, 3020, serial, null,
 								portOwnerInfo
