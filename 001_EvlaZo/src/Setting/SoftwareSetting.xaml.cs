@@ -743,26 +743,26 @@ namespace EvlaZo.Setting
             // IsBackground lets the process exit even if the read is still running.
             Thread thread = new Thread(() =>
             {
-                bool flgh = IEProxyConfigue.isOpenProxy();
+                bool isProxyOpen = IEProxyConfigue.isOpenProxy();
                 string proxy = getProxyHost();
                 string port = getPort();
                 this.Dispatcher.Invoke(() =>
                 {
-                    Net_UCCheckBox.IsChecked = flgh;
+                    Net_UCCheckBox.IsChecked = isProxyOpen;
                     Net_Adress_TextBoxXP.Text = proxy;
                     Net_Port_TextBoxXP.Text = port;
-                    if (flgh)
+                    if (isProxyOpen)
                     {
 
                         Net_Save_Button.Visibility = Visibility.Visible;
-                        Net_Adress_TextBoxXP.IsEnabled = flgh;
-                        Net_Port_TextBoxXP.IsEnabled = flgh;
+                        Net_Adress_TextBoxXP.IsEnabled = isProxyOpen;
+                        Net_Port_TextBoxXP.IsEnabled = isProxyOpen;
                     }
                     else
                     {
                         Net_Save_Button.Visibility = Visibility.Hidden;
-                        Net_Adress_TextBoxXP.IsEnabled = flgh;
-                        Net_Port_TextBoxXP.IsEnabled = flgh;
+                        Net_Adress_TextBoxXP.IsEnabled = isProxyOpen;
+                        Net_Port_TextBoxXP.IsEnabled = isProxyOpen;
                     }
                 });
             });
@@ -2314,14 +2314,14 @@ namespace EvlaZo.Setting
             if (_deviceListBox != null)
             {
                 _deviceListBox.Items.Clear();
-                string tt = Constants.TG_TEMP_PATH + "\\resource\\config\\";
+                string configDir = Constants.TG_TEMP_PATH + "\\resource\\config\\";
                 string filepath = null;
 
-                filepath = tt + "connectlist.ini";
+                filepath = configDir + "connectlist.ini";
 
                 // Each section of connectlist.ini is one device. ConfirmConnect 1 marks
                 // auto-connect, and a non-empty productName gets a ", " prefix.
-                if (Directory.Exists(tt) && File.Exists(filepath))
+                if (Directory.Exists(configDir) && File.Exists(filepath))
                 {
                     List<string> sections = IniConfig.ReadSections(filepath);
                     if (sections != null && sections.Count > 0)
