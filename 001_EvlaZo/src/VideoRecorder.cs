@@ -102,10 +102,9 @@ namespace EvlaZo
                 timer_StopRecording.Interval = new TimeSpan(0, 0, 0, 0, 350);
 
                 int startRet = StartMp4();
-                if (startRet < 0 && TmpScreenMode == 3)
+                if (startRet < 0)
                 {
-                    mainPtr.DevViewModel.MobileSettingsExModel.MobileSettingsModel.SelectedEncodeMode = 3;
-                    mainPtr.SettingsController.ChangeMobileEncodeMode(false);
+                    RestoreScreenMode();
                 }
                 return startRet;
             }
@@ -124,11 +123,7 @@ namespace EvlaZo
                     mainPtr.ChangeRecordScreenState(false);
                     StopRecordingComplete = true;
                 }
-                if (TmpScreenMode == 3)
-                {
-                    mainPtr.DevViewModel.MobileSettingsExModel.MobileSettingsModel.SelectedEncodeMode = 3;
-                    mainPtr.SettingsController.ChangeMobileEncodeMode(false);
-                }
+                RestoreScreenMode();
 
                 return 0;
             }
@@ -218,6 +213,18 @@ namespace EvlaZo
         }
 
         /// <summary>
+        /// Puts encode mode 3 back when the recording had switched it to 1.
+        /// </summary>
+        private void RestoreScreenMode()
+        {
+            if (TmpScreenMode == 3)
+            {
+                mainPtr.DevViewModel.MobileSettingsExModel.MobileSettingsModel.SelectedEncodeMode = 3;
+                mainPtr.SettingsController.ChangeMobileEncodeMode(false);
+            }
+        }
+
+        /// <summary>
         /// 获取录制状态
         /// </summary>
         public bool IsRecording
@@ -260,11 +267,7 @@ namespace EvlaZo
             if (s == 30 && !TGWebUserHandler.Instance.isVip())
             {
                 StopMp4();
-                if (TmpScreenMode == 3)
-                {
-                    mainPtr.DevViewModel.MobileSettingsExModel.MobileSettingsModel.SelectedEncodeMode = 3;
-                    mainPtr.SettingsController.ChangeMobileEncodeMode(false);
-                }
+                RestoreScreenMode();
             }
         }
 
