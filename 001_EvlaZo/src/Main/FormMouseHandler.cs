@@ -992,13 +992,12 @@ namespace EvlaZo.Main
                 wheelReleaseTimerUp.Stop();
                 wheelReleaseTimerUp = null;
             }
-            wheelKey = key;
             // AutoReset false makes the timer fire once. The release then runs on a thread-pool
             // thread, not the UI thread.
             this.wheelReleaseTimerUp = new Timer(200);
             this.wheelReleaseTimerUp.AutoReset = false;
             this.wheelReleaseTimerUp.Enabled = true;
-            this.wheelReleaseTimerUp.Elapsed += (s, ev) => this.mainForm.getGameControlMode().getGameHotKeyHandler().handlerMouseWheel(false, key);
+            this.wheelReleaseTimerUp.Elapsed += (s, ev) => this.doReleaseWheelKeyRun(key);
             this.wheelReleaseTimerUp.Start();
         }
 
@@ -1012,25 +1011,21 @@ namespace EvlaZo.Main
                 wheelReleaseTimerDown.Stop();
                 wheelReleaseTimerDown = null;
             }
-            wheelKey = key;
             this.wheelReleaseTimerDown = new Timer(200);
             this.wheelReleaseTimerDown.AutoReset = false;
             this.wheelReleaseTimerDown.Enabled = true;
-            this.wheelReleaseTimerDown.Elapsed += (s, ev) => this.mainForm.getGameControlMode().getGameHotKeyHandler().handlerMouseWheel(false, key);
+            this.wheelReleaseTimerDown.Elapsed += (s, ev) => this.doReleaseWheelKeyRun(key);
             this.wheelReleaseTimerDown.Start();
         }
         private Timer wheelReleaseTimerUp;
         private Timer wheelReleaseTimerDown;
         /// <summary>
-        /// Key of the most recent wheel notch. Each timer releases the key it was started for.
+        /// Sends the release half of the wheel hotkey pressed in handleMouseEventWheel; each timer
+        /// releases the key it was started for.
         /// </summary>
-        private int wheelKey;
-        /// <summary>
-        /// Sends the release half of the wheel hotkey pressed in handleMouseEventWheel.
-        /// </summary>
-        private void doReleaseWheelKeyRun(Object source, ElapsedEventArgs e)
+        private void doReleaseWheelKeyRun(int key)
         {
-            this.mainForm.getGameControlMode().getGameHotKeyHandler().handlerMouseWheel(false, wheelKey);
+            this.mainForm.getGameControlMode().getGameHotKeyHandler().handlerMouseWheel(false, key);
         }
     }
 }
