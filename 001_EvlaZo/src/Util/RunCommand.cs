@@ -371,26 +371,5 @@ namespace EvlaZo.Util
 
             return result;
         }
-
-        /// <summary>
-        /// Returns true if any array element contains value as a substring. Returns false when
-        /// either argument is null. A null element throws.
-        /// </summary>
-        private static Boolean ArrayContainsString(string[] array,string value)
-        {
-            if (array!=null && value!=null)
-            {
-                foreach (string arrV in array)
-                {
-                    if (arrV.Contains(value))
-                    {
-                        return true;
-                    }
-                }
-
-                return false;
-            }
-            return false;
-        }
     }
 }
