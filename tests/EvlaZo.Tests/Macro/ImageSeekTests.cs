@@ -129,6 +129,18 @@ namespace EvlaZo.Tests.Macro
         }
 
         [Fact]
+        public void EmptyingARectPointOrSizeClearsTheCallersOwn()
+        {
+            var rect = new Rect(100, 50, 80, 60);
+            var point = new OpenCvSharp.Point(3, 4);
+            var size = new Size(5, 6);
+            OpenCvTools.EmptyRect(ref rect);
+            OpenCvTools.EmptyPoint(ref point);
+            OpenCvTools.EmptySize(ref size);
+            Assert.True(OpenCvTools.IsEmptyRect(rect) && OpenCvTools.IsEmptyPoint(point) && OpenCvTools.IsEmptySize(size));
+        }
+
+        [Fact]
         public void ColourAtEveryListedPointIsFoundAtTheFirst()
         {
             var points = new List<Point> { new Point(50, 40), new Point(48, 40), new Point(47, 40), new Point(90, 70), new Point(88, 70), new Point(87, 70) };

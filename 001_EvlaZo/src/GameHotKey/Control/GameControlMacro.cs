@@ -4253,7 +4253,7 @@ namespace EvlaZo.GameHotKey.Control
             else
             {
                 _gridRect = new OpenCvSharp.Rect();
-                OpenCvTools.EmptyRect(_gridRect);
+                OpenCvTools.EmptyRect(ref _gridRect);
                 return _gridRect;
             }
         }

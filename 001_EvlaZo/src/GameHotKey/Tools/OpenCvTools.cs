@@ -5,7 +5,7 @@ namespace EvlaZo.GameHotKey.Tools
     public static class OpenCvTools
     {
 
-        public static void EmptyRect(OpenCvSharp.Rect rect)
+        public static void EmptyRect(ref OpenCvSharp.Rect rect)
         {
             rect.X = 0;
             rect.Y = 0;
@@ -13,13 +13,13 @@ namespace EvlaZo.GameHotKey.Tools
             rect.Height = 0;
         }
 
-        public static void EmptyPoint(OpenCvSharp.Point point)
+        public static void EmptyPoint(ref OpenCvSharp.Point point)
         {
             point.X = 0;
             point.Y = 0;
         }
 
-        public static void EmptySize(OpenCvSharp.Size size)
+        public static void EmptySize(ref OpenCvSharp.Size size)
         {
             size.Width = 0;
             size.Height = 0;
