@@ -124,10 +124,9 @@ namespace EvlaZo
         
 
         /// <summary>
-        /// Rectangle is a value type, so the clamped X and Y only change this local copy and never
-        /// reach the caller.
+        /// Moves the caller's rectangle back inside maxWidth x maxHeight by clamping its X and Y.
         /// </summary>
-        public void moveOutOfRange(System.Drawing.Rectangle r, int maxWidth, int maxHeight)
+        public void moveOutOfRange(ref System.Drawing.Rectangle r, int maxWidth, int maxHeight)
         {
             if (r.X < 0)
             {
