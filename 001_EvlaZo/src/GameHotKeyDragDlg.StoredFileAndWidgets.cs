@@ -451,10 +451,10 @@ namespace EvlaZo
                     }
                 }
             }
-            else
+            else if (getMainForm().getGameControlMode() != null)
             {
                 // A layout with no saved resolution takes the phone resolution of the current game
-                // control mode.
+                // control mode; with no game control mode the earlier values stay.
                 DevicesMainWindow MainWindow = getMainForm();
                 StorageFileMobileWidth = MainWindow.getGameControlMode().MobileWidth;
                 StorageFileMobileHeight = MainWindow.getGameControlMode().MobileHeight;
