@@ -5,6 +5,7 @@ using System.IO;
 using System.Runtime.Serialization;
 using EvlaZo.GameHotKey.Control;
 using EvlaZo.GameHotKey.SmartCastings;
+using EvlaZo.GameHotKey.Smartkeys;
 using EvlaZo.GameHotKey.Tools;
 using OpenCvSharp;
 using Xunit;
@@ -125,6 +126,21 @@ namespace EvlaZo.Tests.Macro
                     Assert.InRange(pos.X, 798, 802);
                     Assert.InRange(pos.Y, 309, 313);
                 }
+            }
+        }
+
+        [Fact]
+        public void SquaredDifferenceSeekTakesTheLowestScoreAsTheBest()
+        {
+            // Lower is better for SqDiffNormed: the exact cut scores 0, noise about 0.5.
+            var pictures = (SmartMatchPictures)FormatterServices.GetUninitializedObject(typeof(SmartMatchPictures));
+            using (Mat frame = Frame().CvtColor(ColorConversionCodes.BGRA2BGR))
+            using (Mat target = new Mat(frame, new Rect(130, 70, 20, 16)).Clone())
+            using (Mat other = new Mat(16, 20, MatType.CV_8UC3))
+            {
+                Assert.Equal(new Point(130, 70), pictures.StartImageSeek(frame, target, false, 0.9, TemplateMatchModes.SqDiffNormed, false, 0, default(Rect)));
+                Cv2.Randu(other, Scalar.All(0), Scalar.All(256));
+                Assert.Equal(Point.Empty, pictures.StartImageSeek(frame, other, false, 0.9, TemplateMatchModes.SqDiffNormed, false, 0, default(Rect)));
             }
         }
 

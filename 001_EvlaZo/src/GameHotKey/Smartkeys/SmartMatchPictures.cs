@@ -350,9 +350,10 @@ namespace EvlaZo.GameHotKey.Smartkeys
 
         /// <summary>
         /// Returns the top-left corner of the best match window, in full-frame coordinates, or
-        /// Point.Empty on null or empty input, on an exception, or when maxValue does not exceed
-        /// sim. When isHandle is set, the frame and the template go through the same preprocessing
-        /// mode so that like is compared with like.
+        /// Point.Empty on null or empty input, on an exception, or when the score (maxValue, or
+        /// 1 - minValue for the squared-difference methods) does not exceed sim. When isHandle is
+        /// set, the frame and the template go through the same preprocessing mode so that like is
+        /// compared with like.
         /// </summary>
         public Point StartImageSeek(Mat bigMat, Mat targetMat, bool isHandle, double sim, TemplateMatchModes matchMethod, bool useMask, int handleVal, Rect rect)
         {
@@ -472,8 +473,10 @@ namespace EvlaZo.GameHotKey.Smartkeys
                 Cv2.MinMaxLoc(InputArray.Create(result_out.GetMat()), out minValue, out maxValue, out minPoint, out maxPoint);
                 // For the squared-difference methods the best match is the minimum. For the others
                 // it is the maximum.
+                double score = maxValue;
                 if (TemplateMatchModes.SqDiff.Equals(matchMethod) || TemplateMatchModes.SqDiffNormed.Equals(matchMethod))
                 {
+                    score = 1 - minValue;
                     if (rect != default(Rect))
                     {
                         // Adds back the search rectangle origin so the point is relative to the
@@ -506,7 +509,7 @@ namespace EvlaZo.GameHotKey.Smartkeys
                     result_out.Dispose();
                 }
 
-                if (maxValue <= sim)
+                if (score <= sim)
                 {
                     return Point.Empty;
                 }
