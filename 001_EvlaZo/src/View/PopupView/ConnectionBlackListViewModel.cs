@@ -76,7 +76,7 @@ namespace EvlaZo.View.PopupView
                             ConnectionBlackListVM = this,
                             ConfigDevName = configDevName,
                             DeviceName = mobileSettingsModel.DeviceName,
-                            IsBlackListDev = mobileSettingsModel.IsNotBlackListDev
+                            IsBlackListDev = !mobileSettingsModel.IsNotBlackListDev
                         };
                         list.Add(modeViewModel);
                     }

@@ -80,8 +80,8 @@ namespace EvlaZo.View.PopupView
         private void ExecuteSwitchCommand(object obj)
         {
             // Runs after the binding has already updated IsBlackListDev, so the value saved is the
-            // one the toggle switched to.
-            DevicesConfigHelper.Instance.SaveByAttribute(ConfigDevName, nameof(MobileSettingsModel.IsNotBlackListDev), IsBlackListDev);
+            // one the toggle switched to, negated into IsNotBlackListDev.
+            DevicesConfigHelper.Instance.SaveByAttribute(ConfigDevName, nameof(MobileSettingsModel.IsNotBlackListDev), !IsBlackListDev);
         }
     }
 }
