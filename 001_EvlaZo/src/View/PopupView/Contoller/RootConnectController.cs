@@ -36,9 +36,8 @@ namespace EvlaZo.View.PopupView.Contoller
                 {
                     _wnd.ChangeOwner(wnd);
                 }
-                // Runs even when wnd is null, and wnd.ConnectPagesManager is read without a check,
-                // so the null test above only guards the owner change.
-                _dataVM.RefreshDevCombboxData(wnd.ConnectPagesManager);
+                // Runs even when wnd is null; the device list is then left empty.
+                _dataVM.RefreshDevCombboxData(wnd?.ConnectPagesManager);
                 _wnd.ShowWnd(System.Windows.WindowStartupLocation.CenterOwner, wnd, false);
             }));
         }
