@@ -858,11 +858,10 @@ namespace EvlaZo.View.PopupView
             {
                 if (wnd != null)
                 {
-                    // ParmObj is only updated when an owner is given. Without one, the handlers
-                    // act on whatever object was left from the last call.
                     _tcpipTipWndLazy.Value.ChangeOwner(wnd);
-                    _tcpipTipWndLazy.Value.ParmObj = obj;
                 }
+                // ParmObj is set on every call, so the handlers act on this call's object.
+                _tcpipTipWndLazy.Value.ParmObj = obj;
                 _tcpipTipWndLazy.Value.ShowWnd(WindowStartupLocation.CenterScreen, wnd);
             });
         }
