@@ -186,12 +186,14 @@ namespace EvlaZo.View.PopupView
                                 url += UrlCodeTxt;
                             }
 
-                            _isLivedTempFlag = !_isLivedTempFlag;
+                            // StartStream runs before the state changes, so a start that throws
+                            // leaves the popup and the flag idle.
                             DevMainWnd.ConnectControlManager.SetStreamUrl(url);
+                            DevMainWnd.ConnectControlManager.StartStream();
+                            _isLivedTempFlag = !_isLivedTempFlag;
                             BtnTipTxt = CommonHelper.GetLanguageStr("tg.setting.dialog.live.streaming.url.btn.stop");
                             BtnBackground = (Brush)Application.Current.FindResource("Global_Red");
                             UrlIsEnable = false;
-                            DevMainWnd.ConnectControlManager.StartStream();
                             // History is saved only after StartStream returns, so a URL whose
                             // start threw is not recorded.
                             SaveLiveURLByCb(url);
