@@ -1210,15 +1210,16 @@ namespace EvlaZo.ViewModel
                             // that only one is running.
                             if (!string.IsNullOrEmpty(_softSetting._liveURLCb.Text))
                             {
-                                _isLivedTempFlag = !_isLivedTempFlag;
+                                // The URL is set before StartStream, and both run before the state
+                                // changes, so a start that throws leaves the button idle. The URL
+                                // is saved to history only after the start call returns without
+                                // throwing.
                                 _softSetting.MainWindow.ConnectControlManager.SetStreamUrl(_softSetting._liveURLCb.Text);
+                                _softSetting.MainWindow.ConnectControlManager.StartStream();
+                                _isLivedTempFlag = !_isLivedTempFlag;
                                 _softSetting._liveURLBtn.SetResourceReference(Button.ContentProperty, "tg.setting.dialog.live.streaming.url.btn.stop");
                                 _softSetting._liveURLBtn.Background = new SolidColorBrush(Colors.Red);
                                 _softSetting._liveURLCb.IsEnabled = false;
-
-                                // The URL is set before StartStream. It is saved to history only
-                                // after the start call returns without throwing.
-                                _softSetting.MainWindow.ConnectControlManager.StartStream();
 
                                 SaveLiveURLByCb(_softSetting._liveURLCb.Text);
                                 // SaveLiveURLByCb puts the URL just used at index 0, so this
