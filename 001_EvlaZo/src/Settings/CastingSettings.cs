@@ -494,10 +494,9 @@ namespace EvlaZo.Settings
                 // the mode, not the raw value. When casting mode is not 0, only the file changes.
                 case 12:
                     int curscreenmode = 6;
+                    if (value == 1) curscreenmode = 5;
                     if (castSettingInfo.castingMode == 0)
                     {
-                        if (value == 1) curscreenmode = 5;
-
                         if (GetConnectAPI() != null)
                             GetConnectAPI().ctr_set_encoder(curscreenmode, castSettingInfo.pictureQuality);
                     }
