@@ -20,6 +20,9 @@ namespace EvlaZo.Helper
         private static readonly object LockHelper = new object();
         private Dictionary<string, MobileSettingsModel> devices;//设备序列号，配置信息
         private string filePath;
+        // Set when the file could not be read at start-up: it is then never overwritten, so the
+        // stored devices are not replaced by the empty set held instead.
+        private bool keepFile;
 
         public Dictionary<string, MobileSettingsModel> AllDevicesInfo { get { return devices;} }
 
@@ -49,7 +52,7 @@ namespace EvlaZo.Helper
         /// <summary>
         /// Returns a new dictionary and leaves the in-memory one untouched. A missing file is
         /// created empty. An empty file deserializes to null, and a read or parse error is caught;
-        /// both give an empty set and leave the file as it is until the next save.
+        /// both give an empty set. After such an error at start-up the file is never rewritten.
         /// </summary>
         public Dictionary<string, MobileSettingsModel> LoadConfigFromFile()
         {
@@ -113,6 +116,7 @@ namespace EvlaZo.Helper
                 }
                 catch (Exception ex)
                 {
+                    if (devices == null) keepFile = true;
                     return new Dictionary<string, MobileSettingsModel>();
                 }
             }
@@ -248,9 +252,9 @@ namespace EvlaZo.Helper
 
         public void Save()
         {
-            // Overwrites the file with the full in-memory set.
+            // Overwrites the file with the full in-memory set, unless it could not be read.
             string json = JsonConvert.SerializeObject(devices, Formatting.Indented);
-            System.IO.File.WriteAllText(filePath, json);
+            if (!keepFile) System.IO.File.WriteAllText(filePath, json);
         }
         public void Save(string saveName, MobileSettingsModel model)
         {
@@ -264,7 +268,7 @@ namespace EvlaZo.Helper
             }
 
             string json = JsonConvert.SerializeObject(devices, Formatting.Indented);
-            System.IO.File.WriteAllText(filePath, json);
+            if (!keepFile) System.IO.File.WriteAllText(filePath, json);
         }
         public void SaveByAttribute(string saveName, string attributeName, object attributeVal)
         {
@@ -287,7 +291,7 @@ namespace EvlaZo.Helper
                 }
             }
             string json = JsonConvert.SerializeObject(devices, Formatting.Indented);
-            File.WriteAllText(filePath, json);
+            if (!keepFile) File.WriteAllText(filePath, json);
         }
     }
 }

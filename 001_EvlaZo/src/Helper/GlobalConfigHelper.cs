@@ -15,6 +15,9 @@ namespace EvlaZo.Helper
         private static GlobalConfigHelper _instance = null;
         private static readonly object LockHelper = new object();
         private string filePath;
+        // Set when the file could not be read: it is then never overwritten, so the stored
+        // settings are not replaced by the defaults held instead.
+        private bool keepFile;
 
         public GlobalConfig SettingsModel { get; private set; }
 
@@ -52,8 +55,8 @@ namespace EvlaZo.Helper
         }
 
         /// <summary>
-        /// A missing, empty or unreadable file gives the defaults, and the file is left as it is
-        /// until the next save. Members missing from the file keep their defaults.
+        /// A missing, empty or unreadable file gives the defaults; an unreadable one is then never
+        /// rewritten. Members missing from the file keep their defaults.
         /// </summary>
         private GlobalConfig LoadConfigFromFile()
         {
@@ -70,12 +73,14 @@ namespace EvlaZo.Helper
             }
             catch (Exception)
             {
+                keepFile = true;
             }
             return new GlobalConfig();
         }
 
         /// <summary>
-        /// Overwrites the file with the settings in memory, creating its folder when needed.
+        /// Overwrites the file with the settings in memory, creating its folder when needed; a file
+        /// that could not be read is left as it is.
         /// </summary>
         public void Save()
         {
@@ -84,7 +89,7 @@ namespace EvlaZo.Helper
             {
                 Directory.CreateDirectory(dir);
             }
-            File.WriteAllText(filePath, JsonConvert.SerializeObject(SettingsModel, Formatting.Indented));
+            if (!keepFile) File.WriteAllText(filePath, JsonConvert.SerializeObject(SettingsModel, Formatting.Indented));
         }
 
         /// <summary>
