@@ -1,5 +1,6 @@
 using System;
 using System.Runtime.InteropServices;
+using System.Text;
 using EvlaZo.DeviceManagerInterface;
 
 namespace EvlaZo.DeviceInterface
@@ -26,11 +27,11 @@ namespace EvlaZo.DeviceInterface
 
 
         /// <summary>
-        /// The value argument is a managed string passed by value, so nothing native writes into it
-        /// comes back to the caller; size is the buffer length the library is told.
+        /// The native side writes the value into _value, which must hold size characters; size is
+        /// the buffer length the library is told.
         /// </summary>
         [DllImport("DeviceManagerDll.dll", EntryPoint = "DeviceGetProperty", CallingConvention = CallingConvention.Cdecl)]
-        public static extern int DeviceGetProperty(uint DeviceHandle, string _name, string _value, int size);
+        public static extern int DeviceGetProperty(uint DeviceHandle, string _name, StringBuilder _value, int size);
 
 
         /// <summary>
@@ -41,7 +42,7 @@ namespace EvlaZo.DeviceInterface
         public static extern int DeviceGetError(ulong DeviceHandle);
 
         [DllImport("DeviceManagerDll.dll", EntryPoint = "DeviceDump", CallingConvention = CallingConvention.Cdecl)]
-        public static extern void DeviceDump(uint DeviceHandle, string _text, int size);
+        public static extern void DeviceDump(uint DeviceHandle, StringBuilder _text, int size);
 
 
         [DllImport("DeviceManagerDll.dll", EntryPoint = "DeviceSetADBPath", CallingConvention = CallingConvention.Cdecl)]
@@ -200,7 +201,7 @@ namespace EvlaZo.DeviceInterface
         /// native code. When output is null the library gets a null pointer, with output_size 0.
         /// </summary>
         [DllImport("DeviceManagerDll.dll", EntryPoint = "ADBShell", CallingConvention = CallingConvention.Cdecl)]
-        public static extern int ADBShell(uint handle, string _serial, string _cmdline, string _input = null, string _output = null, int output_size = 0, ulong _exitcode = 0, ulong _subexitcode = 0, uint options = 15);
+        public static extern int ADBShell(uint handle, string _serial, string _cmdline, string _input = null, StringBuilder _output = null, int output_size = 0, ulong _exitcode = 0, ulong _subexitcode = 0, uint options = 15);
         [DllImport("DeviceManagerDll.dll", EntryPoint = "ADBShellSscanf", CallingConvention = CallingConvention.Cdecl)]
         public static extern int ADBShellSscanf(uint handle, string serial, string cmdline, string format, ref string result);
 
