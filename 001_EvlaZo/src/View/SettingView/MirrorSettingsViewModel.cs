@@ -25,8 +25,8 @@ namespace EvlaZo.View.SettingView
         #region 属性
 
         /// <summary>
-        /// Replacing this model raises change notification only for MobileSettingsModel itself, not
-        /// for the pass-through properties that read from it.
+        /// Replacing this model raises OnPropertyChanged with no name, so every binding is read
+        /// again, the pass-through properties that read from it included.
         /// </summary>
         private MobileSettingsModel _mobileSettingsModel = new MobileSettingsModel();
         public MobileSettingsModel MobileSettingsModel
