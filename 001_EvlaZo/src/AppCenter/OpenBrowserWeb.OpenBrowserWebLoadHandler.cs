@@ -84,11 +84,11 @@ namespace EvlaZo.AppCenter
 
                         // 上传接口支付出错信息至Server端
                         AppCenterConstant.uploadPaymentErrorToServer(this.browserWeb.OrderId, AppCenterConstant.PAYPAL_CLIENT_OPERATION_STEP_2, (int)loadErrorArgs.ErrorCode, errMsg);
-                        browserWeb.mainForm.Dispatcher.Invoke(new Action(() =>
-                        {
-                            browserWeb.ShowErrorPage();
-                        }));
                     }
+                    browserWeb.mainForm.Dispatcher.Invoke(new Action(() =>
+                    {
+                        browserWeb.ShowErrorPage();
+                    }));
                 }
             }
             catch (Exception e)
