@@ -40,12 +40,13 @@ namespace EvlaZo.Control.GameHotKey.Control.Handle
         public void Start()
         {
             // Runs the swipe on a pool thread. The lock makes two Start calls on the same instance
-            // play one after the other instead of interleaving.
+            // play one after the other instead of interleaving. The abort flag is cleared here,
+            // before the task, so an Abort that comes before the task takes the lock still holds.
+            _abortFlag = false;
             _ = Task.Run(() =>
             {
                 lock (_lock)
                 {
-                    _abortFlag = false;
                     // If either endpoint equals Point.Empty (0,0), no points are sent at all.
                     // Unless the release is left to the caller, only a Release goes out.
                     if (!Point.Empty.Equals(_startPos) && !Point.Empty.Equals(_endPos))
