@@ -62,9 +62,10 @@ namespace EvlaZo.Control.GameHotKey.Control.Handle
                         controlPos.Y = _startPos.Y + (_endPos.Y - _startPos.Y) / 2 + _controlMacro.getControlMode().CalRandom((int)offset, (int)-offset);
 
                         double i = 0;
-                        // t runs from 0 up to 1 in steps of 1/_numberPos. Floating-point error can
-                        // leave the last step just above 1, and then the exact end point is never
-                        // sent.
+                        int step = 0;
+                        // t runs from 0 up to 1 in steps of 1/_numberPos. t is the step count times
+                        // the step, not a running sum, so float error cannot push the last step above
+                        // 1 and drop the end point.
                         do
                         {
                             // An abort only cuts the curve short when the release is left to the
@@ -79,7 +80,7 @@ namespace EvlaZo.Control.GameHotKey.Control.Handle
                             _lastPos.X = pos.X; _lastPos.Y = pos.Y;
                             _controlMacro.getControlMode().GamePointReceiver.StartReceiver(_keyCode, pos.X, pos.Y, down);
                             Constants.Sleep(_delay);
-                            i += interval;
+                            i = ++step * interval;
                         } while (i <= 1);
                     }
                     // In automatic mode the touch is released here once the curve is done.
