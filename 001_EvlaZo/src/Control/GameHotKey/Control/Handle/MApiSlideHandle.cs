@@ -40,12 +40,13 @@ namespace EvlaZo.Control.GameHotKey.Control.Handle
         public void Start()
         {
             // Runs the swipe on a pool thread. The lock makes two Start calls on the same instance
-            // play one after the other instead of interleaving.
+            // play one after the other instead of interleaving. The abort flag is cleared here,
+            // before the task, so an Abort that comes before the task takes the lock still holds.
+            _abortFlag = false;
             _ = Task.Run(() =>
             {
                 lock (_lock)
                 {
-                    _abortFlag = false;
                     // If either endpoint equals Point.Empty (0,0), no points are sent at all.
                     // Unless the release is left to the caller, only a Release goes out.
                     if (!Point.Empty.Equals(_startPos) && !Point.Empty.Equals(_endPos))
@@ -61,9 +62,10 @@ namespace EvlaZo.Control.GameHotKey.Control.Handle
                         controlPos.Y = _startPos.Y + (_endPos.Y - _startPos.Y) / 2 + _controlMacro.getControlMode().CalRandom((int)offset, (int)-offset);
 
                         double i = 0;
-                        // t runs from 0 up to 1 in steps of 1/_numberPos. Floating-point error can
-                        // leave the last step just above 1, and then the exact end point is never
-                        // sent.
+                        int step = 0;
+                        // t runs from 0 up to 1 in steps of 1/_numberPos. t is the step count times
+                        // the step, not a running sum, so float error cannot push the last step above
+                        // 1 and drop the end point.
                         do
                         {
                             // An abort only cuts the curve short when the release is left to the
@@ -78,7 +80,7 @@ namespace EvlaZo.Control.GameHotKey.Control.Handle
                             _lastPos.X = pos.X; _lastPos.Y = pos.Y;
                             _controlMacro.getControlMode().GamePointReceiver.StartReceiver(_keyCode, pos.X, pos.Y, down);
                             Constants.Sleep(_delay);
-                            i += interval;
+                            i = ++step * interval;
                         } while (i <= 1);
                     }
                     // In automatic mode the touch is released here once the curve is done.
