@@ -20,9 +20,6 @@ namespace EvlaZo.Helper
         private static readonly object LockHelper = new object();
         private Dictionary<string, MobileSettingsModel> devices;//设备序列号，配置信息
         private string filePath;
-        // Set when the file could not be read at start-up: it is then never overwritten, so the
-        // stored devices are not replaced by the empty set held instead.
-        private bool keepFile;
 
         public Dictionary<string, MobileSettingsModel> AllDevicesInfo { get { return devices;} }
 
@@ -52,7 +49,7 @@ namespace EvlaZo.Helper
         /// <summary>
         /// Returns a new dictionary and leaves the in-memory one untouched. A missing file is
         /// created empty. An empty file deserializes to null, and a read or parse error is caught;
-        /// both give an empty set. After such an error at start-up the file is never rewritten.
+        /// both give an empty set, and an unreadable file is first copied to a .bak file beside it.
         /// </summary>
         public Dictionary<string, MobileSettingsModel> LoadConfigFromFile()
         {
@@ -116,7 +113,8 @@ namespace EvlaZo.Helper
                 }
                 catch (Exception ex)
                 {
-                    if (devices == null) keepFile = true;
+                    // The unreadable file is kept beside it, since the next save writes over it.
+                    try { File.Copy(filePath, filePath + ".bak", true); } catch (Exception) { }
                     return new Dictionary<string, MobileSettingsModel>();
                 }
             }
@@ -252,9 +250,9 @@ namespace EvlaZo.Helper
 
         public void Save()
         {
-            // Overwrites the file with the full in-memory set, unless it could not be read.
+            // Overwrites the file with the full in-memory set.
             string json = JsonConvert.SerializeObject(devices, Formatting.Indented);
-            if (!keepFile) System.IO.File.WriteAllText(filePath, json);
+            System.IO.File.WriteAllText(filePath, json);
         }
         public void Save(string saveName, MobileSettingsModel model)
         {
@@ -268,7 +266,7 @@ namespace EvlaZo.Helper
             }
 
             string json = JsonConvert.SerializeObject(devices, Formatting.Indented);
-            if (!keepFile) System.IO.File.WriteAllText(filePath, json);
+            System.IO.File.WriteAllText(filePath, json);
         }
         public void SaveByAttribute(string saveName, string attributeName, object attributeVal)
         {
@@ -291,7 +289,7 @@ namespace EvlaZo.Helper
                 }
             }
             string json = JsonConvert.SerializeObject(devices, Formatting.Indented);
-            if (!keepFile) File.WriteAllText(filePath, json);
+            File.WriteAllText(filePath, json);
         }
     }
 }

@@ -15,9 +15,6 @@ namespace EvlaZo.Helper
         private static GlobalConfigHelper _instance = null;
         private static readonly object LockHelper = new object();
         private string filePath;
-        // Set when the file could not be read: it is then never overwritten, so the stored
-        // settings are not replaced by the defaults held instead.
-        private bool keepFile;
 
         public GlobalConfig SettingsModel { get; private set; }
 
@@ -55,8 +52,9 @@ namespace EvlaZo.Helper
         }
 
         /// <summary>
-        /// A missing, empty or unreadable file gives the defaults; an unreadable one is then never
-        /// rewritten. Members missing from the file keep their defaults.
+        /// A missing, empty or unreadable file gives the defaults; an unreadable one is first copied
+        /// to a .bak file beside it, since the next save writes over it. Members missing from the
+        /// file keep their defaults.
         /// </summary>
         private GlobalConfig LoadConfigFromFile()
         {
@@ -73,14 +71,14 @@ namespace EvlaZo.Helper
             }
             catch (Exception)
             {
-                keepFile = true;
+                // The unreadable file is kept beside it, since the next save writes over it.
+                try { File.Copy(filePath, filePath + ".bak", true); } catch (Exception) { }
             }
             return new GlobalConfig();
         }
 
         /// <summary>
-        /// Overwrites the file with the settings in memory, creating its folder when needed; a file
-        /// that could not be read is left as it is.
+        /// Overwrites the file with the settings in memory, creating its folder when needed.
         /// </summary>
         public void Save()
         {
@@ -89,7 +87,7 @@ namespace EvlaZo.Helper
             {
                 Directory.CreateDirectory(dir);
             }
-            if (!keepFile) File.WriteAllText(filePath, JsonConvert.SerializeObject(SettingsModel, Formatting.Indented));
+            File.WriteAllText(filePath, JsonConvert.SerializeObject(SettingsModel, Formatting.Indented));
         }
 
         /// <summary>
