@@ -355,14 +355,12 @@ namespace EvlaZo.GameHotKey.Control
         /// </summary>
         public void OutRectangleResetCenter()
         {
-            // The centre is read before ExchangeAim, which re-presses at the old _lastestPoint,
-            // and only then is the centre stored. So the new touch begins where the cursor left
-            // the area, and later moves are taken from the centre.
+            // The centre is stored before ExchangeAim, which re-presses at _lastestPoint. So the
+            // new touch begins at the centre, where later moves are taken from.
             if (_controlMode != null && _mouseIncrementalElement != null)
             {
-                Point th = _mouseIncrementalElement.CenterPoint;
+                _lastestPoint = _mouseIncrementalElement.CenterPoint;
                 ExchangeAim();
-                _lastestPoint = th;
             }
         }
 
