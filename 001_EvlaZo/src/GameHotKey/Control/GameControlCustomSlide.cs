@@ -106,23 +106,24 @@ namespace EvlaZo.GameHotKey.Control
             /// <summary>
             /// Ends the worker for good. The stop flag must be set before the Set so the woken
             /// thread breaks out instead of replaying, and Join waits for it to exit before the
-            /// event is closed.
+            /// event is closed. Join is outside c_lock, as a worker woken by Start may be waiting
+            /// for c_lock to play its pass before it sees the stop flag.
             /// </summary>
             public void ClearAll()
             {
                 if (c_sendPointThread != null)
                 {
                     c_isBreakThread = true;
+                    c_isStopThread = true;
+                    c_threadWait.Set();
+                    if (c_sendPointThread.IsAlive)
+                    {
+                        c_sendPointThread.Join();
+                    }
                     lock (c_lock)
                     {
                         try
                         {
-                            c_isStopThread = true;
-                            c_threadWait.Set();
-                            if (c_sendPointThread.IsAlive)
-                            {
-                                c_sendPointThread.Join();
-                            }
                             c_sendPointThread = null;
                             c_threadWait.Close();
                             c_threadWait = null;
