@@ -97,12 +97,13 @@ namespace EvlaZo.GameHotKey.Control
       this._eventWaitLock.Set();
       try
       {
+        // Join waits for the current tap loop to exit; it ends since the pressed flag was cleared
+        // and the stop flag set. Join is outside _lockObj, as a worker woken by Start may be
+        // waiting for that lock before it sees the stop flag.
+        if (this._continuousClickThread.IsAlive)
+          this._continuousClickThread.Join();
         lock (this._lockObj)
         {
-          // Join waits for the current tap loop to exit; it has already ended since the pressed
-          // flag was cleared and the stop flag set.
-          if (this._continuousClickThread.IsAlive)
-            this._continuousClickThread.Join();
           this._continuousClickThread = (Thread) null;
           this._eventWaitLock.Close();
           this._eventWaitLock = (EventWaitHandle) null;
