@@ -487,7 +487,7 @@ namespace EvlaZo
 
         private static long lastDownloadHotkeyMillis = 0;
 
-        private static string NextDownloadHotkeyName()
+        internal static string NextDownloadHotkeyName()
         {
             long now = Constants.getCurrentTimeMillis();
             if (now <= lastDownloadHotkeyMillis) { now = lastDownloadHotkeyMillis + 1; }

@@ -380,13 +380,13 @@ namespace EvlaZo.GameHotKey
                                 // the same way, and their names are not used.
                                 if (String.IsNullOrEmpty(fileName))
                                 {
-                                    // Files copied within the same millisecond get the same name,
-                                    // so a later one overwrites an earlier one.
-                                    fileName = doHotkeysCopy(path, GameHotkeyConstant.GAME_DOWNLOAD_HOTKEY_SAVED_FOLDER, Constants.getCurrentTimeMillis().ToString() ?? "");
+                                    // The millisecond name is raised past the last one given, so
+                                    // files copied within one millisecond keep their own names.
+                                    fileName = doHotkeysCopy(path, GameHotkeyConstant.GAME_DOWNLOAD_HOTKEY_SAVED_FOLDER, GameHotKeyDragDlg.NextDownloadHotkeyName());
                                 }
                                 else
                                 {
-                                    doHotkeysCopy(path, GameHotkeyConstant.GAME_DOWNLOAD_HOTKEY_SAVED_FOLDER, Constants.getCurrentTimeMillis().ToString() ?? "");
+                                    doHotkeysCopy(path, GameHotkeyConstant.GAME_DOWNLOAD_HOTKEY_SAVED_FOLDER, GameHotKeyDragDlg.NextDownloadHotkeyName());
                                 }
                             }
                         }
@@ -1569,14 +1569,14 @@ namespace EvlaZo.GameHotKey
                                         }
                                         if (path.EndsWith(GameHotkeyConstant.HOTKEY_FILE_SUFFIX))
                                         {
-                                            // The timestamp has tenths of milliseconds. Two files
-                                            // imported within the same tick get the same name, and
-                                            // the later one replaces the earlier one.
+                                            // The millisecond stamp is raised past the last one
+                                            // given, so files imported within one clock tick keep
+                                            // their own names.
                                             if (String.IsNullOrEmpty(fileName))
-                                                fileName = doHotkeysCopy(path, GameHotkeyConstant.GAME_DOWNLOAD_HOTKEY_SAVED_FOLDER, "TG_Import_" + DateTime.Now.ToString("yyyyMMddHHmmssffff"));
+                                                fileName = doHotkeysCopy(path, GameHotkeyConstant.GAME_DOWNLOAD_HOTKEY_SAVED_FOLDER, "TG_Import_" + GameHotKeyDragDlg.NextDownloadHotkeyName());
                                             else
                                             {
-                                                doHotkeysCopy(path, GameHotkeyConstant.GAME_DOWNLOAD_HOTKEY_SAVED_FOLDER, "TG_Import_" + DateTime.Now.ToString("yyyyMMddHHmmssffff"));
+                                                doHotkeysCopy(path, GameHotkeyConstant.GAME_DOWNLOAD_HOTKEY_SAVED_FOLDER, "TG_Import_" + GameHotKeyDragDlg.NextDownloadHotkeyName());
                                             }
                                         }
                                     }
@@ -1925,10 +1925,10 @@ namespace EvlaZo.GameHotKey
                         foreach (string path in paths)
                         {
                             if (String.IsNullOrEmpty(fileName))
-                                fileName = doHotkeysCopy(path, GameHotkeyConstant.GAME_DOWNLOAD_HOTKEY_SAVED_FOLDER, Constants.getCurrentTimeMillis().ToString() ?? "");
+                                fileName = doHotkeysCopy(path, GameHotkeyConstant.GAME_DOWNLOAD_HOTKEY_SAVED_FOLDER, GameHotKeyDragDlg.NextDownloadHotkeyName());
                             else
                             {
-                                doHotkeysCopy(path, GameHotkeyConstant.GAME_DOWNLOAD_HOTKEY_SAVED_FOLDER, Constants.getCurrentTimeMillis().ToString() ?? "");
+                                doHotkeysCopy(path, GameHotkeyConstant.GAME_DOWNLOAD_HOTKEY_SAVED_FOLDER, GameHotKeyDragDlg.NextDownloadHotkeyName());
                             }
                         }
                         await LoadCollectionAndHandleMsg(HotKeyTypes.Download, true, true);
