@@ -3975,7 +3975,7 @@ namespace EvlaZo.GameHotKey.Control
                 int sh = controlMode.getStorageFileResolutionH();
                 if ((sw < sh && mw > mh) || (sw > sh && mw < mh))
                 {
-                    findRect = new Rect();
+                    OpenCvTools.EmptyRect(ref findRect);
                 }
                 string imgSeekInfo = string.Empty;
                 pos = controlMode.SmartKeyHandleTools.StartImageSeek(srcMat, target, findRect, true, 8, commEle.FindSim, SmartMatchConstant.SMART_MATCH_METHOD, false, ref imgSeekInfo);
@@ -4021,7 +4021,7 @@ namespace EvlaZo.GameHotKey.Control
                 int sh = controlMode.getStorageFileResolutionH();
                 if ((sw < sh && mw > mh) || (sw > sh && mw < mh))
                 {
-                    _gridRect = new Rect();
+                    OpenCvTools.EmptyRect(ref _gridRect);
                 }
                 string info = string.Empty;
                 var sp = controlMode.SmartKeyHandleTools.StartImageSeek(srcMat, target, _gridRect,
@@ -4252,7 +4252,6 @@ namespace EvlaZo.GameHotKey.Control
             }
             else
             {
-                _gridRect = new OpenCvSharp.Rect();
                 OpenCvTools.EmptyRect(ref _gridRect);
                 return _gridRect;
             }

@@ -1483,8 +1483,8 @@ namespace EvlaZo.GameHotKey.Control
             }
             else
             {
-                // With an empty grid or an empty position, an empty _gridRect is returned.
-                _gridRect = new OpenCvSharp.Rect();
+                // With an empty grid or an empty position, _gridRect is emptied and returned.
+                OpenCvTools.EmptyRect(ref _gridRect);
                 return _gridRect;
             }
         }
