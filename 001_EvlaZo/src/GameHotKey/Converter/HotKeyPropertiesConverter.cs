@@ -1185,12 +1185,10 @@ namespace EvlaZo.GameHotKey.Converter
                 // differ from the order that was read.
                 foreach (var itemModel in dic.Values)
                 {
-                    // The location type is always written as "CENTER", or as "CENTER$Sync" when
-                    // KeySync is set. Any other stored location type is not kept through a round
-                    // trip.
+                    // The location type, with any "$Sync" marker, is written as it was read.
                     _stringBuilder
                         .Append(itemModel.KeyCode).Append(",")
-                        .Append(itemModel.KeySync ? "CENTER$Sync" : "CENTER").Append(",")
+                        .Append(itemModel.KeyLocType).Append(",")
                         .Append(itemModel.KeyMobileX).Append(",")
                         .Append(itemModel.KeyMobileY).Append(",")
                         .Append(itemModel.KeyUIX).Append(",")
@@ -1267,7 +1265,7 @@ namespace EvlaZo.GameHotKey.Converter
                 {
                     _stringBuilder
                         .Append(itemModel.KeyCode).Append(",")
-                        .Append(itemModel.KeySync ? "CENTER$Sync" : "CENTER").Append(",")
+                        .Append(itemModel.KeyLocType).Append(",")
                         .Append(itemModel.KeyMobileX).Append(",")
                         .Append(itemModel.KeyMobileY).Append(",")
                         .Append(itemModel.KeyUIX).Append(",")
@@ -1344,7 +1342,7 @@ namespace EvlaZo.GameHotKey.Converter
                 {
                     _stringBuilder
                         .Append(itemModel.KeyCode).Append(",")
-                        .Append(itemModel.KeySync ? "CENTER$Sync" : "CENTER").Append(",")
+                        .Append(itemModel.KeyLocType).Append(",")
                         .Append(itemModel.KeyMobileX).Append(",")
                         .Append(itemModel.KeyMobileY).Append(",")
                         .Append(itemModel.KeyUIX).Append(",")
@@ -1451,7 +1449,7 @@ namespace EvlaZo.GameHotKey.Converter
                     // for field, or values land in the wrong properties.
                     _stringBuilder
                         .Append(itemModel.KeyCode).Append(",")
-                        .Append(itemModel.KeySync ? "CENTER$Sync" : "CENTER").Append(",")
+                        .Append(itemModel.KeyLocType).Append(",")
                         .Append(itemModel.KeyMobileX).Append(",")
                         .Append(itemModel.KeyMobileY).Append(",")
                         .Append(itemModel.KeyUIX).Append(",")
@@ -1553,7 +1551,7 @@ namespace EvlaZo.GameHotKey.Converter
                 {
                     _stringBuilder
                         .Append(itemModel.KeyCode).Append(",")
-                        .Append(itemModel.KeySync ? "CENTER$Sync" : "CENTER").Append(",")
+                        .Append(itemModel.KeyLocType).Append(",")
                         .Append(itemModel.KeyMobileX).Append(",")
                         .Append(itemModel.KeyMobileY).Append(",")
                         .Append(itemModel.KeyUIX).Append(",")
@@ -1631,7 +1629,7 @@ namespace EvlaZo.GameHotKey.Converter
                 {
                     _stringBuilder
                         .Append(itemModel.KeyCode).Append(",")
-                        .Append(itemModel.KeySync ? "CENTER$Sync" : "CENTER").Append(",")
+                        .Append(itemModel.KeyLocType).Append(",")
                         .Append(itemModel.KeyMobileX).Append(",")
                         .Append(itemModel.KeyMobileY).Append(",")
                         .Append(itemModel.KeyUIX).Append(",")
@@ -1714,7 +1712,7 @@ namespace EvlaZo.GameHotKey.Converter
                 {
                     _stringBuilder
                         .Append(itemModel.KeyCode).Append(",")
-                        .Append(itemModel.KeySync ? "CENTER$Sync" : "CENTER").Append(",")
+                        .Append(itemModel.KeyLocType).Append(",")
                         .Append(itemModel.KeyMobileX).Append(",")
                         .Append(itemModel.KeyMobileY).Append(",")
                         .Append(itemModel.KeyUIX).Append(",")
@@ -1805,7 +1803,7 @@ namespace EvlaZo.GameHotKey.Converter
                 {
                     _stringBuilder
                         .Append(itemModel.KeyCode).Append(",")
-                        .Append(itemModel.KeySync ? "CENTER$Sync" : "CENTER").Append(",")
+                        .Append(itemModel.KeyLocType).Append(",")
                         .Append(itemModel.KeyMobileX).Append(",")
                         .Append(itemModel.KeyMobileY).Append(",")
                         .Append(itemModel.KeyUIX).Append(",")
@@ -1940,7 +1938,7 @@ namespace EvlaZo.GameHotKey.Converter
             if (model != null)
             {
                 // A missing direction is left out, and reading leaves it unset.
-                // Unlike the other key layouts, the location type is written as stored.
+                // As in the other key layouts, the location type is written as stored.
                 foreach (var direction in new[] { model.DirectionUp, model.DirectionDown, model.DirectionLeft, model.DirectionRight })
                 {
                     if (direction == null)
