@@ -256,9 +256,13 @@ namespace EvlaZo.Resources.Style.AnimationCtl
             };
 
             Storyboard.SetTarget(colorAnim, control);
-            // The path starts at Control.Background, so the target has to be a Control even though
-            // the parameter accepts any FrameworkElement.
-            Storyboard.SetTargetProperty(colorAnim, new PropertyPath("(Control.Background).(SolidColorBrush.Color)"));
+            // The path starts at the Background property of the element's own type, so it resolves
+            // on a Border, Panel or TextBlock as well as on a Control.
+            var backgroundProperty = control is Border ? Border.BackgroundProperty
+                : control is Panel ? Panel.BackgroundProperty
+                : control is TextBlock ? TextBlock.BackgroundProperty
+                : System.Windows.Controls.Control.BackgroundProperty;
+            Storyboard.SetTargetProperty(colorAnim, new PropertyPath("(0).(1)", backgroundProperty, SolidColorBrush.ColorProperty));
 
             sb.Children.Add(colorAnim);
 
