@@ -22,9 +22,6 @@ namespace EvlaZo.Settings
         public static string BITRATE_NOTVIP = "bitrate_notvip";
         public static string BITRATE_VIP = "bitrate_vip";
 
-        /// <summary>
-        /// This key name is also read directly by getResolution.
-        /// </summary>
         public static string RESOLUTION_NOTVIP = "resolution";
         public static string RESOLUTION_VIP = "resolution_vip";
 
@@ -761,10 +758,10 @@ namespace EvlaZo.Settings
         /// <returns></returns>
         public int getResolution()
         {
-            // This reads the "resolution" key, which is the same key as RESOLUTION_NOTVIP, even
-            // for VIP users. A missing key returns 0.
+            // This reads the same key WriteResolution writes under the current VIP status. A
+            // missing key returns 0.
             var settingInfoFromConfig = new CastingSettingInfo();
-            settingInfoFromConfig.resolution = IniConfig.ReadIni("CAST_SETTINGS", "resolution", settingInfoFromConfig.resolution, Constants.TG_TEMP_CONFIG_CAST_PATH);
+            settingInfoFromConfig.resolution = IniConfig.ReadIni("CAST_SETTINGS", TGWebUserHandler.Instance.isVipOne() ? RESOLUTION_VIP : RESOLUTION_NOTVIP, settingInfoFromConfig.resolution, Constants.TG_TEMP_CONFIG_CAST_PATH);
             if (!TGWebUserHandler.Instance.isVipOne())
             {
                 // The cap here is the same 640 that GetCastSettingConfigParam applies to non-VIP
