@@ -507,22 +507,20 @@ namespace EvlaZo.View.PopupView
         {
             using (Process process = new Process())
             {
+                // "runas" only takes effect through the shell, which cannot redirect output, so the
+                // elevated cmd writes pnputil's output to a file that is read after it exits.
+                string outputPath = infFilePath + ".log";
                 process.StartInfo.FileName = "cmd.exe";
-                process.StartInfo.Arguments = "/C " + pnpPath + " -i -a " + '\"' + infFilePath + '\"';
+                process.StartInfo.Arguments = "/C " + pnpPath + " -i -a " + '\"' + infFilePath + '\"' + " > " + '\"' + outputPath + '\"';
                 process.StartInfo.Verb = "runas";
                 process.StartInfo.WindowStyle = ProcessWindowStyle.Hidden;
-                process.StartInfo.RedirectStandardOutput = true;
-                process.StartInfo.RedirectStandardInput = true;
-                process.StartInfo.RedirectStandardError = true;
-                process.StartInfo.UseShellExecute = false;
+                process.StartInfo.UseShellExecute = true;
                 process.StartInfo.CreateNoWindow = true;
                 process.Start();
-                var errorRead = process.StandardError.ReadToEndAsync();
-                string outputMsg = process.StandardOutput.ReadToEnd();
-                string errMsg = errorRead.Result;
 
                 // 带超时的等待，0.5分钟内若安装没有结束则采用超时判定
                 bool exitResult = process.WaitForExit(30000);
+                string outputMsg = exitResult && File.Exists(outputPath) ? File.ReadAllText(outputPath) : string.Empty;
 
                 if (exitResult)
                 {
