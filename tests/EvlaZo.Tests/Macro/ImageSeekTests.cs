@@ -145,6 +145,18 @@ namespace EvlaZo.Tests.Macro
         }
 
         [Fact]
+        public void SeekWithoutPreprocessingOrAreaLeavesTheCallersFrameForTheNextSeek()
+        {
+            var pictures = (SmartMatchPictures)FormatterServices.GetUninitializedObject(typeof(SmartMatchPictures));
+            using (Mat frame = Frame().CvtColor(ColorConversionCodes.BGRA2BGR))
+            using (Mat target = new Mat(frame, new Rect(130, 70, 20, 16)).Clone())
+            {
+                pictures.StartImageSeek(frame, target, false, 0.9, TemplateMatchModes.SqDiffNormed, false, 0, default(Rect));
+                Assert.Equal(new Point(130, 70), pictures.StartImageSeek(frame, target, false, 0.9, TemplateMatchModes.SqDiffNormed, false, 0, default(Rect)));
+            }
+        }
+
+        [Fact]
         public void EmptyingARectPointOrSizeClearsTheCallersOwn()
         {
             var rect = new Rect(100, 50, 80, 60);

@@ -455,7 +455,7 @@ namespace EvlaZo.GameHotKey.Smartkeys
                     return Point.Empty;
                 }
 
-                result_out = OutputArray.Create(bigMatTemp);
+                result_out = OutputArray.Create(new Mat());
                 bool IsMaskMethod = TemplateMatchModes.SqDiff.Equals(matchMethod) || TemplateMatchModes.CCorrNormed.Equals(matchMethod);
                 // The mask overload is used only for SqDiff and CCorrNormed. Any other method
                 // ignores useMask.
@@ -506,6 +506,7 @@ namespace EvlaZo.GameHotKey.Smartkeys
 
                 if (result_out != null)
                 {
+                    result_out.GetMat().Release();
                     result_out.Dispose();
                 }
 
