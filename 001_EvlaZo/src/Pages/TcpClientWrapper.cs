@@ -142,6 +142,7 @@ namespace EvlaZo.Pages
                     {
                         // 读取返回0，表示连接已关闭
                         Disconnect();
+                        OnDisconnected?.Invoke();
                         break;
                     }
                 }
@@ -150,8 +151,6 @@ namespace EvlaZo.Pages
             {
                 Console.WriteLine("接收异常: " + ex.Message);
                 Disconnect();
-                // OnDisconnected is raised only from this exception path, not after the zero-byte
-                // close above.
                 OnDisconnected?.Invoke();
             }
         }

@@ -192,5 +192,25 @@ namespace EvlaZo.Tests.Connect
                 listener.Stop();
             }
         }
+
+        [Fact]
+        public void ThePeerClosingTheConnectionReachesTheDisconnectedSubscribers()
+        {
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            try
+            {
+                var client = new TcpClientWrapper();
+                var dropped = new ManualResetEventSlim();
+                client.OnDisconnected += () => dropped.Set();
+                _ = client.InitializeAsync("127.0.0.1", ((IPEndPoint)listener.LocalEndpoint).Port);
+                listener.AcceptTcpClient().Close();
+                Assert.True(dropped.Wait(5000));
+            }
+            finally
+            {
+                listener.Stop();
+            }
+        }
     }
 }
