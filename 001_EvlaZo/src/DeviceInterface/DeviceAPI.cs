@@ -197,11 +197,12 @@ namespace EvlaZo.DeviceInterface
 
 
         /// <summary>
-        /// Optional defaults apply only to managed callers; every argument is still passed to
-        /// native code. When output is null the library gets a null pointer, with output_size 0.
+        /// The options default applies only to managed callers; every argument is still passed
+        /// to native code. When output is null the library gets a null pointer, with output_size
+        /// 0. The exit codes come back through _exitcode and _subexitcode, as SyncCall's does.
         /// </summary>
         [DllImport("DeviceManagerDll.dll", EntryPoint = "ADBShell", CallingConvention = CallingConvention.Cdecl)]
-        public static extern int ADBShell(uint handle, string _serial, string _cmdline, string _input = null, StringBuilder _output = null, int output_size = 0, ulong _exitcode = 0, ulong _subexitcode = 0, uint options = 15);
+        public static extern int ADBShell(uint handle, string _serial, string _cmdline, string _input, StringBuilder _output, int output_size, out ulong _exitcode, out ulong _subexitcode, uint options = 15);
         [DllImport("DeviceManagerDll.dll", EntryPoint = "ADBShellSscanf", CallingConvention = CallingConvention.Cdecl)]
         public static extern int ADBShellSscanf(uint handle, string serial, string cmdline, string format, ref string result);
 
