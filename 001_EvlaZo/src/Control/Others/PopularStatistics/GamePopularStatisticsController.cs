@@ -62,12 +62,11 @@ namespace EvlaZo.Control.Others.PopularStatistics
                             var data = GamePopularStatisticsSingleton.Instance.GetDataByName(_curPackageName);
                             data.PlayTime += getTime;
                         }
-
-                        // The package is switched only when a start time exists. On the first call
-                        // only the start time is set and the current name stays the placeholder.
-                        _curPackageName = name;
                     }
 
+                    // The incoming package becomes current on every switch, the first call
+                    // included, so its time is later recorded under its own name.
+                    _curPackageName = name;
                     // 开始界面
                     _startTime = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds();
                 }
