@@ -141,17 +141,7 @@ namespace EvlaZo.Tests.Macro
                 Assert.Equal(new Point(130, 70), pictures.StartImageSeek(frame, target, false, 0.9, TemplateMatchModes.SqDiffNormed, false, 0, default(Rect)));
                 Cv2.Randu(other, Scalar.All(0), Scalar.All(256));
                 Assert.Equal(Point.Empty, pictures.StartImageSeek(frame, other, false, 0.9, TemplateMatchModes.SqDiffNormed, false, 0, default(Rect)));
-            }
-        }
-
-        [Fact]
-        public void SeekWithoutPreprocessingOrAreaLeavesTheCallersFrameForTheNextSeek()
-        {
-            var pictures = (SmartMatchPictures)FormatterServices.GetUninitializedObject(typeof(SmartMatchPictures));
-            using (Mat frame = Frame().CvtColor(ColorConversionCodes.BGRA2BGR))
-            using (Mat target = new Mat(frame, new Rect(130, 70, 20, 16)).Clone())
-            {
-                pictures.StartImageSeek(frame, target, false, 0.9, TemplateMatchModes.SqDiffNormed, false, 0, default(Rect));
+                // The seeks leave the caller's frame as it was, so the cut is found again.
                 Assert.Equal(new Point(130, 70), pictures.StartImageSeek(frame, target, false, 0.9, TemplateMatchModes.SqDiffNormed, false, 0, default(Rect)));
             }
         }
