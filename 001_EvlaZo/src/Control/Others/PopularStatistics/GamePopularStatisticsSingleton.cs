@@ -31,7 +31,7 @@ namespace EvlaZo.Control.Others.PopularStatistics
         /// shown sets it.
         /// </summary>
         private bool _sendOneTime; // 启动的时候发送一次
-        private ConcurrentDictionary<string, GamePopularStatisticsModel> _dataCache;
+        private ConcurrentDictionary<string, GamePopularStatisticsModel> _dataCache = new ConcurrentDictionary<string, GamePopularStatisticsModel>();
 
         /// <summary>
         /// 功能是否开启
