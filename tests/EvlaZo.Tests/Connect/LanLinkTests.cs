@@ -167,7 +167,7 @@ namespace EvlaZo.Tests.Connect
         }
 
         [Fact]
-        public void BytesFromTheDeviceReachTheDataReceivedSubscribers()
+        public void BytesFromTheDeviceAndItsClosingReachTheSubscribers()
         {
             var listener = new TcpListener(IPAddress.Loopback, 0);
             listener.Start();
@@ -177,6 +177,8 @@ namespace EvlaZo.Tests.Connect
                 byte[] got = null;
                 var arrived = new ManualResetEventSlim();
                 client.OnDataReceived += data => { got = data; arrived.Set(); };
+                var dropped = new ManualResetEventSlim();
+                client.OnDisconnected += () => dropped.Set();
                 _ = client.InitializeAsync("127.0.0.1", ((IPEndPoint)listener.LocalEndpoint).Port);
                 using (var device = listener.AcceptTcpClient())
                 {
@@ -185,26 +187,7 @@ namespace EvlaZo.Tests.Connect
                     Assert.True(arrived.Wait(5000));
                     Assert.Equal(packet, got);
                 }
-                client.Disconnect();
-            }
-            finally
-            {
-                listener.Stop();
-            }
-        }
-
-        [Fact]
-        public void ThePeerClosingTheConnectionReachesTheDisconnectedSubscribers()
-        {
-            var listener = new TcpListener(IPAddress.Loopback, 0);
-            listener.Start();
-            try
-            {
-                var client = new TcpClientWrapper();
-                var dropped = new ManualResetEventSlim();
-                client.OnDisconnected += () => dropped.Set();
-                _ = client.InitializeAsync("127.0.0.1", ((IPEndPoint)listener.LocalEndpoint).Port);
-                listener.AcceptTcpClient().Close();
+                // The device closing its end reaches the disconnect subscribers too.
                 Assert.True(dropped.Wait(5000));
             }
             finally
